@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to CharacterVision; all behaviour is inherited from the base class.
+/// </summary>
+public class CharacterVisionStatic : CharacterVision {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component with no behaviour of its own.
+/// </summary>
+public class DebugSwitchToARCube : MonoBehaviour {
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaves exactly as a destructible barrier.
+/// </summary>
+public class GeneratorStateControl : DestructibleBarrierStateControl
+{
+
+}

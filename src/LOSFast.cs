@@ -1,0 +1,10 @@
+using UnityEngine;
+using DarkTonic.MasterAudio;
+
+/// <summary>
+/// Line-of-sight variant that adds nothing to the base LOS class.
+/// </summary>
+public class LOSFast : LOS
+{
+	
+}

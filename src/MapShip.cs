@@ -1,0 +1,9 @@
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no members.
+/// </summary>
+public class MapShip : MonoBehaviour {
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using DarkTonic.MasterAudio;
+
+/// <summary>
+/// Box occluder that adds nothing to the OccluderLos base class.
+/// </summary>
+public class OccluderBox : OccluderLos
+{
+
+}

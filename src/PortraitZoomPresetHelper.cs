@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PortraitZoomPresetHelper : MonoBehaviour
+{
+    public DialoguePanel parentPanel;
+    public string positionMacroName;
+
+    [InspectorButton("Save", ButtonWidth = 150)]
+    public bool savePosition;
+
+    /// <summary>
+    /// Editor helper. It records this object's current RectTransform under the macro name into the
+    /// parent panel.
+    /// </summary>
+    public void Save()
+    {
+        Debug.Log("Saving position to DialogueController2: " + positionMacroName);
+        if (string.IsNullOrEmpty(positionMacroName))
+        {
+            Debug.LogWarning("positionMacroName cannot be empty.");
+            return;
+        }
+
+        DialoguePanel.PortraitPos result = null;
+        int index = -1;
+        List<DialoguePanel.PortraitPos> zoomList = parentPanel.portraitPositions;
+        for (int i = 0; i < zoomList.Count; i++)
+        {
+            if (zoomList[i].id == positionMacroName)
+            {
+                result = zoomList[i];
+                index = i;
+                break;
+            }
+        }
+
+        // New entries are captured from this object's RectTransform. An existing entry is written
+        // back unchanged, so this object's current pose is not saved over it.
+        if (index == -1)
+        {
+            result = new DialoguePanel.PortraitPos(positionMacroName, GetComponent<RectTransform>());
+        }
+
+        if (index == -1)
+        {
+            parentPanel.portraitPositions.Add(result);
+        }
+        else
+        {
+            parentPanel.portraitPositions[index] = result;
+        }
+    }
+}

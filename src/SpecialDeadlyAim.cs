@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// This class only changes the name and description. All behaviour comes from SpecialBladeFocus.
+/// </summary>
+public class SpecialDeadlyAim : SpecialBladeFocus 
+{
+	//---------------------------------------------------------------------------------------
+	public override string GetPowerName()
+	{
+		return I2.Loc.ScriptLocalization.Power_Name.DeadlyAim;
+	}
+	
+	//---------------------------------------------------------------------------------------
+	public override string GetDescription() 
+	{
+		return I2.Loc.ScriptLocalization.Power_Desc.DeadlyAim;
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The hint shown at the controller's showContinueAtIndex step; its behaviour comes from
+/// UITransition.
+/// </summary>
+public class TapToContinue : UITransition
+{
+
+}

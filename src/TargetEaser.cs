@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour; Start and Update are empty.
+/// </summary>
+public class TargetEaser : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty marker component.
+/// </summary>
+public class UIMapButton : MonoBehaviour
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+
+
+/// <summary>
+/// Ranged weapon with no added behaviour.
+/// </summary>
+public class WeaponInitiateConfessor : WeaponRanged {
+
+}

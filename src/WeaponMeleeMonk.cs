@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+
+
+/// <summary>
+/// Plain melee weapon with no added behaviour.
+/// </summary>
+public class WeaponMeleeMonk : WeaponMelee {
+
+}

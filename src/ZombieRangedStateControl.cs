@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the base enemy behaviour unchanged.
+/// </summary>
+public class ZombieRangedStateControl : EnemyStateControl
+{
+
+}
