@@ -726,7 +726,7 @@ public class CharacterVision : MonoBehaviour
 
     private bool FieldElementHasOccluder(FieldElement testElement)
     {
-        if (testElement.terrain != FieldTerrain.Air)
+        if (testElement.terrain != FieldElement.TerrainType.Air)
         {
             FieldElementObject testObject = testElement.GetObject();
             if ((testObject) && (testObject != characterStateControl.characterModelRef) && (testObject is DestructibleBarrier))

@@ -42,7 +42,7 @@ public class EnemyEngineAvatarStateControl : EnemyStateControl
 		}
 	}
 
-	public override void KillCharacter(MonoBehaviour killerIfKnown, Vector3 positionOfKiller, CharacterStateControl.SpecialDeathType specialDeathType, bool informCharacterModel = true)
+	public override void KillCharacter(MonoBehaviour killerIfKnown, Vector3 positionOfKiller, SpecialDeathType specialDeathType, bool informCharacterModel = true)
 	{
 		// Death effect is placed at the weapon attachment point before the base kill runs, while
 		// the model reference is still usable.

@@ -360,11 +360,11 @@ public class EnemyFloatyFreakControl : EnemyStateControl
 		return list;
 	}
 
-	public override void KillCharacter(MonoBehaviour killerIfKnown, Vector3 a_positionOfKiller, CharacterStateControl.SpecialDeathType specialDeathType, bool informCharacterModel = true)
+	public override void KillCharacter(MonoBehaviour killerIfKnown, Vector3 a_positionOfKiller, SpecialDeathType specialDeathType, bool informCharacterModel = true)
 	{
 		this.explosionFX.transform.position = this.characterModelRef.transform.position;
 		this.explosionFX.Activate();
 		// Death type is always passed as None, whatever special death type was requested.
-		base.KillCharacter(killerIfKnown, a_positionOfKiller, CharacterStateControl.SpecialDeathType.None, true);
+		base.KillCharacter(killerIfKnown, a_positionOfKiller, SpecialDeathType.None, true);
 	}
 }

@@ -1,4 +1,3 @@
-using Game.Persistence.v3_0;
 using DarkTonic.MasterAudio;
 using I2.Loc;
 using System.Collections;
@@ -159,7 +158,7 @@ public class EnemyKurtzStateControl : EnemyStateControl
                 // this class are never mutated.
                 if (!IsHostile(MasterControl.instance.characterTurnList[i])
                     && !(MasterControl.instance.characterTurnList[i] is EnemyKurtzStateControl)
-                    && MasterControl.instance.characterTurnList[i].characterRace == Character.CharacterRace.Ambiguous
+                    && MasterControl.instance.characterTurnList[i].characterRace == CharacterRace.Ambiguous
                     && FieldElementInRange(MasterControl.instance.characterTurnList[i].characterFieldElement, characterFieldElement, forcedMutationRange))
                 {
                     list.Add(MasterControl.instance.characterTurnList[i]);

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Game.Persistence.v3_0;
 using DarkTonic.MasterAudio;
 using I2.Loc;
 using UnityEngine;

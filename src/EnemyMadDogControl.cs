@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DarkTonic.MasterAudio;
 using I2.Loc;
-using MilkShake;
 using UnityEngine;
 
 /// <summary>

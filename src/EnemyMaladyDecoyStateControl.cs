@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using DarkTonic.MasterAudio;
-using MilkShake;
 using UnityEngine;
 
 /// <summary>

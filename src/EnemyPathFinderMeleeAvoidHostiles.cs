@@ -83,7 +83,7 @@ public class EnemyPathFinderMeleeAvoidHostiles : EnemyPathFinder
         // get all paths from all directions, unless we're already adjacent
         for (int i = 0; i < movementDelegates.Length; ++i)
         {
-            paths.Add(GenerateBestPathFromDirection((DirectionType)movementDelegates[i], false, true));
+            paths.Add(GenerateBestPathFromDirection(movementDelegates[i], false, true));
         }
 
         // if we found a healthy path, take it

@@ -38,8 +38,8 @@ public class EnemyPathFinderOrthoDiag : EnemyPathFinder
         {
             // Two candidates per direction, one with the first flag true and one false, so paths
             // holds twice as many entries as movementDelegates.
-            paths.Add(GenerateBestPathFromDirection((DirectionType)movementDelegates[i], true, true));
-            paths.Add(GenerateBestPathFromDirection((DirectionType)movementDelegates[i], false, true));
+            paths.Add(GenerateBestPathFromDirection(movementDelegates[i], true, true));
+            paths.Add(GenerateBestPathFromDirection(movementDelegates[i], false, true));
         }
 
         // choose which is on an orthogonal line with us

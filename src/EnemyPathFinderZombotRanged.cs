@@ -59,8 +59,8 @@ public class EnemyPathFinderZombotRanged : EnemyPathFinder
         // get all paths from all directions, unless we're already adjacent
         for (int i = 0; i < movementDelegates.Length; ++i)
         {
-            paths.Add(GenerateBestPathFromDirection((DirectionType)movementDelegates[i], true, true));
-            paths.Add(GenerateBestPathFromDirection((DirectionType)movementDelegates[i], false, true));
+            paths.Add(GenerateBestPathFromDirection(movementDelegates[i], true, true));
+            paths.Add(GenerateBestPathFromDirection(movementDelegates[i], false, true));
         }
 
         // if the row is messed up, why not just go orthogonal

@@ -72,7 +72,7 @@ public class EnemyPathfinderKurtz : EnemyPathFinder
         // get all paths from all directions, unless we're already adjacent
         for (int i = 0; i < movementDelegates.Length; ++i)
         {
-            paths.Add(GenerateBestPathFromDirection((DirectionType)movementDelegates[i], false, true));
+            paths.Add(GenerateBestPathFromDirection(movementDelegates[i], false, true));
         }
 
         // then evaluate them against relationship to target and return best score

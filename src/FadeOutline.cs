@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using FluffyUnderware.Curvy.ThirdParty.RLToolkit.D3_Mesh_Shapes_Pack;
 using UnityEngine.UI;
 
 [RequireComponent(typeof(BetterOutlineGeneric))]

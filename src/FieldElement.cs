@@ -43,7 +43,8 @@ public class FieldElement : MonoBehaviour
         BarrelExplosive_Zero,
         JusticeEngineGenerator,
         ReactorPole,
-        LifeSupport
+        LifeSupport,
+        Air
     }
 
     // Stuff that can be set inside game field editor

@@ -216,7 +216,7 @@ public class GhostHammer : EnemyRootMotion
         yield return new WaitForSeconds(0.2f);
     }
 
-    public override void Killed(Vector3 positionOfKiller, Character.SpecialDeathType specialDeathType)
+    public override void Killed(Vector3 positionOfKiller, SpecialDeathType specialDeathType)
     {
         base.Killed(positionOfKiller, specialDeathType);
 

@@ -29,7 +29,7 @@ public class LevelActivityLifeSupportDamage : LevelActivity
 		{
 			for ( int i = 0 ; i < MasterControl.instance.characterTurnList.Count ; i++ )
 			{
-				if ( MasterControl.instance.characterTurnList[i].IsAlive() && MasterControl.instance.characterTurnList[i].characterRace == Race.Player )
+				if ( MasterControl.instance.characterTurnList[i].IsAlive() && MasterControl.instance.characterTurnList[i].characterType == CharacterType.Player_Char )
 				{
 					// Players are damaged one at a time, each waiting for the previous hit to
 					// finish.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ArabicSupport;
 using I2.Loc;
 using Newtonsoft.Json.Linq;
 using UnityEngine;

@@ -142,7 +142,7 @@ public class MapActivityLevel : MapActivityLocation
 		LevelControl level = Resources.Load<LevelControl>(levelResource);
 		if (level != null)
 		{
-			if (level.missionType == LevelControl.MissionType.Normal)
+			if (level.missionType == LevelControl.MissionType.Story)
 			{
 				// Only Normal missions update the profile's current-level label.
 				SaveControl.selectedPlayerProfile_currentLevel = level.levelNameDisplayText;

@@ -1,9 +1,7 @@
-using PublicEnums;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using I2.Loc;
-using DG.Tweening;
 using UnityEngine;
 
 /// <summary>

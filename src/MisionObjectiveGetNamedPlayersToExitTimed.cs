@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 using I2.Loc;
 
 #pragma warning disable 0219

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 using I2.Loc;
 
 #pragma warning disable 0219

@@ -151,7 +151,7 @@ public class PersistentStateControl : MonoBehaviour {
 
 
 
-    public CharacterStateControl.CharacterEvent effectRemovedEvents;
+    public CharacterEvent effectRemovedEvents;
 
 
 

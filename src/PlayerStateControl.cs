@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using System.Linq;
-using ArabicSupport;
 
 /// <summary>
 /// Player-side turn controller: turns drag selections and enemy clicks into moves and attacks, runs

@@ -5,7 +5,6 @@ using System.IO;
 using System.Text;
 using Newtonsoft.Json;
 using System;
-using TTE.Logic;
 
 /// <summary>
 /// SaveControl is a persistent MonoBehaviour used throughout the game and reached through the static instance property.
@@ -3086,7 +3085,7 @@ public class SaveControl : MonoBehaviour {
 			{
 				// For an Unrated mission the first entry counts as 1 token, whatever its listed
 				// award. The level's completion decides it, not a mission flag.
-				if ( i == 0 && levelInformation.missionType == EpisodeType.Unrated ) {
+				if ( i == 0 && levelInformation.missionType == LevelControl.MissionType.Story ) {
 					tokensTotal += 1;
 				}
 				else {
@@ -3099,7 +3098,7 @@ public class SaveControl : MonoBehaviour {
 				{
 					if ( SaveControl.instance.GetLevelComplete( levelInformation.levelName ) )
 					{
-						if ( levelInformation.missionType == EpisodeType.Unrated ) {
+						if ( levelInformation.missionType == LevelControl.MissionType.Story ) {
 							tokensCollected += 1;
 						}
 						else {

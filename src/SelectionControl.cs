@@ -127,7 +127,7 @@ public class SelectionControl : MonoBehaviour
         }
 
         // Don't process this event if using the Gamepad
-        if (inputTrackerRef.inputMode == InputTracker.InputMode.GAMEPAD)
+        if (inputTrackerRef.inputMode == InputMode.GAMEPAD)
         {
             return;
         }
@@ -181,7 +181,7 @@ public class SelectionControl : MonoBehaviour
         }
 
         // Don't process this event if using the Gamepad
-        if (inputTrackerRef.inputMode == InputTracker.InputMode.GAMEPAD)
+        if (inputTrackerRef.inputMode == InputMode.GAMEPAD)
         {
             return;
         }
@@ -233,7 +233,7 @@ public class SelectionControl : MonoBehaviour
         }
 
         // Don't process this event if using the Gamepad
-        if (inputTrackerRef.inputMode == InputTracker.InputMode.GAMEPAD)
+        if (inputTrackerRef.inputMode == InputMode.GAMEPAD)
         {
             yield break;
         }
@@ -611,7 +611,7 @@ public class SelectionControl : MonoBehaviour
     public void ClearSelectionIfSafe()
     {
         // Don't process this event if using the Gamepad
-        if (inputTrackerRef.inputMode == InputTracker.InputMode.GAMEPAD)
+        if (inputTrackerRef.inputMode == InputMode.GAMEPAD)
         {
             return;
         }

@@ -85,7 +85,7 @@ public class SpecialBloodLust : SpecialPower
 		UIPowerInfoSwipe.instance.ActivateOnCharacter(characterStateController.characterModelRef, ScriptLocalization.Combat.FreeAction, false);
 
 		// Unsubscribes itself so the notice fires once per granted action.
-		player.waitingForInputEvents -= new CharacterStateControl.CharacterEvent(bloodLustNotifyAP);
+		player.waitingForInputEvents -= new CharacterEvent(bloodLustNotifyAP);
 
 		if(!endless)
 		{
@@ -119,7 +119,7 @@ public class SpecialBloodLust : SpecialPower
 			auraFX.Activate();
 		}
 
-		player.waitingForInputEvents += new CharacterStateControl.CharacterEvent(bloodLustActionBegins);
+		player.waitingForInputEvents += new CharacterEvent(bloodLustActionBegins);
 
 		isActive = true;
 
@@ -143,7 +143,7 @@ public class SpecialBloodLust : SpecialPower
 				// asks for input.
 				player.numActionsRemainThisTurn++;
 
-				player.waitingForInputEvents += new CharacterStateControl.CharacterEvent(bloodLustNotifyAP);
+				player.waitingForInputEvents += new CharacterEvent(bloodLustNotifyAP);
 			}
 
 			alreadyKilledThisAP = true;
@@ -185,6 +185,6 @@ public class SpecialBloodLust : SpecialPower
 		}
 
 		// Removes only the action-begins handler; a pending notify handler is left subscribed.
-		player.waitingForInputEvents -= new CharacterStateControl.CharacterEvent(bloodLustActionBegins);
+		player.waitingForInputEvents -= new CharacterEvent(bloodLustActionBegins);
 	}
 }

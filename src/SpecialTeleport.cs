@@ -4,7 +4,6 @@ using System.Collections;
 using UnityEngine;
 using DarkTonic.MasterAudio;
 using I2.Loc;
-using TMPro;
 
 /// <summary>
 /// Moves the caster to a tile the player picks: its own tile, a collectible, or an unlocked exit

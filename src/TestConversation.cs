@@ -1,4 +1,3 @@
-using Array2DEditor;
 using UnityEngine;
 
 public class TestConversation : MonoBehaviour

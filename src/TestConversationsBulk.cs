@@ -1,4 +1,3 @@
-using Array2DEditor;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -251,7 +251,7 @@ public class UIPlayerProfile : UITransition {
 		
 		// Waits for the hide transition to finish before hiding the buttons, so they don't vanish
 		// mid-animation.
-		while (state != TransitionState.DEACTIVATED)
+		while (state != State.Off)
 		{
 			yield return null;
 		}
@@ -278,7 +278,7 @@ public class UIPlayerProfile : UITransition {
 		SaveControl.SelectPlayerProfile(id);
 		Deactivate();
 		
-		while (state != TransitionState.DEACTIVATED)
+		while (state != State.Off)
 		{
 			yield return null;
 		}

@@ -81,7 +81,7 @@ public class UIReplayMissionButton : UIButtonSimpleAnim {
 				// show a tick instead of a token when that count is zero. For example, awarded
 				// [0,2,0] with the level complete and slot 1 done gives a total of 3 and a
 				// collected count of 3.
-				if (i == 0 && levelInformation.missionType == LevelControl.MissionType.Mission)
+				if (i == 0 && levelInformation.missionType == LevelControl.MissionType.Story)
 				{
 					tokensTotal += 1; 
 					missionAwardsTokenForCompletion = true;
@@ -99,7 +99,7 @@ public class UIReplayMissionButton : UIButtonSimpleAnim {
 				{
 					if (SaveControl.instance.GetLevelComplete(levelInformation.levelName))
 					{
-						if (levelInformation.missionType == LevelControl.MissionType.Mission)
+						if (levelInformation.missionType == LevelControl.MissionType.Story)
 						{
 							tokensCollected += 1;
 						}

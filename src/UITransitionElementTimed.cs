@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DarkTonic.MasterAudio;
-using TMPro;
 
 /// <summary>
 /// UITransitionElementTimed

@@ -75,7 +75,7 @@ public class UITransitionGameBeginsTokens : UITransition {
             
             // The first entry is the primary objective; normal missions always show a token,
             // others only when it rewards tokens.
-            if(ctrl.missionType == MissionType.Normal || objectives[0].rewardTokens > 0){
+            if(ctrl.missionType == LevelControl.MissionType.Story || objectives[0].rewardTokens > 0){
                 type = UIGameBeginsObjective.IndicatorType.Token;
             }
             else{

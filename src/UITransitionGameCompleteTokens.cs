@@ -151,7 +151,7 @@ public class UITransitionGameCompleteTokens : UITransition
             UIGameBeginsObjective.IndicatorType indicatorType;
             // The primary shows a token icon for Version1 levels or when it pays tokens, otherwise
             // a tick.
-            if (levelControl.missionType == MissionType.Version1 || finalMissionList[0].rewardTokens > 0)
+            if (levelControl.missionType == LevelControl.MissionType.Story || finalMissionList[0].rewardTokens > 0)
             {
                 indicatorType = UIGameBeginsObjective.IndicatorType.Token;
             }
@@ -192,7 +192,7 @@ public class UITransitionGameCompleteTokens : UITransition
                         newlyCompletedObjectives.Add(finalMissionList[i]);
                         // Primary tokens are paid only on Version1 levels, while secondary tokens
                         // are paid whatever the mission type.
-                        if (levelControl.missionType == MissionType.Version1 && finalMissionList[i].rewardTokens > 0)
+                        if (levelControl.missionType == LevelControl.MissionType.Story && finalMissionList[i].rewardTokens > 0)
                         {
                             numberOfTokensToAward += finalMissionList[i].rewardTokens;
                         }

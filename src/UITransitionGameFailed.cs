@@ -56,7 +56,7 @@ public class UITransitionGameFailed : UITransition
             }
             MissionObjective primaryObj = allMissions[primaryObjectiveIndex];
             UIGameBeginsObjective.IndicatorType indicatorType;
-            if (levelControl.missionType == MissionType.Version1 || primaryObj.rewardTokens > 0)
+            if (levelControl.missionType == LevelControl.MissionType.Story || primaryObj.rewardTokens > 0)
             {
                 indicatorType = UIGameBeginsObjective.IndicatorType.Token;
             }

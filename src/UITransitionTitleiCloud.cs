@@ -1,5 +1,3 @@
-using SA.Common.Models;
-using SA.Common.Pattern;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Analytics;

@@ -1,0 +1,54 @@
+// The engine's part of a scene: its start class on a new GameObject, with a blank placeholder for every object
+// reference that the class binds and that nobody assigned.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public static class Scenes
+{
+	// Scene name -> start class of that scene.
+	static readonly Dictionary<string, string> startClasses = new Dictionary<string, string>
+	{
+		{ "Splash", "SplashScreen" },
+		{ "LoadingScene", "LoadingSceneController" },
+		{ "Start", "TitleScreen" },
+	};
+
+	public static string Start(string scene)
+	{
+		string name;
+		if (!startClasses.TryGetValue(scene, out name)) return "no start class here";
+		Type type = Type.GetType(name + ", Game");
+		if (type == null) return name + " is not in the build";
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		Component c = go.AddComponent(type);
+		Bind(c);
+		go.SetActive(true);
+		return name;
+	}
+
+	// Gives each unassigned public or [SerializeField] object reference a blank placeholder of its type.
+	static void Bind(Component c)
+	{
+		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
+				if (f.GetValue(c) as UnityEngine.Object != null) continue;
+				f.SetValue(c, Placeholder(f.FieldType, c.name + "." + f.Name));
+			}
+	}
+
+	static UnityEngine.Object Placeholder(Type type, string name)
+	{
+		if (type == typeof(GameObject)) return new GameObject(name);
+		if (typeof(Component).IsAssignableFrom(type))
+		{
+			GameObject go = new GameObject(name);
+			return type == typeof(Transform) ? go.transform : go.AddComponent(type);
+		}
+		return Resources.Load(name, type);
+	}
+}

@@ -1,0 +1,17 @@
+using I2.Loc;
+
+// Localized stat names.
+public static class CharacterStat_Text
+{
+	public static string GetStatName(CharacterStat stat)
+	{
+		switch (stat)
+		{
+			case CharacterStat.Strength: return ScriptLocalization.Stats.Strength;
+			case CharacterStat.Agility: return ScriptLocalization.Stats.Agility;
+			case CharacterStat.Vitality: return ScriptLocalization.Stats.Vitality;
+			case CharacterStat.Willpower: return ScriptLocalization.Stats.Will;
+			default: return "";
+		}
+	}
+}

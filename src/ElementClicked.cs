@@ -1,0 +1,2 @@
+// A grid tile was clicked or touched.
+public delegate void ElementClicked(FieldElement element);

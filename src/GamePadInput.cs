@@ -1,0 +1,2 @@
+// A gamepad button or direction event.
+public delegate void GamePadInput();

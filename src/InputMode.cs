@@ -1,0 +1,6 @@
+// The input device the player is using.
+public enum InputMode
+{
+	MOUSE,
+	GAMEPAD
+}

@@ -1,0 +1,12 @@
+// Editor-only: shows a button that calls the named method in the inspector.
+[System.AttributeUsage(System.AttributeTargets.Field)]
+public class InspectorButtonAttribute : System.Attribute
+{
+	public readonly string MethodName;
+	public float ButtonWidth = 80f;
+
+	public InspectorButtonAttribute(string methodName)
+	{
+		MethodName = methodName;
+	}
+}

@@ -1,0 +1,14 @@
+// Kind of a mission's main objective; its name is the localization key under "MissionObjectiveType/".
+public enum MissionObjectiveType
+{
+	UNDEFINED,
+	AMBUSH,
+	ASSASSINATION,
+	DEFEND,
+	ELIMINATION,
+	ESCAPE,
+	RECON,
+	SABOTAGE,
+	SURVIVAL,
+	TUTORIAL
+}

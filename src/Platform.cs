@@ -1,0 +1,6 @@
+// Platform family that DisablePerPlatform hides an object on.
+public enum Platform
+{
+	Desktop,
+	Mobile
+}

@@ -1,0 +1,3 @@
+using System.Collections.Generic;
+
+public delegate void SelectionUpdated(List<FieldElement> fieldElements);

@@ -1,0 +1,84 @@
+// Stand-in of the Unity engine (headless): UnityEngine.EventSystems (event system, pointer events and handlers).
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+	public abstract class UIBehaviour : MonoBehaviour
+	{
+		public virtual bool IsActive() { return isActiveAndEnabled; }
+	}
+
+	// No pointer device: nothing is ever under the pointer; selection is kept as set.
+	public class EventSystem : UIBehaviour
+	{
+		public static EventSystem current { get; set; }
+		public GameObject currentSelectedGameObject { get; private set; }
+		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
+		public bool IsPointerOverGameObject() { return false; }
+		public bool IsPointerOverGameObject(int pointerId) { return false; }
+		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
+		void OnEnable() { current = this; }
+		void OnDisable() { if (current == this) current = null; }
+	}
+
+	public class BaseEventData
+	{
+		protected EventSystem m_EventSystem;
+		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
+		public bool used { get; private set; }
+		public void Use() { used = true; }
+	}
+
+	public class PointerEventData : BaseEventData
+	{
+		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+		public Vector2 position;
+		public InputButton button;
+		public int pointerId = -1;
+		public int clickCount;
+	}
+
+	public struct RaycastResult
+	{
+		public GameObject gameObject;
+		public float distance;
+	}
+
+	public abstract class BaseRaycaster : UIBehaviour
+	{
+		public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
+	}
+
+	public interface IEventSystemHandler { }
+	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+
+	// Sends an event to the handlers on one GameObject (how the host/tests press UI).
+	public static class ExecuteEvents
+	{
+		public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+		public static readonly EventFunction<IPointerClickHandler> pointerClickHandler = (h, e) => h.OnPointerClick((PointerEventData)e);
+		public static readonly EventFunction<IPointerDownHandler> pointerDownHandler = (h, e) => h.OnPointerDown((PointerEventData)e);
+		public static readonly EventFunction<IPointerUpHandler> pointerUpHandler = (h, e) => h.OnPointerUp((PointerEventData)e);
+		public static readonly EventFunction<IPointerEnterHandler> pointerEnterHandler = (h, e) => h.OnPointerEnter((PointerEventData)e);
+		public static readonly EventFunction<IPointerExitHandler> pointerExitHandler = (h, e) => h.OnPointerExit((PointerEventData)e);
+
+		public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+		{
+			if (target == null || !target.activeInHierarchy) return false;
+			bool sent = false;
+			foreach (Component c in target.GetComponents<Component>())
+			{
+				Behaviour b = c as Behaviour;
+				if (!(c is T) || (b != null && !b.isActiveAndEnabled)) continue;
+				functor((T)(object)c, eventData);
+				sent = true;
+			}
+			return sent;
+		}
+	}
+}

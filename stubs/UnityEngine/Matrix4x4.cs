@@ -1,0 +1,147 @@
+// Stand-in of the Unity engine (headless): Matrix4x4 (mRC = row R, column C; column vectors).
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Matrix4x4
+	{
+		public float m00, m10, m20, m30, m01, m11, m21, m31, m02, m12, m22, m32, m03, m13, m23, m33;
+
+		public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
+		{
+			m00 = column0.x; m10 = column0.y; m20 = column0.z; m30 = column0.w;
+			m01 = column1.x; m11 = column1.y; m21 = column1.z; m31 = column1.w;
+			m02 = column2.x; m12 = column2.y; m22 = column2.z; m32 = column2.w;
+			m03 = column3.x; m13 = column3.y; m23 = column3.z; m33 = column3.w;
+		}
+
+		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
+		public static Matrix4x4 identity { get { Matrix4x4 m = new Matrix4x4(); m.m00 = m.m11 = m.m22 = m.m33 = 1f; return m; } }
+
+		// Column-major index: row + column * 4
+		public float this[int index]
+		{
+			get
+			{
+				switch (index)
+				{
+					case 0: return m00; case 1: return m10; case 2: return m20; case 3: return m30;
+					case 4: return m01; case 5: return m11; case 6: return m21; case 7: return m31;
+					case 8: return m02; case 9: return m12; case 10: return m22; case 11: return m32;
+					case 12: return m03; case 13: return m13; case 14: return m23; case 15: return m33;
+					default: throw new IndexOutOfRangeException("Invalid matrix index!");
+				}
+			}
+			set
+			{
+				switch (index)
+				{
+					case 0: m00 = value; break; case 1: m10 = value; break; case 2: m20 = value; break; case 3: m30 = value; break;
+					case 4: m01 = value; break; case 5: m11 = value; break; case 6: m21 = value; break; case 7: m31 = value; break;
+					case 8: m02 = value; break; case 9: m12 = value; break; case 10: m22 = value; break; case 11: m32 = value; break;
+					case 12: m03 = value; break; case 13: m13 = value; break; case 14: m23 = value; break; case 15: m33 = value; break;
+					default: throw new IndexOutOfRangeException("Invalid matrix index!");
+				}
+			}
+		}
+		public float this[int row, int column] { get { return this[row + column * 4]; } set { this[row + column * 4] = value; } }
+
+		public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
+		public Vector4 GetRow(int i) { return new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]); }
+		public void SetColumn(int i, Vector4 c) { this[0, i] = c.x; this[1, i] = c.y; this[2, i] = c.z; this[3, i] = c.w; }
+		public void SetRow(int i, Vector4 r) { this[i, 0] = r.x; this[i, 1] = r.y; this[i, 2] = r.z; this[i, 3] = r.w; }
+
+		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+		{
+			Matrix4x4 m = Rotate(q);
+			m.m00 *= s.x; m.m10 *= s.x; m.m20 *= s.x;
+			m.m01 *= s.y; m.m11 *= s.y; m.m21 *= s.y;
+			m.m02 *= s.z; m.m12 *= s.z; m.m22 *= s.z;
+			m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z;
+			return m;
+		}
+		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
+		public static Matrix4x4 Translate(Vector3 v) { Matrix4x4 m = identity; m.m03 = v.x; m.m13 = v.y; m.m23 = v.z; return m; }
+		public static Matrix4x4 Scale(Vector3 v) { Matrix4x4 m = new Matrix4x4(); m.m00 = v.x; m.m11 = v.y; m.m22 = v.z; m.m33 = 1f; return m; }
+		public static Matrix4x4 Rotate(Quaternion q)
+		{
+			Vector3 c0 = q * Vector3.right, c1 = q * Vector3.up, c2 = q * Vector3.forward;
+			return new Matrix4x4(new Vector4(c0.x, c0.y, c0.z, 0f), new Vector4(c1.x, c1.y, c1.z, 0f), new Vector4(c2.x, c2.y, c2.z, 0f), new Vector4(0f, 0f, 0f, 1f));
+		}
+
+		public Vector3 MultiplyPoint(Vector3 p)
+		{
+			Vector4 r = this * new Vector4(p.x, p.y, p.z, 1f);
+			float w = r.w == 0f ? 1f : 1f / r.w;
+			return new Vector3(r.x * w, r.y * w, r.z * w);
+		}
+		public Vector3 MultiplyPoint3x4(Vector3 p)
+		{
+			return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z + m03, m10 * p.x + m11 * p.y + m12 * p.z + m13, m20 * p.x + m21 * p.y + m22 * p.z + m23);
+		}
+		public Vector3 MultiplyVector(Vector3 v)
+		{
+			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
+		}
+
+		public Matrix4x4 transpose
+		{
+			get { Matrix4x4 t = new Matrix4x4(); for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) t[c, r] = this[r, c]; return t; }
+		}
+		// Gauss-Jordan with partial pivoting; a singular matrix gives zero
+		public Matrix4x4 inverse
+		{
+			get
+			{
+				double[,] a = new double[4, 8];
+				for (int r = 0; r < 4; r++) { for (int c = 0; c < 4; c++) a[r, c] = this[r, c]; a[r, r + 4] = 1; }
+				for (int c = 0; c < 4; c++)
+				{
+					int p = c;
+					for (int r = c + 1; r < 4; r++) if (Math.Abs(a[r, c]) > Math.Abs(a[p, c])) p = r;
+					if (Math.Abs(a[p, c]) < 1e-12) return zero;
+					for (int k = 0; k < 8; k++) { double t = a[c, k]; a[c, k] = a[p, k]; a[p, k] = t; }
+					double d = a[c, c];
+					for (int k = 0; k < 8; k++) a[c, k] /= d;
+					for (int r = 0; r < 4; r++)
+					{
+						if (r == c || a[r, c] == 0) continue;
+						double f = a[r, c];
+						for (int k = 0; k < 8; k++) a[r, k] -= f * a[c, k];
+					}
+				}
+				Matrix4x4 m = new Matrix4x4();
+				for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) m[r, c] = (float)a[r, c + 4];
+				return m;
+			}
+		}
+
+		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
+		{
+			Matrix4x4 m = new Matrix4x4();
+			for (int r = 0; r < 4; r++)
+				for (int c = 0; c < 4; c++)
+					m[r, c] = a[r, 0] * b[0, c] + a[r, 1] * b[1, c] + a[r, 2] * b[2, c] + a[r, 3] * b[3, c];
+			return m;
+		}
+		public static Vector4 operator *(Matrix4x4 m, Vector4 v)
+		{
+			return new Vector4(
+				m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
+				m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
+				m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
+				m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
+		}
+
+		public override string ToString()
+		{
+			CultureInfo ci = CultureInfo.InvariantCulture;
+			string s = "";
+			for (int r = 0; r < 4; r++)
+				s += this[r, 0].ToString("F5", ci) + "\t" + this[r, 1].ToString("F5", ci) + "\t" + this[r, 2].ToString("F5", ci) + "\t" + this[r, 3].ToString("F5", ci) + "\n";
+			return s;
+		}
+	}
+}

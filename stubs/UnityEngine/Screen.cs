@@ -1,0 +1,48 @@
+// Stand-in of the Unity engine (headless): Screen, Cursor, CursorMode. A virtual display, 1920x1080 by default.
+namespace UnityEngine
+{
+	public enum CursorMode { Auto = 0, ForceSoftware = 1 }
+
+	public static class Screen
+	{
+		static int w = 1920, h = 1080;
+
+		public static int width { get { return w; } }
+		public static int height { get { return h; } }
+		public static bool fullScreen { get; set; } = true;
+
+		// The display's modes: common 16:9 sizes, plus the current one.
+		public static Resolution[] resolutions
+		{
+			get
+			{
+				System.Collections.Generic.List<Resolution> l = new System.Collections.Generic.List<Resolution>();
+				foreach (int[] s in new int[][] { new[] { 1280, 720 }, new[] { 1600, 900 }, new[] { 1920, 1080 }, new[] { 2560, 1440 } })
+					l.Add(new Resolution { width = s[0], height = s[1], refreshRate = 60 });
+				if (!l.Exists(r => r.width == w && r.height == h)) l.Add(new Resolution { width = w, height = h, refreshRate = 60 });
+				l.Sort((a, b) => a.width != b.width ? a.width.CompareTo(b.width) : a.height.CompareTo(b.height));
+				return l.ToArray();
+			}
+		}
+
+		public static void SetResolution(int width, int height, bool fullscreen)
+		{
+			w = Mathf.Max(1, width);
+			h = Mathf.Max(1, height);
+			fullScreen = fullscreen;
+		}
+	}
+
+	public static class Cursor
+	{
+		public static bool visible { get; set; } = true;
+		public static Texture2D texture { get; private set; }
+		public static Vector2 hotspot { get; private set; }
+
+		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
+		{
+			Cursor.texture = texture;
+			Cursor.hotspot = hotspot;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in of the Unity engine (headless): UnityEngine.Serialization.FormerlySerializedAsAttribute.
+namespace UnityEngine.Serialization
+{
+	[System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
+	public class FormerlySerializedAsAttribute : System.Attribute
+	{
+		public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
+		public string oldName { get; private set; }
+	}
+}
