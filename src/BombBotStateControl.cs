@@ -212,7 +212,7 @@ public class BombBotStateControl : EnemyStateControl
 
         if (movementPath.Count > 0)
         {
-            ViewableElement lastElement = movementPath[movementPath.Count - 1].GetObject();
+            FieldElementObject lastElement = movementPath[movementPath.Count - 1].GetObject();
 
             if (lastElement is Character)
             {
