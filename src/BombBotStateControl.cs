@@ -104,7 +104,7 @@ public class BombBotStateControl : EnemyStateControl
                     continue;
                 }
 
-                Character enemy = characterVision.ClosestHostileInRange();
+                CharacterStateControl enemy = characterVision.ClosestHostileInRange();
                 if ((enemy != null) && persistentStateControl.CanAttack())
                 {
                     // Arming shrinks weapon range and view distance to damageRange, so the

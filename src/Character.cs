@@ -341,7 +341,7 @@ public class Character : FieldElementObject
         StartCoroutine(SpawnRoutine(callback));
     }
 
-    public IEnumerator ForceSpawn (System.Action callback)
+    public IEnumerator ForceSpawn (System.Action callback = null)
     {
        yield return StartCoroutine (SpawnRoutine (callback));
     }
@@ -889,7 +889,7 @@ public class Character : FieldElementObject
 		} 
 	}
 
-	public void ShowSpecialPowerFX(bool showVFX, bool playAnimation)
+	public void ShowSpecialPowerFX(bool showVFX = true, bool playAnimation = true)
 	{
 		if (showVFX && specialPowerActivateFX) {
 			specialPowerActivateFX.Activate();

@@ -36,7 +36,7 @@ public class DisableImageEffects : PlatformUtility
         if (aa != null)
         {
             var option = SaveControl.GetAntialiasingSetting();
-            if (option == SaveControl.AntialiasingSetting.Off)
+            if (option == SaveControl.AntialiasingSetting.None)
             {
                 aa.enabled = false;
                 return;

@@ -412,7 +412,7 @@ public class EnemyPathFinder : MonoBehaviour
             //Get a path to a hostile from any spot in this path.
             for (int j = currentPath.Count - 1; j > -1; j--)
             {
-                Character enemyToAttack;
+                CharacterStateControl enemyToAttack;
                 float distToHostile;
 
                 enemyToAttack = enemyStateControl.characterVision.ClosestHostileInRange(out distToHostile, currentPath[j]);
@@ -440,7 +440,7 @@ public class EnemyPathFinder : MonoBehaviour
                     paths[i] = currentPath;
 
                     float bestHostilePathScore;
-                    Character enemyToAttack = enemyStateControl.characterVision.ClosestHostileInRange(out bestHostilePathScore, currentPath[currentPath.Count - 1]);
+                    CharacterStateControl enemyToAttack = enemyStateControl.characterVision.ClosestHostileInRange(out bestHostilePathScore, currentPath[currentPath.Count - 1]);
                     if (enemyToAttack != null)
                     {
                         // bestScore is never updated. Because of that, any path whose end has a

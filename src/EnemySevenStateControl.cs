@@ -433,7 +433,7 @@ public class EnemySevenStateControl : EnemyStateControl
 
     public override void OnReachedMinimumHealth()
     {
-        RCAchievements.instance.EnemyKilled(this);
+        RCAchievements.instance.EnemyKilled(this, null);
         MasterControl.instance.CharacterKilled(this, true);
     }
 

@@ -271,7 +271,7 @@ public class EnemyStateControl : CharacterStateControl
         if (targetPlayer.persistentStateControl.HasReflectOrShield())
             yield break;
 
-        var power = targetPlayer.specialPowerControl.specialPowers.Find(p => p != null && p.GetPowerType() == drainPower);
+        var power = System.Array.Find(targetPlayer.specialPowerControl.specialPowers, p => p != null && p.GetPowerType() == drainPower);
 
         if (power != null && power.percentReadyToActivate > 0)
         {
@@ -283,7 +283,7 @@ public class EnemyStateControl : CharacterStateControl
 
             switch (drainPower)
             {
-                case SpecialPower.SpecialType.Heart:
+                case SpecialPower.SpecialType.Health:
                     targetPlayer.characterModelRef.DisplayUIInfo("HEART POWER DRAINED");
                     break;
                 case SpecialPower.SpecialType.Melee:

@@ -135,5 +135,5 @@ public abstract class FlashFXControl : MonoBehaviour
 	public abstract void Activate(Gradient colorGradient, float time, ColorBehaviour behaviour, RenderBehaviour renderBehaviour);
 	public abstract void FadeToColor (Color color, float time, ColorBehaviour behaviour, RenderBehaviour renderBehaviour, bool lockoutOtherFX = false);
 	public abstract void FadeToColor (Gradient colorGradient, float time, ColorBehaviour behaviour, RenderBehaviour renderBehaviour, bool lockoutOtherFX = false);
-	public abstract void ResetColor(float time);
+	public abstract void ResetColor(float time = 0.5f);
 }

@@ -201,7 +201,7 @@ public class GhostGunnerStateControl : EnemyStateControl
 
         MasterControl.instance.CharacterKilled(this, true);
 
-        characterModelRef.SetDamageFX();
+        characterModelRef.SetDamageFX(false);
         characterModelRef.DeactivateAndDisableUI();
 
         persistentStateControl.TargetKilled(this);

@@ -273,7 +273,7 @@ public class JackalThugBossStateControl : EnemyStateControl
 
 	private void DamageSurroundingCharacters()
 	{
-		List<FieldElement> squaresInRange = GameField.instance.GetCustomGridAsList(characterFieldElement);
+		List<FieldElement> squaresInRange = GameField.instance.GetCustomGridAsList(characterFieldElement, 1);
 		List<CharacterStateControl> adjacentCharacters = new List<CharacterStateControl>();
 		if (squaresInRange != null)
 		{
@@ -344,7 +344,7 @@ public class JackalThugBossStateControl : EnemyStateControl
 		}
 		// Killed characters still on the grid are not counted as adjacent.
 		int numAdjacentEnemies = 0;
-		List<FieldElement> squaresInRange = GameField.instance.GetCustomGridAsList(characterFieldElement);
+		List<FieldElement> squaresInRange = GameField.instance.GetCustomGridAsList(characterFieldElement, 1);
 		List<CharacterStateControl> nearbyEnemies = new List<CharacterStateControl>();
 		if (squaresInRange != null)
 		{

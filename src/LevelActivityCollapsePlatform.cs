@@ -44,7 +44,7 @@ public class LevelActivityCollapsePlatform : LevelActivity
             MasterControl.instance.characterTurnList[i].characterModelRef.uiHealthBar.DeactivateHealthBar(true);
             // Every character in the turn list is killed, players included, so the level cannot
             // continue past this point.
-            characterModel.Killed(new Vector3(0f, 0f, 9f));
+            characterModel.Killed(new Vector3(0f, 0f, 9f), SpecialDeathType.None);
             characterModel.rotatesWhenMoving = false;
         }
 

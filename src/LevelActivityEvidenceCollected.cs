@@ -29,7 +29,7 @@ public class LevelActivityEvidenceCollected : LevelActivity
 		LevelControlManageEnemies levelControlManageEnemies = MasterControl.instance.currLevelControl.GetComponent<LevelControlManageEnemies>();
 		if(levelControlManageEnemies)
         {
-			for (int i = 0; i < levelControlManageEnemies.levelEnemyTypes.Count; i++)
+			for (int i = 0; i < levelControlManageEnemies.levelEnemyTypes.Length; i++)
 			{
 				// Setting totalToSpawn to 0 for every type stops new enemies, so the target
 				// counted above can be met.

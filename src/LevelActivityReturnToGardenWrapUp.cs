@@ -24,7 +24,7 @@ public class LevelActivityReturnToGardenWrapUp : LevelActivity
 
         // The flames go out while the screen is fully faded; the fade is 1 + 0.3 + 1 = 2.3 seconds
         // in all.
-        StartCoroutine(UITransitionLevelLoad.instance.FadeInThenOutWithAction(SwitchLevelToBurntNotBurning, fadeInDuration: 1f, holdDuration: 0.3f, fadeOutDuration: 1f));
+        StartCoroutine(UITransitionLevelLoad.instance.FadeInThenOutWithAction(SwitchLevelToBurntNotBurning, 1f, 0.3f, 1f));
 
         // 3.3 seconds covers the 2.3-second fade plus one more second before the next
         // conversation.

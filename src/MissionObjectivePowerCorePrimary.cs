@@ -117,7 +117,7 @@ public class MissionObjectivePowerCorePrimary : MissionObjective
             {
                 if (MasterControl.instance.characterTurnList[i] is PowerCoreWeakSpotStateControl)
                 {
-                    UIInfo.instance.ShowPrimaryObjectiveUI(MasterControl.instance.characterTurnList[i].characterModelRef.preferredAttackTransform, displayEnd);
+                    UIInfo.instance.ShowPrimaryObjectiveUI(MasterControl.instance.characterTurnList[i].characterModelRef.preferredAttackTransform, displayEnd, Vector3.up);
                     displayEnd += 0.1f;
                 }
             }
@@ -128,7 +128,7 @@ public class MissionObjectivePowerCorePrimary : MissionObjective
             {
                 if (MasterControl.instance.characterTurnList[i] is PowerCoreStateControl)
                 {
-                    UIInfo.instance.ShowPrimaryObjectiveUI(MasterControl.instance.characterTurnList[i].characterModelRef.preferredAttackTransform, 2f);
+                    UIInfo.instance.ShowPrimaryObjectiveUI(MasterControl.instance.characterTurnList[i].characterModelRef.preferredAttackTransform, 2f, Vector3.up);
                 }
             }
         }

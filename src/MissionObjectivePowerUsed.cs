@@ -36,7 +36,7 @@ public class MissionObjectivePowerUsed : MissionObjective
         }
 
         // Resolved once at Init; later changes to onCharacterType are not reflected in the name.
-        enemyName = GetNameOfCharacter (onCharacterType);
+        enemyName = GetNameOfCharacter (onCharacterType, false);
     }
 
     public override string GetUIMissionName ()

@@ -17,7 +17,7 @@ public class PersistentEffectSetupData {
     /// <summary>
     /// A duration given here sets useCustomDuration, so it replaces the effect's default duration.
     /// </summary>
-    public PersistentEffectSetupData(PersistentStateControl.PersistentEffectType type, int duration,  bool showUIInfo, float delay = 0f) {
+    public PersistentEffectSetupData(PersistentStateControl.PersistentEffectType type, int duration,  bool showUIInfo = true, float delay = 0f) {
         this.type = type;
         this.duration = duration;
         this.useCustomDuration = true;
@@ -29,7 +29,7 @@ public class PersistentEffectSetupData {
     /// <summary>
     /// No duration given: useCustomDuration stays false and the 0 is not used as a duration.
     /// </summary>
-    public PersistentEffectSetupData(PersistentStateControl.PersistentEffectType type, bool showUIInfo, float delay = 0f) {
+    public PersistentEffectSetupData(PersistentStateControl.PersistentEffectType type, bool showUIInfo = true, float delay = 0f) {
         this.type = type;
         this.duration = 0;
         this.useCustomDuration = false;
@@ -42,7 +42,7 @@ public class PersistentEffectSetupData {
     /// customDataObj must be the data subclass the effect casts to, for example ExplodeEffectData
     /// for an explode effect.
     /// </summary>
-    public PersistentEffectSetupData(PersistentStateControl.PersistentEffectType type, int duration, PersistentTargetedEffectData customDataObj,  bool showUIInfo, float delay = 0f) {
+    public PersistentEffectSetupData(PersistentStateControl.PersistentEffectType type, int duration, PersistentTargetedEffectData customDataObj,  bool showUIInfo = true, float delay = 0f) {
         this.type = type;
         this.duration = duration;
         useCustomDuration = true;

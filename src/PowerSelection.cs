@@ -18,7 +18,7 @@ public class PowerSelection
 			return melee;
 		else if (t == SpecialPower.SpecialType.Ranged)
 			return ranged;
-		else if (t == SpecialPower.SpecialType.Heart)
+		else if (t == SpecialPower.SpecialType.Health)
 			return heart;
 		else if (t == SpecialPower.SpecialType.Will)
 			return will;

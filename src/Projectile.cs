@@ -73,7 +73,7 @@ public abstract class Projectile: MonoBehaviour {
         }
     }
 
-    public void Activate(Vector3 startPosition, CharacterStateControl source, CharacterStateControl target, int damage, string damageUIPrefix, float delay = 0.0f, int reflectionCount = Projectile.totalReflectionsAllowed) {
+    public void Activate(Vector3 startPosition, CharacterStateControl source, CharacterStateControl target, int damage, string damageUIPrefix = "", float delay = 0.0f, int reflectionCount = Projectile.totalReflectionsAllowed) {
         Activate(startPosition, source, target.characterFieldElement, damage, damageUIPrefix, delay, reflectionCount);
     }
 

@@ -13,7 +13,7 @@ public class ProjectileLaser : Projectile {
     }
 
     protected override IEnumerator MoveToTarget(Vector3 startPosition, CharacterStateControl source, FieldElement target, int damage, string damageUIPrefix) {
-        this.laserRender.Activate(startPosition, GetAttackPositionFromFieldElement(target));
+        this.laserRender.Activate(startPosition, GetAttackPositionFromFieldElement(target), 0f, null);
 
         // Wait one frame so the renderer can start before isComplete is polled.
         yield return null;

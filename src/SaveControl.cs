@@ -139,7 +139,7 @@ public class SaveControl : MonoBehaviour {
         else
         {
 			//init new structure
-			RCPlayerPrefs temp = RCPlayerPrefs.getInstance();
+			RCPlayerPrefs.RCPlayerPrefsData temp = RCPlayerPrefs.getInstance();
 		}
     }
 

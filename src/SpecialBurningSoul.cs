@@ -86,7 +86,7 @@ public class SpecialBurningSoul : SpecialPower
 		yield return new WaitForSeconds(0.25f);
 		
 		// Activate the special power FX and audio
-		characterStateController.characterModelRef.ShowSpecialPowerFX(showArrivedFX: true, checkEvade: true);
+		characterStateController.characterModelRef.ShowSpecialPowerFX(true, true);
 		yield return new WaitForSeconds(0.5f);
 		
 		// Activate the shield activate FX.

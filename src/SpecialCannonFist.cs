@@ -103,7 +103,7 @@ public class SpecialCannonFist : SpecialPowerSelectUnit
 		yield return new WaitForSeconds(0.25f);
 		
 		// Activate the special power FX and audio
-		characterStateController.characterModelRef.ShowSpecialPowerFX(showArrivedFX: true, checkEvade: false);
+		characterStateController.characterModelRef.ShowSpecialPowerFX(true, false);
 		DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("DocAttackChargeHeavy");
 		yield return new WaitForSeconds(0.5f);
 		

@@ -65,7 +65,7 @@ public class SpecialHack : SpecialPowerSelectUnit
 			// Health is zeroed before the kill call so the target is dead regardless of how it was
 			// damaged.
 			jegate.SetHealth(0);
-			jegate.KillCharacter(characterStateController, characterStateController.characterModelRef.transform.position);
+			jegate.KillCharacter(characterStateController, characterStateController.characterModelRef.transform.position, SpecialDeathType.None);
 			
 			// Once all four conversations have played, later hacks just kill the target without
 			// dialogue.

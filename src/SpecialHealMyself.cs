@@ -92,7 +92,7 @@ public class SpecialHealMyself : SpecialPower
 			MasterAudio.PlaySound(sfxDoEffect, 1f, null, sfxDoEffectDelay);
 		}
 		yield return new WaitForSeconds(0.25f);
-		characterStateController.characterModelRef.ShowSpecialPowerFX(isActive: true, true);
+		characterStateController.characterModelRef.ShowSpecialPowerFX(true, true);
 		yield return new WaitForSeconds(0.5f);
 		int healingAmount = GetHealingAmount();
 		// Overflow past the cap; for example current 18, heal 5, max 20 gives 3, so only 2 is

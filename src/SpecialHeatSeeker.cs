@@ -168,7 +168,7 @@ public class SpecialHeatSeeker : SpecialPower
 				float yDistance = (y.GetLocator().transform.position - characterStateController.characterModelRef.transform.position).sqrMagnitude;
 				return xDistance.CompareTo(yDistance);
 			});
-			HideUI(instant: true);
+			HideUI(true);
 			// Used only to aim the weapon and attack animation; a list with no character at all
 			// would leave this null.
 			CharacterStateControl firstCharacterInFieldElements = GetFirstCharacterInFieldElements(sortedHotElements);

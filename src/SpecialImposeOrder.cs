@@ -53,7 +53,7 @@ public class SpecialImposeOrder : SpecialPower
 		yield return new WaitForSeconds(0.75f);
 		isActive = true;
 		ShowArrows(up: true, down: true, left: true, right: true);
-		HideUI(instant: true);
+		HideUI(true);
 		FieldElementTracker component = characterStateController.GetComponent<FieldElementTracker>();
 		if ((bool)component)
 		{

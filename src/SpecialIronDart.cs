@@ -57,7 +57,7 @@ public class SpecialIronDart : SpecialPowerSelectUnit
 	protected override IEnumerator PowerAction()
 	{
 		yield return new WaitForSeconds(0.25f);
-		characterStateController.characterModelRef.ShowSpecialPowerFX(isActive: true, false);
+		characterStateController.characterModelRef.ShowSpecialPowerFX(true, false);
 		yield return new WaitForSeconds(0.5f);
 		characterStateController.characterModelRef.AttackInit(targetCharacter.characterModelRef);
 		yield return new WaitForSeconds(0.4f);

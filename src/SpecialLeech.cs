@@ -33,7 +33,7 @@ public class SpecialLeech : SpecialPowerSelectUnit {
 		
 		if(characterStateController.characterModelRef is PlayerSeven) {
 			PlayerSeven playerSeven = characterStateController.characterModelRef as PlayerSeven;
-			yield return StartCoroutine(playerSeven.ShowLeechFX(targetCharacter.characterModelRef));
+			yield return StartCoroutine(playerSeven.ShowLeechFX(targetCharacter.characterModelRef, 0.75f));
 		}
 		else {
 			Debug.LogWarning("This script currently expects the characterStateController to be Seven...");

@@ -209,7 +209,7 @@ public class SpecialLuckyShot : SpecialPowerSelectUnit
 					numMedCoinsToSpawn++;
 					numJusticeTospawn++;
 				}
-				else if (specialType == SpecialPower.SpecialType.Outlaw)
+				else if (specialType == SpecialPower.SpecialType.Health)
 				{
 					numHealthToSpawn += 2;
 				}
@@ -261,7 +261,7 @@ public class SpecialLuckyShot : SpecialPowerSelectUnit
 					numMedCoinsToSpawn ++;
 					numLargeCoinsToSpawn += 2;
 				}
-				else if (specialType2 == SpecialPower.SpecialType.Outlaw)
+				else if (specialType2 == SpecialPower.SpecialType.Health)
 				{
 					numHealthToSpawn += 3;
 					numMedCoinsToSpawn += 2;
@@ -279,7 +279,7 @@ public class SpecialLuckyShot : SpecialPowerSelectUnit
 				Debug.LogError("LuckyShot - ThreePair result but not 1 entry in resultsTypes list.");
 			}
 		}
-		else if (resultType == UISlotWheelControl.Result.FourOfAKind || resultType == UISlotWheelControl.Result.FiveOfAKind)
+		else if (resultType == UISlotWheelControl.Result.FourOfAKind || resultType == UISlotWheelControl.Result.Jackpot)
 		{
 			if (UISlotWheelControl.instance.resultsTypes.Count == 1)
 			{
@@ -298,7 +298,7 @@ public class SpecialLuckyShot : SpecialPowerSelectUnit
 					numHealthToSpawn++;
 					effectsAddWolf.Add(PersistentStateControl.PersistentEffectType.Focus);
 				}
-				else if (value == SpecialPower.SpecialType.Outlaw)
+				else if (value == SpecialPower.SpecialType.Health)
 				{
 					shouldHealWolf = true;
 					numHealthToSpawn += 4;

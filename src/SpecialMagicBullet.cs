@@ -143,7 +143,7 @@ public class SpecialMagicBullet : SpecialPower
 		SpecialPower.SpecialType spinResultTileType = UISlotWheelControl.instance.spinResultTileType;
 		int numTiles = 0;
 		List<PersistentStateControl.PersistentEffectType> effects = new List<PersistentStateControl.PersistentEffectType>();
-		if (spinResultTileType == SpecialPower.SpecialType.Outlaw)
+		if (spinResultTileType == SpecialPower.SpecialType.Health)
 		{
 			effects.Add(PersistentStateControl.PersistentEffectType.Poison);
 		}

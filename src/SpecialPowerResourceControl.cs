@@ -264,7 +264,7 @@ public class SpecialPowerResourceControl : MonoBehaviour
 	{
 		if(powerType == SpecialPower.SpecialType.Ranged) { return colRanged; }
 		if(powerType == SpecialPower.SpecialType.Melee) { return colMelee; }
-		if(powerType == SpecialPower.SpecialType.Heart) { return colHeart; }
+		if(powerType == SpecialPower.SpecialType.Health) { return colHeart; }
 		if(powerType == SpecialPower.SpecialType.Will) { return colWill; }
 		if(powerType == SpecialPower.SpecialType.Justice) { return colJustice; }
 	

@@ -130,7 +130,7 @@ public class SpecialPsychicScream : SpecialPower
             // Hits start in parallel without waiting; the fixed 2.5 s wait at the end stands in
             // for their completion.
             StartCoroutine(inRangeCharacters[ii].ReceiveDamage(this, characterStateController.characterModelRef.transform.position, GetDamage(inRangeCharacters[ii].characterRace), "", 
-                                                               isKnockbackAttack: false, isFlinchAttack: false, hideDamageText: true, useDamageIgnoreKnockback: true, droneEffects: stunEffectSetup));
+                                                               false, false, true, true, stunEffectSetup));
 		}
 		
 		yield return new WaitForSeconds(2.5f);

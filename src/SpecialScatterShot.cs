@@ -182,7 +182,7 @@ public class SpecialScatterShot : SpecialPowerSelectUnit
             damageTriggers.Clear();
         }
 
-        characterStateController.characterModelRef.ShowSpecialPowerFX(true, showHitFX: false);
+        characterStateController.characterModelRef.ShowSpecialPowerFX(true, false);
         yield return new WaitForSeconds(0.5f);
         characterStateController.characterModelRef.AttackInit(targetCharacter.characterModelRef);
 
@@ -212,7 +212,7 @@ public class SpecialScatterShot : SpecialPowerSelectUnit
                     impactFX.Activate();
                 }
 
-                StartCoroutine(attackTargets[i].ReceiveDamage(characterStateController.weapon, characterStateController.characterModelRef.transform.position, damage, "", triggerDeath: true, pushed: true, firedUpon: true, fullDamageHit: true, null));
+                StartCoroutine(attackTargets[i].ReceiveDamage(characterStateController.weapon, characterStateController.characterModelRef.transform.position, damage, "", true, true, true, true, null));
             }
         }
         // Cleared so a later activation cannot damage targets from this one.

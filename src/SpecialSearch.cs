@@ -32,7 +32,7 @@ public class SpecialSearch : SpecialPowerSelectUnit
             characterStateController.characterModelRef.SetRotationFromLookDirection(toTargetDir);
         }
 
-        characterStateController.characterModelRef.ShowSpecialPowerFX(true, showHitFX: true);
+        characterStateController.characterModelRef.ShowSpecialPowerFX(true, true);
         yield return new WaitForSeconds(0.5f);
 
         yield return new WaitForSeconds(0.7f);

@@ -34,7 +34,7 @@ public class SpecialSedate : SpecialPowerSelectUnit
             characterStateController.characterModelRef.SetRotationFromLookDirection(toTargetDir);
         }
 
-        characterStateController.characterModelRef.ShowSpecialPowerFX(true, showHitFX: true);
+        characterStateController.characterModelRef.ShowSpecialPowerFX(true, true);
         yield return new WaitForSeconds(0.5f);
 
         sedateFX.transform.position = characterStateController.characterModelRef.transform.position;

@@ -212,7 +212,7 @@ public class SpecialSeismicBlast : SpecialPower
 								}
 								else
                                 {
-									UIPowerInfoSwipe.instance.ActivateOnCharacter( hostileCharacter.characterModelRef, I2.Loc.ScriptLocalization.Combat.Immune, doNotOverrideText: false );
+									UIPowerInfoSwipe.instance.ActivateOnCharacter( hostileCharacter.characterModelRef, I2.Loc.ScriptLocalization.Combat.Immune, false );
 								}
 							}
 

@@ -128,7 +128,7 @@ public class SpecialSevenFoldStrike : SpecialPowerSelectUnit
 			int damage = numHostiles == 1 ? highestDamage : Mathf.CeilToInt( Mathf.Lerp( lowestDamage, highestDamage, t ) );
 			// grab random neighboring tile
 			CharacterStateControl hostileCharacter = allHostiles[ i ];
-			List<FieldElement> neighboringTiles = GameField.instance.GetCustomGridAsListForPickups( hostileCharacter.characterFieldElement );
+			List<FieldElement> neighboringTiles = GameField.instance.GetCustomGridAsListForPickups( hostileCharacter.characterFieldElement, 1 );
 			// A target with no free neighbouring tile is skipped, with no damage, but still costs
 			// the 0.25 second pause.
 			if( neighboringTiles != null && neighboringTiles.Count > 0 )

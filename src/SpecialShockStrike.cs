@@ -52,7 +52,7 @@ public class SpecialShockStrike : SpecialPower
 	{
 		if( isActive )
 		{
-			UIPowerInfoSwipe.instance.ActivateOnCharacter( characterStateController.characterModelRef, GetPowerName().ToUpper(), doNotOverrideText: false );
+			UIPowerInfoSwipe.instance.ActivateOnCharacter( characterStateController.characterModelRef, GetPowerName().ToUpper(), false );
 		}
 
 		yield break;

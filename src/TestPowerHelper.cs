@@ -36,7 +36,7 @@ public class TestPowerHelper : MonoBehaviour
 		}
 		pressedOnce = true;
 
-		var resourcePath = SpecialPowerResourceControl.instance.GetPowerResourcePaths(playerType);
+		var resourcePath = SpecialPowerResourceControl.instance.GetPowerResourcePaths(playerType, false);
 
 		for (int i = 0; i < 4; i++)
 		{

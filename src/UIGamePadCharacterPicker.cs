@@ -164,7 +164,7 @@ public class UIGamePadCharacterPicker : UITransition
             {
                 this.inputTimer = INPUT_INTERVAL;
 
-                FieldElement fe = this.currentFieldElementForSelectLocation.GetBestNeighbourByDirection(dir);
+                FieldElement fe = this.currentFieldElementForSelectLocation.GetBestNeighbourByDirection(dir, false);
                 // Occupied tiles are skipped. The cursor stays put rather than jumping past a
                 // unit.
                 if (fe && fe.GetCharacter() == null)

@@ -78,7 +78,7 @@ public class UISpecialInfo : UITransition {
 	private IEnumerator ActivateAtEndOfFrameRoutine(string infoString, float forSeconds, Position position = Position.Bottom){
 		yield return new WaitForEndOfFrame ();
 		// Skips the hint if the level ended during the frame.
-		if (MasterControl.instance.currLevelControl.CheckLevelStatus () == LevelControl.GameResult.inProgress) {
+		if (MasterControl.instance.currLevelControl.CheckLevelStatus () == LevelControl.LevelStatus.Playing) {
 			ActivateThenHide (infoString, forSeconds, position);
 		}
 	}

@@ -295,7 +295,7 @@ public class UITransitionOptions : UITransition
 
         // AR placement is allowed only outside tutorials. Otherwise the help pop-up shows a
         // message and the panel stays open.
-        if(TutorialControl.instance.currentState == TutorialControl.State.NONE)
+        if(TutorialControl.instance.currentState == TutorialControl.TutorialState.DISABLED)
         {
             SaveControl.SetMusicVolume(musicSlider.value);
             SaveControl.SetAudioVolume(audioSlider.value);

@@ -309,7 +309,7 @@ public abstract class Weapon : MonoBehaviour {
 
 
 
-   public virtual void CharacterAttackInit(CharacterStateControl targetCharacter, int damage, string damageUIPrefix) {
+   public virtual void CharacterAttackInit(CharacterStateControl targetCharacter, int damage, string damageUIPrefix = "") {
 
       if (weaponRender) {
 

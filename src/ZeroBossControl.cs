@@ -380,7 +380,7 @@ public class ZeroBossControl : EnemyStateControl
         {
             // The path's first element is taken to be the current tile and dropped; a path of
             // fewer than two elements means no step is needed, so normal movement is used instead.
-            movementPath = enemyPathFinder.GenerateMoveToTaggedElement( "Recharge" );
+            movementPath = enemyPathFinder.GenerateMoveToTaggedElement( "Recharge", true );
             if (movementPath.Count >= 2)
             {
                 movementPath.RemoveAt( 0 );
@@ -511,7 +511,7 @@ public class ZeroBossControl : EnemyStateControl
     void ChargingUnplugged()
     {
         chargeStatus = ChargeStatus.Unplugged;
-        ((Zero)characterModelRef).SetAbsorbEnergyFalse();
+        ((Zero)characterModelRef).SetAbsorbEnergyFalse(true);
     }
 
     public override IEnumerator ReceiveDamage(MonoBehaviour damageSource, Vector3 positionOfEnemy, int damage, string uiPrefex = "", bool rotateTowardsDamageDealer = true, bool useArmour = true, bool showUIInfo = true, bool showDamageAnimations = true, PersistentEffectSetupData[] optionalEffects = null, bool ignoreDifficultyAdjustment = false)

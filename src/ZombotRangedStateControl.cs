@@ -174,11 +174,11 @@ public class ZombotRangedStateControl : EnemyStateControl
         // impact delay has passed.
         numActionsRemainThisTurn--;
 
-        characterModelRef.AttackInit();
+        characterModelRef.AttackInit(null);
 
         if (weapon)
         {
-            weapon.CharacterAttackInit(null);
+            weapon.CharacterAttackInit(null, 0, "");
         }
 
         // Holds State.Attack for the weapon's impact delay; the movement branch skips pathing

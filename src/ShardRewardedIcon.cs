@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+// One shard colour on the end-of-mission reward panel, with the number of shards of that colour picked up.
+public class ShardRewardedIcon : MonoBehaviour
+{
+	public Gem.GemColour col;
+	public Text amountLabel;
+
+	public void SetAmount(int amount)
+	{
+		amountLabel.text = amount.ToString();
+	}
+}

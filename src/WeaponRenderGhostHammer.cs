@@ -1,0 +1,5 @@
+// The ghost hammer's gun: GhostHammer.SetupMortar finds it by this type and moves it onto the
+// mortar mount before the mortar replaces it.
+public class WeaponRenderGhostHammer : WeaponRender
+{
+}
