@@ -15,16 +15,25 @@ public static class Scenes
 		{ "Start", "TitleScreen" },
 	};
 
+	// Inspector values of a scene's start class that are not object references.
+	static readonly Dictionary<string, string> inspectorValues = new Dictionary<string, string>
+	{
+		{ "SplashScreen.SteamManagerPrefabResource", "SteamManager" },
+	};
+
 	public static string Start(string scene)
 	{
 		string name;
-		if (!startClasses.TryGetValue(scene, out name)) return "no start class here";
+		if (scene == "Prologue" || scene.StartsWith("CutScene-")) name = "CutsceneSceneController";
+		else if (!startClasses.TryGetValue(scene, out name)) return "no start class here";
 		Type type = Type.GetType(name + ", Game");
 		if (type == null) return name + " is not in the build";
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
 		Component c = go.AddComponent(type);
 		Bind(c);
+		foreach (KeyValuePair<string, string> v in inspectorValues)
+			if (v.Key.StartsWith(name + ".")) type.GetField(v.Key.Substring(name.Length + 1)).SetValue(c, v.Value);
 		go.SetActive(true);
 		return name;
 	}
@@ -41,13 +50,23 @@ public static class Scenes
 			}
 	}
 
+	// An abstract bound type gets the first concrete class of it (by name).
+	static Type Concrete(Type type)
+	{
+		if (!type.IsAbstract) return type;
+		List<Type> found = new List<Type>();
+		foreach (Type t in type.Assembly.GetTypes()) if (!t.IsAbstract && type.IsAssignableFrom(t)) found.Add(t);
+		found.Sort((a, b) => string.CompareOrdinal(a.Name, b.Name));
+		return found[0];
+	}
+
 	static UnityEngine.Object Placeholder(Type type, string name)
 	{
 		if (type == typeof(GameObject)) return new GameObject(name);
 		if (typeof(Component).IsAssignableFrom(type))
 		{
 			GameObject go = new GameObject(name);
-			return type == typeof(Transform) ? go.transform : go.AddComponent(type);
+			return type == typeof(Transform) ? go.transform : go.AddComponent(Concrete(type));
 		}
 		return Resources.Load(name, type);
 	}
