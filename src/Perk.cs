@@ -231,12 +231,13 @@ public class Perk : MonoBehaviour
     }
 
     /// <summary>
-    /// Run once per node before any use. Each call adds Clicked to clickEvents again, so a second
-    /// call would make one click fire PerkClicked twice.
+    /// Run before any use, and again when the tree is rebuilt (talent reset); Clicked stays
+    /// subscribed once.
     /// </summary>
     public virtual void Init(PerkControl perkControl)
 	{
 		this.perkControl = perkControl;
+		buttonSimpleAnim.clickEvents -= this.Clicked;
 		buttonSimpleAnim.clickEvents += this.Clicked;
         imageBackgroundSelected.enabled = false;
 

@@ -3,6 +3,8 @@ namespace UnityEngine
 {
 	public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
 
+	// As in the engine, a particle system always comes with its renderer.
+	[RequireComponent(typeof(ParticleSystemRenderer))]
 	public class ParticleSystem : Component
 	{
 		public struct MinMaxCurve

@@ -1,0 +1,171 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class GemTests
+{
+	static Recipe NewRecipe(string gem, params (Gem.GemColour, int)[] shards)
+	{
+		Recipe r = new Recipe();
+		r.gemResourceName = gem;
+		r.ingredients = shards.Select(s => new Recipe.Ingredient { color = s.Item1, amount = s.Item2 }).ToArray();
+		return r;
+	}
+
+	// The refinery as the map's refinery button opens it: the switcher's refinery keeper, then the crafting screen.
+	static UIGemCrafting2 OpenRefinery()
+	{
+		ShopScene.Make<UIGemCraftingResult2>();
+		ShopScene.Make<UIItemInventory>();
+		ShopScene.Make<UITransitionGemRefundConfirm>();
+		ShopScene.Make<UITransitionGemRefundResult>();
+		ShopScene.Make<UITransitionGemRefund>();
+		UIGemCrafting2 crafting = ShopScene.Make<UIGemCrafting2>(c =>
+		{
+			c.recipes = new[] { NewRecipe("RedDamageGem", (Gem.GemColour.Red, 5)), NewRecipe("BlueVitalityGem", (Gem.GemColour.Blue, 3), (Gem.GemColour.Red, 2)) };
+			c.uiRecipeTemplate = ShopScene.Make<UIRecipe>(r => r.refineButton = ShopScene.Make<UIButtonSimpleTintSwap>(null, r.transform), c.transform);
+			c.gemMeltdownButton = ShopScene.Make<UIButtonSimpleTintSwap>(b => ShopScene.Make<ParticleSystem>(null, ShopScene.Make<ShopIconFX>(null, b.transform).transform), c.transform);
+		});
+		Play.Frames(1);
+		UITransitionCharacterSwitcher.instance.ActivateSpecialCase(UITransitionCharacterSwitcher.SpecialCaseCharacter.ServitorRefinery, UITransitionCharacterSwitcher.CharacterBackground.Justice);
+		ShopScene.Call(crafting, "Activate");
+		Play.Frames(30);
+		return crafting;
+	}
+
+	static UIRecipe Row(string gem)
+	{
+		System.Reflection.FieldInfo recipe = typeof(UIRecipe).GetField("recipeRef", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		return Object.FindObjectsOfType<UIRecipe>().Single(r => recipe.GetValue(r) is Recipe x && x.gemResourceName == gem);
+	}
+
+	static int Held(string gem)
+	{
+		int n;
+		return SaveControl.instance.GetCraftedItemsInInventory().TryGetValue(gem, out n) ? n : 0;
+	}
+
+	[Fact]
+	public void RefiningAGemSpendsItsShardsAndShowsTheGemMade()
+	{
+		ShopScene.NewMap(PlayerType.Rose);
+		SaveControl.instance.AddGemShards(Gem.GemColour.Red, 7);
+		OpenRefinery();
+		ShopScene.Click(Row("RedDamageGem").refineButton);
+		Play.Frames(30);
+		Assert.Equal(2, SaveControl.instance.GetGemShards(Gem.GemColour.Red));
+		Assert.Equal(1, Held("RedDamageGem"));
+		Assert.True(UIGemCraftingResult2.instance.isActivated);
+
+		ShopScene.Click(UIGemCraftingResult2.instance.okButton);
+		Play.Frames(30);
+		Assert.False(UIGemCraftingResult2.instance.isActivated);
+		Assert.False(Row("RedDamageGem").refineButton.interactable);
+	}
+
+	// The info hub as the map's info button opens it, then its weapons tab; Rose holds a two-socket blade and a red gem.
+	static UIWeaponInfo OpenWeaponsTab()
+	{
+		ShopScene.NewMap(PlayerType.Rose);
+		SaveControl.instance.SetWeaponSocketsEnabled(true, false);
+		SaveControl.instance.AddWeapon(new WeaponInfo(Resources.Load<Weapon>("Prefabs/WeaponObjects/RoseHarmonyBlade")), PlayerType.Rose);
+		SaveControl.instance.SetEquippedWeapon(PlayerType.Rose, "RoseHarmonyBlade");
+		SaveControl.instance.AddCraftedItem("RedDamageGem");
+		ShopScene.Make<UITransitionUnavailable>();
+		ShopScene.Make<UIItemInventory>();
+		UIWeaponInfo info = ShopScene.Make<UIWeaponInfo>(w =>
+		{
+			w.itemSockets = new[] { ShopScene.Make<UIItemSocket>(null, w.transform), ShopScene.Make<UIItemSocket>(null, w.transform) };
+			w.weaponGemEffects = new[] { ShopScene.Make<UnityEngine.UI.Text>(null, w.transform), ShopScene.Make<UnityEngine.UI.Text>(null, w.transform) };
+			w.weaponGemEffectBackgrounds = new[] { ShopScene.Make<UnityEngine.UI.Image>(null, w.transform), ShopScene.Make<UnityEngine.UI.Image>(null, w.transform) };
+			w.referenceWeapon = ShopScene.Make<UIWeapon>(null, w.transform).gameObject;
+			w.referenceWeapon.SetActive(false);
+		});
+		ShopScene.Make<UIInfoNavBar>();
+		Play.Frames(1);
+		UITransitionCharacterSwitcher.instance.Activate(PlayerType.Undefined, true, UITransitionCharacterSwitcher.CharacterBackground.General);
+		UIInfoNavBar.instance.Activate(UIInfoNavBar.Button.General);
+		Play.Frames(30);
+		ShopScene.Click(UIInfoNavBar.instance.weaponsButton);
+		Play.Frames(30);
+		return info;
+	}
+
+	static List<string> SocketedGems()
+	{
+		return SaveControl.instance.GetWeaponInfoFor(PlayerType.Rose, "RoseHarmonyBlade").itemIDs;
+	}
+
+	[Fact]
+	public void AGemPickedFromTheInventoryGoesIntoTheClickedSocketAndComesBackOut()
+	{
+		UIWeaponInfo info = OpenWeaponsTab();
+		Assert.True(info.isActivated);
+		info.itemSockets[0].Click();
+		Play.Frames(30);
+		Assert.True(UIItemInventory.instance.isActivated);
+		Object.FindObjectsOfType<UIItem>().Single(i => i.gameObject.activeInHierarchy && i.itemRef && i.itemRef.name == "RedDamageGem").Click();
+		Play.Frames(60);
+		Assert.Equal(new[] { "RedDamageGem" }, SocketedGems());
+		Assert.Equal(0, Held("RedDamageGem"));
+		Assert.False(UIItemInventory.instance.isActivated);
+
+		info.itemSockets[0].Click();
+		Play.Frames(30);
+		Assert.Empty(SocketedGems());
+		ShopScene.Click(UITransitionCharacterSwitcher.instance.backButton);
+		Play.Frames(30);
+		Assert.Equal(1, Held("RedDamageGem"));
+	}
+
+	static void Meltdown(string gem)
+	{
+		ShopScene.Click(UIGemCrafting2.instance.gemMeltdownButton);
+		Play.Frames(30);
+		Object.FindObjectsOfType<UIItem>().Single(i => i.gameObject.activeInHierarchy && i.itemRef && i.itemRef.name == gem).Click();
+		Play.Frames(30);
+	}
+
+	[Fact]
+	public void MeltingAGemDownCostsCreditsAndGivesItsShardsBack()
+	{
+		ShopScene.NewMap(PlayerType.Rose);
+		SaveControl.instance.SetGemMeltdownUnlocked(true);
+		SaveControl.instance.SetMoney(600);
+		SaveControl.instance.AddCraftedItem("BlueVitalityGem");
+		OpenRefinery();
+		Meltdown("BlueVitalityGem");
+		ShopScene.Click(UITransitionGemRefundConfirm.instance.buttonYes);
+		Play.Frames(60);
+		ShopScene.Click(UITransitionGemRefundResult.instance.buttonOK);
+		Play.Frames(60);
+		Assert.Equal(100, SaveControl.instance.GetMoney());
+		Assert.Equal(0, Held("BlueVitalityGem"));
+		Assert.Equal(3, SaveControl.instance.GetGemShards(Gem.GemColour.Blue));
+		Assert.Equal(2, SaveControl.instance.GetGemShards(Gem.GemColour.Red));
+	}
+
+	[Fact]
+	public void RefiningNeedsEveryShardOfTheRecipeAndMeltdownNeedsTheCredits()
+	{
+		ShopScene.NewMap(PlayerType.Rose);
+		SaveControl.instance.SetGemMeltdownUnlocked(true);
+		SaveControl.instance.SetMoney(499);
+		SaveControl.instance.AddGemShards(Gem.GemColour.Blue, 3);
+		SaveControl.instance.AddGemShards(Gem.GemColour.Red, 1);
+		SaveControl.instance.AddCraftedItem("RedDamageGem");
+		OpenRefinery();
+		ShopScene.Click(Row("BlueVitalityGem").refineButton);
+		Play.Frames(30);
+		Assert.Equal(0, Held("BlueVitalityGem"));
+		Assert.Equal(3, SaveControl.instance.GetGemShards(Gem.GemColour.Blue));
+		Assert.False(UIGemCraftingResult2.instance.isActivated);
+
+		Meltdown("RedDamageGem");
+		Assert.False(UITransitionGemRefundConfirm.instance.isActivated);
+		Assert.Equal(1, Held("RedDamageGem"));
+		Assert.Equal(499, SaveControl.instance.GetMoney());
+		Assert.Equal(1, SaveControl.instance.GetGemShards(Gem.GemColour.Red));
+	}
+}
