@@ -13,6 +13,7 @@ public static class Scenes
 		{ "Splash", "SplashScreen" },
 		{ "LoadingScene", "LoadingSceneController" },
 		{ "Start", "TitleScreen" },
+		{ "Puzzle", "MasterControl" },
 	};
 
 	// Inspector values of a scene's start class that are not object references.
@@ -50,13 +51,15 @@ public static class Scenes
 			}
 	}
 
-	// An abstract bound type gets the first concrete class of it (by name).
+	// An abstract bound type gets its plainest concrete class: the one with the fewest fields (then by name).
 	static Type Concrete(Type type)
 	{
 		if (!type.IsAbstract) return type;
 		List<Type> found = new List<Type>();
 		foreach (Type t in type.Assembly.GetTypes()) if (!t.IsAbstract && type.IsAssignableFrom(t)) found.Add(t);
-		found.Sort((a, b) => string.CompareOrdinal(a.Name, b.Name));
+		BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+		found.Sort((a, b) => a.GetFields(all).Length != b.GetFields(all).Length
+			? a.GetFields(all).Length - b.GetFields(all).Length : string.CompareOrdinal(a.Name, b.Name));
 		return found[0];
 	}
 

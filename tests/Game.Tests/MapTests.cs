@@ -1,0 +1,215 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+// The Map scene for tests (others may use it): no scene file exists here, so when the program asks for "Map" its scene
+// objects are made the way the host makes a start class (blank placeholders for unassigned references), then
+// MapMasterControl (without a placeholder chapterSequence: its Awake sets it), which swaps in the chapter group.
+public static class MapScene
+{
+	// A new program that loads "Map" for the chapter the way the program does (through the loading scene).
+	public static void Open(Chapter chapter, Func<bool> done = null)
+	{
+		Play.NewProgram();
+		SessionSettings.instance.currentChapter = chapter;
+		UITransitionLevelLoad.instance.Activate("Map");
+		Start(done);
+	}
+
+	// Runs until the program asks for "Map", sets the scene up, then runs until done (default: the map is idle).
+	public static void Start(Func<bool> done = null)
+	{
+		Play.Until(() => Engine.requestedScene == "Map");
+		Engine.requestedScene = null;
+		Make<DialogueSpawner>();
+		Make<UITransitionMap>(m => m.newLocationFXPool = Make<TriggerPool>(p => p.triggerTemplate = Make<TriggerStandard>()));
+		Make<UITransitionMapNavigation>();
+		Make<UIPartyConversation>();
+		Make<UITransitionMapIconPickerGamepad>();
+		Make<UITransitionMapMissionSummary>(s =>
+		{
+			s.objectives = Many(3, () => Make<Text>()); s.tokens = Many(3, () => Make<TriggerStandard>());
+			s.tokenImages = Many(3, () => Make<Image>()); s.tokenNotCompletedImages = Many(3, () => Make<Image>());
+			s.gemShardsController = Make<UIGemShardPreviewController>(g => Make<UIGemShardPreview>(red => { red.col = Gem.GemColour.Red; red.transform.SetParent(g.transform); }));
+		});
+		Make<UITransitionMapSelectParty>(p =>
+		{
+			p.selectableCharacterIcons = Many(4, () => Make<UIMapSelectPartyIcon>()); p.finalPartyIcons = Many(3, () => Make<UIMapSelectPartyIcon>());
+			p.layoutHelpers = Many(4, () => new GameObject("layoutHelper")); p.beginButton = Make<UIButtonOutlineColor>();
+		});
+		new GameObject("MapMasterControl").AddComponent<MapMasterControl>();
+		Play.Until(done ?? (() => !DialogueController2.instance.dialoguePlaying && UITransitionMapNavigation.instance.isActivated));
+	}
+
+	static T Make<T>(Action<T> set = null) where T : Component
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		go.SetActive(false);
+		T c = go.AddComponent<T>();
+		if (set != null) set(c);
+		for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.GetValue(c) as UnityEngine.Object == null)
+					f.SetValue(c, Blank(f.FieldType, go.name + "." + f.Name));
+		go.SetActive(true);
+		return c;
+	}
+
+	static UnityEngine.Object Blank(Type type, string name)
+	{
+		if (type == typeof(GameObject)) return new GameObject(name);
+		if (type == typeof(Transform)) return new GameObject(name).transform;
+		if (!typeof(Component).IsAssignableFrom(type)) return Resources.Load(name, type);
+		// A blank button is the plain one (the first by name, UIButtonOpenScene, would load a scene when clicked).
+		if (type == typeof(UIButtonSimple)) type = typeof(UIButtonSimpleRaw);
+		else if (type.IsAbstract) type = Array.Find(type.Assembly.GetTypes(), t => !t.IsAbstract && type.IsAssignableFrom(t));
+		return new GameObject(name).AddComponent(type);
+	}
+
+	static T[] Many<T>(int n, Func<T> make)
+	{
+		T[] a = new T[n];
+		for (int i = 0; i < n; i++) a[i] = make();
+		return a;
+	}
+
+	public static void Click(Component button)
+	{
+		ExecuteEvents.Execute(button.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
+	}
+
+	public static T Named<T>(string name) where T : Component
+	{
+		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), c => c.name == name);
+	}
+}
+
+public class MapTests
+{
+	static void OpenMap(Chapter chapter) { MapScene.Open(chapter); }
+	static void Click(Component button) { MapScene.Click(button); }
+	static T Named<T>(string name) where T : Component { return MapScene.Named<T>(name); }
+
+	[Fact]
+	public void TheChapterMapPlaysItsIntroThenShowsTheFirstMissionOnly()
+	{
+		MapScene.Open(Chapter.Chapter1, () => DialogueController2.instance.dialoguePlaying);
+		Assert.False(Named<MapLocation>("Docks").buttonMainMission.gameObject.activeSelf);
+		Play.Until(() => !DialogueController2.instance.dialoguePlaying && UITransitionMapNavigation.instance.isActivated);
+		Assert.Equal("Evac Settlement", UITransitionMapNavigation.instance.locationText.text);
+		Assert.True(SaveControl.instance.GetMapActivityComplete(Named<MapActivity>("Ch1-Intro")));
+		Play.Frames(120);
+		Assert.True(Named<MapLocation>("Docks").buttonMainMission.gameObject.activeSelf);
+		Assert.False(Named<MapLocation>("Market").buttonMainMission.gameObject.activeSelf);
+	}
+
+	// Clicks the location's mission, then Begin on the briefing; runs until the mission scene is asked for.
+	static void LaunchMission(string location)
+	{
+		Click(Named<MapLocation>(location).buttonMainMission);
+		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
+		Click(UITransitionMapMissionSummary.instance.beginButton);
+		Play.Until(() => Engine.requestedScene == "Puzzle");
+		Engine.requestedScene = null;
+	}
+
+	// The mission is won: the victory saves its completion (MasterControl.SaveLevelCompleted) and loads the map.
+	static void WinMissionAndReturn(string level, Func<bool> done = null)
+	{
+		SaveControl.instance.SetLevelComplete(level, true);
+		UITransitionLevelLoad.instance.Activate("Map");
+		MapScene.Start(done);
+	}
+
+	[Fact]
+	public void PickingAMissionShowsItsBriefingAndBeginLaunchesItWithItsParty()
+	{
+		OpenMap(Chapter.Chapter1);
+		Play.Frames(120);
+		Click(Named<MapLocation>("Docks").buttonMainMission);
+		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
+		Assert.Equal("THE DOCKS", UITransitionMapMissionSummary.instance.missionName.text);
+		Click(UITransitionMapMissionSummary.instance.beginButton);
+		Play.Until(() => Engine.requestedScene == "Puzzle");
+		Assert.Equal("Prefabs/LevelData/Ch1-Mission1", SaveControl.instance.currentLevelControlResource);
+		Assert.Equal(new[] { PlayerType.Rose }, SaveControl.instance.currentLevelRoster);
+		Assert.Equal(new[] { "Docks" }, SaveControl.instance.LoadMapState().activeMapLocations);
+	}
+
+	[Fact]
+	public void AWonMissionOpensTheNextAndTheLastOneCompletesTheChapter()
+	{
+		OpenMap(Chapter.Chapter1);
+		Play.Frames(120);
+		LaunchMission("Docks");
+		WinMissionAndReturn("Ch1-Mission1");
+		Play.Frames(120);
+		Assert.False(Named<MapLocation>("Docks").buttonMainMission.gameObject.activeSelf);
+		Assert.True(Named<MapLocation>("Market").buttonMainMission.gameObject.activeSelf);
+		Assert.False(SaveControl.instance.GetChapterCompletedStory(Chapter.Chapter1));
+
+		LaunchMission("Market");
+		WinMissionAndReturn("Ch1-Mission2", () => Engine.requestedScene == "CutScene-Ch2-0-WorldMap");
+		Assert.True(SaveControl.instance.GetChapterCompletedStory(Chapter.Chapter1));
+		Assert.True(SaveControl.instance.GetChapterUnlocked(Chapter.Chapter2));
+		Assert.Equal(Chapter.Chapter2, SessionSettings.instance.currentChapter);
+	}
+
+	[Fact]
+	public void CancellingTheBriefingGivesTheMapBackAndLaunchesNothing()
+	{
+		OpenMap(Chapter.Chapter1);
+		Play.Frames(120);
+		UIButtonSimpleAnim mission = Named<MapLocation>("Docks").buttonMainMission;
+		Click(mission);
+		Assert.False(mission.interactable);
+		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
+		Click(UITransitionMapMissionSummary.instance.backButton);
+		Play.Frames(60);
+		Assert.False(UITransitionMapMissionSummary.instance.isActivated);
+		Assert.True(mission.interactable);
+		Assert.False(UITransitionLevelLoad.instance.isLoadingLevel);
+		Assert.Equal("", SaveControl.instance.currentLevelControlResource);
+	}
+
+	[Fact]
+	public void TheLastChapterOpensItsOwnGroupAndWithNoNextChapterYetGoesToTheFallbackThenTheCredits()
+	{
+		OpenMap(Chapter.Chapter4);
+		Assert.Equal("Justice Engine", UITransitionMapNavigation.instance.locationText.text);
+		Assert.True(SaveControl.instance.GetChapterUnlocked(Chapter.Chapter4));
+		Assert.True(SaveControl.instance.GetIsPlayerKnownToUser(PlayerType.Seven));
+		Play.Frames(120);
+		LaunchMission("Engine");
+		WinMissionAndReturn("Ch4-Mission1", () => Engine.requestedScene == "Start");
+		Assert.True(SaveControl.instance.GetChapterCompletedStory(Chapter.Chapter4));
+		Assert.False(SaveControl.instance.GetChapterUnlocked(Chapter.Chapter5));
+		Assert.Equal("CutScene-Credits", SessionSettings.instance.sceneToLoadAfterMovie);
+	}
+
+	[Fact]
+	public void WhenThePartyMustBeChosenBeginWaitsUntilItIsFull()
+	{
+		OpenMap(Chapter.Chapter2);
+		Play.Frames(120);
+		Click(Named<MapLocation>("Canals").buttonMainMission);
+		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
+		Click(UITransitionMapMissionSummary.instance.beginButton);
+		UITransitionMapSelectParty party = UITransitionMapSelectParty.instance;
+		Play.Until(() => party.isActivated);
+		Assert.Equal(new[] { PlayerType.Rose, PlayerType.Wolf, PlayerType.Doc }, Array.ConvertAll(party.selectableCharacterIcons, i => i.playerType)[0..3]);
+		Assert.False(party.finalPartyIcons[2].gameObject.activeSelf);
+		Click(party.selectableCharacterIcons[2]);
+		Click(party.beginButton);
+		Play.Frames(30);
+		Assert.True(party.isActivated);
+		Assert.False(UITransitionLevelLoad.instance.isLoadingLevel);
+		Click(party.selectableCharacterIcons[1]);
+		Click(party.beginButton);
+		Play.Until(() => Engine.requestedScene == "Puzzle");
+		Assert.Equal(new[] { PlayerType.Doc, PlayerType.Wolf }, SaveControl.instance.currentLevelRoster);
+	}
+}
