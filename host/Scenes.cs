@@ -22,6 +22,9 @@ public static class Scenes
 		{ "SplashScreen.SteamManagerPrefabResource", "SteamManager" },
 	};
 
+	// Object references whose object the scene holds inactive (an active PAX demo button makes the session a demo).
+	static readonly HashSet<string> inactive = new HashSet<string> { "TitleScreen.paxDemoButton" };
+
 	public static string Start(string scene)
 	{
 		string name;
@@ -47,7 +50,9 @@ public static class Scenes
 			{
 				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
 				if (f.GetValue(c) as UnityEngine.Object != null) continue;
-				f.SetValue(c, Placeholder(f.FieldType, c.name + "." + f.Name));
+				UnityEngine.Object placeholder = Placeholder(f.FieldType, c.name + "." + f.Name);
+				if (inactive.Contains(c.name + "." + f.Name)) ((Component)placeholder).gameObject.SetActive(false);
+				f.SetValue(c, placeholder);
 			}
 	}
 

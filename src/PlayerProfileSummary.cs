@@ -72,7 +72,7 @@ public class PlayerProfileSummary : MonoBehaviour
 			delete();
 			return;
 		}
-		UITransitionTitleConfirmationDialog.instance.Activate("Delete " + profile.name + "?", delete, picker.TakeGamepadFocus);
+		UITransitionTitleConfirmationDialog.instance.Activate(I2.Loc.ScriptLocalization.Start_DeleteConfirm.DeleteAllSaveData, delete, picker.TakeGamepadFocus);
 	}
 
 	static void SetText(Text text, string value)

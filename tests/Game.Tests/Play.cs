@@ -18,6 +18,7 @@ public static class Play
 	{
 		Engine.Reset();
 		RCPlayerPrefs._dataInstance = null;
+		SaveControl.SelectedPlayerProfile = "";
 		if (!keepSave || saveFolder == null) saveFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
 	}

@@ -1,0 +1,336 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The title screen (scene "Start", desktop) and the saves behind it, driven by keys and clicks from the program's start.
+public class TitleTests
+{
+	TitleScreen title;
+	UIPlayerProfile picker;
+	UITitleEnterTextBox nameBox;
+	UIDifficulty difficulty;
+	UITransitionPCMacSettings settings;
+	UITransitionTitleSettings mobileSettings;
+	UITransitionTitleConfirmationDialog confirm;
+	UITransitionTitleDeleteAllDataConfirmation deleteConfirm;
+	UITransitionTitleMessageDialog message;
+	UITransitionTitleMoviePlayer movies;
+
+	// A new start of the program, from the splash to the title scene. The title scene's objects are made the way
+	// the host makes a start class; its release build has the PAX demo button inactive (an active one makes a demo).
+	void StartProgram(bool keepSave = false)
+	{
+		Play.NewProgram(keepSave);
+		SceneManager.LoadScene("Splash");
+		Play.Until(() => Engine.requestedScene == "Start");
+		Engine.requestedScene = null;
+		title = Scene<TitleScreen>(t => t.paxDemoButton = (UIButtonSimple)Button("PaxDemo", typeof(UIButtonSimpleRaw), false));
+		picker = Object.Instantiate(Resources.Load<UIPlayerProfile>("Prefabs/UIObjects/Title/UIPlayerProfile"));
+		picker.titleScreen = title;
+		nameBox = Scene<UITitleEnterTextBox>();
+		difficulty = Scene<UIDifficulty>();
+		settings = Scene<UITransitionPCMacSettings>();
+		settings.audioToggle.onValueChanged.AddListener(settings.AudioEnabled);
+		Scene<UITransitionTitleLanguageSelectDialog>();
+		mobileSettings = Scene<UITransitionTitleSettings>();
+		confirm = Scene<UITransitionTitleConfirmationDialog>();
+		deleteConfirm = Scene<UITransitionTitleDeleteAllDataConfirmation>();
+		message = Scene<UITransitionTitleMessageDialog>();
+		movies = Scene<UITransitionTitleMoviePlayer>(m =>
+		{
+			m.PrologueScene = "CutScene-Ch1-Prologue";
+			m.RoseIntroScene = "CutScene-Ch1-1-RoseIntro";
+			m.WolfIntroScene = "CutScene-Ch1-2-WolfIntro";
+			m.docIntroScene = "CutScene-Ch2-1-DocIntro";
+		});
+		Play.Frames(5);
+	}
+
+	// A scene object: fields set first, then the host's blank placeholder for every other reference; a button is a
+	// plain one on an Image (the host's stand-in for an abstract button, UIButtonOpenScene, would also load a scene).
+	static T Scene<T>(System.Action<T> setup = null) where T : Component
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		go.SetActive(false);
+		T c = go.AddComponent<T>();
+		if (setup != null) setup(c);
+		for (System.Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				if (typeof(UIButtonSimple).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null) f.SetValue(c, Button(f.Name, f.FieldType, true));
+		typeof(Scenes).GetMethod("Bind", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { c });
+		go.SetActive(true);
+		return c;
+	}
+
+	static Component Button(string name, System.Type type, bool active)
+	{
+		GameObject go = new GameObject(name, typeof(Image));
+		go.SetActive(active);
+		return go.AddComponent(type.IsAbstract ? typeof(UIButtonSimpleRaw) : type);
+	}
+
+	static void Click(Component button)
+	{
+		Assert.True(ExecuteEvents.Execute(button.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler), button.name + " is not clickable");
+		Play.Frames(60);
+	}
+
+	static void Press(string button)
+	{
+		Input.SetButton(button, true);
+		Play.Frames(1);
+		Input.SetButton(button, false);
+		Play.Frames(60);
+	}
+
+	static void Type(string text)
+	{
+		foreach (char ch in text)
+		{
+			KeyCode key = (KeyCode)char.ToLowerInvariant(ch);
+			Input.SetKey(KeyCode.LeftShift, char.IsUpper(ch));
+			Input.SetKey(key, true);
+			Play.Frames(1);
+			Input.SetKey(key, false);
+		}
+		Input.SetKey(KeyCode.LeftShift, false);
+	}
+
+	List<PlayerProfileSummary> Listed()
+	{
+		List<PlayerProfileSummary> listed = new List<PlayerProfileSummary>(picker.GetComponentsInChildren<PlayerProfileSummary>());
+		listed.RemoveAll(s => !s.gameObject.activeInHierarchy);
+		return listed;
+	}
+
+	PlayerProfileSummary Listed(string name)
+	{
+		return Listed().Find(s => s.nameText.text == name);
+	}
+
+	void CreateProfile(string name)
+	{
+		Click(picker.GetComponentInChildren<PlayerProfileCreateNew>().createNewButton);
+		Assert.True(nameBox.isActivated);
+		Type(name);
+		Click(nameBox.OkButton);
+	}
+
+	// Press start, pick (or first create) the profile, and wait for the PC menu.
+	void PressStartAndPlay(string name)
+	{
+		Press("Submit");
+		Assert.True(picker.isActivated);
+		if (Listed(name) == null) CreateProfile(name);
+		Click(Listed(name).playButton);
+		Play.Until(() => title.pcMacButtonGroup.interactable);
+	}
+
+	// New game on the PC menu; returns the scene it leads to.
+	string NewGame()
+	{
+		Click(title.pcNewGameButton);
+		if (difficulty.isActivated) Click(difficulty.closeButton);
+		Play.Until(() => Engine.requestedScene != null && Engine.requestedScene != "LoadingScene");
+		return Engine.requestedScene;
+	}
+
+	static Chapter Backdrop(TitleScreen t)
+	{
+		return t.backdropRoot.GetComponentInChildren<StartSceneBackdrop>().chapter;
+	}
+
+	[Fact]
+	public void FirstRunPressStartCreatesAProfileAndNewGameChoosesDifficultyThenPlaysTheStory()
+	{
+		StartProgram();
+		Assert.Equal(Chapter.Chapter1, Backdrop(title));
+		Assert.True(title.textCh1.activeSelf && !title.textCh2.activeSelf);
+
+		Press("Submit");
+		Assert.True(picker.isActivated);
+		Assert.False(picker.buttonBack.gameObject.activeSelf);
+		// The save made at the splash went to the default profile.
+		Assert.Equal(new[] { "RC DEFAULT" }, Listed().ConvertAll(p => p.nameText.text));
+		CreateProfile("Ann");
+		Assert.Equal("Episode 1", Listed("Ann").chapterText.text);
+		Click(Listed("Ann").playButton);
+		Play.Until(() => title.pcMacButtonGroup.interactable);
+		Assert.True(SessionSettings.instance.playerProfileIsSelected);
+
+		Click(title.pcNewGameButton);
+		Assert.True(difficulty.isActivated);
+		Click(difficulty.buttonEasy);
+		Assert.Equal("A gentler challenge for players who want to enjoy the story.", difficulty.descriptionText.text);
+		Click(difficulty.closeButton);
+		// The prologue played after the splash, so the story goes on with Rose's introduction.
+		Assert.Equal(new[] { "LoadingScene" }, Play.Until(() => Engine.requestedScene == "CutScene-Ch1-1-RoseIntro"));
+		Assert.True(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch1-Prologue"));
+		Assert.Equal(Chapter.Chapter1, SessionSettings.instance.currentChapter);
+		Assert.Equal(SaveControl.Difficulty.Easy, SaveControl.instance.GetDifficulty());
+	}
+
+	[Fact]
+	public void TheProfileItsChoicesAndItsChapterReadBackInTheNextRun()
+	{
+		StartProgram();
+		PressStartAndPlay("Ann");
+		NewGame();
+		SaveControl.instance.SetDifficulty(SaveControl.Difficulty.Easy);
+		SaveControl.instance.SetChapterUnlocked(Chapter.Chapter3);
+		SaveControl.SaveAll();
+
+		StartProgram(keepSave: true);
+		Assert.Equal(Chapter.Chapter1, Backdrop(title));
+		PressStartAndPlay("Ann");
+		// Picking the profile shows its furthest chapter and keeps it for the next title.
+		Assert.Equal(Chapter.Chapter3, Backdrop(title));
+		Assert.Equal(SaveControl.Difficulty.Easy, SaveControl.instance.GetDifficulty());
+		Click(title.pcNewGameButton);
+		Assert.False(difficulty.isActivated);
+
+		StartProgram(keepSave: true);
+		Assert.Equal(Chapter.Chapter3, Backdrop(title));
+		Assert.True(title.textCh3.activeSelf && !title.textCh1.activeSelf);
+		Press("Submit");
+		Assert.Equal("Episode 3", Listed("Ann").chapterText.text);
+	}
+
+	[Fact]
+	public void NewGameGoesWhereTheStoryProgressLeads()
+	{
+		System.Func<System.Action<SaveControl>, string> run = progress =>
+		{
+			StartProgram();
+			PressStartAndPlay("RC DEFAULT");
+			SaveControl.instance.SetPlayerHasSelectedDifficulty(true);
+			progress(SaveControl.instance);
+			return NewGame();
+		};
+		Assert.Equal("Map", run(s => s.SetHasPlayedCutscene("CutScene-Ch1-1-RoseIntro", true)));
+		Assert.Equal(Chapter.Chapter1, SessionSettings.instance.currentChapter);
+
+		Assert.Equal("CutScene-Ch2-0-WorldMap", run(s => { s.SetChapterCompletedStory(Chapter.Chapter1); s.SetHasPlayedCutscene("CutScene-Ch2-1-DocIntro", true); }));
+		Assert.Equal(Chapter.Chapter2, SessionSettings.instance.currentChapter);
+		Assert.False(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch2-1-DocIntro"));
+
+		Assert.Equal("CutScene-Ch3-1-FreezerBurn", run(s => { s.SetChapterCompletedStory(Chapter.Chapter1); s.SetChapterCompletedStory(Chapter.Chapter2); }));
+		Assert.Equal(Chapter.Chapter3, SessionSettings.instance.currentChapter);
+
+		Assert.Equal("Map", run(s => { s.SetChapterCompletedStory(Chapter.Chapter2); s.SetChapterCompletedStory(Chapter.Chapter3); }));
+		Assert.Equal(Chapter.Chapter4, SessionSettings.instance.currentChapter);
+	}
+
+	[Fact]
+	public void ProfilesNeedANameAndDeletingTheSelectedOneRemovesItsSave()
+	{
+		StartProgram();
+		PressStartAndPlay("Bo");
+		string bo = SaveControl.SelectedPlayerProfile;
+		Assert.True(RCPlayerPrefs.HasKey(bo + "-MasterBool"));
+
+		Click(title.pcProfileButton);
+		Assert.True(picker.isActivated && picker.buttonBack.gameObject.activeSelf);
+		CreateProfile("   ");
+		Click(picker.GetComponentInChildren<PlayerProfileCreateNew>().createNewButton);
+		Type("Cy");
+		Click(nameBox.CancelButton);
+		Assert.Equal(new[] { "RC DEFAULT", "Bo" }, Listed().ConvertAll(p => p.nameText.text));
+
+		Click(Listed("Bo").deleteButton);
+		Assert.True(confirm.isActivated);
+		Click(confirm.CancelButton);
+		Assert.NotNull(Listed("Bo"));
+		Click(Listed("Bo").deleteButton);
+		Click(confirm.OkButton);
+		Assert.Equal(new[] { "RC DEFAULT" }, Listed().ConvertAll(p => p.nameText.text));
+		Assert.False(RCPlayerPrefs.HasKey(bo + "-MasterBool"));
+		Assert.False(picker.buttonBack.gameObject.activeSelf);
+
+		StartProgram(keepSave: true);
+		Press("Submit");
+		Assert.Equal(new[] { "RC DEFAULT" }, Listed().ConvertAll(p => p.nameText.text));
+	}
+
+	[Fact]
+	public void SettingsKeepAudioAndDifficultyAndSwitchTheLanguage()
+	{
+		StartProgram();
+		PressStartAndPlay("Ann");
+		int normalHealth = SaveControl.instance.LoadPlayerStats(PlayerType.Rose).maxHealth;
+		Click(title.pcSettingsButton);
+		Assert.True(settings.isActivated && settings.audioToggle.isOn);
+		Click(settings.audioToggle);
+		settings.musicSlider.value = 0.25f;
+
+		Click(settings.difficultyButton);
+		Click(difficulty.buttonEasy);
+		Assert.True(SaveControl.instance.LoadPlayerStats(PlayerType.Rose).maxHealth > normalHealth);
+		Click(difficulty.closeButton);
+		Assert.True(settings.isActivated);
+
+		Click(settings.SelectLanguageButton);
+		Click(UITransitionTitleLanguageSelectDialog.instance.GermanButton);
+		Assert.Equal("German", I2.Loc.LocalizationManager.CurrentLanguage);
+		Assert.Equal("Leicht", I2.Loc.ScriptLocalization.Start_Settings.Easy);
+		Click(settings.BackButton);
+		Assert.False(settings.isActivated);
+
+		StartProgram(keepSave: true);
+		Assert.False(SaveControl.GetAudioEnabled());
+		Assert.Equal(0.25f, SaveControl.GetMusicVolume(), 3);
+		// Every title load goes back to English.
+		Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
+		PressStartAndPlay("Ann");
+		Assert.Equal(SaveControl.Difficulty.Easy, SaveControl.instance.GetDifficulty());
+	}
+
+	[Fact]
+	public void DeleteAllDataWipesTheProfilesProgressButKeepsTheProfile()
+	{
+		StartProgram();
+		PressStartAndPlay("Ann");
+		NewGame();
+		Assert.True(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch1-Prologue"));
+
+		StartProgram(keepSave: true);
+		PressStartAndPlay("Ann");
+		Click(title.settingsButton);
+		Click(mobileSettings.DeleteAllDataButton);
+		Click(deleteConfirm.CancelButton);
+		Assert.True(SaveControl.instance.GetPlayerHasSelectedDifficulty());
+		Click(mobileSettings.DeleteAllDataButton);
+		Click(deleteConfirm.ConfirmButton);
+		Assert.True(message.isActivated);
+		Assert.Equal("All save data has been deleted.", message.MessageText.text);
+
+		StartProgram(keepSave: true);
+		PressStartAndPlay("Ann");
+		Assert.False(SaveControl.instance.GetPlayerHasSelectedDifficulty());
+		Assert.False(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch1-Prologue"));
+	}
+
+	[Fact]
+	public void TheMovieListOffersPlayedCutscenesAndAReplayReturnsToTheTitle()
+	{
+		StartProgram();
+		PressStartAndPlay("Ann");
+		SaveControl.instance.SetHasPlayedCutscene("CutScene-Ch1-1-RoseIntro", true);
+		Click(title.pcMoviesButton);
+		Assert.True(movies.PrologueButton.gameObject.activeSelf && movies.RoseIntroButton.gameObject.activeSelf);
+		Assert.False(movies.WolfIntroButton.gameObject.activeSelf || movies.DocIntroButton.gameObject.activeSelf);
+
+		Click(movies.RoseIntroButton);
+		Play.Until(() => Object.FindObjectOfType<CutsceneSceneController>() != null);
+		Assert.Equal("CutScene-Ch1-1-RoseIntro", SceneManager.GetActiveScene().name);
+		CutsceneSceneController cutscene = Object.FindObjectOfType<CutsceneSceneController>();
+		Assert.True(cutscene.skipButton.gameObject.activeSelf);
+		Click(cutscene.skipButton);
+		Play.Until(() => Engine.requestedScene == "Start");
+		Assert.True(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch1-1-RoseIntro"));
+	}
+}
