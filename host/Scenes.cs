@@ -42,13 +42,15 @@ public static class Scenes
 		return name;
 	}
 
-	// Gives each unassigned public or [SerializeField] object reference a blank placeholder of its type.
+	// Gives each unassigned object reference that an inspector shows (public or [SerializeField], serialised, not hidden)
+	// a blank placeholder of its type.
 	static void Bind(Component c)
 	{
 		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
+				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsNotSerialized || f.IsDefined(typeof(HideInInspector), false)
+					|| !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
 				if (f.GetValue(c) as UnityEngine.Object != null) continue;
 				UnityEngine.Object placeholder = Placeholder(f.FieldType, c.name + "." + f.Name);
 				if (inactive.Contains(c.name + "." + f.Name)) ((Component)placeholder).gameObject.SetActive(false);

@@ -830,7 +830,7 @@ public class CharacterStateControl : MonoBehaviour
 		state = State.Attack;
 		numActionsRemainThisTurn--;
 		if (CameraControl.instance) CameraControl.instance.FrameCharacters(characterModelRef, attackThisCharacter);
-		yield return StartCoroutine(characterModelRef.FacePosition(attackThisCharacter.transform.position));
+		// The model turns to its target as the attack starts.
 		characterModelRef.AttackInit(attackThisCharacter);
 		UpdateCharacterAttackScore();
 		int damage = CalculateFinalAttackValue(target);

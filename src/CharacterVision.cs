@@ -640,7 +640,7 @@ public class CharacterVision : MonoBehaviour
             {
                 // Checking the bounds first prevents out-of-range indexing when the square
                 // overhangs the board edge.
-                if (gameField.ValidPositionForElement(i, j) && (gameField.fieldElements[i, j] != null))
+                if (gameField.ValidPositionForElement(j, i) && (gameField.fieldElements[i, j] != null))
                 {
                     visibleTiles.Add(gameField.fieldElements[i, j]);
                     allVisibleTiles[i, j] = gameField.fieldElements[i, j];
@@ -670,7 +670,7 @@ public class CharacterVision : MonoBehaviour
                 // square.
                 if ((j == centerRow) || (j == (endRow - 1)) || (i == centerCol) || (i == (endCol - 1)))
                 {
-                    if (GameField.instance.ValidPositionForElement(i, j) && (GameField.instance.fieldElements[i, j] != null))
+                    if (GameField.instance.ValidPositionForElement(j, i) && (GameField.instance.fieldElements[i, j] != null))
                     {
                         partiallyVisibleTiles.Add(GameField.instance.fieldElements[i, j]);
                         allVisibleTiles[i, j] = GameField.instance.fieldElements[i, j];

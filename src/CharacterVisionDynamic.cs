@@ -628,7 +628,7 @@ public class CharacterVisionDynamic : MonoBehaviour {
 
 		for (int row = startRow; row < endRow; row++) {
 			for (int col = startCol; col < endCol; col++) {
-				if (GameField.instance.ValidPositionForElement(col, row) && GameField.instance.fieldElements[col, row] != null) {
+				if (GameField.instance.ValidPositionForElement(row, col) && GameField.instance.fieldElements[col, row] != null) {
 					visibleTiles.Add(GameField.instance.fieldElements[col, row]);
 					allVisibleTiles.Add(GameField.instance.fieldElements[col, row]);
 				}
@@ -651,7 +651,7 @@ public class CharacterVisionDynamic : MonoBehaviour {
 		for (int row = startRow; row < endRow; row++) {
 			for (int col = startCol; col < endCol; col++) {
 				if (row == startRow || row == endRow - 1 || col == startCol || col == endCol - 1) {
-					if (GameField.instance.ValidPositionForElement(col, row) && GameField.instance.fieldElements[col, row] != null) {
+					if (GameField.instance.ValidPositionForElement(row, col) && GameField.instance.fieldElements[col, row] != null) {
 						partiallyVisibleTiles.Add(GameField.instance.fieldElements[col, row]);
 						allVisibleTiles.Add(GameField.instance.fieldElements[col, row]);
 					}

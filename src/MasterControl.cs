@@ -445,7 +445,6 @@ public class MasterControl : MonoBehaviour
 		uiTransitionGame.DeactivatePlayerCharacterUI();
 		uiTransitionGame.Deactivate();
 		yield return StartCoroutine(currLevelControl.ActivateAndWaitForPreVictoryActivities());
-		currLevelControl.SaveCompleteMissions();
 		SaveControl.instance.ResetNumTimesFailedLevel();
 		RCAchievements.instance.LevelCompleted(currLevelControl);
 		SessionSettings.instance.wonLastMission = true;
@@ -463,6 +462,9 @@ public class MasterControl : MonoBehaviour
 			done = true;
 		}
 		while (!done) yield return null;
+		// After the victory screen has paid the objectives done for the first time (it reads the saved ones).
+		currLevelControl.SaveCompleteMissions();
+		SaveControl.instance.Save();
 		yield return StartCoroutine(currLevelControl.ActivateAndWaitForPostMissionActivities());
 		string scene = currLevelControl.customPostLevelSuccessScene;
 		UITransitionLevelLoad.instance.Activate(string.IsNullOrEmpty(scene) ? "Map" : scene);

@@ -1,0 +1,202 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+// A hero's special powers in a mission: the power ring on the HUD, the power panel, choosing a target, the cost and
+// the effect. The level charges Rose's tile powers before the first turn and leaves her hurt (8 of 20 HP); she stands
+// beside one test dummy (10 HP, it never acts) and three tiles from another.
+public class PowerTests
+{
+	const string Level = "Prefabs/LevelData/Training-Powers";
+	static readonly string[] Loadout = { "SpecialFireBlade", "SpecialShockDart", "SpecialHeal", "SpecialTouchOfFear", "SpecialBladesOfJustice" };
+	const int Blade = 0, Dart = 1, Heal = 2, Fear = 3, Justice = 4;
+
+	MasterControl mc;
+	PlayerStateControl rose;
+
+	// The mission as MissionTests.StartMission starts it, with Rose's loadout saved on the map before (as the justice
+	// station saves it) and the justice coins she carries, and the HUD's power ring and power panels in the scene.
+	void Start(int justiceCoins = 0)
+	{
+		Play.NewProgram();
+		SaveControl save = SaveControl.instance;
+		save.SetupDefaultCharacterStatsIfNecessary();
+		for (int i = 0; i < Loadout.Length; i++) save.SetPlayerSpecialPower(PlayerType.Rose, i, Loadout[i]);
+		for (int i = 0; i < justiceCoins; i++) save.JusticeCoinPickedUp(PlayerType.Rose);
+		save.currentLevelControlResource = Level;
+		save.currentLevelRoster = new List<PlayerType> { PlayerType.Rose };
+		UITransitionLevelLoad.instance.Activate("Puzzle");
+		Play.Until(() => Engine.requestedScene == "Puzzle");
+		Engine.requestedScene = null;
+		mc = PuzzleScene.Start();
+		// The ring of five power buttons, a panel of the HUD that sets its buttons up when it wakes.
+		PuzzleScene.Make<UITransition>(r => mc.uiTransitionGame.uiSpecialPowers = Enumerable.Range(0, 5)
+			.Select(i => PuzzleScene.Make<UISpecialPower>(p => p.specialPowerIndex = i, r.transform)).ToArray(), mc.uiTransitionGame.transform);
+		PuzzleScene.Make<UITransitionSpecialCancel>(c => c.uiButton = PuzzleScene.Make<UIButtonSimpleRaw>(null, c.transform));
+		Scene<UITransitionPower>(); Scene<UISpecialInfo>(); Scene<FlashFXControl>();
+		Scene<UIMoveConfirm>(); Scene<UITurnTarget>(); Scene<UIPowerInfoSwipe>(); Scene<UITransitionPowerRevoked>();
+		Play.Until(() => mc.uiTransitionGameBeginsTokens.isActivated);
+		Play.Frames(70);
+		MissionTests.Press("Submit");
+		// The player goes on with the pointer (a touch moves it), so a power's target is picked by tapping it.
+		Input.mousePosition = new Vector3(10, 10, 0);
+		Play.Until(() => mc.currCharacter is PlayerStateControl && Rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		rose = Rose;
+	}
+
+	static PlayerStateControl Rose { get { return (PlayerStateControl)MasterControl.instance.currCharacter; } }
+
+	static void Scene<T>() where T : Component
+	{
+		if (Object.FindObjectOfType<T>() == null) PuzzleScene.Make<T>();
+	}
+
+	static void Click(Component button)
+	{
+		ExecuteEvents.Execute(button.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
+		Play.Frames(2);
+	}
+
+	SpecialPower Power(int slot) { return rose.specialPowers[slot]; }
+	UITransitionPower Panel { get { return UITransitionPower.instance; } }
+
+	// Taps the power's button on the ring: its panel opens (and pauses the battle).
+	void Open(int slot)
+	{
+		Click(mc.uiTransitionGame.uiSpecialPowers[slot].imageButton);
+		Assert.True(Panel.isActivated);
+		Assert.True(mc.isPaused);
+	}
+
+	// Opens the power and presses its panel's activate button; a targeted power then waits for a tap on a unit.
+	void Use(int slot)
+	{
+		Open(slot);
+		Click(Panel.uiActivateButton);
+		Assert.False(mc.isPaused);
+		if (Power(slot) is SpecialPowerSelectUnit) Play.Until(() => UITransitionSpecialCancel.instance.isActivated, 200);
+	}
+
+	void Tap(CharacterStateControl unit)
+	{
+		rose.selectionControlRef.ForceClickOn(unit.characterFieldElement);
+		Play.Frames(1);
+	}
+
+	// Runs frames until the power has played out and Rose's turn waits for input again (or has ended).
+	void UntilDone()
+	{
+		Play.Until(() => rose.activateRequestedSpecialPower == null && (rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput
+			|| mc.currCharacter != rose), 1000);
+	}
+
+	EnemyStateControl Enemy(bool adjacent)
+	{
+		return mc.GetActiveEnemyControllers().First(e => (Mathf.Abs(e.characterFieldElement.FieldElementCol - rose.characterFieldElement.FieldElementCol) <= 1) == adjacent);
+	}
+
+	[Fact]
+	public void AShockDartChosenOnThePowerRingHitsTheTappedEnemyStunsItAndSpendsItsChargeAndAnAction()
+	{
+		Start();
+		EnemyStateControl far = Enemy(false), near = Enemy(true);
+		int actions = rose.numActionsRemainThisTurn;
+		Use(Dart);
+		Tap(far);
+		UntilDone();
+		// Agility 3 x 1.5 against a cyber unit, rounded: 4 of its 10 HP.
+		Assert.Equal(6, far.currHealth);
+		Assert.True(far.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Stun));
+		Assert.Equal(10, near.currHealth);
+		Assert.Equal(0f, Power(Dart).percentReadyToActivate);
+		Assert.Equal(actions - 1, rose.numActionsRemainThisTurn);
+	}
+
+	[Fact]
+	public void FireBladeArmsRoseAndHerNextSwordBlowSetsTheEnemyOnFireThenTheBladeIsSpent()
+	{
+		Start();
+		EnemyStateControl near = Enemy(true);
+		int blow = rose.CalculateFinalAttackValue(near);
+		Use(Blade);
+		UntilDone();
+		Assert.True(Power(Blade).IsActive());
+		Assert.Equal(0f, Power(Blade).percentReadyToActivate);
+
+		Tap(near);
+		Play.Until(() => near.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Fire), 300);
+		UntilDone();
+		Assert.False(Power(Blade).IsActive());
+		// The burning blade adds half Rose's vitality (3), rounded, to the blow against a cyber unit.
+		Assert.Equal(10 - blow - 2, near.currHealth);
+	}
+
+	[Fact]
+	public void HealRestoresTwiceVitalityToRoseAndOnceSpentItsPanelAsksForHeartsAndWillNotActivate()
+	{
+		Start();
+		Use(Heal);
+		Tap(rose);
+		UntilDone();
+		Assert.Equal(8 + 2 * 3, rose.currHealth);
+
+		Open(Heal);
+		Assert.False(Panel.uiActivateButton.interactable);
+		Assert.True(Panel.uiButtonCostGroup.activeSelf);
+		Assert.Equal("0", Panel.uiButtonTextCollected.text);
+		Click(Panel.uiActivateButton);
+		Assert.True(Panel.isActivated);
+		Assert.Null(rose.activateRequestedSpecialPower);
+		Assert.Equal(14, rose.currHealth);
+	}
+
+	[Fact]
+	public void TouchOfFearReachesOnlyTheAdjacentEnemyAndCancellingTheChoiceCostsNothing()
+	{
+		Start();
+		EnemyStateControl far = Enemy(false), near = Enemy(true);
+		Use(Fear);
+		Tap(far);
+		Play.Frames(30);
+		Assert.True(UITransitionSpecialCancel.instance.isActivated);
+		Assert.False(far.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Weaken));
+		Click(UITransitionSpecialCancel.instance.uiButton);
+		UntilDone();
+		Assert.Equal(1f, Power(Fear).percentReadyToActivate);
+		Assert.False(far.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Weaken));
+
+		Use(Fear);
+		Tap(near);
+		UntilDone();
+		Assert.True(near.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Weaken));
+		Assert.True(near.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Shaken));
+		Assert.Equal(0f, Power(Fear).percentReadyToActivate);
+	}
+
+	[Fact]
+	public void BladesOfJusticeChargedByFiveCoinsStrikesEveryEnemyWinsTheMissionAndSpendsTheSavedCoins()
+	{
+		Start(justiceCoins: 5);
+		List<EnemyStateControl> enemies = mc.GetActiveEnemyControllers();
+		Use(Justice);
+		Play.Until(() => rose.activateRequestedSpecialPower == null, 1000);
+		Assert.All(enemies, e => Assert.False(e.IsAlive()));
+		Assert.Equal(0, SaveControl.instance.GetJusticeCoins(PlayerType.Rose));
+		Assert.Equal(LevelControl.LevelStatus.LevelCompleted, mc.currLevelControl.CheckLevelStatus());
+	}
+
+	[Fact]
+	public void WithoutJusticeCoinsTheJusticePanelShowsTheCoinsNeededAndStaysShut()
+	{
+		Start(justiceCoins: 2);
+		Open(Justice);
+		Assert.False(Panel.uiActivateButton.interactable);
+		Assert.Equal("2", Panel.uiButtonTextCollected.text);
+		Click(Panel.closeButtonQuad);
+		Assert.False(Panel.isActivated);
+		Assert.False(mc.isPaused);
+		Assert.Equal(2, mc.GetActiveEnemyControllers().Count);
+	}
+}
