@@ -103,9 +103,6 @@ public class CharacterStateControl : MonoBehaviour
 	PickupAutoCollect pickupAutoCollect;
 	static readonly SpecialPower[] noPowers = new SpecialPower[0];
 
-	// Where code expects a model, a controller stands for its model.
-	public static implicit operator Character(CharacterStateControl c) { return c ? c.characterModelRef : null; }
-
 	public SpecialPower[] specialPowers { get { return specialPowerControl != null && specialPowerControl.specialPowers != null ? specialPowerControl.specialPowers : noPowers; } }
 	public int currMaxHealth { get { return maxHealth + maxHealthBonus + currBonusMaxHealth; } }
 	public float currHealthNormalized { get { return currMaxHealth > 0 ? Mathf.Clamp01((float)currHealth / currMaxHealth) : 0f; } }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -106,14 +107,16 @@ public class MapTests
 		Assert.False(Named<MapLocation>("Market").buttonMainMission.gameObject.activeSelf);
 	}
 
-	// Clicks the location's mission, then Begin on the briefing; runs until the mission scene is asked for.
-	static void LaunchMission(string location)
+	// Clicks the location's mission, then Begin on the briefing; runs until the mission scene is asked for and returns
+	// the scenes started on the way.
+	static List<string> LaunchMission(string location)
 	{
 		Click(Named<MapLocation>(location).buttonMainMission);
 		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
 		Click(UITransitionMapMissionSummary.instance.beginButton);
-		Play.Until(() => Engine.requestedScene == "Puzzle");
+		List<string> scenes = Play.Until(() => Engine.requestedScene == "Puzzle");
 		Engine.requestedScene = null;
+		return scenes;
 	}
 
 	// The mission is won: the victory saves its completion (MasterControl.SaveLevelCompleted) and loads the map.
@@ -211,5 +214,56 @@ public class MapTests
 		Click(party.beginButton);
 		Play.Until(() => Engine.requestedScene == "Puzzle");
 		Assert.Equal(new[] { PlayerType.Doc, PlayerType.Wolf }, SaveControl.instance.currentLevelRoster);
+	}
+
+	// The player presses Submit on each screen, a second apart, until the program asks for the scene (left for the
+	// caller to start); returns the scenes started on the way.
+	static List<string> PressUntilAsked(string scene)
+	{
+		List<string> scenes = new List<string>();
+		for (int n = 0; n < 20 && Engine.requestedScene != scene; n++)
+		{
+			int frames = 0;
+			Input.SetButton("Submit", true);
+			scenes.AddRange(Play.Until(() => Engine.requestedScene == scene || frames++ >= 1, 2));
+			Input.SetButton("Submit", false);
+			scenes.AddRange(Play.Until(() => Engine.requestedScene == scene || frames++ >= 60, 61));
+		}
+		Assert.Equal(scene, Engine.requestedScene);
+		return scenes;
+	}
+
+	[Fact]
+	public void TheFirstMissionIsLaunchedFromTheMapPlayedAndWonAndTheMapThenOffersTheNext()
+	{
+		OpenMap(Chapter.Chapter1);
+		Play.Frames(120);
+		Assert.Equal(new[] { "LoadingScene" }, LaunchMission("Docks"));
+		MasterControl mc = PuzzleScene.Start();
+		// The briefing takes a press once it has been up a second.
+		Play.Until(() => mc.uiTransitionGameBeginsTokens.isActivated);
+		Play.Frames(70);
+		MissionTests.Press("Submit");
+		Play.Until(() => mc.currCharacter != null);
+		Assert.Equal("Ch1-Mission1", mc.currLevelControl.name);
+		// Rose walks four hand tiles (down, right, up, right) to the zombot's side and strikes it down.
+		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
+		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
+		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		MissionTests.DrawPath(rose, 0f, -1f, 1);
+		MissionTests.DrawPath(rose, 1f, 0f, 2);
+		MissionTests.DrawPath(rose, 0f, 1f, 3);
+		MissionTests.DrawPath(rose, 1f, 0f, 4);
+		MissionTests.Press("Submit");
+		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		rose.selectionControlRef.ForceClickOn(enemy.characterFieldElement);
+		Play.Until(() => mc.uiTransitionGameCompleteTokens.isActivated);
+		Assert.False(enemy.IsAlive());
+		Assert.Equal(new[] { "LoadingScene" }, PressUntilAsked("Map"));
+		MapScene.Start();
+		Play.Frames(120);
+		Assert.True(SaveControl.instance.GetLevelComplete("Ch1-Mission1"));
+		Assert.False(Named<MapLocation>("Docks").buttonMainMission.gameObject.activeSelf);
+		Assert.True(Named<MapLocation>("Market").buttonMainMission.gameObject.activeSelf);
 	}
 }
