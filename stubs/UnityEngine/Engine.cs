@@ -72,6 +72,7 @@ namespace UnityEngine
 			requestedScene = null; quitRequested = false; frameDeltaTime = 1f / 60f;
 			SceneManager.ResetAll();
 			Time.ResetAll();
+			Random.InitState(0);
 			Input.ResetInputAxes();
 			exceptions.Clear();
 		}
