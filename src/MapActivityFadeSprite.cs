@@ -63,14 +63,14 @@ public class MapActivityFadeSprite : MapActivity
 			yield return null;
 		}
 
+		// Saved only after the fade ends, so leaving partway through means the fade plays again
+		// next time.
+		SaveControl.instance.SetMapActivityComplete(this, true,true);
+
 		if (!isCompleted)
 		{
 			MapMasterControl.instance.chapterSequence.EvaluateMap();
 		}
-
-		// Saved only after the fade ends, so leaving partway through means the fade plays again
-		// next time.
-		SaveControl.instance.SetMapActivityComplete(this, true,true);
 
 	}
 

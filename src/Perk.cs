@@ -638,7 +638,7 @@ public class Perk : MonoBehaviour
                         // The class-specific bonus line appears only for the class tied to this
                         // stat.
                         int bonus = CharacterStateControl.StatToBonus(characterInfo.agi);
-                        firstPart += I2.Loc.ScriptLocalization.Perk_LightningReflexes_WolfOnly.Purchased.Replace("<BONUS>", "<color=#FFD95FFF>+" + bonus);
+                        firstPart += " " + I2.Loc.ScriptLocalization.Perk_LightningReflexes_WolfOnly.Purchased.Replace("<BONUS>", "<color=#FFD95FFF>+" + bonus);
                     }
                 }
                 else

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Grenade that blinds: the direct hit and the one-tile splash share the same effect array.
+/// Grenade that blinds: the direct hit for blindDurationHit, the one-tile splash for blindDurationSplash.
 /// </summary>
 public class ProjectileRiotGrenade : ProjectileGrenade
 {
@@ -13,8 +13,6 @@ public class ProjectileRiotGrenade : ProjectileGrenade
     protected override IEnumerator AtTargetRoutine(Vector3 startPosition, CharacterStateControl source, FieldElement target, int damage, string damageUIPrefix)
     {
         CharacterStateControl targetCharacter = target.GetCharacterStateControl();
-        // Splash targets receive blindDurationHit too, since this same array is passed to them;
-        // blindDurationSplash is not read here.
         var effectData = new PersistentEffectSetupData[] { new PersistentEffectSetupData(PersistentStateControl.PersistentEffectType.Blind, blindDurationHit) };
         if (targetCharacter)
         {
@@ -32,7 +30,7 @@ public class ProjectileRiotGrenade : ProjectileGrenade
                     CharacterStateControl csc = (feObject as Character).characterStateControl;
                     if(csc != targetCharacter)
                     {
-                        StartCoroutine(csc.ReceiveDamage(this, csc.characterModelRef.transform.position, this.splashDamage, "", true, true, true, true, effectData));
+                        StartCoroutine(csc.ReceiveDamage(this, csc.characterModelRef.transform.position, this.splashDamage, "", true, true, true, true, new PersistentEffectSetupData[] { new PersistentEffectSetupData(PersistentStateControl.PersistentEffectType.Blind, blindDurationSplash) }));
                     }
                 }
             }

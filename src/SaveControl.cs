@@ -571,6 +571,7 @@ public class SaveControl : MonoBehaviour {
 		SetLiveHelpEnabled( true, false );
 		SetupDefaultCharacterStatsIfNecessary();
 		Save();
+		StartCoroutine( PlayTimeRoutine() );
 	}
 
 	IEnumerator PlayTimeRoutine()

@@ -68,7 +68,7 @@ public class UIBulletinText : UIBulletinElement
             remainder = remainder.Substring(overflowBox.cachedTextGenerator.characterCountVisible);
 
             // Stops at the last box even if text still remains.
-            if (numChars < remainder.Length && currentOverflowIndex + 1 < overflows.Length)
+            if (remainder.Length > 0 && currentOverflowIndex + 1 < overflows.Length)
                 currentOverflowIndex++;
             else
                 doingOverflow = false;

@@ -122,7 +122,7 @@ public class UIPowerSchoolButton : MonoBehaviour, IPointerEnterHandler, IPointer
 			float a = EaseHelper.GetTweenValue(0f, 1f, t, EaseHelper.EaseType.easeOutCirc);
 			// Each half of the tap lasts 0.1 seconds; with scl 1.25 and a resting scale of 1, the
 			// button grows to 1.25 and then returns to 1.
-			transform.localScale = Vector3.Lerp(originalScale, originalScale * scl, t);
+			transform.localScale = Vector3.Lerp(originalScale, originalScale * scl, a);
 			yield return null;
 		}
 		
@@ -133,7 +133,7 @@ public class UIPowerSchoolButton : MonoBehaviour, IPointerEnterHandler, IPointer
 			timer += Time.unscaledDeltaTime;
 			t = Mathf.Clamp01(timer / interval);
 			float a = EaseHelper.GetTweenValue(0f, 1f, t, EaseHelper.EaseType.easeOutCirc);
-			transform.localScale = Vector3.Lerp(originalScale * scl, originalScale, t);
+			transform.localScale = Vector3.Lerp(originalScale * scl, originalScale, a);
 			yield return null;
 		}
 	}

@@ -343,7 +343,6 @@ public class UIReplayMissions : UITransition {
 	public void ActivateForTutorial()
 	{
 		Activate();
-		StartCoroutine(ReplayTutorial());	
 	}
 	
 	/// <summary>

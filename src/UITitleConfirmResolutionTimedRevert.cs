@@ -101,8 +101,6 @@ public class UITitleConfirmResolutionTimedRevert : UITransition
 				// frame.
 				isCountingDown = false;
 
-				Deactivate();
-
 				RevertResolution();
 			}
 		}

@@ -149,9 +149,8 @@ public class UITransitionGroup : UITransitionElement
 		{
 			yield return null;
 		}
-		// This runs even when an Activate took over mid-way, so it hides the graphics that
-		// activation has just enabled.
-		SetGraphicsEnabled( false ); //Turn off all graphics for this set of transition behemoths.
+		if( state == State.TransitionOff )
+			SetGraphicsEnabled( false ); //Turn off all graphics for this set of transition behemoths.
 	}
 
     /// <summary>

@@ -199,7 +199,7 @@ public class UITransitionMapIconPickerGamepad : UITransition {
             timer += Time.deltaTime;
             t = Mathf.Clamp01(timer/duration);
             float tween = EaseHelper.GetTweenValue(0,1,t,EaseHelper.EaseType.easeInOutCirc);
-            Vector3 pos = Vector3.Lerp(originalPos, newPos, t);
+            Vector3 pos = Vector3.Lerp(originalPos, newPos, tween);
             currentIconIndicator.transform.position = pos;
             yield return wait;
         }

@@ -309,7 +309,7 @@ public class UITransitionMapNavigation : UITransition
             timer += Time.deltaTime;
             t = Mathf.Clamp01(timer / duration);
             float eT = EaseHelper.GetTweenValue(0f, 1f, t, EaseHelper.EaseType.easeInOutCirc);
-            Vector3 pos = Vector3.Lerp(originalPos, newPos, t);
+            Vector3 pos = Vector3.Lerp(originalPos, newPos, eT);
             currentButtonIndicator.transform.position = pos;
             yield return wait;
         }
@@ -553,6 +553,8 @@ public class UITransitionMapNavigation : UITransition
 
         Deactivate();
 
+        SaveControl.instance.SaveTimeDateVisitedUpgrades();
+
         if (!UITransitionCharacterSwitcher.instance.isActivated)
         {
             UITransitionCharacterSwitcher.instance.Activate(PlayerType.Undefined, true, UITransitionCharacterSwitcher.CharacterBackground.Solar);
@@ -706,7 +708,7 @@ public class UITransitionMapNavigation : UITransition
         justiceButton.interactable = isInteractive;
         talentButton.interactable = isInteractive;
         armouryButton.interactable = isInteractive;
-        talentButton.interactable = isInteractive;
+        refineryButton.interactable = isInteractive;
         conversationButton.interactable = isInteractive;
     }
 

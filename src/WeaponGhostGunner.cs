@@ -31,7 +31,7 @@ public class WeaponGhostGunner : WeaponRanged {
             Projectile projectile = GetProjectile();
 
             // Excludes the main target so it is not hit twice.
-            if (projectile && obj != targetCharacter) {
+            if (projectile && (obj as Character).characterStateControl != targetCharacter) {
 
                projectile.Activate(weaponRender.transform.position, characterControl, (obj as Character).characterStateControl, splashDamage, damageUIPrefix, weaponImpactDelay);
 

@@ -49,7 +49,42 @@ public class WeaponRanged : Weapon {
 
 	public override void CharacterAttackInit(CharacterStateControl targetCharacter, int damage, string damageUIPrefix) {
 		base.CharacterAttackInit(targetCharacter, damage, damageUIPrefix);
+		if (targetCharacter == null) {
+			FireAhead();
+			return;
+		}
 		Fire(targetCharacter, damage, damageUIPrefix, null);
+	}
+
+	// Fired with no target (enemies that shoot straight ahead): the shot flies the way the character faces and
+	// strikes the first character in that line (logic gates let it pass) for the character's attack value, or lands
+	// on the line's last tile.
+	void FireAhead() {
+		FieldElement from = characterControl.characterFieldElement;
+		int row, col;
+		Character.CreateGridDirection(characterControl.characterModelRef.transform.forward, out col, out row);
+		List<FieldElement> line = GameField.instance.GetFieldElementLine(row, col, from.FieldElementRow, from.FieldElementCol);
+		if (line.Count == 0) {
+			return;
+		}
+		FieldElement hit = line[line.Count - 1];
+		for (int i = 0; i < line.Count; i++) {
+			CharacterStateControl c = line[i].GetCharacterStateControl();
+			if (c && c.characterType != CharacterType.Logic_Gate) {
+				hit = line[i];
+				break;
+			}
+		}
+		CharacterStateControl target = hit.GetCharacterStateControl();
+		if (target) {
+			Fire(target, characterControl.CalculateFinalAttackValue(target), "", null);
+			return;
+		}
+		Projectile projectile = GetProjectile();
+		if (projectile) {
+			projectile.RegisterRicochetTargets(new List<CharacterStateControl>());
+			projectile.Activate(weaponRender ? weaponRender.muzzle : characterControl.characterModelRef.preferredAttackTransform, characterControl, hit, 0, "", weaponImpactDelay);
+		}
 	}
 
 	// Ricochet power: the shot bounces from the target on to each of ricochetTargets in turn.

@@ -1,0 +1,98 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Objectives won by reaching the exit (MissionObjectiveGetToExit, ExitPoint) or collecting pickups
+// (MissionObjectiveCollectItems), as LevelControl.CheckLevelStatus ends the mission on them.
+public class ObjectiveExitTests
+{
+	const string Levels = "Prefabs/LevelData/";
+
+	// The mission; the scene's objective pop-ups (over the pickups to collect) are TriggerPrimaryObjective copies, where
+	// PuzzleScene's placeholder pool would hand out plain triggers.
+	static MasterControl Start(string level)
+	{
+		MasterControl mc = MissionTests.StartMission(Levels + level);
+		UIInfo.instance.primaryObjectiveUIPool = PuzzleScene.Make<TriggerPool>(p => p.triggerTemplate = PuzzleScene.Make<TriggerPrimaryObjective>());
+		return mc;
+	}
+
+	// The hero walks a path of that many tiles to the east and the move is played out.
+	static void WalkEast(PlayerStateControl hero, int tiles)
+	{
+		Play.Until(() => hero.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		MissionTests.DrawPath(hero, 1f, 0f, tiles);
+		MissionTests.Press("Submit");
+	}
+
+	[Fact]
+	public void TheHeroWalkingOntoTheOpenExitLeavesTheLevelAndWinsTheMission()
+	{
+		// "P.X": the exit is open from the start.
+		MasterControl mc = MissionTests.StartMission(Levels + "Objective-Exit");
+		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
+		WalkEast(rose, 2);
+		Play.Until(() => mc.uiTransitionGameCompleteTokens.isActivated);
+		Assert.Equal(CharacterStateControl.State.Exited, rose.state);
+		Assert.Equal(LevelControl.LevelStatus.LevelCompleted, mc.currLevelControl.CheckLevelStatus());
+		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
+		Assert.True(SaveControl.instance.GetLevelComplete("Objective-Exit"));
+		Assert.True(SaveControl.instance.GetMissionComplete("Objective-Exit", "exit"));
+	}
+
+	[Fact]
+	public void ALockedExitRefusesThePathUntilItOpensAfterTheRoundsToSurvive()
+	{
+		// "P.XE", the exit locked until the end of round 2 (one round survived after the first); a dummy enemy beyond it.
+		MasterControl mc = MissionTests.StartMission(Levels + "Objective-ExitLocked");
+		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
+		ExitPoint exit = (ExitPoint)GameField.instance.GetElement(2, 0).GetObject();
+		Assert.True(exit.IsLocked());
+		WalkEast(rose, 1);
+		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		for (int i = 0; i < 3; i++) PuzzleScene.Stick(1f, 0f);
+		Assert.True(rose.selectionControlRef.GetSelectionLength() < 2, "the locked exit is not added to her path");
+		EnemyTests.PassTurn(mc);
+		EnemyTests.NextTurn(mc);
+		Assert.Equal(2, mc.roundCount);
+		Assert.True(exit.IsLocked());
+		// Round 2: she waits for the dummy, then ends her turn.
+		EnemyTests.PassTurn(mc);
+		EnemyTests.NextTurn(mc);
+		EnemyTests.PassTurn(mc);
+		Assert.Equal(3, mc.roundCount);
+		Assert.False(exit.IsLocked());
+		Assert.Equal(LevelControl.LevelStatus.Playing, mc.currLevelControl.CheckLevelStatus());
+		WalkEast(rose, 1);
+		Play.Until(() => mc.uiTransitionGameCompleteTokens.isActivated);
+		Assert.Equal(CharacterStateControl.State.Exited, rose.state);
+	}
+
+	[Fact]
+	public void CollectingTheCoinsOnTheWayWinsTheMission()
+	{
+		// "P..E", a coin on each of the two hand tiles she walks (a dummy enemy beyond them, so she ends facing it).
+		MasterControl mc = Start("Objective-Collect");
+		Assert.Equal("Collect 2 coins", mc.uiTransitionGameBeginsTokens.objectives[0].objectiveText.text);
+		WalkEast(mc.GetActivePlayerControllers()[0], 2);
+		Play.Until(() => mc.uiTransitionGameCompleteTokens.isActivated);
+		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
+		Assert.True(SaveControl.instance.GetLevelComplete("Objective-Collect"));
+		Assert.True(SaveControl.instance.GetMissionComplete("Objective-Collect", "coins"));
+	}
+
+	[Fact]
+	public void AMediumCoinCountsAsACoinAndOtherPickupsDoNot()
+	{
+		// "P...E": a medium coin, a heart, then a coin on a tile of another colour (her second move).
+		MasterControl mc = Start("Objective-CollectMixed");
+		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
+		WalkEast(rose, 2);
+		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		Assert.Equal("1 more required", mc.currLevelControl.GetPrimaryObjective().GetUIMissionProgress());
+		Assert.Equal(LevelControl.LevelStatus.Playing, mc.currLevelControl.CheckLevelStatus());
+		WalkEast(rose, 1);
+		Play.Until(() => mc.uiTransitionGameCompleteTokens.isActivated);
+	}
+}
