@@ -59,7 +59,7 @@ public static class Scenes
 	}
 
 	// An abstract bound type gets its plainest concrete class: the one with the fewest fields (then by name).
-	static Type Concrete(Type type)
+	public static Type Concrete(Type type)
 	{
 		if (!type.IsAbstract) return type;
 		List<Type> found = new List<Type>();

@@ -16,16 +16,16 @@ public class GemTests
 	// The refinery as the map's refinery button opens it: the switcher's refinery keeper, then the crafting screen.
 	static UIGemCrafting2 OpenRefinery()
 	{
-		ShopScene.Make<UIGemCraftingResult2>();
-		ShopScene.Make<UIItemInventory>();
-		ShopScene.Make<UITransitionGemRefundConfirm>();
-		ShopScene.Make<UITransitionGemRefundResult>();
-		ShopScene.Make<UITransitionGemRefund>();
-		UIGemCrafting2 crafting = ShopScene.Make<UIGemCrafting2>(c =>
+		Play.Make<UIGemCraftingResult2>();
+		Play.Make<UIItemInventory>();
+		Play.Make<UITransitionGemRefundConfirm>();
+		Play.Make<UITransitionGemRefundResult>();
+		Play.Make<UITransitionGemRefund>();
+		UIGemCrafting2 crafting = Play.Make<UIGemCrafting2>(c =>
 		{
 			c.recipes = new[] { NewRecipe("RedDamageGem", (Gem.GemColour.Red, 5)), NewRecipe("BlueVitalityGem", (Gem.GemColour.Blue, 3), (Gem.GemColour.Red, 2)) };
-			c.uiRecipeTemplate = ShopScene.Make<UIRecipe>(r => r.refineButton = ShopScene.Make<UIButtonSimpleTintSwap>(null, r.transform), c.transform);
-			c.gemMeltdownButton = ShopScene.Make<UIButtonSimpleTintSwap>(b => ShopScene.Make<ParticleSystem>(null, ShopScene.Make<ShopIconFX>(null, b.transform).transform), c.transform);
+			c.uiRecipeTemplate = Play.Make<UIRecipe>(r => r.refineButton = Play.Make<UIButtonSimpleTintSwap>(null, r.transform), c.transform);
+			c.gemMeltdownButton = Play.Make<UIButtonSimpleTintSwap>(b => Play.Make<ParticleSystem>(null, Play.Make<ShopIconFX>(null, b.transform).transform), c.transform);
 		});
 		Play.Frames(1);
 		UITransitionCharacterSwitcher.instance.ActivateSpecialCase(UITransitionCharacterSwitcher.SpecialCaseCharacter.ServitorRefinery, UITransitionCharacterSwitcher.CharacterBackground.Justice);
@@ -72,17 +72,17 @@ public class GemTests
 		SaveControl.instance.AddWeapon(new WeaponInfo(Resources.Load<Weapon>("Prefabs/WeaponObjects/RoseHarmonyBlade")), PlayerType.Rose);
 		SaveControl.instance.SetEquippedWeapon(PlayerType.Rose, "RoseHarmonyBlade");
 		SaveControl.instance.AddCraftedItem("RedDamageGem");
-		ShopScene.Make<UITransitionUnavailable>();
-		ShopScene.Make<UIItemInventory>();
-		UIWeaponInfo info = ShopScene.Make<UIWeaponInfo>(w =>
+		Play.Make<UITransitionUnavailable>();
+		Play.Make<UIItemInventory>();
+		UIWeaponInfo info = Play.Make<UIWeaponInfo>(w =>
 		{
-			w.itemSockets = new[] { ShopScene.Make<UIItemSocket>(null, w.transform), ShopScene.Make<UIItemSocket>(null, w.transform) };
-			w.weaponGemEffects = new[] { ShopScene.Make<UnityEngine.UI.Text>(null, w.transform), ShopScene.Make<UnityEngine.UI.Text>(null, w.transform) };
-			w.weaponGemEffectBackgrounds = new[] { ShopScene.Make<UnityEngine.UI.Image>(null, w.transform), ShopScene.Make<UnityEngine.UI.Image>(null, w.transform) };
-			w.referenceWeapon = ShopScene.Make<UIWeapon>(null, w.transform).gameObject;
+			w.itemSockets = new[] { Play.Make<UIItemSocket>(null, w.transform), Play.Make<UIItemSocket>(null, w.transform) };
+			w.weaponGemEffects = new[] { Play.Make<UnityEngine.UI.Text>(null, w.transform), Play.Make<UnityEngine.UI.Text>(null, w.transform) };
+			w.weaponGemEffectBackgrounds = new[] { Play.Make<UnityEngine.UI.Image>(null, w.transform), Play.Make<UnityEngine.UI.Image>(null, w.transform) };
+			w.referenceWeapon = Play.Make<UIWeapon>(null, w.transform).gameObject;
 			w.referenceWeapon.SetActive(false);
 		});
-		ShopScene.Make<UIInfoNavBar>();
+		Play.Make<UIInfoNavBar>();
 		Play.Frames(1);
 		UITransitionCharacterSwitcher.instance.Activate(PlayerType.Undefined, true, UITransitionCharacterSwitcher.CharacterBackground.General);
 		UIInfoNavBar.instance.Activate(UIInfoNavBar.Button.General);

@@ -13,50 +13,6 @@ using Xunit;
 // levels deep; a singleton's one scene instance is shared), then activated.
 public static class PuzzleScene
 {
-	public static T Make<T>(Action<T> assign = null, Transform parent = null) where T : Component
-	{
-		GameObject go = new GameObject(typeof(T).Name, typeof(RectTransform));
-		go.SetActive(false);
-		if (parent != null) go.transform.SetParent(parent, false);
-		T c = go.AddComponent<T>();
-		if (assign != null) assign(c);
-		Bind(c, 3);
-		go.SetActive(true);
-		return c;
-	}
-
-	static void Bind(Component c, int depth)
-	{
-		for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || (f.Attributes & FieldAttributes.NotSerialized) != 0 || !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
-				if (f.GetValue(c) as UnityEngine.Object != null) continue;
-				f.SetValue(c, Placeholder(f.FieldType, c.transform, f.Name, depth));
-			}
-	}
-
-	static UnityEngine.Object Placeholder(Type type, Transform parent, string name, int depth)
-	{
-		if (type == typeof(GameObject)) { GameObject g = new GameObject(name, typeof(RectTransform)); g.transform.SetParent(parent, false); return g; }
-		if (!typeof(Component).IsAssignableFrom(type)) return Resources.Load(name, type);
-		if (type.GetProperty("instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) != null)
-		{
-			UnityEngine.Object shared = UnityEngine.Object.FindObjectOfType(type);
-			if (shared != null) return shared;
-		}
-		// A blank scene object: what the screens' own Awake reads of it (a canvas group, a renderer) is there.
-		GameObject go = new GameObject(name, typeof(RectTransform), typeof(CanvasGroup), typeof(MeshRenderer));
-		go.SetActive(false);
-		go.transform.SetParent(parent, false);
-		if (type == typeof(Transform)) { go.SetActive(true); return go.transform; }
-		if (type.IsAbstract) type = type.Assembly.GetTypes().Where(x => !x.IsAbstract && type.IsAssignableFrom(x)).OrderBy(x => x.Name, StringComparer.Ordinal).First();
-		Component c = go.AddComponent(type);
-		if (depth > 0) Bind(c, depth - 1);
-		go.SetActive(true);
-		return c;
-	}
-
 	// The player's pad: the stick pushed one way for a frame, then let go.
 	public static void Stick(float x, float y)
 	{
@@ -73,31 +29,31 @@ public static class PuzzleScene
 	public static MasterControl Start()
 	{
 		MasterControl mc = new GameObject("MasterControl").AddComponent<MasterControl>();
-		Make<CameraControl>(c => { c.tag = "MainCamera"; c.gameCamera = c.gameObject.AddComponent<Camera>();
+		Play.Make<CameraControl>(c => { c.tag = "MainCamera"; c.gameCamera = c.gameObject.AddComponent<Camera>();
 			c.gameObject.AddComponent<Animator>(); c.gameObject.AddComponent<CameraAnimControl>(); });
-		Make<EnvironmentControl>();
-		Make<UIMaster>(u => u.uiCamera = u.gameObject.AddComponent<Camera>());
-		Make<UIInfo>();
-		Make<RCAchievements>();
-		Make<TipsController>();
-		Make<EnemyTurnSpeedControl>();
-		Make<DialogueController2>();
-		Make<UISpecialInfo>();
-		Make<UIPowerInfoSwipe>();
+		Play.Make<EnvironmentControl>();
+		Play.Make<UIMaster>(u => u.uiCamera = u.gameObject.AddComponent<Camera>());
+		Play.Make<UIInfo>();
+		Play.Make<RCAchievements>();
+		Play.Make<TipsController>();
+		Play.Make<EnemyTurnSpeedControl>();
+		Play.Make<DialogueController2>();
+		Play.Make<UISpecialInfo>();
+		Play.Make<UIPowerInfoSwipe>();
 		// The HUD: its turn list shows six portraits (and holds one more, the slot finished portraits leave to).
-		mc.uiTransitionGame = Make<UITransitionGame>(g => g.uiTurnList = Make<UITurnList>(l => l.uiTurnListPortraits = Make<UITurnListPortraits>(p =>
-			p.portraits = Enumerable.Range(0, 7).Select(i => Make<UITurnListPortraitObject>(null, p.transform)).ToList(), l.transform), g.transform));
+		mc.uiTransitionGame = Play.Make<UITransitionGame>(g => g.uiTurnList = Play.Make<UITurnList>(l => l.uiTurnListPortraits = Play.Make<UITurnListPortraits>(p =>
+			p.portraits = Enumerable.Range(0, 7).Select(i => Play.Make<UITurnListPortraitObject>(null, p.transform)).ToList(), l.transform), g.transform));
 		// The briefing lists up to four objectives.
-		mc.uiTransitionGameBeginsTokens = Make<UITransitionGameBeginsTokens>(b =>
-			b.objectives = Enumerable.Range(0, 4).Select(i => Make<UIGameBeginsObjective>(null, b.transform)).ToArray());
-		mc.uiTransitionGameBegins = Make<UITransitionGameBegins>();
-		mc.uiTransitionGameComplete = Make<UITransitionGameComplete>();
-		mc.uiTransitionGameCompleteTokens = Make<UITransitionGameCompleteTokens>(b =>
-			b.objectives = Enumerable.Range(0, 4).Select(i => Make<UIGameBeginsObjective>(null, b.transform)).ToArray());
-		mc.uiTransitionGameFailed = Make<UITransitionGameFailed>();
-		mc.uiTransitionGameFail = Make<UITransitionGameFail>();
-		mc.uiTransitionOptions = Make<UITransitionOptions>();
-		Bind(mc, 0);
+		mc.uiTransitionGameBeginsTokens = Play.Make<UITransitionGameBeginsTokens>(b =>
+			b.objectives = Enumerable.Range(0, 4).Select(i => Play.Make<UIGameBeginsObjective>(null, b.transform)).ToArray());
+		mc.uiTransitionGameBegins = Play.Make<UITransitionGameBegins>();
+		mc.uiTransitionGameComplete = Play.Make<UITransitionGameComplete>();
+		mc.uiTransitionGameCompleteTokens = Play.Make<UITransitionGameCompleteTokens>(b =>
+			b.objectives = Enumerable.Range(0, 4).Select(i => Play.Make<UIGameBeginsObjective>(null, b.transform)).ToArray());
+		mc.uiTransitionGameFailed = Play.Make<UITransitionGameFailed>();
+		mc.uiTransitionGameFail = Play.Make<UITransitionGameFail>();
+		mc.uiTransitionOptions = Play.Make<UITransitionOptions>();
+		Play.Bind(mc, 0);
 		return mc;
 	}
 }

@@ -14,7 +14,7 @@ public class ObjectiveExitTests
 	static MasterControl Start(string level)
 	{
 		MasterControl mc = MissionTests.StartMission(Levels + level);
-		UIInfo.instance.primaryObjectiveUIPool = PuzzleScene.Make<TriggerPool>(p => p.triggerTemplate = PuzzleScene.Make<TriggerPrimaryObjective>());
+		UIInfo.instance.primaryObjectiveUIPool = Play.Make<TriggerPool>(p => p.triggerTemplate = Play.Make<TriggerPrimaryObjective>());
 		return mc;
 	}
 

@@ -7,19 +7,19 @@ public class PerkTests
 	// A hero's talent tree: a strength boost at the root and a health perk below it.
 	static PerkControl Tree(UITransitionPerks screen, PlayerType player)
 	{
-		return ShopScene.Make<PerkControl>(c =>
+		return Play.Make<PerkControl>(c =>
 		{
 			c.playerType = player;
-			Perk root = ShopScene.Make<Perk>(p =>
+			Perk root = Play.Make<Perk>(p =>
 			{
 				p.perkType = Perk.PerkType.BoostStrength;
-				p.buttonSimpleAnim = ShopScene.Make<UIButtonSimpleAnim>(null, p.transform);
+				p.buttonSimpleAnim = Play.Make<UIButtonSimpleAnim>(null, p.transform);
 			}, c.transform);
-			ShopScene.Make<Perk>(p =>
+			Play.Make<Perk>(p =>
 			{
 				p.perkType = Perk.PerkType.HP;
 				p.dependencies = new[] { root };
-				p.buttonSimpleAnim = ShopScene.Make<UIButtonSimpleAnim>(null, p.transform);
+				p.buttonSimpleAnim = Play.Make<UIButtonSimpleAnim>(null, p.transform);
 			}, c.transform);
 		}, screen.transform);
 	}
@@ -29,17 +29,17 @@ public class PerkTests
 	{
 		ShopScene.NewMap(PlayerType.Rose);
 		SaveControl.instance.AddTokensForPlayer(PlayerType.Rose, tokens);
-		ShopScene.Make<UIResetPerks>(r =>
+		Play.Make<UIResetPerks>(r =>
 		{
 			r.resetGroup = new GameObject("resetGroup", typeof(RectTransform));
 			r.resetGroup.transform.SetParent(r.transform, false);
-			r.buttonYes = ShopScene.Make<UIButtonSimpleTintSwap>(null, r.resetGroup.transform);
-			r.buttonNo = ShopScene.Make<UIButtonSimpleTintSwap>(null, r.resetGroup.transform);
-			r.notEnoughJusticeGroup = ShopScene.Make<RectTransform>(null, r.transform).gameObject;
-			r.buttonOK = ShopScene.Make<UIButtonSimpleTintSwap>(null, r.notEnoughJusticeGroup.transform);
+			r.buttonYes = Play.Make<UIButtonSimpleTintSwap>(null, r.resetGroup.transform);
+			r.buttonNo = Play.Make<UIButtonSimpleTintSwap>(null, r.resetGroup.transform);
+			r.notEnoughJusticeGroup = Play.Make<RectTransform>(null, r.transform).gameObject;
+			r.buttonOK = Play.Make<UIButtonSimpleTintSwap>(null, r.notEnoughJusticeGroup.transform);
 		});
-		ShopScene.Make<UIResetPerksDone>();
-		UITransitionPerks screen = ShopScene.Make<UITransitionPerks>(t =>
+		Play.Make<UIResetPerksDone>();
+		UITransitionPerks screen = Play.Make<UITransitionPerks>(t =>
 		{
 			t.rosePerks = Tree(t, PlayerType.Rose);
 			t.wolfPerks = Tree(t, PlayerType.Wolf);

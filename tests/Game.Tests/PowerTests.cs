@@ -32,9 +32,9 @@ public class PowerTests
 		Engine.requestedScene = null;
 		mc = PuzzleScene.Start();
 		// The ring of five power buttons, a panel of the HUD that sets its buttons up when it wakes.
-		PuzzleScene.Make<UITransition>(r => mc.uiTransitionGame.uiSpecialPowers = Enumerable.Range(0, 5)
-			.Select(i => PuzzleScene.Make<UISpecialPower>(p => p.specialPowerIndex = i, r.transform)).ToArray(), mc.uiTransitionGame.transform);
-		PuzzleScene.Make<UITransitionSpecialCancel>(c => c.uiButton = PuzzleScene.Make<UIButtonSimpleRaw>(null, c.transform));
+		Play.Make<UITransition>(r => mc.uiTransitionGame.uiSpecialPowers = Enumerable.Range(0, 5)
+			.Select(i => Play.Make<UISpecialPower>(p => p.specialPowerIndex = i, r.transform)).ToArray(), mc.uiTransitionGame.transform);
+		Play.Make<UITransitionSpecialCancel>(c => c.uiButton = Play.Make<UIButtonSimpleRaw>(null, c.transform));
 		Scene<UITransitionPower>(); Scene<UISpecialInfo>(); Scene<FlashFXControl>();
 		Scene<UIMoveConfirm>(); Scene<UITurnTarget>(); Scene<UIPowerInfoSwipe>(); Scene<UITransitionPowerRevoked>();
 		Play.Until(() => mc.uiTransitionGameBeginsTokens.isActivated);
@@ -50,7 +50,7 @@ public class PowerTests
 
 	static void Scene<T>() where T : Component
 	{
-		if (Object.FindObjectOfType<T>() == null) PuzzleScene.Make<T>();
+		if (Object.FindObjectOfType<T>() == null) Play.Make<T>();
 	}
 
 	static void Click(Component button)

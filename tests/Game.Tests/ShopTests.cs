@@ -9,49 +9,6 @@ using Xunit;
 // placeholders below it (theirs too, a few levels deep; the scene's one instance of a singleton is shared), then activated.
 public static class ShopScene
 {
-	public static T Make<T>(Action<T> assign = null, Transform parent = null) where T : Component
-	{
-		GameObject go = new GameObject(typeof(T).Name, typeof(RectTransform));
-		go.SetActive(false);
-		if (parent != null) go.transform.SetParent(parent, false);
-		T c = go.AddComponent<T>();
-		if (assign != null) assign(c);
-		Bind(c, 3);
-		go.SetActive(true);
-		return c;
-	}
-
-	static void Bind(Component c, int depth)
-	{
-		for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
-				if (f.GetValue(c) as UnityEngine.Object != null) continue;
-				f.SetValue(c, Placeholder(f.FieldType, c.transform, f.Name, depth));
-			}
-	}
-
-	static UnityEngine.Object Placeholder(Type type, Transform parent, string name, int depth)
-	{
-		if (type == typeof(GameObject)) { GameObject g = new GameObject(name, typeof(RectTransform)); g.transform.SetParent(parent, false); return g; }
-		if (!typeof(Component).IsAssignableFrom(type)) return Resources.Load(name, type);
-		if (type.GetProperty("instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) != null)
-		{
-			UnityEngine.Object shared = UnityEngine.Object.FindObjectOfType(type);
-			if (shared != null) return shared;
-		}
-		GameObject go = new GameObject(name, typeof(RectTransform));
-		go.SetActive(false);
-		go.transform.SetParent(parent, false);
-		if (type == typeof(Transform)) { go.SetActive(true); return go.transform; }
-		if (type.IsAbstract) type = type.Assembly.GetTypes().Where(x => !x.IsAbstract && type.IsAssignableFrom(x)).OrderBy(x => x.Name, StringComparer.Ordinal).First();
-		Component c = go.AddComponent(type);
-		if (depth > 0) Bind(c, depth - 1);
-		go.SetActive(true);
-		return c;
-	}
-
 	// A pointer click; an inactive object is not under any pointer.
 	public static void Click(Component button)
 	{
@@ -69,8 +26,8 @@ public static class ShopScene
 	{
 		Play.NewProgram();
 		foreach (PlayerType p in known) SaveControl.instance.SetPlayerIsKnownToUser(p, true, false);
-		Make<RCAchievements>();
-		Make<UITransitionCharacterSwitcher>(s => s.breadCrumbs = Make<UICharacterSwitcherBreadCrumbs>(b =>
+		Play.Make<RCAchievements>();
+		Play.Make<UITransitionCharacterSwitcher>(s => s.breadCrumbs = Play.Make<UICharacterSwitcherBreadCrumbs>(b =>
 			b.indicators = Enumerable.Range(0, 4).Select(i => new GameObject("dot", typeof(RectTransform)).transform).ToArray(), s.transform));
 	}
 }
@@ -81,21 +38,21 @@ public class ShopTests
 	{
 		ShopScene.NewMap(PlayerType.Rose, PlayerType.Wolf);
 		SaveControl.instance.SetMoney(money);
-		WeaponResourceControl weapons = ShopScene.Make<WeaponResourceControl>(w =>
+		WeaponResourceControl weapons = Play.Make<WeaponResourceControl>(w =>
 		{
 			w.roseWeapons = new[] { "RoseAntiqueDotanuki", "RoseHarmonyBlade" };
 			w.wolfWeapons = new[] { "WolfChokeGun", "WolfVapourRifle" };
 		});
-		ShopScene.Make<UIWeaponPurchased>();
-		ShopScene.Make<UIWeaponSell>();
-		UIWeaponShop shop = ShopScene.Make<UIWeaponShop>(s =>
+		Play.Make<UIWeaponPurchased>();
+		Play.Make<UIWeaponSell>();
+		UIWeaponShop shop = Play.Make<UIWeaponShop>(s =>
 		{
 			s.weaponResources = weapons;
 			s.usingWeaponStatLimitations = statLimits;
-			s.shopWeaponTemplate = ShopScene.Make<UIShopWeapon>(r =>
+			s.shopWeaponTemplate = Play.Make<UIShopWeapon>(r =>
 			{
-				r.purchaseButton = ShopScene.Make<UIButtonSimpleTintSwap>(null, r.transform);
-				r.buttonAppearance = ShopScene.Make<UIPowerPurchaseButtonAppearance>(a => a.uiButtonTintSwap = r.purchaseButton, r.transform);
+				r.purchaseButton = Play.Make<UIButtonSimpleTintSwap>(null, r.transform);
+				r.buttonAppearance = Play.Make<UIPowerPurchaseButtonAppearance>(a => a.uiButtonTintSwap = r.purchaseButton, r.transform);
 			}, s.transform);
 		});
 		Play.Frames(2);
@@ -175,17 +132,17 @@ public class ShopTests
 		ShopScene.NewMap(PlayerType.Rose);
 		SaveControl.instance.SetMoney(money);
 		SaveControl.instance.SetPowerUnlocked(PlayerType.Rose, "SpecialFireBlade");
-		ShopScene.Make<UIJusticeTerminal>();
-		UISelectPowers powers = ShopScene.Make<UISelectPowers>(s =>
+		Play.Make<UIJusticeTerminal>();
+		UISelectPowers powers = Play.Make<UISelectPowers>(s =>
 		{
 			s.schoolButtons = new[] { SpecialPower.SpecialType.Melee, SpecialPower.SpecialType.Ranged, SpecialPower.SpecialType.Health, SpecialPower.SpecialType.Will }
-				.Select(t => ShopScene.Make<UIPowerSchoolButton>(b => b.powerType = t, s.transform)).ToArray();
-			s.powerSlots = Enumerable.Range(0, 3).Select(i => ShopScene.Make<UIPower>(p =>
+				.Select(t => Play.Make<UIPowerSchoolButton>(b => b.powerType = t, s.transform)).ToArray();
+			s.powerSlots = Enumerable.Range(0, 3).Select(i => Play.Make<UIPower>(p =>
 			{
 				p.index = i;
-				p.button = ShopScene.Make<UIButtonSimpleTintSwap>(null, p.transform);
+				p.button = Play.Make<UIButtonSimpleTintSwap>(null, p.transform);
 			}, s.transform)).ToArray();
-			s.purchaseButtonAppearance = ShopScene.Make<UIPowerPurchaseButtonAppearance>(a => a.uiButtonTintSwap = ShopScene.Make<UIButtonSimpleTintSwap>(null, a.transform), s.transform);
+			s.purchaseButtonAppearance = Play.Make<UIPowerPurchaseButtonAppearance>(a => a.uiButtonTintSwap = Play.Make<UIButtonSimpleTintSwap>(null, a.transform), s.transform);
 		});
 		UIJusticeTerminal.instance.Activate(null);
 		Play.Frames(30);

@@ -15,14 +15,14 @@ public class SlipTests
 	{
 		UITransitionLevelLoad.instance.Activate("Map");
 		Play.Until(() => Engine.requestedScene == "Map");
-		ShopScene.Make<UITransitionCharacterSwitcher>(s => s.breadCrumbs = ShopScene.Make<UICharacterSwitcherBreadCrumbs>(b =>
+		Play.Make<UITransitionCharacterSwitcher>(s => s.breadCrumbs = Play.Make<UICharacterSwitcherBreadCrumbs>(b =>
 			b.indicators = Enumerable.Range(0, 4).Select(i => new GameObject("dot", typeof(RectTransform)).transform).ToArray(), s.transform));
-		ShopScene.Make<UITransitionPerks>(t =>
+		Play.Make<UITransitionPerks>(t =>
 		{
-			t.rosePerks = ShopScene.Make<PerkControl>(c =>
+			t.rosePerks = Play.Make<PerkControl>(c =>
 			{
 				c.playerType = PlayerType.Rose;
-				ShopScene.Make<Perk>(p => { p.perkType = Perk.PerkType.BoostStrength; p.buttonSimpleAnim = ShopScene.Make<UIButtonSimpleAnim>(null, p.transform); }, c.transform);
+				Play.Make<Perk>(p => { p.perkType = Perk.PerkType.BoostStrength; p.buttonSimpleAnim = Play.Make<UIButtonSimpleAnim>(null, p.transform); }, c.transform);
 			}, t.transform);
 			t.rosePerkRoot = t.rosePerks.gameObject;
 		});
