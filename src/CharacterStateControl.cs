@@ -64,6 +64,8 @@ public class CharacterStateControl : MonoBehaviour
 	[System.NonSerialized] public FieldElement characterFieldElement;
 	[System.NonSerialized] public PersistentStateControl persistentStateControl;
 	[System.NonSerialized] public Weapon weapon;
+	// Down, with a revival gem bringing it back: the turns wait for it.
+	[System.NonSerialized] public bool reviving;
 	[System.NonSerialized] public CharacterVision characterVision;
 	[System.NonSerialized] public SpecialPowerControl specialPowerControl;
 	[System.NonSerialized] public SpecialAbility specialAbility;
@@ -1005,6 +1007,7 @@ public class CharacterStateControl : MonoBehaviour
 		if (deathDialoguePaths != null && deathDialoguePaths.Length > 0 && !string.IsNullOrEmpty(deathDialoguePaths[0])) level.ShowMidTurnConversation(deathDialoguePaths[0]);
 		if (revivalGem != null) {
 			// Stays in the turn list: the gem brings the character back.
+			reviving = true;
 			StartCoroutine(ReviveRoutine(revivalGem));
 			return;
 		}
@@ -1025,6 +1028,7 @@ public class CharacterStateControl : MonoBehaviour
 		gem.hasBeenEvaluated = true;
 		gem.shouldDestroy = gem.singleUseOnly;
 		yield return new WaitForSeconds(2f);
+		reviving = false;
 		FieldElement place = characterFieldElement;
 		if (place == null || place.GetObject() != null) place = GameField.instance.FindFieldElementForPlayer();
 		if (place == null) {

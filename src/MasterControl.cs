@@ -191,6 +191,7 @@ public class MasterControl : MonoBehaviour
 		// A character destroyed or switched off mid-turn never reports back.
 		while (!turnDone && character && character.gameObject.activeInHierarchy) yield return null;
 		if (!character) yield break;
+		while (characterTurnList.Exists(c => c && c.reviving)) yield return null;
 		if (character.delayedTurnTillLater) {
 			// Wait: the rest of this turn comes at the end of the round.
 			character.delayedTurnTillLater = false;

@@ -1,0 +1,145 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// What the map's loadout screens save takes effect in a mission: gems socketed in the hero's weapon, bought talents.
+public class LoadoutTests
+{
+	// The party screen's launch button saves what the map screens left.
+	static void Launch()
+	{
+		ShopScene.Call(SaveControl.instance, "Save");
+	}
+
+	// The gems go into Rose's weapon the way the weapons tab saves its sockets; a weapon named is bought and equipped first.
+	static void Socket(string weapon, params string[] gems)
+	{
+		Play.NewProgram();
+		if (weapon != null)
+		{
+			SaveControl.instance.AddWeapon(new WeaponInfo(Resources.Load<Weapon>("Prefabs/WeaponObjects/" + weapon)), PlayerType.Rose);
+			SaveControl.instance.SetEquippedWeapon(PlayerType.Rose, weapon);
+		}
+		WeaponInfo info = SaveControl.instance.GetWeaponInfoFor(PlayerType.Rose, SaveControl.instance.GetEquippedWeapon(PlayerType.Rose));
+		info.itemIDs.AddRange(gems);
+		SaveControl.instance.SetWeaponInfo(PlayerType.Rose, info);
+		Launch();
+	}
+
+	// Rose walks two melee tiles to the enemy's side; returns her attack score then.
+	static int WalkToEnemy(PlayerStateControl rose)
+	{
+		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		MissionTests.DrawPath(rose, 1f, 0f, 2);
+		MissionTests.Press("Submit");
+		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		return rose.attackScore;
+	}
+
+	[Fact]
+	public void ARedGemInTheEquippedBladeAddsItsDamageToEveryStrike()
+	{
+		int plain = MissionTests.StartMission().currCharacter.attackScore;
+		Socket(null, "RedDamageGem");
+		MasterControl mc = MissionTests.StartMission(MissionTests.Level, true);
+		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
+		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
+		Assert.Equal("RedDamageGem", rose.weapon.craftedItems.Single().itemID);
+		Assert.Equal(plain + 1, rose.attackScore);
+		Assert.Equal(plain + 3, WalkToEnemy(rose));
+		rose.selectionControlRef.ForceClickOn(enemy.characterFieldElement);
+		Play.Until(() => mc.currCharacter == enemy);
+		Assert.Equal(enemy.maxHealth - plain - 3, enemy.currHealth);
+	}
+
+	// A hero's talent tree: the strength boost, then the strength channel below it.
+	static PerkControl Tree(UITransitionPerks screen, PlayerType player)
+	{
+		return Play.Make<PerkControl>(c =>
+		{
+			c.playerType = player;
+			Perk root = Play.Make<Perk>(p => { p.perkType = Perk.PerkType.BoostStrength; p.buttonSimpleAnim = Play.Make<UIButtonSimpleAnim>(null, p.transform); }, c.transform);
+			Play.Make<Perk>(p => { p.perkType = Perk.PerkType.ChannelStrength; p.dependencies = new[] { root }; p.buttonSimpleAnim = Play.Make<UIButtonSimpleAnim>(null, p.transform); }, c.transform);
+		}, screen.transform);
+	}
+
+	[Fact]
+	public void BoughtTalentsRaiseTheHerosStrengthAndWhatEachMeleeTileAddsToHerAttack()
+	{
+		int plain = MissionTests.StartMission().currCharacter.attackScore;
+		ShopScene.NewMap(PlayerType.Rose);
+		SaveControl.instance.AddTokensForPlayer(PlayerType.Rose, 8);
+		Play.Make<UIResetPerks>();
+		Play.Make<UIResetPerksDone>();
+		UITransitionPerks screen = Play.Make<UITransitionPerks>(t =>
+		{
+			t.rosePerkRoot = (t.rosePerks = Tree(t, PlayerType.Rose)).gameObject;
+			t.wolfPerkRoot = (t.wolfPerks = Tree(t, PlayerType.Wolf)).gameObject;
+			t.sevenPerkRoot = (t.sevenPerks = Tree(t, PlayerType.Seven)).gameObject;
+			t.docPerkRoot = (t.docPerks = Tree(t, PlayerType.Doc)).gameObject;
+		});
+		Play.Frames(1);
+		UITransitionCharacterSwitcher.instance.Activate(PlayerType.Undefined, true, UITransitionCharacterSwitcher.CharacterBackground.Solar);
+		ShopScene.Call(screen, "Activate");
+		Play.Frames(30);
+		foreach (Perk perk in screen.rosePerks.GetPerks())
+		{
+			ShopScene.Click(perk.buttonSimpleAnim);
+			Play.Frames(5);
+			ShopScene.Click(screen.purchaseButton);
+			Play.Frames(30);
+		}
+		Assert.Equal(0, SaveControl.instance.GetTokenCount(PlayerType.Rose));
+		Launch();
+
+		MasterControl mc = MissionTests.StartMission(MissionTests.Level, true);
+		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
+		Assert.Equal(4 + 3, rose.GetStrength());
+		Assert.Equal(1, rose.meleeTileAffinity);
+		Assert.Equal(plain + 2 * 2, WalkToEnemy(rose));
+	}
+
+	// Gems that guard: the ward takes off a share of a strike by its race's entry (at most half), the vitality gem adds
+	// its hit points; both fit the two sockets of the blade bought at the armoury.
+	[Fact]
+	public void AWardGemTakesAtMostHalfOfAStrikeAndAVitalityGemAddsHitPoints()
+	{
+		MasterControl mc = MissionTests.StartMission();
+		int health = mc.currCharacter.maxHealth;
+		Socket("RoseHarmonyBlade", "GreenWardGem", "BlueVitalityGem");
+		mc = MissionTests.StartMission(MissionTests.Level, true);
+		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
+		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
+		Assert.Equal(health + 2, rose.currHealth);
+		WalkToEnemy(rose);
+		int strike = 0, taken = 0;
+		rose.receiveDamageEvents += (c, source, damage) => { strike = enemy.attackScore; taken += damage; };
+		MissionTests.Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn);
+		Play.Until(() => mc.currCharacter == rose && mc.roundCount == 2);
+		Assert.Equal(strike - strike / 2, taken);
+		Assert.Equal(health + 2 - taken, rose.currHealth);
+	}
+
+	// A revival gem: the hero who falls with it gets up again with half her health and the mission goes on; the gem is
+	// spent and revives no more.
+	[Fact]
+	public void AHeroWhoFallsWithARevivalGemGetsUpOnceWithHalfHerHealth()
+	{
+		Socket(null, "WhiteRevivalGem");
+		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Training-LastStand", true);
+		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
+		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
+		WalkToEnemy(rose);
+		bool fell = false;
+		rose.receiveDamageEvents += (c, source, damage) => fell |= c.currHealth == 0;
+		rose.selectionControlRef.ForceClickOn(enemy.characterFieldElement);
+		Play.Until(() => mc.currCharacter == rose && mc.roundCount == 2);
+		Assert.True(fell);
+		Assert.True(rose.IsAlive());
+		Assert.Equal(rose.maxHealth / 2, rose.currHealth);
+		Assert.Contains(rose, mc.characterTurnList);
+		Assert.False(mc.uiTransitionGameFailed.isActivated);
+		Assert.True(rose.weapon.craftedItems[0].shouldDestroy);
+		Assert.Null(rose.weapon.GetRevivalGem());
+	}
+}
