@@ -44,7 +44,8 @@ public class HeroTests
 		Assert.IsType<SpecialRicochetSimple>(wolf.specialPowers[1]);
 		WalkInRange();
 		int damage = wolf.attackScore;
-		Assert.Equal(2, damage);
+		// Two ranged tiles, plus 1 from his agility 4 (the gun's stat: every 3 points give +1).
+		Assert.Equal(2 + 1, damage);
 		wolf.selectionControlRef.ForceClickOn(dummy.characterFieldElement);
 		ProjectileObject bullet = null;
 		Play.Until(() => (bullet = Object.FindObjectOfType<ProjectileObject>()) != null && bullet.isActive);

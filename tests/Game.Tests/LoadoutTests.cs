@@ -47,9 +47,12 @@ public class LoadoutTests
 		Assert.Equal("RedDamageGem", rose.weapon.craftedItems.Single().itemID);
 		Assert.Equal(plain + 1, rose.attackScore);
 		Assert.Equal(plain + 3, WalkToEnemy(rose));
+		// The strike (4 with her strength bonus) fells the 4-HP enemy: count what it dealt.
+		int dealt = 0;
+		enemy.receiveDamageEvents += (c, source, damage) => dealt += damage;
 		rose.selectionControlRef.ForceClickOn(enemy.characterFieldElement);
-		Play.Until(() => mc.currCharacter == enemy);
-		Assert.Equal(enemy.maxHealth - plain - 3, enemy.currHealth);
+		Play.Until(() => !enemy.IsAlive());
+		Assert.Equal(plain + 3, dealt);
 	}
 
 	// A hero's talent tree: the strength boost, then the strength channel below it.
@@ -96,7 +99,9 @@ public class LoadoutTests
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		Assert.Equal(4 + 3, rose.GetStrength());
 		Assert.Equal(1, rose.meleeTileAffinity);
-		Assert.Equal(plain + 2 * 2, WalkToEnemy(rose));
+		// Her blade counts strength: 7 gives +2 where 4 gave +1.
+		Assert.Equal(plain + 1, rose.attackScore);
+		Assert.Equal(plain + 1 + 2 * 2, WalkToEnemy(rose));
 	}
 
 	// Gems that guard: the ward takes off a share of a strike by its race's entry (at most half), the vitality gem adds
