@@ -4,29 +4,24 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-// A hero's special powers in a mission: the power ring on the HUD, the power panel, choosing a target, the cost and
-// the effect. The level charges Rose's tile powers before the first turn and leaves her hurt (8 of 20 HP); she stands
-// beside one test dummy (10 HP, it never acts) and three tiles from another.
-public class PowerTests
+// A hero's special powers in a mission (what the power tests share): the power ring on the HUD, the power panel,
+// choosing a target, the cost and the effect.
+public abstract class PowerMission
 {
-	const string Level = "Prefabs/LevelData/Training-Powers";
-	static readonly string[] Loadout = { "SpecialFireBlade", "SpecialShockDart", "SpecialHeal", "SpecialTouchOfFear", "SpecialBladesOfJustice" };
-	const int Blade = 0, Dart = 1, Heal = 2, Fear = 3, Justice = 4;
+	protected MasterControl mc;
+	protected PlayerStateControl rose;
 
-	MasterControl mc;
-	PlayerStateControl rose;
-
-	// The mission as MissionTests.StartMission starts it, with Rose's loadout saved on the map before (as the justice
+	// The mission as MissionTests.StartMission starts it, with the hero's loadout saved on the map before (as the justice
 	// station saves it) and the justice coins she carries, and the HUD's power ring and power panels in the scene.
-	void Start(int justiceCoins = 0)
+	protected void Start(string level, PlayerType hero, string[] loadout, int justiceCoins = 0)
 	{
 		Play.NewProgram();
 		SaveControl save = SaveControl.instance;
 		save.SetupDefaultCharacterStatsIfNecessary();
-		for (int i = 0; i < Loadout.Length; i++) save.SetPlayerSpecialPower(PlayerType.Rose, i, Loadout[i]);
-		for (int i = 0; i < justiceCoins; i++) save.JusticeCoinPickedUp(PlayerType.Rose);
-		save.currentLevelControlResource = Level;
-		save.currentLevelRoster = new List<PlayerType> { PlayerType.Rose };
+		for (int i = 0; i < loadout.Length; i++) save.SetPlayerSpecialPower(hero, i, loadout[i]);
+		for (int i = 0; i < justiceCoins; i++) save.JusticeCoinPickedUp(hero);
+		save.currentLevelControlResource = level;
+		save.currentLevelRoster = new List<PlayerType> { hero };
 		UITransitionLevelLoad.instance.Activate("Puzzle");
 		Play.Until(() => Engine.requestedScene == "Puzzle");
 		Engine.requestedScene = null;
@@ -46,24 +41,24 @@ public class PowerTests
 		rose = Rose;
 	}
 
-	static PlayerStateControl Rose { get { return (PlayerStateControl)MasterControl.instance.currCharacter; } }
+	protected static PlayerStateControl Rose { get { return (PlayerStateControl)MasterControl.instance.currCharacter; } }
 
 	static void Scene<T>() where T : Component
 	{
 		if (Object.FindObjectOfType<T>() == null) Play.Make<T>();
 	}
 
-	static void Click(Component button)
+	protected static void Click(Component button)
 	{
 		ExecuteEvents.Execute(button.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
 		Play.Frames(2);
 	}
 
-	SpecialPower Power(int slot) { return rose.specialPowers[slot]; }
-	UITransitionPower Panel { get { return UITransitionPower.instance; } }
+	protected SpecialPower Power(int slot) { return rose.specialPowers[slot]; }
+	protected UITransitionPower Panel { get { return UITransitionPower.instance; } }
 
 	// Taps the power's button on the ring: its panel opens (and pauses the battle).
-	void Open(int slot)
+	protected void Open(int slot)
 	{
 		Click(mc.uiTransitionGame.uiSpecialPowers[slot].imageButton);
 		Assert.True(Panel.isActivated);
@@ -71,7 +66,7 @@ public class PowerTests
 	}
 
 	// Opens the power and presses its panel's activate button; a targeted power then waits for a tap on a unit.
-	void Use(int slot)
+	protected void Use(int slot)
 	{
 		Open(slot);
 		Click(Panel.uiActivateButton);
@@ -79,22 +74,36 @@ public class PowerTests
 		if (Power(slot) is SpecialPowerSelectUnit) Play.Until(() => UITransitionSpecialCancel.instance.isActivated, 200);
 	}
 
-	void Tap(CharacterStateControl unit)
+	protected void Tap(CharacterStateControl unit)
 	{
 		rose.selectionControlRef.ForceClickOn(unit.characterFieldElement);
 		Play.Frames(1);
 	}
 
 	// Runs frames until the power has played out and Rose's turn waits for input again (or has ended).
-	void UntilDone()
+	protected void UntilDone()
 	{
 		Play.Until(() => rose.activateRequestedSpecialPower == null && (rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput
 			|| mc.currCharacter != rose), 1000);
 	}
 
-	EnemyStateControl Enemy(bool adjacent)
+	protected EnemyStateControl Enemy(bool adjacent)
 	{
 		return mc.GetActiveEnemyControllers().First(e => (Mathf.Abs(e.characterFieldElement.FieldElementCol - rose.characterFieldElement.FieldElementCol) <= 1) == adjacent);
+	}
+}
+
+// Rose's powers: the level charges her tile powers before the first turn and leaves her hurt (8 of 20 HP); she stands
+// beside one test dummy (10 HP, it never acts) and three tiles from another.
+public class PowerTests : PowerMission
+{
+	const string Level = "Prefabs/LevelData/Training-Powers";
+	static readonly string[] Loadout = { "SpecialFireBlade", "SpecialShockDart", "SpecialHeal", "SpecialTouchOfFear", "SpecialBladesOfJustice" };
+	const int Blade = 0, Dart = 1, Heal = 2, Fear = 3, Justice = 4;
+
+	void Start(int justiceCoins = 0)
+	{
+		Start(Level, PlayerType.Rose, Loadout, justiceCoins);
 	}
 
 	[Fact]
