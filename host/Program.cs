@@ -1,25 +1,190 @@
-// The start: does the engine's part (scenes are not written). Boots the stand-in, creates the start class of each
-// scene that the code asks for, and runs frames.
+// The start: does the engine's part (scenes are not written). Boots the stand-in, starts each scene that the code asks
+// for from its data file (Scenes), runs frames, and gives the game the player's input, read from standard input, one
+// command a line, before the frames it applies to:
+//   press <button>     a button of the input manager pressed for one frame (Submit, Cancel, End Turn, GamePad Y...)
+//   axis <name> <v>    an axis held at v until set again (Horizontal, Vertical...)
+//   key <key>          a key pressed for one frame (a KeyCode name: C, Escape, Space...)
+//   click <object>     a pointer click on the active object of that name, path (A/B) or Component.field; on an object
+//                      of the board (no pointer handler), the mouse pointed at it and its button pressed and released
+//   type <text>        the text typed on the keyboard (into the selected input field)
+//   wait <frames>      frames run
+//   screen             prints the text of each active Text, as the screen shows it
+//   pause on|off       the app sent to the background or back (OnApplicationPause)
+//   quit               the end
+// Arguments: the first scene (Splash; Splash_RetailDemo is the retail demo build's) and, with no input, the number of
+// frames to run (1200).
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Program
 {
 	public static int Main(string[] args)
 	{
-		int frames = args.Length > 0 ? int.Parse(args[0]) : 1200;
-		SceneManager.LoadScene("Splash");
-		for (int i = 0; i < frames && !Engine.quitRequested; i++)
+		int frames = 1200;
+		string first = "Splash";
+		foreach (string a in args)
 		{
-			if (Engine.requestedScene != null)
-			{
-				string scene = Engine.requestedScene;
-				Engine.requestedScene = null;
-				Console.WriteLine("scene " + scene + ": " + Scenes.Start(scene));
-			}
-			Engine.RunFrame();
+			int n;
+			if (int.TryParse(a, out n)) frames = n;
+			else first = a;
 		}
+		// The game's scripts, whose classes the scene files name.
+		Assembly.Load("Game");
+		SceneManager.LoadScene(first);
+		bool any = false;
+		string line;
+		while (!Engine.quitRequested && (line = Console.In.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) continue;
+			any = true;
+			if (!Command(line)) break;
+		}
+		if (!any) Frames(frames);
 		return Engine.exceptions.Count == 0 ? 0 : 1;
+	}
+
+	// One frame as the engine runs it, after starting the scene the code asked for.
+	public static void Frame()
+	{
+		if (Engine.requestedScene != null)
+		{
+			string scene = Engine.requestedScene;
+			Engine.requestedScene = null;
+			Console.WriteLine("scene " + scene + ": " + Scenes.Start(scene));
+		}
+		Engine.RunFrame();
+	}
+
+	static void Frames(int n)
+	{
+		for (int i = 0; i < n && !Engine.quitRequested; i++) Frame();
+	}
+
+	// Applies one command; false at the end.
+	static bool Command(string line)
+	{
+		int space = line.IndexOf(' ');
+		string verb = space < 0 ? line : line.Substring(0, space);
+		string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+		switch (verb)
+		{
+			case "press":
+				Input.SetButton(rest, true);
+				Frame();
+				Input.SetButton(rest, false);
+				Frame();
+				break;
+			case "axis":
+				int last = rest.LastIndexOf(' ');
+				Input.SetAxis(rest.Substring(0, last), float.Parse(rest.Substring(last + 1), System.Globalization.CultureInfo.InvariantCulture));
+				Frame();
+				break;
+			case "key":
+				Key((KeyCode)Enum.Parse(typeof(KeyCode), rest, true), false);
+				break;
+			case "click":
+				GameObject target = Find(rest);
+				if (target == null) Console.WriteLine("no active object " + rest);
+				else Click(target);
+				break;
+			case "type":
+				foreach (char ch in rest)
+				{
+					if (char.IsLetter(ch)) Key((KeyCode)Enum.Parse(typeof(KeyCode), ch.ToString(), true), char.IsUpper(ch));
+					else if (char.IsDigit(ch)) Key(KeyCode.Alpha0 + (ch - '0'), false);
+					else if (ch == ' ') Key(KeyCode.Space, false);
+				}
+				break;
+			case "wait":
+				Frames(rest.Length > 0 ? int.Parse(rest) : 1);
+				break;
+			case "screen":
+				Console.WriteLine("screen (" + SceneManager.GetActiveScene().name + "):");
+				foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
+					if (!string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + text.text.Replace("\n", " / "));
+				break;
+			case "pause":
+				foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+				{
+					MethodInfo m = mb.GetType().GetMethod("OnApplicationPause", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(bool) }, null);
+					if (m != null && mb.isActiveAndEnabled) m.Invoke(mb, new object[] { rest == "on" });
+				}
+				Frame();
+				break;
+			case "quit":
+				return false;
+			default:
+				Console.WriteLine("unknown command: " + line);
+				break;
+		}
+		return !Engine.quitRequested;
+	}
+
+	static void Key(KeyCode key, bool shift)
+	{
+		if (shift) Input.SetKey(KeyCode.LeftShift, true);
+		Input.SetKey(key, true);
+		Frame();
+		Input.SetKey(key, false);
+		if (shift) Input.SetKey(KeyCode.LeftShift, false);
+		Frame();
+	}
+
+	// The active object named by the command: "Component.field" (what that field of the active component holds), a path
+	// of names ("Panel/OK", matched at its end) or a name.
+	public static GameObject Find(string what)
+	{
+		int dot = what.IndexOf('.');
+		if (dot > 0)
+			foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+			{
+				if (mb.GetType().Name != what.Substring(0, dot)) continue;
+				FieldInfo f = mb.GetType().GetField(what.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				object v = f != null ? f.GetValue(mb) : null;
+				GameObject go = v is Component ? ((Component)v).gameObject : v as GameObject;
+				if (go != null && go.activeInHierarchy) return go;
+			}
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+		{
+			string path = t.name;
+			for (Transform p = t.parent; p != null; p = p.parent) path = p.name + "/" + path;
+			if (path == what || path.EndsWith("/" + what)) return t.gameObject;
+		}
+		return null;
+	}
+
+	// A click as the mouse gives it: through the event system to the object's pointer handlers (down, up, click, each to
+	// the nearest object upwards that takes it); an object of the board is picked by the pointer's ray instead.
+	public static void Click(GameObject target)
+	{
+		if (target.GetComponentInParent<IPointerClickHandler>() == null && target.GetComponentInParent<IPointerDownHandler>() == null
+			&& target.GetComponentInParent<IPointerUpHandler>() == null && Camera.main != null)
+		{
+			Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
+			Frame();
+			Input.SetMouseButton(0, true);
+			Frame();
+			Input.SetMouseButton(0, false);
+			Frame();
+			return;
+		}
+		PointerEventData data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickCount = 1 };
+		Send(target, data, ExecuteEvents.pointerDownHandler);
+		Frame();
+		Send(target, data, ExecuteEvents.pointerUpHandler);
+		Send(target, data, ExecuteEvents.pointerClickHandler);
+		Frame();
+	}
+
+	static void Send<T>(GameObject target, PointerEventData data, ExecuteEvents.EventFunction<T> f) where T : IEventSystemHandler
+	{
+		for (Transform t = target.transform; t != null; t = t.parent)
+			if (ExecuteEvents.Execute(t.gameObject, data, f)) return;
 	}
 }

@@ -1,5 +1,6 @@
-// The engine's part of a scene: its start class on a new GameObject, with a blank placeholder for every object
-// reference that the class binds and that nobody assigned.
+// The engine's part of a scene load: the scene's data file Resources/Scenes/<scene>.prefab (its root holds the scene's
+// start class, its children the other objects the scene holds) is instantiated inactive, every object reference that an
+// inspector shows and the file does not name gets a blank placeholder, then its objects wake as the scene's root objects.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -7,54 +8,59 @@ using UnityEngine;
 
 public static class Scenes
 {
-	// Scene name -> start class of that scene.
-	static readonly Dictionary<string, string> startClasses = new Dictionary<string, string>
-	{
-		{ "Splash", "SplashScreen" },
-		{ "LoadingScene", "LoadingSceneController" },
-		{ "Start", "TitleScreen" },
-		{ "Puzzle", "MasterControl" },
-	};
+	// How many levels of placeholders the binder makes (a placeholder's own references get placeholders too).
+	const int BindDepth = 3;
 
-	// Inspector values of a scene's start class that are not object references.
-	static readonly Dictionary<string, string> inspectorValues = new Dictionary<string, string>
-	{
-		{ "SplashScreen.SteamManagerPrefabResource", "SteamManager" },
-	};
-
-	// Object references whose object the scene holds inactive (an active PAX demo button makes the session a demo).
-	static readonly HashSet<string> inactive = new HashSet<string> { "TitleScreen.paxDemoButton" };
-
+	// Starts the scene; returns the name of its start class.
 	public static string Start(string scene)
 	{
-		string name;
-		if (scene == "Prologue" || scene.StartsWith("CutScene-")) name = "CutsceneSceneController";
-		else if (!startClasses.TryGetValue(scene, out name)) return "no start class here";
-		Type type = Type.GetType(name + ", Game");
-		if (type == null) return name + " is not in the build";
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		Component c = go.AddComponent(type);
-		Bind(c);
-		foreach (KeyValuePair<string, string> v in inspectorValues)
-			if (v.Key.StartsWith(name + ".")) type.GetField(v.Key.Substring(name.Length + 1)).SetValue(c, v.Value);
-		go.SetActive(true);
-		return name;
+		GameObject file = Resources.Load<GameObject>("Scenes/" + scene);
+		if (file == null) return "no scene file here";
+		bool active = file.activeSelf;
+		file.SetActive(false);
+		GameObject root = UnityEngine.Object.Instantiate(file);
+		file.SetActive(active);
+		root.name = file.name;
+		List<GameObject> objects = new List<GameObject> { root };
+		List<bool> activeSelf = new List<bool> { active };
+		while (root.transform.childCount > 0)
+		{
+			Transform child = root.transform.GetChild(0);
+			objects.Add(child.gameObject);
+			activeSelf.Add(child.gameObject.activeSelf);
+			child.gameObject.SetActive(false);
+			child.SetParent(null, true);
+		}
+		foreach (GameObject go in objects)
+			foreach (Component c in go.GetComponentsInChildren<Component>(true))
+				Bind(c, BindDepth, objects);
+		for (int i = 0; i < objects.Count; i++) objects[i].SetActive(activeSelf[i]);
+		return StartClass(root);
+	}
+
+	// The root's behaviour that no other one there requires (those come with it).
+	static string StartClass(GameObject root)
+	{
+		List<Type> required = new List<Type>();
+		foreach (MonoBehaviour mb in root.GetComponents<MonoBehaviour>())
+			foreach (RequireComponent rc in mb.GetType().GetCustomAttributes(typeof(RequireComponent), true))
+				required.AddRange(new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 });
+		foreach (MonoBehaviour mb in root.GetComponents<MonoBehaviour>())
+			if (!required.Contains(mb.GetType())) return mb.GetType().Name;
+		return root.name;
 	}
 
 	// Gives each unassigned object reference that an inspector shows (public or [SerializeField], serialised, not hidden)
-	// a blank placeholder of its type.
-	static void Bind(Component c)
+	// a blank placeholder of its type, under the component's object.
+	public static void Bind(Component c, int depth, List<GameObject> scene)
 	{
-		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+		for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsNotSerialized || f.IsDefined(typeof(HideInInspector), false)
+				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || (f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsDefined(typeof(HideInInspector), false)
 					|| !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
 				if (f.GetValue(c) as UnityEngine.Object != null) continue;
-				UnityEngine.Object placeholder = Placeholder(f.FieldType, c.name + "." + f.Name);
-				if (inactive.Contains(c.name + "." + f.Name)) ((Component)placeholder).gameObject.SetActive(false);
-				f.SetValue(c, placeholder);
+				f.SetValue(c, Placeholder(f.FieldType, c.transform, f.Name, depth, scene));
 			}
 	}
 
@@ -70,14 +76,36 @@ public static class Scenes
 		return found[0];
 	}
 
-	static UnityEngine.Object Placeholder(Type type, string name)
+	static UnityEngine.Object Placeholder(Type type, Transform parent, string name, int depth, List<GameObject> scene)
 	{
-		if (type == typeof(GameObject)) return new GameObject(name);
-		if (typeof(Component).IsAssignableFrom(type))
+		if (type == typeof(GameObject))
 		{
-			GameObject go = new GameObject(name);
-			return type == typeof(Transform) ? go.transform : go.AddComponent(Concrete(type));
+			GameObject g = new GameObject(name, typeof(RectTransform));
+			g.transform.SetParent(parent, false);
+			return g;
 		}
-		return Resources.Load(name, type);
+		if (!typeof(Component).IsAssignableFrom(type)) return Resources.Load(name, type);
+		// A singleton: the scene's own one, else the one that lives on from an earlier scene.
+		if (type.GetProperty("instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) != null)
+		{
+			foreach (GameObject go in scene)
+				foreach (Component own in go.GetComponentsInChildren<Component>(true))
+					if (type.IsInstanceOfType(own)) return own;
+			UnityEngine.Object shared = UnityEngine.Object.FindObjectOfType(type);
+			if (shared != null) return shared;
+		}
+		// A blank scene object: what the screens' own Awake reads of it (a canvas group, a renderer) is there.
+		GameObject blank = new GameObject(name, typeof(RectTransform), typeof(CanvasGroup), typeof(MeshRenderer));
+		blank.SetActive(false);
+		blank.transform.SetParent(parent, false);
+		if (type == typeof(Transform))
+		{
+			blank.SetActive(true);
+			return blank.transform;
+		}
+		Component c = blank.AddComponent(Concrete(type));
+		if (depth > 0) Bind(c, depth - 1, scene);
+		blank.SetActive(true);
+		return c;
 	}
 }

@@ -3,12 +3,14 @@
 //     "components": [ "BoxCollider", { "type": "LevelControl", "fields": { "someInt": 3, "someEnum": "Value", "someString": "x",
 //       "someArray": [1, 2], "someVector": [1, 2, 3], "someColor": [1, 0, 0, 1], "nested": { "field": 1 },
 //       "ref": { "ref": "Child/Grandchild" }, "refComponent": { "ref": "Child", "component": "Text" },
-//       "asset": { "resource": "Prefabs/Thing" } } } ],
+//       "asset": { "resource": "Prefabs/Thing" },
+//       "onClick": [ { "ref": "Child", "component": "Screen", "method": "Close", "argument": 1 } ] } } ],
 //     "children": [ { same shape } ] }
 // Everything but the shape is optional; the root's name defaults to the file name. Component types are found by simple or full name
 // in every loaded assembly. "ref" is a path of names from the root ("" = the root); a field of a Component type gets that object's
 // component of the field's type (or the named one). "resource" loads another resource with the field's type (art: a placeholder);
-// a plain string in an object field is taken as a resource path. Fields are set by name (any field, then any settable property, of
+// a plain string in an object field is taken as a resource path. An event field takes the calls an inspector saved on it
+// (target object and component, a public method, its argument; without one, the event's own). Fields are set by name (any field, then any settable property, of
 // the class or its bases) after the engine's serialisation defaults are applied. The tree is an asset: it gets no messages.
 using System;
 using System.Collections;
@@ -17,6 +19,7 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text.Json;
+using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -133,6 +136,13 @@ namespace UnityEngine
 				return System.Convert.ChangeType(v.ValueKind == JsonValueKind.String ? (object)v.GetString() : v.GetDecimal(), t, CultureInfo.InvariantCulture);
 			if (typeof(Object).IsAssignableFrom(t))
 				return Reference(c, v, t);
+			if (typeof(UnityEventBase).IsAssignableFrom(t) && v.ValueKind == JsonValueKind.Array)
+			{
+				UnityEventBase ev = (UnityEventBase)(current ?? Activator.CreateInstance(t, true));
+				foreach (JsonElement x in v.EnumerateArray())
+					ev.m_PersistentCalls.Add(SavedCall(c, x, t));
+				return ev;
+			}
 			if (t.IsArray && v.ValueKind == JsonValueKind.Array)
 			{
 				Array a = Array.CreateInstance(t.GetElementType(), v.GetArrayLength());
@@ -171,6 +181,35 @@ namespace UnityEngine
 				return o;
 			}
 			throw Error(c, "cannot read " + v.GetRawText() + " as " + t.Name);
+		}
+
+		// { "ref": path, "component": type, "method": name, "argument": value }: a call an inspector saved on an event. The
+		// method takes the argument, else the event's own argument, else nothing.
+		static PersistentCall SavedCall(Context c, JsonElement v, Type eventType)
+		{
+			JsonElement m, arg;
+			if (v.ValueKind != JsonValueKind.Object || !v.TryGetProperty("method", out m))
+				throw Error(c, "a saved call must name its \"method\": " + v.GetRawText());
+			PersistentCall call = new PersistentCall { target = Reference(c, v, typeof(Object)) };
+			Type[] eventArgs = Type.EmptyTypes;
+			for (Type e = eventType; e != null; e = e.BaseType)
+				if (e.IsGenericType && e.GetGenericTypeDefinition() == typeof(UnityEvent<>))
+					eventArgs = e.GetGenericArguments();
+			bool given = v.TryGetProperty("argument", out arg);
+			foreach (MethodInfo mi in call.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+			{
+				ParameterInfo[] ps = mi.GetParameters();
+				if (mi.Name != m.GetString() || ps.Length > 1 || (given && ps.Length != 1)
+					|| (!given && ps.Length == 1 && (eventArgs.Length == 0 || ps[0].ParameterType != eventArgs[0])))
+					continue;
+				if (call.method == null || ps.Length > call.method.GetParameters().Length)
+					call.method = mi;
+			}
+			if (call.method == null)
+				throw Error(c, call.target.GetType().Name + " has no public method " + m.GetString() + " for the saved call " + v.GetRawText());
+			if (given)
+				call.argument = Convert(c, arg, call.method.GetParameters()[0].ParameterType, null);
+			return call;
 		}
 
 		static Object Reference(Context c, JsonElement v, Type t)

@@ -30,13 +30,8 @@ public static class Play
 		List<string> scenes = new List<string>();
 		for (int i = 0; i < maxFrames && !done(); i++)
 		{
-			if (Engine.requestedScene != null)
-			{
-				scenes.Add(Engine.requestedScene);
-				Scenes.Start(Engine.requestedScene);
-				Engine.requestedScene = null;
-			}
-			Engine.RunFrame();
+			if (Engine.requestedScene != null) scenes.Add(Engine.requestedScene);
+			Program.Frame();
 		}
 		Assert.Empty(Engine.exceptions);
 		Assert.True(done(), "the condition was not reached; scenes: " + string.Join(" > ", scenes));

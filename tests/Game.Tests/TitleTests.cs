@@ -61,7 +61,7 @@ public class TitleTests
 		for (System.Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 				if (typeof(UIButtonSimple).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null) f.SetValue(c, Button(f.Name, f.FieldType, true));
-		typeof(Scenes).GetMethod("Bind", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { c });
+		Scenes.Bind(c, 0, new List<GameObject>());
 		go.SetActive(true);
 		return c;
 	}
