@@ -4,8 +4,9 @@
 //   press <button>     a button of the input manager pressed for one frame (Submit, Cancel, End Turn, GamePad Y...)
 //   axis <name> <v>    an axis held at v until set again (Horizontal, Vertical...)
 //   key <key>          a key pressed for one frame (a KeyCode name: C, Escape, Space...)
-//   click <object>     a pointer click on the active object of that name, path (A/B) or Component.field; on an object
-//                      of the board (no pointer handler), the mouse pointed at it and its button pressed and released
+//   click <object>     a pointer click on the active object of that name, path (A/B) or Component.field (#N: the N-th
+//                      of them); on an object of the board (no pointer handler), the mouse pointed at it and its
+//                      button pressed and released
 //   type <text>        the text typed on the keyboard (into the selected input field)
 //   wait <frames>      frames run
 //   screen             prints the text of each active Text, as the screen shows it
@@ -107,7 +108,7 @@ public static class Program
 			case "screen":
 				Console.WriteLine("screen (" + SceneManager.GetActiveScene().name + "):");
 				foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
-					if (!string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + text.text.Replace("\n", " / "));
+					if (text.enabled && !string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + text.text.Replace("\n", " / "));
 				break;
 			case "pause":
 				foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
@@ -136,10 +137,13 @@ public static class Program
 		Frame();
 	}
 
-	// The active object named by the command: "Component.field" (what that field of the active component holds), a path
-	// of names ("Panel/OK", matched at its end) or a name.
+	// The active object named by the command: "Component.field" (what that field of an active component holds), a path
+	// of names ("Panel/OK", matched at its end) or a name; "#N" at the end picks the N-th such object (1 = the first).
 	public static GameObject Find(string what)
 	{
+		int n = 1, hash = what.LastIndexOf('#');
+		if (hash > 0 && int.TryParse(what.Substring(hash + 1), out n)) what = what.Substring(0, hash);
+		List<GameObject> found = new List<GameObject>();
 		int dot = what.IndexOf('.');
 		if (dot > 0)
 			foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
@@ -148,15 +152,15 @@ public static class Program
 				FieldInfo f = mb.GetType().GetField(what.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				object v = f != null ? f.GetValue(mb) : null;
 				GameObject go = v is Component ? ((Component)v).gameObject : v as GameObject;
-				if (go != null && go.activeInHierarchy) return go;
+				if (go != null && go.activeInHierarchy && !found.Contains(go)) found.Add(go);
 			}
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
 		{
 			string path = t.name;
 			for (Transform p = t.parent; p != null; p = p.parent) path = p.name + "/" + path;
-			if (path == what || path.EndsWith("/" + what)) return t.gameObject;
+			if ((path == what || path.EndsWith("/" + what)) && !found.Contains(t.gameObject)) found.Add(t.gameObject);
 		}
-		return null;
+		return n >= 1 && n <= found.Count ? found[n - 1] : null;
 	}
 
 	// A click as the mouse gives it: through the event system to the object's pointer handlers (down, up, click, each to

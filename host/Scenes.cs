@@ -1,6 +1,6 @@
 // The engine's part of a scene load: the scene's data file Resources/Scenes/<scene>.prefab (its root holds the scene's
 // start class, its children the other objects the scene holds) is instantiated inactive, every object reference that an
-// inspector shows and the file does not name gets a blank placeholder, then its objects wake as the scene's root objects.
+// inspector shows and the file does not name (nor names None) gets a blank placeholder, then its objects wake as the scene's root objects.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -59,7 +59,7 @@ public static class Scenes
 			{
 				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || (f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsDefined(typeof(HideInInspector), false)
 					|| !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
-				if (f.GetValue(c) as UnityEngine.Object != null) continue;
+				if (f.GetValue(c) as UnityEngine.Object != null || Engine.IsNone(c, f.Name)) continue;
 				f.SetValue(c, Placeholder(f.FieldType, c.transform, f.Name, depth, scene));
 			}
 	}

@@ -45,7 +45,11 @@ namespace UnityEngine
 			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
 			GameObject root = CopyTree(src, map, pairs);
 			foreach (KeyValuePair<Component, Component> p in pairs)
+			{
 				CopyFields(p.Key, p.Value, map, 0);
+				HashSet<string> none;
+				if (PrefabLoader.s_None.TryGetValue(p.Key, out none)) PrefabLoader.s_None.AddOrUpdate(p.Value, none);
+			}
 			root.m_Name = src.m_Name + "(Clone)";
 			Transform t = root.m_Transform, st = src.m_Transform;
 			if (parent != null) t.Link(parent);

@@ -61,6 +61,13 @@ namespace UnityEngine
 			finally { s_Phase = Phase.None; s_InFrame = false; }
 		}
 
+		// Whether the scene or prefab file this component came from names that object reference None.
+		public static bool IsNone(Component c, string field)
+		{
+			HashSet<string> none;
+			return PrefabLoader.s_None.TryGetValue(c, out none) && none.Contains(field);
+		}
+
 		// Destroys every scene object (DontDestroyOnLoad ones too) and resets time and state, for tests.
 		public static void Reset()
 		{

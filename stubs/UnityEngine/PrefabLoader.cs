@@ -9,7 +9,7 @@
 // Everything but the shape is optional; the root's name defaults to the file name. Component types are found by simple or full name
 // in every loaded assembly. "ref" is a path of names from the root ("" = the root); a field of a Component type gets that object's
 // component of the field's type (or the named one). "resource" loads another resource with the field's type (art: a placeholder);
-// a plain string in an object field is taken as a resource path. An event field takes the calls an inspector saved on it
+// a plain string in an object field is taken as a resource path; null is None (no placeholder is bound to it). An event field takes the calls an inspector saved on it
 // (target object and component, a public method, its argument; without one, the event's own). Fields are set by name (any field, then any settable property, of
 // the class or its bases) after the engine's serialisation defaults are applied. The tree is an asset: it gets no messages.
 using System;
@@ -18,6 +18,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text.Json;
 using UnityEngine.Events;
 
@@ -104,6 +105,9 @@ namespace UnityEngine
 			return new InvalidDataException(c.file + ": " + what);
 		}
 
+		// Object references a file names as None (null): the host's binder leaves them empty.
+		internal static readonly ConditionalWeakTable<Component, HashSet<string>> s_None = new ConditionalWeakTable<Component, HashSet<string>>();
+
 		static void SetMember(Context c, object target, string name, JsonElement v)
 		{
 			for (Type t = target.GetType(); t != null; t = t.BaseType)
@@ -111,6 +115,8 @@ namespace UnityEngine
 				FieldInfo f = t.GetField(name, Members);
 				if (f != null)
 				{
+					if (v.ValueKind == JsonValueKind.Null && target is Component && typeof(Object).IsAssignableFrom(f.FieldType))
+						s_None.GetOrCreateValue((Component)target).Add(name);
 					f.SetValue(target, Convert(c, v, f.FieldType, f.GetValue(target)));
 					return;
 				}

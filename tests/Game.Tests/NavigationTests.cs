@@ -7,8 +7,7 @@ public class NavigationTests
 	TitleScreen title;
 	UIButtonSimple[] menu;
 
-	// The title scene with its desktop menu laid out top down and linked as the scene links it; a player
-	// profile was chosen earlier this session.
+	// The title scene with its desktop menu laid out top down; a player profile was chosen earlier this session.
 	void Title()
 	{
 		Play.NewProgram();
@@ -17,17 +16,6 @@ public class NavigationTests
 		title = TitleScreen.instance;
 		menu = new[] { title.pcNewGameButton, title.pcProfileButton, title.pcSettingsButton, title.pcMoviesButton, title.pcCreditsButton,
 			title.pcPreviewButton, title.pcRecapButton, title.pcExitButton };
-		for (int i = 0; i < menu.Length; i++)
-		{
-			menu[i].transform.position = new Vector3(0f, -50f * i, 0f);
-			if (!menu[i].GetComponent<ButtonNavigationHelper>()) menu[i].gameObject.AddComponent<ButtonNavigationHelper>();
-		}
-		for (int i = 0; i < menu.Length; i++)
-		{
-			ButtonNavigationHelper nav = menu[i].GetComponent<ButtonNavigationHelper>();
-			if (i > 0) nav.up = menu[i - 1].gameObject;
-			if (i < menu.Length - 1) nav.down = menu[i + 1].gameObject;
-		}
 		SessionSettings.instance.playerProfileIsSelected = true;
 		Play.Frames(2);
 	}
@@ -98,8 +86,7 @@ public class NavigationTests
 		// Up from Exit goes back past the hidden buttons; Submit now clicks, it does not begin the title again.
 		Push(1f);
 		Assert.Same(title.pcCreditsButton, Focused());
-		title.creditsScene = "Credits";
 		Press("Submit");
-		Play.Until(() => Engine.requestedScene == "Credits", 600);
+		Play.Until(() => Engine.requestedScene == "CutScene-Credits", 600);
 	}
 }

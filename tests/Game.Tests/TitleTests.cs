@@ -20,57 +20,23 @@ public class TitleTests
 	UITransitionTitleMessageDialog message;
 	UITransitionTitleMoviePlayer movies;
 
-	// A new start of the program, from the splash to the title scene. The title scene's objects are made the way
-	// the host makes a start class; its release build has the PAX demo button inactive (an active one makes a demo).
+	// A new start of the program, from the splash to the title scene, as the host starts it.
 	void StartProgram(bool keepSave = false)
 	{
 		Play.NewProgram(keepSave);
 		SceneManager.LoadScene("Splash");
-		Play.Until(() => Engine.requestedScene == "Start");
-		Engine.requestedScene = null;
-		title = Scene<TitleScreen>(t => t.paxDemoButton = (UIButtonSimple)Button("PaxDemo", typeof(UIButtonSimpleRaw), false));
-		picker = Object.Instantiate(Resources.Load<UIPlayerProfile>("Prefabs/UIObjects/Title/UIPlayerProfile"));
-		picker.titleScreen = title;
-		nameBox = Scene<UITitleEnterTextBox>();
-		difficulty = Scene<UIDifficulty>();
-		settings = Scene<UITransitionPCMacSettings>();
-		settings.audioToggle.onValueChanged.AddListener(settings.AudioEnabled);
-		Scene<UITransitionTitleLanguageSelectDialog>();
-		mobileSettings = Scene<UITransitionTitleSettings>();
-		confirm = Scene<UITransitionTitleConfirmationDialog>();
-		deleteConfirm = Scene<UITransitionTitleDeleteAllDataConfirmation>();
-		message = Scene<UITransitionTitleMessageDialog>();
-		movies = Scene<UITransitionTitleMoviePlayer>(m =>
-		{
-			m.PrologueScene = "CutScene-Ch1-Prologue";
-			m.RoseIntroScene = "CutScene-Ch1-1-RoseIntro";
-			m.WolfIntroScene = "CutScene-Ch1-2-WolfIntro";
-			m.docIntroScene = "CutScene-Ch2-1-DocIntro";
-		});
+		Play.Until(() => Object.FindObjectOfType<TitleScreen>() != null);
+		title = Object.FindObjectOfType<TitleScreen>();
+		picker = Object.FindObjectOfType<UIPlayerProfile>();
+		nameBox = Object.FindObjectOfType<UITitleEnterTextBox>();
+		difficulty = Object.FindObjectOfType<UIDifficulty>();
+		settings = Object.FindObjectOfType<UITransitionPCMacSettings>();
+		mobileSettings = Object.FindObjectOfType<UITransitionTitleSettings>();
+		confirm = Object.FindObjectOfType<UITransitionTitleConfirmationDialog>();
+		deleteConfirm = Object.FindObjectOfType<UITransitionTitleDeleteAllDataConfirmation>();
+		message = Object.FindObjectOfType<UITransitionTitleMessageDialog>();
+		movies = Object.FindObjectOfType<UITransitionTitleMoviePlayer>();
 		Play.Frames(5);
-	}
-
-	// A scene object: fields set first, then the host's blank placeholder for every other reference; a button is a
-	// plain one on an Image (the host's stand-in for an abstract button, UIButtonOpenScene, would also load a scene).
-	static T Scene<T>(System.Action<T> setup = null) where T : Component
-	{
-		GameObject go = new GameObject(typeof(T).Name);
-		go.SetActive(false);
-		T c = go.AddComponent<T>();
-		if (setup != null) setup(c);
-		for (System.Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
-				if (typeof(UIButtonSimple).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null) f.SetValue(c, Button(f.Name, f.FieldType, true));
-		Scenes.Bind(c, 0, new List<GameObject>());
-		go.SetActive(true);
-		return c;
-	}
-
-	static Component Button(string name, System.Type type, bool active)
-	{
-		GameObject go = new GameObject(name, typeof(Image));
-		go.SetActive(active);
-		return go.AddComponent(type.IsAbstract ? typeof(UIButtonSimpleRaw) : type);
 	}
 
 	static void Click(Component button)
