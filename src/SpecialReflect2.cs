@@ -15,11 +15,13 @@ public class SpecialReflect2 : SpecialPowerSelectUnit {
 
 
 	/// <summary>
-	/// Shows the shield on the chosen target rather than on the caster.
+	/// Shows the shield on the chosen target rather than on the caster; before the first cast there is none.
 	/// </summary>
 	public override IEnumerator CharacterTurnBegins() {
 		yield return new WaitForSeconds(0.75f);
-		targetCharacter.characterModelRef.ShowShieldActivateFX("", false);
+		if(targetCharacter) {
+			targetCharacter.characterModelRef.ShowShieldActivateFX("", false);
+		}
 	}
 
 
