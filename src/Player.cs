@@ -30,10 +30,13 @@ public class Player : Character
 			animator.CrossFade(attackState, 0.01f);
 		}
 		SFX(eSFX.ATTACK);
-		Vector3 lookDirection = attackThisCharacter.transform.position - transform.position;
-		lookDirection.y = 0f;
-		SetRotationSpeedMax();
-		SetRotationFromLookDirection(lookDirection);
+		// A power that strikes along a line has turned the hero already and names no target.
+		if (attackThisCharacter) {
+			Vector3 lookDirection = attackThisCharacter.transform.position - transform.position;
+			lookDirection.y = 0f;
+			SetRotationSpeedMax();
+			SetRotationFromLookDirection(lookDirection);
+		}
 	}
 
 	public override IEnumerator MovementBegin(List<FieldElement> path)

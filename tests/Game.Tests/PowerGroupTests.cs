@@ -1,0 +1,124 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The powers of four groups: targeted damage, status, line and area. Each loads with its class and the shop offers it to
+// a hero; one of each group does its work in a mission. The level charges Wolf's, Doc's and Seven's powers; the hero
+// stands in the corner of the top row, with test dummies (10 HP, they never act) beside her, three tiles further along
+// the row and a row below, three tiles in.
+public class PowerGroupTests : PowerMission
+{
+	const string Level = "Prefabs/LevelData/Training-PowerGroups";
+
+	// Class names without the Special prefix, by group; the prefabs bear them too but for EMPRound and PowerDeathTouch,
+	// which the code names SpecialEmpRound and SpecialDeathTouch.
+	static readonly string[] Classes = {
+		"BlazingFist", "CannonFist", "Combust", "EMPRound", "EnergyChain", "ExplosiveDart", "FireBomb", "FlashGrenade", "FistfulOfDirt",
+		"FlechetteShot", "IronDart", "PoisonDart", "RPG", "SonicBarrage", "StunGrenade", "StunningBlow", "SatelliteStrike", "Shakedown",
+		"KnockbackPunch", "Repulsion", "Levitate", "Overload", "ToxinGrenade", "ScatterShot", "SevenFoldStrike", "PointBlankShotTargeted",
+		"Leech", "SuicidePact", "Hack",
+		"Sedate", "Terrorise", "TouchOfDarkness", "PowerDeathTouch", "Domination", "Dismiss", "GrenadeDart", "StickyBomb", "ExplosiveTouch",
+		"Activate", "Gather", "Search",
+		"AssaultPath", "BeserkCharge", "GroundPunch", "PiercingGaze", "PiercingShot", "SeismicBlast", "ImposeOrder",
+		"BladeStorm", "OrbitalStrike", "BlindingFlash", "MindStorm", "PsychicScream", "KnockbackBlast", "DanceOfDeath", "HeatSeeker",
+		"MagicBullet", "MineField", "HealAll", "HealMyself", "HealingAmplifier", "RegenPulse", "Rally", "Surge", "DetoxPulse", "Revive" };
+	// A level hands these to its hero (Hack is Prime's, TutorialControl.JusticeTerminalTutorial): no shop sells them.
+	static readonly string[] LevelPowers = { "Hack", "Activate", "Gather", "Search" };
+
+	static readonly string[] Wolf = { "SpecialPointBlankShotTargeted", "SpecialEmpRound", "SpecialHealMyself", "SpecialPiercingShot", "SpecialOrbitalStrike" };
+	static readonly string[] Doc = { "SpecialStunningBlow", "SpecialGroundPunch", "SpecialHeal", "SpecialImposeOrder", "SpecialSurge" };
+	static readonly string[] Seven = { "SpecialDismiss", "SpecialPiercingGaze", "SpecialHealMyself", "SpecialPsychicScream", "SpecialTouchOfFear" };
+
+	EnemyStateControl Near { get { return At(1, 2); } }
+	EnemyStateControl Far { get { return At(4, 2); } }
+	EnemyStateControl Below { get { return At(3, 1); } }
+
+	EnemyStateControl At(int col, int row)
+	{
+		return mc.GetActiveEnemyControllers().Single(e => e.characterFieldElement.FieldElementCol == col && e.characterFieldElement.FieldElementRow == row);
+	}
+
+	static bool Stunned(CharacterStateControl unit)
+	{
+		return unit.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Stun);
+	}
+
+	[Fact]
+	public void EveryPowerOfTheGroupsLoadsWithItsClassAndTheShopOffersItUnderItsSchool()
+	{
+		Play.NewProgram();
+		SpecialPowerResourceControl powers = SpecialPowerResourceControl.instance;
+		string[] offered = new[] { PlayerType.Rose, PlayerType.Wolf, PlayerType.Doc, PlayerType.Seven }.SelectMany(h => powers.GetPowerResourcePaths(h, false)).ToArray();
+		foreach (string c in Classes)
+		{
+			string name = c == "EMPRound" ? "SpecialEmpRound" : c == "PowerDeathTouch" ? "SpecialDeathTouch" : "Special" + c;
+			Assert.Equal("Special" + c, powers.GetSpecialPowerResource(name).GetType().Name);
+			Assert.Equal(!LevelPowers.Contains(c), offered.Contains(name));
+		}
+		// The shop reads every listed power's texts and costs, and shows each under its school.
+		SessionSettings.instance.BuildCachedPowerInfo();
+		Assert.Equal(SpecialPower.SpecialType.Melee, SessionSettings.instance.GetPower(PlayerType.Doc, "SpecialGroundPunch").powerType);
+		Assert.Equal(SpecialPower.SpecialType.Will, SessionSettings.instance.GetPower(PlayerType.Seven, "SpecialDismiss").powerType);
+	}
+
+	[Fact]
+	public void DocsStunningBlowTasersTheTappedCyberUnitAndSparesTheOthers()
+	{
+		Start(Level, PlayerType.Doc, Doc);
+		Use(0);
+		Tap(Near);
+		UntilDone();
+		// Agility 2 x 1.5 against a cyber unit.
+		Assert.Equal(7, Near.currHealth);
+		Assert.True(Stunned(Near));
+		Assert.Equal(10, Far.currHealth);
+		Assert.Equal(10, Below.currHealth);
+		Assert.Equal(0f, Power(0).percentReadyToActivate);
+	}
+
+	[Fact]
+	public void SevensDismissSendsTheTappedEnemyFarAwayUnhurt()
+	{
+		Start(Level, PlayerType.Seven, Seven);
+		EnemyStateControl near = Near;
+		FieldElement from = near.characterFieldElement;
+		Use(0);
+		Tap(near);
+		UntilDone();
+		Assert.True(Vector3.Distance(from.GetLocator().position, near.characterFieldElement.GetLocator().position) > 3f);
+		Assert.Same(near, near.characterFieldElement.GetCharacterStateControl());
+		Assert.Null(from.GetCharacterStateControl());
+		Assert.Equal(10, near.currHealth);
+		Assert.Equal(0f, Power(0).percentReadyToActivate);
+	}
+
+	[Fact]
+	public void WolfsPiercingShotAlongHerRowHitsEveryEnemyOnItAndNoneBeside()
+	{
+		Start(Level, PlayerType.Wolf, Wolf);
+		Use(3);
+		Play.Until(() => UITransitionSpecialCancel.instance.isActivated, 200);
+		PuzzleScene.Stick(1, 0);
+		MissionTests.Press("Submit");
+		UntilDone();
+		// Strength 2 against a cyber unit.
+		Assert.Equal(8, Near.currHealth);
+		Assert.Equal(8, Far.currHealth);
+		Assert.Equal(10, Below.currHealth);
+		Assert.Equal(0f, Power(3).percentReadyToActivate);
+	}
+
+	[Fact]
+	public void SevensPsychicScreamHurtsAndStunsEveryEnemyWithinThreeTilesOnly()
+	{
+		Start(Level, PlayerType.Seven, Seven);
+		Use(3);
+		UntilDone();
+		// Agility 3 x 0.2 against a cyber unit, rounded.
+		Assert.Equal(9, Near.currHealth);
+		Assert.Equal(9, Below.currHealth);
+		Assert.True(Stunned(Near) && Stunned(Below));
+		Assert.Equal(10, Far.currHealth);
+		Assert.False(Stunned(Far));
+	}
+}
