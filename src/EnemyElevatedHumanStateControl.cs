@@ -296,7 +296,7 @@ public class EnemyElevatedHumanStateControl : EnemyStateControl
         {
             for (int j = 0; j < numSpaceCols; j++)
             {
-                currentFieldElement = gameField.fieldElements[i, j];
+                currentFieldElement = gameField.fieldElements[j, i];
                 if (currentFieldElement != null)
                 {
                     Collectible collectible = currentFieldElement.GetCollectible();
