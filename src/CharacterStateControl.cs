@@ -486,11 +486,7 @@ public class CharacterStateControl : MonoBehaviour
 		if (!isSpawned && IsAlive()) {
 			// A character placed during the round appears now.
 			if (state != State.Spawn) SpawnInit();
-			float timer = 5f;
-			while (!isSpawned && timer > 0f) {
-				timer -= Time.deltaTime;
-				yield return null;
-			}
+			while (!isSpawned) yield return null;
 		}
 		if (IsAlive() && !resuming) yield return StartCoroutine(StartPhaseCoroutine());
 		while (!turnEnded && !delayedTurnTillLater && IsAlive()) {
@@ -675,11 +671,7 @@ public class CharacterStateControl : MonoBehaviour
 			if (occupant is Character || (exit && (exit.IsLocked() || !(this is PlayerStateControl)))) break;
 			if (characterFieldElement.GetObject() == characterModelRef) characterFieldElement.RemoveObject();
 			characterModelRef.MoveToTile(path.GetRange(i, path.Count - i));
-			float timer = 2f;
-			while (!characterModelRef.rootMotionComplete && timer > 0f) {
-				timer -= Time.deltaTime;
-				yield return null;
-			}
+			while (!characterModelRef.rootMotionComplete) yield return null;
 			if (exit) {
 				ExitLevelMoveOffScreen(next);
 				yield break;

@@ -248,11 +248,7 @@ public class MasterControl : MonoBehaviour
 		foreach (CharacterStateControl character in spawning) {
 			if (character.state != CharacterStateControl.State.Spawn) character.SpawnInit();
 		}
-		float timer = 5f;
-		while (timer > 0f && spawning.Exists(c => c && !c.isSpawned && c.IsAlive())) {
-			timer -= Time.deltaTime;
-			yield return null;
-		}
+		while (spawning.Exists(c => c && !c.isSpawned && c.IsAlive())) yield return null;
 	}
 
 	IEnumerator RunActivity(LevelActivity activity)

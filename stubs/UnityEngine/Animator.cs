@@ -1,8 +1,20 @@
-// Stand-in of the Unity engine (headless): Animator, AnimatorStateInfo, AnimatorControllerParameter. No playback: it keeps parameters and the current state per layer.
+// Stand-in of the Unity engine (headless): Animator, AnimatorStateInfo, AnimatorControllerParameter, and the data of an
+// animator controller. No clip is sampled: an Animator keeps its parameters and the current state per layer, follows its
+// controller's states and transitions, and gives the root motion of the state it plays.
+// A controller is a resource, Resources/<path>.json, loaded as a RuntimeAnimatorController (a prefab's Animator names it:
+// "runtimeAnimatorController": "Animators/Hero"):
+//   { "states": [ { "name": "Idle", "length": 1 }, { "name": "Walk", "loop": true, "speed": 2 },
+//                 { "name": "TurnInPlaceLeft", "loop": true, "turn": -90 }, { "name": "Overlay", "layer": 1 } ],
+//     "transitions": [ { "from": "Idle", "to": "Walk", "bool": "Walk", "value": true } ] }
+// The first state of layer 0 is the entry state. "length" is in seconds (default 1); a state that does not "loop" goes back to
+// the entry state when its length has played. "speed" (units a second, along the model's forward) and "turn" (degrees a second
+// about the up axis, positive to the right) are the root motion while the state plays. A transition goes from a state to
+// another as soon as the bool parameter holds the value.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -19,19 +31,26 @@ namespace UnityEngine
 	{
 		internal int hash;
 		internal float time;
+		internal float seconds;
 
 		public bool IsName(string name) { return hash != 0 && Animator.StringToHash(name) == hash; }
 		public int shortNameHash { get { return hash; } }
 		public float normalizedTime { get { return time; } }
-		public float length { get { return Animator.StateLength; } }
+		public float length { get { return seconds; } }
 	}
 
-	// States: the controller's clip names (the first is the entry state, as in the engine's default state).
-	// A played state lasts StateLength seconds (scaled by speed), then the layer returns to the entry state
-	// (none without a controller). Play/CrossFade accept any name; HasState only knows the controller's clips.
+	// States: the controller's (the first of layer 0 is the entry state, as in the engine's default state). A played state
+	// lasts its length (scaled by speed), then, unless it loops, the layer returns to the entry state (none without a
+	// controller); a transition whose bool parameter holds its value moves the layer on at once. Play/CrossFade accept
+	// any name (a state the controller lacks lasts 1 s and moves nothing); HasState only knows the controller's states.
 	public class Animator : Behaviour
 	{
 		internal const float StateLength = 1f;
+
+		// A controller's state and transition, as its data file gives them.
+		internal class State { public string name; public int hash, layer; public float length = StateLength, speed, turn; public bool loop; }
+
+		internal class Transition { public int from, to; public string parameter; public bool value; }
 
 		class Layer { public int hash; public float start, offset, fadeEnd, weight = 1f; }
 
@@ -43,6 +62,8 @@ namespace UnityEngine
 			public readonly Dictionary<int, Param> pars = new Dictionary<int, Param>();
 			public readonly List<Param> order = new List<Param>();
 			public RuntimeAnimatorController controller;
+			public Vector3 deltaPosition;
+			public Quaternion deltaRotation = Quaternion.identity;
 		}
 
 		// Runtime state is per instance (a copy made by Instantiate starts fresh, as in the engine).
@@ -51,8 +72,9 @@ namespace UnityEngine
 
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public bool applyRootMotion { get; set; }
-		public Vector3 deltaPosition { get { return Vector3.zero; } }
-		public Quaternion deltaRotation { get { return Quaternion.identity; } }
+		// The root motion of this frame's animation step (zero unless the state played moves the root).
+		public Vector3 deltaPosition { get { return R.deltaPosition; } }
+		public Quaternion deltaRotation { get { return R.deltaRotation; } }
 		public Vector3 lookAtPosition { get; private set; }
 		public float lookAtWeight { get; private set; }
 
@@ -77,15 +99,67 @@ namespace UnityEngine
 			}
 		}
 
+		// A controller read from its data file (see the top of this file).
+		internal static RuntimeAnimatorController ReadController(string name, string json)
+		{
+			RuntimeAnimatorController c = new RuntimeAnimatorController();
+			c.name = name;
+			List<State> states = new List<State>();
+			List<Transition> transitions = new List<Transition>();
+			JsonDocumentOptions o = new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
+			using (JsonDocument doc = JsonDocument.Parse(json, o))
+			{
+				JsonElement list;
+				if (doc.RootElement.TryGetProperty("states", out list))
+					foreach (JsonElement e in list.EnumerateArray())
+					{
+						State st = new State { name = e.GetProperty("name").GetString() };
+						st.hash = StringToHash(st.name);
+						JsonElement v;
+						if (e.TryGetProperty("layer", out v)) st.layer = v.GetInt32();
+						if (e.TryGetProperty("length", out v)) st.length = v.GetSingle();
+						if (e.TryGetProperty("loop", out v)) st.loop = v.GetBoolean();
+						if (e.TryGetProperty("speed", out v)) st.speed = v.GetSingle();
+						if (e.TryGetProperty("turn", out v)) st.turn = v.GetSingle();
+						states.Add(st);
+					}
+				if (doc.RootElement.TryGetProperty("transitions", out list))
+					foreach (JsonElement e in list.EnumerateArray())
+						transitions.Add(new Transition { from = StringToHash(e.GetProperty("from").GetString()), to = StringToHash(e.GetProperty("to").GetString()),
+							parameter = e.GetProperty("bool").GetString(), value = e.GetProperty("value").GetBoolean() });
+			}
+			c.states = states.ToArray();
+			c.transitions = transitions.ToArray();
+			c.clips = new AnimationClip[c.states.Length];
+			for (int i = 0; i < c.clips.Length; i++) c.clips[i] = new AnimationClip { name = c.states[i].name };
+			return c;
+		}
+
+		State StateOf(int hash)
+		{
+			RuntimeAnimatorController c = runtimeAnimatorController;
+			if (c == null) return null;
+			foreach (State st in c.states)
+				if (st.hash == hash) return st;
+			return null;
+		}
+
+		float Length(int hash)
+		{
+			State st = StateOf(hash);
+			return st != null && st.length > 0f ? st.length : StateLength;
+		}
+
 		int EntryHash(int layer)
 		{
 			RuntimeAnimatorController c = runtimeAnimatorController;
 			if (layer != 0 || c == null) return 0;
-			AnimationClip[] clips = c.animationClips;
-			return clips != null && clips.Length > 0 && clips[0] != null ? StringToHash(clips[0].name) : 0;
+			foreach (State st in c.states)
+				if (st.layer == 0) return st.hash;
+			return 0;
 		}
 
-		float Normalized(Layer l) { return l.offset + (Time.time - l.start) * m_Speed / StateLength; }
+		float Normalized(Layer l) { return l.offset + (Time.time - l.start) * m_Speed / Length(l.hash); }
 
 		void Rebase(Layer l)
 		{
@@ -104,15 +178,32 @@ namespace UnityEngine
 				r.layers[layer] = l;
 			}
 			int entry = EntryHash(layer);
-			if (l.hash != 0 && l.hash != entry && Normalized(l) >= 1f)
+			// a few steps at most: a state that ends, then the transitions its parameters drive
+			for (int step = 0; step < 4; step++)
 			{
-				// the played state has ended: back to the entry state from the moment it ended
-				float ended = m_Speed > 0f ? l.start + (1f - l.offset) * StateLength / m_Speed : Time.time;
-				l.hash = entry;
-				l.start = Mathf.Min(ended, Time.time);
-				l.offset = 0f;
+				Transition t = Active(l.hash);
+				State st = StateOf(l.hash);
+				if (t != null)
+					Enter(l, t.to, 0f);
+				else if (l.hash != 0 && l.hash != entry && (st == null || !st.loop) && Normalized(l) >= 1f)
+				{
+					// the played state has ended: back to the entry state from the moment it ended
+					float ended = m_Speed > 0f ? l.start + (1f - l.offset) * Length(l.hash) / m_Speed : Time.time;
+					Enter(l, entry, 0f);
+					l.start = Mathf.Min(ended, Time.time);
+				}
+				else break;
 			}
 			return l;
+		}
+
+		Transition Active(int hash)
+		{
+			RuntimeAnimatorController c = runtimeAnimatorController;
+			if (c == null || hash == 0) return null;
+			foreach (Transition t in c.transitions)
+				if (t.from == hash && GetBool(t.parameter) == t.value) return t;
+			return null;
 		}
 
 		static uint[] crc;
@@ -141,7 +232,7 @@ namespace UnityEngine
 
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
-			Layer l = GetLayer(layer);
+			Layer l = GetLayer(layer < 0 ? LayerOf(stateNameHash) : layer);
 			l.fadeEnd = 0f;
 			if (float.IsNegativeInfinity(normalizedTime) && l.hash == stateNameHash) return;
 			Enter(l, stateNameHash, float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
@@ -154,9 +245,17 @@ namespace UnityEngine
 
 		public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
 		{
-			Layer l = GetLayer(layer);
+			Layer l = GetLayer(layer < 0 ? LayerOf(stateHashName) : layer);
+			// the duration is a share of the state faded from
+			l.fadeEnd = Time.time + Mathf.Max(0f, normalizedTransitionDuration) * Length(l.hash);
 			Enter(l, stateHashName, float.IsNegativeInfinity(normalizedTimeOffset) ? 0f : normalizedTimeOffset);
-			l.fadeEnd = Time.time + Mathf.Max(0f, normalizedTransitionDuration) * StateLength;
+		}
+
+		// Layer -1 is the layer that holds the state.
+		int LayerOf(int hash)
+		{
+			State st = StateOf(hash);
+			return st != null ? st.layer : 0;
 		}
 
 		static void Enter(Layer l, int hash, float offset)
@@ -168,17 +267,14 @@ namespace UnityEngine
 
 		public bool HasState(int layerIndex, int stateID)
 		{
-			RuntimeAnimatorController c = runtimeAnimatorController;
-			if (c == null || c.animationClips == null) return false;
-			foreach (AnimationClip clip in c.animationClips)
-				if (clip != null && StringToHash(clip.name) == stateID) return true;
-			return false;
+			State st = StateOf(stateID);
+			return st != null && st.layer == layerIndex;
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			Layer l = GetLayer(layerIndex);
-			return new AnimatorStateInfo { hash = l.hash, time = l.hash == 0 ? 0f : Normalized(l) };
+			return new AnimatorStateInfo { hash = l.hash, time = l.hash == 0 ? 0f : Normalized(l), seconds = Length(l.hash) };
 		}
 
 		public bool IsInTransition(int layerIndex) { return Time.time < GetLayer(layerIndex).fadeEnd; }
@@ -188,7 +284,7 @@ namespace UnityEngine
 		public void SetLookAtWeight(float weight, float bodyWeight = 0f, float headWeight = 1f, float eyesWeight = 0f, float clampWeight = 0.5f) { lookAtWeight = weight; }
 		public void SetLookAtPosition(Vector3 lookAtPosition) { this.lookAtPosition = lookAtPosition; }
 
-		// Parameters: those the code has set (there is no controller data to declare them).
+		// Parameters: those the code has set (the controller's data does not declare them).
 		public AnimatorControllerParameter[] parameters
 		{
 			get
@@ -232,12 +328,18 @@ namespace UnityEngine
 		static readonly Dictionary<Type, MethodInfo> moveHandlers = new Dictionary<Type, MethodInfo>();
 
 		// Frame hook (the engine's animation step, after Update and before LateUpdate): an active, enabled
-		// Animator hands its (zero) root motion to the OnAnimatorMove of the scripts on its GameObject.
+		// Animator moves its states on, takes this frame's root motion of the state layer 0 plays and hands
+		// it to the OnAnimatorMove of the scripts on its GameObject (root motion handled by script).
 		internal static void UpdateAnimators()
 		{
 			foreach (Animator a in FindObjectsOfType<Animator>())
 			{
 				if (a == null || !a.isActiveAndEnabled) continue;
+				Runtime r = a.R;
+				State st = a.StateOf(a.GetLayer(0).hash);
+				float dt = Time.deltaTime * a.m_Speed;
+				r.deltaPosition = st != null ? a.transform.forward * (st.speed * dt) : Vector3.zero;
+				r.deltaRotation = st != null ? Quaternion.Euler(0f, st.turn * dt, 0f) : Quaternion.identity;
 				foreach (MonoBehaviour m in a.GetComponents<MonoBehaviour>())
 				{
 					if (m == null || !m.isActiveAndEnabled) continue;

@@ -1,4 +1,5 @@
 // Stand-in of the Unity engine (headless): art assets (Sprite, Texture family, Shader, AudioClip, AnimationClip, RuntimeAnimatorController, ScriptableObject, GUISkin) as blank placeholders.
+// An animator controller loaded from its data file also holds its states and transitions (see Animator.cs).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -133,8 +134,11 @@ namespace UnityEngine
 	{
 	}
 
+	// Loaded from its data file (Animator.ReadController): its states, one clip each, and transitions.
 	public class RuntimeAnimatorController : Object
 	{
+		internal Animator.State[] states = new Animator.State[0];
+		internal Animator.Transition[] transitions = new Animator.Transition[0];
 		internal AnimationClip[] clips = new AnimationClip[0];
 
 		public AnimationClip[] animationClips { get { return clips; } }

@@ -29,7 +29,8 @@ namespace UnityEngine
 			return Load(path, typeof(T)) as T;
 		}
 
-		// A prefab (.prefab) for GameObject/Component/Object, a text file for TextAsset/Object, a blank placeholder for art.
+		// A prefab (.prefab) for GameObject/Component/Object, a text file for TextAsset/Object, an animator controller from
+		// its data file (.json), a blank placeholder for art.
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Type t = systemTypeInstance ?? typeof(Object);
@@ -47,6 +48,9 @@ namespace UnityEngine
 				return LoadText(path);
 			if (!typeof(Object).IsAssignableFrom(t) || t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) || t.IsAbstract)
 				return null;
+			TextAsset controller = t == typeof(RuntimeAnimatorController) ? LoadText(path) : null;
+			if (controller != null)
+				return Cached(path + "|" + t.FullName, () => Animator.ReadController(Path.GetFileName(path), controller.text));
 			return Cached(path + "|" + t.FullName, () =>
 			{
 				Object o = Placeholder(t);

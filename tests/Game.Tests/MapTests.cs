@@ -246,14 +246,14 @@ public class MapTests
 		MissionTests.Press("Submit");
 		Play.Until(() => mc.currCharacter != null);
 		Assert.Equal("Ch1-Mission1", mc.currLevelControl.name);
-		// Rose walks four hand tiles (down, right, up, right) to the zombot's side and strikes it down.
+		// Rose walks four hand tiles (down, right, right, up) to the zombot's side, turns to it and strikes it down.
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		MissionTests.DrawPath(rose, 0f, -1f, 1);
 		MissionTests.DrawPath(rose, 1f, 0f, 2);
-		MissionTests.DrawPath(rose, 0f, 1f, 3);
-		MissionTests.DrawPath(rose, 1f, 0f, 4);
+		MissionTests.DrawPath(rose, 1f, 0f, 3);
+		MissionTests.DrawPath(rose, 0f, 1f, 4);
 		MissionTests.Press("Submit");
 		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		rose.selectionControlRef.ForceClickOn(enemy.characterFieldElement);

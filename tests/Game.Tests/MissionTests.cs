@@ -178,8 +178,8 @@ public class MissionTests
 		Assert.Contains(enemy.characterFieldElement, rose.characterFieldElement.borderElements);
 	}
 
-	// Rose walks four hand tiles (down, right, up, right: she ends next to the enemy, facing it) and strikes it
-	// down; the player presses through the victory screens until the map loads.
+	// Rose walks four hand tiles (down, right, right, up: she ends next to the enemy, facing north, and turns to it) and
+	// strikes it down; the player presses through the victory screens until the map loads.
 	static void WinMission(MasterControl mc)
 	{
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
@@ -187,8 +187,8 @@ public class MissionTests
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		DrawPath(rose, 0f, -1f, 1);
 		DrawPath(rose, 1f, 0f, 2);
-		DrawPath(rose, 0f, 1f, 3);
-		DrawPath(rose, 1f, 0f, 4);
+		DrawPath(rose, 1f, 0f, 3);
+		DrawPath(rose, 0f, 1f, 4);
 		Press("Submit");
 		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		rose.selectionControlRef.ForceClickOn(enemy.characterFieldElement);

@@ -72,7 +72,7 @@ public class ObjectiveExitTests
 	[Fact]
 	public void CollectingTheCoinsOnTheWayWinsTheMission()
 	{
-		// "P..E", a coin on each of the two hand tiles she walks (a dummy enemy beyond them, so she ends facing it).
+		// "P..", a coin on each of the two hand tiles she walks; with no enemy to face she then turns back to the fixed point.
 		MasterControl mc = Start("Objective-Collect");
 		Assert.Equal("Collect 2 coins", mc.uiTransitionGameBeginsTokens.objectives[0].objectiveText.text);
 		WalkEast(mc.GetActivePlayerControllers()[0], 2);
