@@ -326,7 +326,7 @@ public class CharacterStateControl : MonoBehaviour
 
 	public void ShowHealthUIInfo(int amount, string text = "")
 	{
-		if (!disableUIInfoMessages && characterModelRef) characterModelRef.DisplayUIInfo((text + " +" + amount + " HP").Trim());
+		if (!disableUIInfoMessages && characterModelRef) characterModelRef.DisplayUIInfo((text + " +" + amount + " HP!").Trim());
 	}
 
 	#endregion
@@ -456,16 +456,14 @@ public class CharacterStateControl : MonoBehaviour
 	{
 		LevelControl level = MasterControl.instance.currLevelControl;
 		if (level && level.neverAllowCritical) return false;
-		if (forced) return true;
 		float chance = baseCriticalChance + GetAgility() * 0.01f + persistentStateControl.GetExtraCriticalChance();
 		if (weapon) chance += weapon.GetWeaponCriticalChance();
-		if (Random.value < chance) return true;
-		// Players who have gone long without one get a critical now and then.
-		if (this is PlayerStateControl && SaveControl.instance.GetMinutesSinceLastFudgedCritical() >= fudgeCriticalEveryMinutes && Random.value < 0.5f) {
+		// Players who have gone long without one get a critical now and then; each critical a player gets restarts the wait.
+		bool critical = forced || Random.value < chance || (this is PlayerStateControl && SaveControl.instance.GetMinutesSinceLastFudgedCritical() >= fudgeCriticalEveryMinutes && Random.value < 0.5f);
+		if (critical && this is PlayerStateControl) {
 			SaveControl.instance.FudgedCritical();
-			return true;
 		}
-		return false;
+		return critical;
 	}
 
 	#endregion
@@ -934,7 +932,7 @@ public class CharacterStateControl : MonoBehaviour
 				if (optionalEffects[i] != null) StartCoroutine(AddEffectDelayed(optionalEffects[i]));
 			}
 		}
-		if (showUIInfo && finalDamage > 0 && !hideDamageUI && !disableUIInfoMessages) characterModelRef.DisplayUIInfo((uiPrefex + " -" + finalDamage).Trim());
+		if (showUIInfo && finalDamage > 0 && !hideDamageUI && !disableUIInfoMessages) characterModelRef.DisplayUIInfo((uiPrefex + " -" + finalDamage + " HP!").Trim());
 		persistentStateControl.CheckInvulnerableEffectsForExpired();
 		if (currHealth <= 0) {
 			KillCharacter(damageSource, positionOfEnemy);

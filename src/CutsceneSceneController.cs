@@ -3,8 +3,9 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Cutscene scene. Plays the scene's cutscene, shows the skip button only when the session asks for
-/// it, and when the cutscene completes or is skipped marks it played and loads the scene the session
-/// chose (consumed, so a later cutscene does not follow it again), or nextScene when none was chosen.
+/// it (consumed, so a later cutscene does not show it), and when the cutscene completes or is skipped
+/// marks it played and loads the scene the session chose (consumed, so a later cutscene does not
+/// follow it again), or nextScene when none was chosen.
 /// </summary>
 [RequireComponent(typeof(CutsceneController), typeof(CutsceneGroup))]
 public class CutsceneSceneController : MonoBehaviour
@@ -23,6 +24,7 @@ public class CutsceneSceneController : MonoBehaviour
 		cutsceneController.CutsceneCompleteEvent += HandleComplete;
 		skipButton.clickEvents += HandleComplete;
 		skipButton.gameObject.SetActive(SessionSettings.instance.showSkipInMovie);
+		SessionSettings.instance.showSkipInMovie = false;
 		cutsceneController.Activate();
 	}
 
@@ -34,7 +36,9 @@ public class CutsceneSceneController : MonoBehaviour
 		}
 		exitInProgress = true;
 		cutsceneController.Deactivate();
-		SaveControl.instance.SetHasPlayedCutscene(SceneManager.GetActiveScene().name, true);
+		// The prologue after the splash is the chapter's prologue cutscene, the name the splash and the title check.
+		string sceneName = SceneManager.GetActiveScene().name;
+		SaveControl.instance.SetHasPlayedCutscene(sceneName == "Prologue" ? "CutScene-Ch1-Prologue" : sceneName, true);
 
 		string sceneToLoad = SessionSettings.instance.sceneToLoadAfterMovie;
 		SessionSettings.instance.sceneToLoadAfterMovie = "";

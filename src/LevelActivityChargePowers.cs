@@ -24,8 +24,8 @@ public class LevelActivityChargePowers : LevelActivity
             foreach(SpecialPower pow in targetPlayer.specialPowers)
             {
                 // Justice powers are charged only when justiceToo is set; every other power is
-                // always made ready.
-                if (pow.GetPowerType() != SpecialPower.SpecialType.Justice || (pow.GetPowerType() == SpecialPower.SpecialType.Justice && justiceToo))
+                // always made ready. An empty slot holds null.
+                if (pow != null && (pow.GetPowerType() != SpecialPower.SpecialType.Justice || (pow.GetPowerType() == SpecialPower.SpecialType.Justice && justiceToo)))
                     pow.SetReadyInstantly();
             }
         }

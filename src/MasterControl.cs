@@ -395,6 +395,7 @@ public class MasterControl : MonoBehaviour
 		player.HandleWaitTurn();
 		characterTurnList.Remove(player);
 		characterTurnList.Add(player);
+		uiTransitionGame.uiTurnList.uiTurnListPortraits.InitializeAndSync();
 		yield return null;
 	}
 

@@ -30,6 +30,10 @@ public class Player : Character
 			animator.CrossFade(attackState, 0.01f);
 		}
 		SFX(eSFX.ATTACK);
+		// Powers aimed along a line pass no target: the caster already faces the line.
+		if (!attackThisCharacter) {
+			return;
+		}
 		Vector3 lookDirection = attackThisCharacter.transform.position - transform.position;
 		lookDirection.y = 0f;
 		SetRotationSpeedMax();

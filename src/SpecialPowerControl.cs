@@ -181,12 +181,14 @@ public class SpecialPowerControl : MonoBehaviour {
                 string specialPowerResourcePath = SpecialPowerResourceControl.instance.GetFullResourcePath(specialPowerString);
                 string specialPowerResourceName = specialPowerResourcePath.Substring(specialPowerResourcePath.LastIndexOf("/") + 1);
 
-                // Assumes the slot is already filled; an empty slot with a saved power here would
-                // fault on GetPowerID.
-                if (specialPowerResourceName != specialPowers[i].GetPowerID())
+                // A power saved into an empty slot (null) is new too.
+                if (specialPowers[i] == null || specialPowerResourceName != specialPowers[i].GetPowerID())
                 {
                     // If switched, cleanup previous script, and power FX
-                    GameObject.Destroy(specialPowers[i].gameObject);
+                    if (specialPowers[i] != null)
+                    {
+                        GameObject.Destroy(specialPowers[i].gameObject);
+                    }
 
                     // Switch in new power object
                     InstantiatePowerIndex(playerStateControl, i);

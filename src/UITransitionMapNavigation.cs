@@ -709,6 +709,7 @@ public class UITransitionMapNavigation : UITransition
         talentButton.interactable = isInteractive;
         armouryButton.interactable = isInteractive;
         refineryButton.interactable = isInteractive;
+        replayButton.interactable = isInteractive;
         conversationButton.interactable = isInteractive;
     }
 

@@ -27,7 +27,7 @@ namespace UnityEngine
 		static string s_PendingScene;
 		static bool s_SceneLoaded, s_InFrame;
 
-		// One frame: time, sceneLoaded, Start, Update, coroutines, animators, LateUpdate, end-of-frame coroutines, destroys, scene switch.
+		// One frame: time, sceneLoaded, Start, Update, coroutines, animators, LateUpdate, destroys, end-of-frame coroutines, scene switch.
 		public static void RunFrame()
 		{
 			if (s_InFrame) throw new InvalidOperationException("Engine.RunFrame is already running.");
@@ -47,10 +47,10 @@ namespace UnityEngine
 				s_Phase = Phase.LateUpdate;
 				foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 					if (mb.m_Msgs.lateUpdate != null && mb.m_Started && mb.m_Live && !mb.m_Destroyed) Call(mb, mb.m_Msgs.lateUpdate);
-				s_Phase = Phase.EndOfFrame;
-				foreach (Coroutine co in s_Coroutines.ToArray()) co.Tick(true);
 				s_Phase = Phase.Destroy;
 				RunDestroys();
+				s_Phase = Phase.EndOfFrame;
+				foreach (Coroutine co in s_Coroutines.ToArray()) co.Tick(true);
 				foreach (AsyncOperation op in s_SceneOps.ToArray())
 					if (Time.frameCount >= op.m_ReadyFrame && op.allowSceneActivation) { op.m_Done = true; s_SceneOps.Remove(op); s_PendingScene = op.m_Scene; }
 				if (s_PendingScene != null) { string n = s_PendingScene; s_PendingScene = null; SwitchScene(n); }
@@ -73,6 +73,8 @@ namespace UnityEngine
 			SceneManager.ResetAll();
 			Time.ResetAll();
 			Random.InitState(0);
+			Screen.SetResolution(1920, 1080, true);
+			Application.targetFrameRate = -1;
 			Input.ResetInputAxes();
 			exceptions.Clear();
 		}

@@ -13,17 +13,18 @@ public class PowerTests
 	static readonly string[] Loadout = { "SpecialFireBlade", "SpecialShockDart", "SpecialHeal", "SpecialTouchOfFear", "SpecialBladesOfJustice" };
 	const int Blade = 0, Dart = 1, Heal = 2, Fear = 3, Justice = 4;
 
-	MasterControl mc;
-	PlayerStateControl rose;
+	internal MasterControl mc;
+	internal PlayerStateControl rose;
 
 	// The mission as MissionTests.StartMission starts it, with Rose's loadout saved on the map before (as the justice
-	// station saves it) and the justice coins she carries, and the HUD's power ring and power panels in the scene.
-	void Start(int justiceCoins = 0)
+	// station saves it; a new save's one power when newSave) and the justice coins she carries, and the HUD's power
+	// ring and power panels in the scene.
+	internal void Start(int justiceCoins = 0, bool newSave = false)
 	{
 		Play.NewProgram();
 		SaveControl save = SaveControl.instance;
 		save.SetupDefaultCharacterStatsIfNecessary();
-		for (int i = 0; i < Loadout.Length; i++) save.SetPlayerSpecialPower(PlayerType.Rose, i, Loadout[i]);
+		for (int i = 0; i < Loadout.Length && !newSave; i++) save.SetPlayerSpecialPower(PlayerType.Rose, i, Loadout[i]);
 		for (int i = 0; i < justiceCoins; i++) save.JusticeCoinPickedUp(PlayerType.Rose);
 		save.currentLevelControlResource = Level;
 		save.currentLevelRoster = new List<PlayerType> { PlayerType.Rose };
@@ -71,7 +72,7 @@ public class PowerTests
 	}
 
 	// Opens the power and presses its panel's activate button; a targeted power then waits for a tap on a unit.
-	void Use(int slot)
+	internal void Use(int slot)
 	{
 		Open(slot);
 		Click(Panel.uiActivateButton);

@@ -2,7 +2,9 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
+using Object = UnityEngine.Object;
 
 // Rules that rested on a slip of the code: each runs the job from its entry and shows the mended result.
 public class SlipTests
@@ -92,5 +94,98 @@ public class SlipTests
 		Assert.Equal(start, SaveControl.instance.GetTotalPlayTime());
 		Play.Until(() => SaveControl.instance.GetTotalPlayTime() > start, 1200);
 		Assert.Equal(start + 10000, SaveControl.instance.GetTotalPlayTime());
+	}
+
+	// A new save gives Rose one power (the wave blade; her other slots are empty). The level's start charges her powers,
+	// and a click on the arrow to her right sends the blade along her row only: the dummy beside her loses her agility
+	// 3 x 1.5 against a cyber unit, rounded (4), shown as a health message that later ones add to.
+	[Fact]
+	public void RosesDefaultWaveBladeIsChargedByTheLevelAndTheClickedArrowSendsItAlongThatRow()
+	{
+		PowerTests powers = new PowerTests();
+		powers.Start(newSave: true);
+		PlayerStateControl rose = powers.rose;
+		Assert.Equal(new[] { true, false, false, false, false }, rose.specialPowers.Select(p => p != null));
+		EnemyStateControl near = powers.mc.GetActiveEnemyControllers().Single(e => e.characterFieldElement.FieldElementRow == rose.characterFieldElement.FieldElementRow);
+		EnemyStateControl far = powers.mc.GetActiveEnemyControllers().Single(e => e != near);
+		powers.Use(0);
+		// The scene's camera looks down on the board from the heroes' side; the player clicks the right arrow.
+		Camera.main.transform.position = new Vector3(-0.5f, 6f, -4f);
+		Camera.main.transform.LookAt(new Vector3(-0.5f, 0f, 0f));
+		Input.mousePosition = Camera.main.WorldToScreenPoint(Object.FindObjectOfType<GameFieldArrow>().RightCollider.transform.position);
+		Input.SetMouseButton(0, true);
+		Play.Frames(1);
+		Input.SetMouseButton(0, false);
+		Play.Until(() => rose.activateRequestedSpecialPower == null, 600);
+		Assert.Equal(10 - 4, near.currHealth);
+		Assert.Equal(10, far.currHealth);
+		Assert.Equal("-4 HP!", near.characterModelRef.uiCharacterInfoText.text.text);
+	}
+
+	// The HUD's turn list follows the new order (its further portraits are blank).
+	[Fact]
+	public void AfterWaitTheTurnListPortraitsShowTheEnemyBeforeTheHero()
+	{
+		MasterControl mc = MissionTests.StartMission();
+		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
+		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
+		UITurnList turnList = mc.uiTransitionGame.uiTurnList;
+		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		MissionTests.Click(turnList.buttonWait);
+		Play.Until(() => mc.currCharacter == enemy);
+		Assert.Equal(new CharacterStateControl[] { enemy, rose }, turnList.uiTurnListPortraits.portraitsRound.Take(2).Select(p => p.characterStateControl));
+	}
+
+	// "P.BE": the tile copy the board makes to read a tile's character is gone before it can make a prop.
+	[Fact]
+	public void ADestructibleTileMakesOneBarrierOnItInTheTurnList()
+	{
+		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Slips-Barrier");
+		DestructibleBarrierStateControl barrier = Assert.Single(mc.characterTurnList.OfType<DestructibleBarrierStateControl>());
+		Assert.Same(GameField.instance.GetElement(2, 0), barrier.characterFieldElement);
+	}
+
+	// "P.E": Rose steps up to the zombot and strikes it whenever her turn waits for her, until it falls; the kill
+	// counts and drops its pickups (this start's dice give some).
+	[Fact]
+	public void AKillInAnEnemyTestLevelCountsAndDropsItsPickups()
+	{
+		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Enemy-Melee");
+		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
+		EnemyStateControl zombot = mc.GetActiveEnemyControllers()[0];
+		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		MissionTests.DrawPath(rose, 1f, 0f, 1);
+		MissionTests.Press("Submit");
+		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		for (int health = zombot.currHealth; zombot.IsAlive() && mc.roundCount < 5; health = zombot.currHealth)
+		{
+			Play.Until(() => mc.currCharacter == rose && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput
+				&& rose.selectionControlRef.activeState == SelectionControl.ActiveState.ClickingAndDraging);
+			rose.selectionControlRef.ForceClickOn(zombot.characterFieldElement);
+			Play.Until(() => zombot.currHealth < health);
+		}
+		Assert.Contains(zombot, mc.charactersKilled);
+		Play.Frames(60);
+		Assert.NotEmpty(PickupControl.instance.activePickups);
+	}
+
+	// The prologue after the first run's splash is recorded under the name the splash and the title check. A replay
+	// from the title's movie list can be skipped; the story's next cutscene cannot.
+	[Fact]
+	public void ThePrologueIsRecordedUnderTheTitlesNameAndAfterAReplayTheNextCutsceneOffersNoSkip()
+	{
+		TitleTests title = new TitleTests();
+		title.StartProgram();
+		Assert.True(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch1-Prologue"));
+		title.PressStartAndPlay("Ann");
+		SaveControl.instance.SetHasPlayedCutscene("CutScene-Ch1-1-RoseIntro", true);
+		TitleTests.Click(title.title.pcMoviesButton);
+		TitleTests.Click(title.movies.RoseIntroButton);
+		Play.Until(() => Object.FindObjectOfType<CutsceneSceneController>() != null);
+		TitleTests.Click(Object.FindObjectOfType<CutsceneSceneController>().skipButton);
+		Play.Until(() => Object.FindObjectOfType<TitleScreen>() != null);
+		UITransitionLevelLoad.instance.Activate("CutScene-Ch1-2-WolfIntro");
+		Play.Until(() => SceneManager.GetActiveScene().name == "CutScene-Ch1-2-WolfIntro" && Object.FindObjectOfType<CutsceneSceneController>() != null);
+		Assert.False(Object.FindObjectOfType<CutsceneSceneController>().skipButton.gameObject.activeSelf);
 	}
 }

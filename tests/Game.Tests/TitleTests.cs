@@ -9,7 +9,7 @@ using Xunit;
 // The title screen (scene "Start", desktop) and the saves behind it, driven by keys and clicks from the program's start.
 public class TitleTests
 {
-	TitleScreen title;
+	internal TitleScreen title;
 	UIPlayerProfile picker;
 	UITitleEnterTextBox nameBox;
 	UIDifficulty difficulty;
@@ -18,11 +18,11 @@ public class TitleTests
 	UITransitionTitleConfirmationDialog confirm;
 	UITransitionTitleDeleteAllDataConfirmation deleteConfirm;
 	UITransitionTitleMessageDialog message;
-	UITransitionTitleMoviePlayer movies;
+	internal UITransitionTitleMoviePlayer movies;
 
 	// A new start of the program, from the splash to the title scene. The title scene's objects are made the way
 	// the host makes a start class; its release build has the PAX demo button inactive (an active one makes a demo).
-	void StartProgram(bool keepSave = false)
+	internal void StartProgram(bool keepSave = false)
 	{
 		Play.NewProgram(keepSave);
 		SceneManager.LoadScene("Splash");
@@ -73,7 +73,7 @@ public class TitleTests
 		return go.AddComponent(type.IsAbstract ? typeof(UIButtonSimpleRaw) : type);
 	}
 
-	static void Click(Component button)
+	internal static void Click(Component button)
 	{
 		Assert.True(ExecuteEvents.Execute(button.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler), button.name + " is not clickable");
 		Play.Frames(60);
@@ -121,7 +121,7 @@ public class TitleTests
 	}
 
 	// Press start, pick (or first create) the profile, and wait for the PC menu.
-	void PressStartAndPlay(string name)
+	internal void PressStartAndPlay(string name)
 	{
 		Press("Submit");
 		Assert.True(picker.isActivated);
