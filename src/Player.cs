@@ -30,13 +30,14 @@ public class Player : Character
 			animator.CrossFade(attackState, 0.01f);
 		}
 		SFX(eSFX.ATTACK);
-		// A power that strikes along a line has turned the hero already and names no target.
-		if (attackThisCharacter) {
-			Vector3 lookDirection = attackThisCharacter.transform.position - transform.position;
-			lookDirection.y = 0f;
-			SetRotationSpeedMax();
-			SetRotationFromLookDirection(lookDirection);
+		// Powers aimed along a line pass no target: the caster already faces the line.
+		if (!attackThisCharacter) {
+			return;
 		}
+		Vector3 lookDirection = attackThisCharacter.transform.position - transform.position;
+		lookDirection.y = 0f;
+		SetRotationSpeedMax();
+		SetRotationFromLookDirection(lookDirection);
 	}
 
 	public override IEnumerator MovementBegin(List<FieldElement> path)

@@ -81,6 +81,8 @@ namespace UnityEngine
 			SceneManager.ResetAll();
 			Time.ResetAll();
 			Random.InitState(0);
+			Screen.SetResolution(1920, 1080, true);
+			Application.targetFrameRate = -1;
 			Input.ResetInputAxes();
 			exceptions.Clear();
 		}

@@ -8,8 +8,8 @@ using Xunit;
 // choosing a target, the cost and the effect.
 public abstract class PowerMission
 {
-	protected MasterControl mc;
-	protected PlayerStateControl rose;
+	internal MasterControl mc;
+	internal PlayerStateControl rose;
 
 	// The mission as MissionTests.StartMission starts it, with the hero's loadout saved on the map before (as the justice
 	// station saves it) and the justice coins she carries, and the HUD's power ring and power panels in the scene.
@@ -66,7 +66,7 @@ public abstract class PowerMission
 	}
 
 	// Opens the power and presses its panel's activate button; a targeted power then waits for a tap on a unit.
-	protected void Use(int slot)
+	internal void Use(int slot)
 	{
 		Open(slot);
 		Click(Panel.uiActivateButton);
@@ -101,9 +101,10 @@ public class PowerTests : PowerMission
 	static readonly string[] Loadout = { "SpecialFireBlade", "SpecialShockDart", "SpecialHeal", "SpecialTouchOfFear", "SpecialBladesOfJustice" };
 	const int Blade = 0, Dart = 1, Heal = 2, Fear = 3, Justice = 4;
 
-	void Start(int justiceCoins = 0)
+	// Rose's loadout, or a new save's one power.
+	internal void Start(int justiceCoins = 0, bool newSave = false)
 	{
-		Start(Level, PlayerType.Rose, Loadout, justiceCoins);
+		Start(Level, PlayerType.Rose, newSave ? new string[0] : Loadout, justiceCoins);
 	}
 
 	[Fact]

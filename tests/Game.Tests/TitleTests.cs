@@ -9,7 +9,7 @@ using Xunit;
 // The title screen (scene "Start", desktop) and the saves behind it, driven by keys and clicks from the program's start.
 public class TitleTests
 {
-	TitleScreen title;
+	internal TitleScreen title;
 	UIPlayerProfile picker;
 	UITitleEnterTextBox nameBox;
 	UIDifficulty difficulty;
@@ -18,10 +18,10 @@ public class TitleTests
 	UITransitionTitleConfirmationDialog confirm;
 	UITransitionTitleDeleteAllDataConfirmation deleteConfirm;
 	UITransitionTitleMessageDialog message;
-	UITransitionTitleMoviePlayer movies;
+	internal UITransitionTitleMoviePlayer movies;
 
 	// A new start of the program, from the splash to the title scene, as the host starts it.
-	void StartProgram(bool keepSave = false)
+	internal void StartProgram(bool keepSave = false)
 	{
 		Play.NewProgram(keepSave);
 		SceneManager.LoadScene("Splash");
@@ -39,7 +39,7 @@ public class TitleTests
 		Play.Frames(5);
 	}
 
-	static void Click(Component button)
+	internal static void Click(Component button)
 	{
 		Assert.True(ExecuteEvents.Execute(button.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler), button.name + " is not clickable");
 		Play.Frames(60);
@@ -87,7 +87,7 @@ public class TitleTests
 	}
 
 	// Press start, pick (or first create) the profile, and wait for the PC menu.
-	void PressStartAndPlay(string name)
+	internal void PressStartAndPlay(string name)
 	{
 		Press("Submit");
 		Assert.True(picker.isActivated);
