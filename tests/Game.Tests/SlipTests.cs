@@ -140,7 +140,7 @@ public class SlipTests
 	[Fact]
 	public void ADestructibleTileMakesOneBarrierOnItInTheTurnList()
 	{
-		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Slips-Barrier");
+		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Prop-Barrier");
 		DestructibleBarrierStateControl barrier = Assert.Single(mc.characterTurnList.OfType<DestructibleBarrierStateControl>());
 		Assert.Same(GameField.instance.GetElement(2, 0), barrier.characterFieldElement);
 	}
