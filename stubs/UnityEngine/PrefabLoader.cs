@@ -181,7 +181,7 @@ namespace UnityEngine
 			if (v.ValueKind == JsonValueKind.Object && !t.IsAbstract && !t.IsInterface)
 			{
 				// a nested [Serializable] class or struct: fill the present value, or a new one
-				object o = current ?? Activator.CreateInstance(t, true);
+				object o = current ?? Cloner.Create(t);
 				foreach (JsonProperty f in v.EnumerateObject())
 					SetMember(c, o, f.Name, f.Value);
 				return o;

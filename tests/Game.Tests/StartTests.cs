@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -9,8 +10,10 @@ public class StartTests
 	{
 		Play.NewProgram();
 		SceneManager.LoadScene("Splash");
-		Assert.Equal(new[] { "Splash", "LoadingScene", "Prologue", "LoadingScene", "Start" },
-			Play.Until(() => Object.FindObjectOfType<TitleScreen>() != null));
+		List<string> scenes = Play.Until(() => Object.FindObjectOfType<CutsceneController>() != null);
+		CutsceneTests.Watch();
+		scenes.AddRange(Play.Until(() => Object.FindObjectOfType<TitleScreen>() != null));
+		Assert.Equal(new[] { "Splash", "LoadingScene", "Prologue", "LoadingScene", "Start" }, scenes);
 
 		Play.NewProgram(keepSave: true);
 		SceneManager.LoadScene("Splash");

@@ -1,0 +1,64 @@
+#pragma warning disable xUnit1013
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The cutscene scenes (CutsceneSceneController with its steps), reached as the program reaches them and gone through
+// with the player's input.
+public class CutsceneTests
+{
+	// Goes through the cutscene on screen: Submit at each step (a step waits for it), the last one ending the cutscene.
+	public static void Watch()
+	{
+		CutsceneController cutscene = Object.FindObjectOfType<CutsceneController>();
+		int last = cutscene.GetComponent<CutsceneGroup>().numberOfConfigurations - 1;
+		MissionTests.PressUntil(() => cutscene.elementIndex == last);
+		MissionTests.Press("Submit");
+	}
+
+	[Fact]
+	public void ThePrologueAfterTheFirstSplashGoesOnAtEachSubmitAndItsLastStepLeadsToTheTitle()
+	{
+		Play.NewProgram();
+		SceneManager.LoadScene("Splash");
+		Play.Until(() => Object.FindObjectOfType<CutsceneController>() != null);
+		CutsceneController prologue = Object.FindObjectOfType<CutsceneController>();
+		// Nothing goes on by itself: after 4 seconds on the first step the prompt shows; a first run offers no skip.
+		Play.Frames(600);
+		Assert.Equal(1, prologue.elementIndex);
+		Assert.True(prologue.tapToContinue.isActivated);
+		Assert.False(prologue.GetComponent<CutsceneSceneController>().skipButton.gameObject.activeSelf);
+
+		MissionTests.Press("Submit");
+		Play.Frames(60);
+		Assert.Equal(2, prologue.elementIndex);
+		Assert.False(prologue.tapToContinue.isActivated);
+		MissionTests.Press("Submit");
+		Assert.Equal(new[] { "LoadingScene", "Start" }, Play.Until(() => Object.FindObjectOfType<TitleScreen>() != null));
+		Assert.True(SaveControl.instance.GetHasPlayedCutscene("Prologue"));
+	}
+
+	[Fact]
+	public void ASkipEndsAReplayedCutsceneBeforeItsLastStepAndTheTitleFollows()
+	{
+		Play.NewProgram();
+		SceneManager.LoadScene("Start");
+		Play.Until(() => TitleScreen.instance != null);
+		SessionSettings.instance.playerProfileIsSelected = true;
+		MissionTests.Press("Submit");
+		Play.Until(() => TitleScreen.instance.pcMacButtonGroup.interactable);
+		MissionTests.Click(TitleScreen.instance.pcMoviesButton);
+		MissionTests.Click(UITransitionTitleMoviePlayer.instance.PrologueButton);
+		Play.Until(() => Object.FindObjectOfType<CutsceneSceneController>() != null);
+		CutsceneSceneController cutscene = Object.FindObjectOfType<CutsceneSceneController>();
+		// It waits at its first step.
+		Play.Frames(300);
+		Assert.Equal("CutScene-Ch1-Prologue", SceneManager.GetActiveScene().name);
+
+		MissionTests.Click(cutscene.skipButton);
+		Assert.Equal(new[] { "LoadingScene", "Start" }, Play.Until(() => Object.FindObjectOfType<TitleScreen>() != null));
+		Assert.True(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch1-Prologue"));
+		// The replay's way back is used once: the next cutscene goes on to its own next scene.
+		Assert.Equal("", SessionSettings.instance.sceneToLoadAfterMovie);
+	}
+}
