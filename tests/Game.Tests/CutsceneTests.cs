@@ -7,24 +7,15 @@ using Xunit;
 // with the player's input.
 public class CutsceneTests
 {
-	// Goes through the cutscene on screen: Submit at each step (a step waits for it), the last one ending the cutscene.
-	public static void Watch()
-	{
-		CutsceneController cutscene = Object.FindObjectOfType<CutsceneController>();
-		int last = cutscene.GetComponent<CutsceneGroup>().numberOfConfigurations - 1;
-		MissionTests.PressUntil(() => cutscene.elementIndex == last);
-		MissionTests.Press("Submit");
-	}
-
 	[Fact]
-	public void ThePrologueAfterTheFirstSplashGoesOnAtEachSubmitAndItsLastStepLeadsToTheTitle()
+	public void ThePrologueAfterTheFirstSplashGoesOnAtASubmitOrByItselfAndItsLastStepLeadsToTheTitle()
 	{
 		Play.NewProgram();
 		SceneManager.LoadScene("Splash");
 		Play.Until(() => Object.FindObjectOfType<CutsceneController>() != null);
 		CutsceneController prologue = Object.FindObjectOfType<CutsceneController>();
-		// Nothing goes on by itself: after 4 seconds on the first step the prompt shows; a first run offers no skip.
-		Play.Frames(600);
+		// After 4 seconds on the first step the prompt shows; a first run offers no skip.
+		Play.Frames(250);
 		Assert.Equal(1, prologue.elementIndex);
 		Assert.True(prologue.tapToContinue.isActivated);
 		Assert.False(prologue.GetComponent<CutsceneSceneController>().skipButton.gameObject.activeSelf);
@@ -33,9 +24,9 @@ public class CutsceneTests
 		Play.Frames(60);
 		Assert.Equal(2, prologue.elementIndex);
 		Assert.False(prologue.tapToContinue.isActivated);
-		MissionTests.Press("Submit");
-		Assert.Equal(new[] { "LoadingScene", "Start" }, Play.Until(() => Object.FindObjectOfType<TitleScreen>() != null));
-		Assert.True(SaveControl.instance.GetHasPlayedCutscene("Prologue"));
+		// The last step goes on by itself.
+		Assert.Equal(new[] { "LoadingScene", "Start" }, Play.Until(() => Object.FindObjectOfType<TitleScreen>() != null, 600));
+		Assert.True(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch1-Prologue"));
 	}
 
 	[Fact]
@@ -51,8 +42,7 @@ public class CutsceneTests
 		MissionTests.Click(UITransitionTitleMoviePlayer.instance.PrologueButton);
 		Play.Until(() => Object.FindObjectOfType<CutsceneSceneController>() != null);
 		CutsceneSceneController cutscene = Object.FindObjectOfType<CutsceneSceneController>();
-		// It waits at its first step.
-		Play.Frames(300);
+		Play.Frames(120);
 		Assert.Equal("CutScene-Ch1-Prologue", SceneManager.GetActiveScene().name);
 
 		MissionTests.Click(cutscene.skipButton);

@@ -10,10 +10,7 @@ public class StartTests
 	{
 		Play.NewProgram();
 		SceneManager.LoadScene("Splash");
-		List<string> scenes = Play.Until(() => Object.FindObjectOfType<CutsceneController>() != null);
-		CutsceneTests.Watch();
-		scenes.AddRange(Play.Until(() => Object.FindObjectOfType<TitleScreen>() != null));
-		Assert.Equal(new[] { "Splash", "LoadingScene", "Prologue", "LoadingScene", "Start" }, scenes);
+		Assert.Equal(new[] { "Splash", "LoadingScene", "Prologue", "LoadingScene", "Start" }, Play.Until(() => Object.FindObjectOfType<TitleScreen>() != null));
 
 		Play.NewProgram(keepSave: true);
 		SceneManager.LoadScene("Splash");

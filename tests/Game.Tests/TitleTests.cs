@@ -25,9 +25,6 @@ public class TitleTests
 	{
 		Play.NewProgram(keepSave);
 		SceneManager.LoadScene("Splash");
-		// A first run plays the prologue, gone through with Submit.
-		Play.Until(() => Object.FindObjectOfType<TitleScreen>() != null || Object.FindObjectOfType<CutsceneController>() != null);
-		if (Object.FindObjectOfType<CutsceneController>() != null) CutsceneTests.Watch();
 		Play.Until(() => Object.FindObjectOfType<TitleScreen>() != null);
 		title = Object.FindObjectOfType<TitleScreen>();
 		picker = Object.FindObjectOfType<UIPlayerProfile>();
