@@ -193,6 +193,11 @@ public class ArenaChampionControl : EnemyStateControl
         // The loop stops at Length-1, so the last special power is never considered.
         for(int i=0; i< targetCharacter.specialPowers.Length-1; i++)
         {
+            // A hero's empty power slot holds null.
+            if (targetCharacter.specialPowers[i] == null)
+            {
+                continue;
+            }
             float currProgress = targetCharacter.specialPowers[i].percentReadyToActivate;
             if(currProgress == 1f)
             {

@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Bosses and the enemies that shoot from afar: their data where ManageEnemies.EnemyResourceString looks, and their
+// turns in a mission.
+public class BossTests
+{
+	const string Levels = "Prefabs/LevelData/";
+
+	static int Col(CharacterStateControl c) { return c.characterFieldElement.FieldElementCol; }
+
+	[Theory]
+	[InlineData(CharacterType.ArenaChampion, typeof(ArenaChampionControl))]
+	[InlineData(CharacterType.Kurtz, typeof(EnemyKurtzStateControl))]
+	[InlineData(CharacterType.Kurtz_Boss, typeof(EnemyKurtzStateControl))]
+	[InlineData(CharacterType.MadDog, typeof(EnemyMadDogBossControl))]
+	[InlineData(CharacterType.MadDog_Easy, typeof(EnemyMadDogControl))]
+	[InlineData(CharacterType.Malady, typeof(EnemyMaladyStateControl))]
+	[InlineData(CharacterType.MaladyBoss, typeof(EnemyMaladyStateControl))]
+	[InlineData(CharacterType.Malady_Decoy, typeof(EnemyMaladyDecoyStateControl))]
+	[InlineData(CharacterType.Seven_Hostile, typeof(EnemySevenStateControl))]
+	[InlineData(CharacterType.ZeroBoss, typeof(ZeroBossControl))]
+	[InlineData(CharacterType.ZeroBossFinalLevel, typeof(ZeroBossFinalLevelControl))]
+	[InlineData(CharacterType.ZeroChapter1, typeof(ZeroChapter1Control))]
+	[InlineData(CharacterType.JackalThug_Boss, typeof(JackalThugBossStateControl))]
+	[InlineData(CharacterType.JackalThug_Boss_Despawns, typeof(JackalThugBossStateControl))]
+	[InlineData(CharacterType.Five, typeof(FiveStateControl))]
+	[InlineData(CharacterType.Engine_Avatar, typeof(EnemyEngineAvatarStateControl))]
+	[InlineData(CharacterType.Justice_Servitor, typeof(EnemyJusticeServitorStateControl))]
+	[InlineData(CharacterType.ZombieRanged, typeof(ZombieRangedStateControl))]
+	[InlineData(CharacterType.Zombot_Ranged_Adv, typeof(ZombotRangedAdvancedStateControl))]
+	[InlineData(CharacterType.GhostGunner, typeof(GhostGunnerStateControl))]
+	[InlineData(CharacterType.GhostGunner_Despawns, typeof(GhostGunnerStateControl))]
+	[InlineData(CharacterType.Ghost_Sniper, typeof(EnemyGhostSniperStateControl))]
+	[InlineData(CharacterType.GhostHammer, typeof(GhostHammerStateControl))]
+	[InlineData(CharacterType.JackalBomber, typeof(JackalBomberStateControl))]
+	[InlineData(CharacterType.Ghost_Flamer, typeof(EnemyGhostFlamerStateControl))]
+	[InlineData(CharacterType.Turret_Flamer, typeof(TurretFlamerStateControl))]
+	public void EachEnemyLoadsWhereItsTypeSaysWithItsClassAndThePowersItLoadsByPath(CharacterType type, Type control)
+	{
+		GameObject prefab = (GameObject)Resources.Load(ManageEnemies.EnemyResourceString(type));
+		Assert.NotNull(prefab);
+		EnemyStateControl enemy = prefab.GetComponent<EnemyStateControl>();
+		Assert.Equal(control, enemy.GetType());
+		Assert.Equal(type, enemy.characterType);
+		// Powers and decoys the boss instantiates by path (knockbackBlastPath, overwatchPowerPath, decoyResourcePath, ...).
+		foreach (FieldInfo path in control.GetFields().Where(f => f.FieldType == typeof(string) && f.Name.EndsWith("Path")))
+			Assert.NotNull(Resources.Load((string)path.GetValue(enemy)));
+	}
+
+	[Fact]
+	public void ZeroGroundPoundsTheHeroOnHisTurnAndFallsWhenSheStrikesHimDown()
+	{
+		// "P.E", Zero facing her; the level sets Rose to 40 HP. She waits: his pound (first turn) hits everyone within
+		// two tiles for 20 and stuns them, then he walks up beside her.
+		MasterControl mc = MissionTests.StartMission(Levels + "Boss-Zero");
+		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
+		ZeroBossControl zero = (ZeroBossControl)mc.GetActiveEnemyControllers()[0];
+		EnemyTests.PassTurn(mc);
+		Assert.Same(zero, mc.currCharacter);
+		EnemyTests.NextTurn(mc);
+		Assert.Equal(20, rose.currHealth);
+		Assert.True(rose.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Stun));
+		Assert.Equal(1, Col(zero));
+		// Stunned, she can only end her turn. In round two (the fight worn him down to his last point) her blow fells
+		// him and the mission is won.
+		EnemyTests.PassTurn(mc);
+		Assert.Equal(2, mc.roundCount);
+		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		zero.SetHealth(1);
+		rose.selectionControlRef.ForceClickOn(zero.characterFieldElement);
+		Play.Until(() => mc.uiTransitionGameCompleteTokens.isActivated);
+		Assert.False(zero.IsAlive());
+	}
+
+	[Fact]
+	public void AGhostSniperStepsUpAndTakesAimThenShootsTheHeroOnItsNextTurn()
+	{
+		// "P....S", the sniper facing her: it walks one tile (into its range of 5) and aims, which ends its turn.
+		MasterControl mc = MissionTests.StartMission(Levels + "Enemy-Sniper");
+		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
+		EnemyGhostSniperStateControl sniper = (EnemyGhostSniperStateControl)mc.GetActiveEnemyControllers()[0];
+		EnemyTests.PassTurn(mc);
+		EnemyTests.NextTurn(mc);
+		Assert.Equal(4, Col(sniper));
+		Assert.Equal(EnemyGhostSniperStateControl.SniperState.AIMED, sniper.sniperState);
+		Assert.Equal(rose.currMaxHealth, rose.currHealth);
+		// Round two: aimed, it fires at her for its weapon's 5.
+		EnemyTests.PassTurn(mc);
+		EnemyTests.PassTurn(mc);
+		EnemyTests.NextTurn(mc);
+		Assert.Equal(rose.currMaxHealth - 5, rose.currHealth);
+		Assert.Equal(4, Col(sniper));
+	}
+}
