@@ -51,4 +51,18 @@ public class CutsceneTests
 		// The replay's way back is used once: the next cutscene goes on to its own next scene.
 		Assert.Equal("", SessionSettings.instance.sceneToLoadAfterMovie);
 	}
+
+	// The world map's cutscene (the Chapter 2 story starts there): its animator reaches the idle state the scene waits
+	// for, and a press then goes on to Doc's introduction.
+	[Fact]
+	public void TheWorldMapCutsceneReachesItsIdleStateThenGoesOnToDocsIntroduction()
+	{
+		Play.NewProgram();
+		SceneManager.LoadScene("CutScene-Ch2-0-WorldMap");
+		Play.Until(() => Object.FindObjectOfType<WorldMapControl>() != null);
+		Animator animator = Object.FindObjectOfType<WorldMapControl>().animator;
+		MissionTests.PressUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("WorldMapCutsceneIdle"));
+		MissionTests.Press("Submit");
+		Play.Until(() => SceneManager.GetActiveScene().name == "CutScene-Ch2-1-DocIntro");
+	}
 }
