@@ -5,33 +5,10 @@ using Xunit;
 
 public class GemTests
 {
-	static Recipe NewRecipe(string gem, params (Gem.GemColour, int)[] shards)
+	// The refinery as the map's refinery button opens it.
+	static void OpenRefinery()
 	{
-		Recipe r = new Recipe();
-		r.gemResourceName = gem;
-		r.ingredients = shards.Select(s => new Recipe.Ingredient { color = s.Item1, amount = s.Item2 }).ToArray();
-		return r;
-	}
-
-	// The refinery as the map's refinery button opens it: the switcher's refinery keeper, then the crafting screen.
-	static UIGemCrafting2 OpenRefinery()
-	{
-		Play.Make<UIGemCraftingResult2>();
-		Play.Make<UIItemInventory>();
-		Play.Make<UITransitionGemRefundConfirm>();
-		Play.Make<UITransitionGemRefundResult>();
-		Play.Make<UITransitionGemRefund>();
-		UIGemCrafting2 crafting = Play.Make<UIGemCrafting2>(c =>
-		{
-			c.recipes = new[] { NewRecipe("RedDamageGem", (Gem.GemColour.Red, 5)), NewRecipe("BlueVitalityGem", (Gem.GemColour.Blue, 3), (Gem.GemColour.Red, 2)) };
-			c.uiRecipeTemplate = Play.Make<UIRecipe>(r => r.refineButton = Play.Make<UIButtonSimpleTintSwap>(null, r.transform), c.transform);
-			c.gemMeltdownButton = Play.Make<UIButtonSimpleTintSwap>(b => Play.Make<ParticleSystem>(null, Play.Make<ShopIconFX>(null, b.transform).transform), c.transform);
-		});
-		Play.Frames(1);
-		UITransitionCharacterSwitcher.instance.ActivateSpecialCase(UITransitionCharacterSwitcher.SpecialCaseCharacter.ServitorRefinery, UITransitionCharacterSwitcher.CharacterBackground.Justice);
-		ShopScene.Call(crafting, "Activate");
-		Play.Frames(30);
-		return crafting;
+		ShopScene.Open(UITransitionMapNavigation.instance.refineryButton);
 	}
 
 	static UIRecipe Row(string gem)
@@ -72,24 +49,16 @@ public class GemTests
 		SaveControl.instance.AddWeapon(new WeaponInfo(Resources.Load<Weapon>("Prefabs/WeaponObjects/RoseHarmonyBlade")), PlayerType.Rose);
 		SaveControl.instance.SetEquippedWeapon(PlayerType.Rose, "RoseHarmonyBlade");
 		SaveControl.instance.AddCraftedItem("RedDamageGem");
-		Play.Make<UITransitionUnavailable>();
-		Play.Make<UIItemInventory>();
-		UIWeaponInfo info = Play.Make<UIWeaponInfo>(w =>
-		{
-			w.itemSockets = new[] { Play.Make<UIItemSocket>(null, w.transform), Play.Make<UIItemSocket>(null, w.transform) };
-			w.weaponGemEffects = new[] { Play.Make<UnityEngine.UI.Text>(null, w.transform), Play.Make<UnityEngine.UI.Text>(null, w.transform) };
-			w.weaponGemEffectBackgrounds = new[] { Play.Make<UnityEngine.UI.Image>(null, w.transform), Play.Make<UnityEngine.UI.Image>(null, w.transform) };
-			w.referenceWeapon = Play.Make<UIWeapon>(null, w.transform).gameObject;
-			w.referenceWeapon.SetActive(false);
-		});
-		Play.Make<UIInfoNavBar>();
-		Play.Frames(1);
-		UITransitionCharacterSwitcher.instance.Activate(PlayerType.Undefined, true, UITransitionCharacterSwitcher.CharacterBackground.General);
-		UIInfoNavBar.instance.Activate(UIInfoNavBar.Button.General);
-		Play.Frames(30);
+		ShopScene.Open(UITransitionMapNavigation.instance.infoButton);
 		ShopScene.Click(UIInfoNavBar.instance.weaponsButton);
 		Play.Frames(30);
-		return info;
+		return UIWeaponInfo.instance;
+	}
+
+	// The inventory's entry of the gem.
+	static UIItem Item(string gem)
+	{
+		return Object.FindObjectsOfType<UIItem>().Single(i => i.gameObject.activeInHierarchy && i.itemRef && i.itemRef.name == gem);
 	}
 
 	static List<string> SocketedGems()
@@ -102,16 +71,16 @@ public class GemTests
 	{
 		UIWeaponInfo info = OpenWeaponsTab();
 		Assert.True(info.isActivated);
-		info.itemSockets[0].Click();
+		ShopScene.Click(info.itemSockets[0]);
 		Play.Frames(30);
 		Assert.True(UIItemInventory.instance.isActivated);
-		Object.FindObjectsOfType<UIItem>().Single(i => i.gameObject.activeInHierarchy && i.itemRef && i.itemRef.name == "RedDamageGem").Click();
+		ShopScene.Click(Item("RedDamageGem"));
 		Play.Frames(60);
 		Assert.Equal(new[] { "RedDamageGem" }, SocketedGems());
 		Assert.Equal(0, Held("RedDamageGem"));
 		Assert.False(UIItemInventory.instance.isActivated);
 
-		info.itemSockets[0].Click();
+		ShopScene.Click(info.itemSockets[0]);
 		Play.Frames(30);
 		Assert.Empty(SocketedGems());
 		ShopScene.Click(UITransitionCharacterSwitcher.instance.backButton);
@@ -123,7 +92,7 @@ public class GemTests
 	{
 		ShopScene.Click(UIGemCrafting2.instance.gemMeltdownButton);
 		Play.Frames(30);
-		Object.FindObjectsOfType<UIItem>().Single(i => i.gameObject.activeInHierarchy && i.itemRef && i.itemRef.name == gem).Click();
+		ShopScene.Click(Item(gem));
 		Play.Frames(30);
 	}
 

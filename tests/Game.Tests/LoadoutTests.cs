@@ -55,39 +55,17 @@ public class LoadoutTests
 		Assert.Equal(plain + 3, dealt);
 	}
 
-	// A hero's talent tree: the strength boost, then the strength channel below it.
-	static PerkControl Tree(UITransitionPerks screen, PlayerType player)
-	{
-		return Play.Make<PerkControl>(c =>
-		{
-			c.playerType = player;
-			Perk root = Play.Make<Perk>(p => { p.perkType = Perk.PerkType.BoostStrength; p.buttonSimpleAnim = Play.Make<UIButtonSimpleAnim>(null, p.transform); }, c.transform);
-			Play.Make<Perk>(p => { p.perkType = Perk.PerkType.ChannelStrength; p.dependencies = new[] { root }; p.buttonSimpleAnim = Play.Make<UIButtonSimpleAnim>(null, p.transform); }, c.transform);
-		}, screen.transform);
-	}
-
 	[Fact]
 	public void BoughtTalentsRaiseTheHerosStrengthAndWhatEachMeleeTileAddsToHerAttack()
 	{
 		int plain = MissionTests.StartMission().currCharacter.attackScore;
 		ShopScene.NewMap(PlayerType.Rose);
 		SaveControl.instance.AddTokensForPlayer(PlayerType.Rose, 8);
-		Play.Make<UIResetPerks>();
-		Play.Make<UIResetPerksDone>();
-		UITransitionPerks screen = Play.Make<UITransitionPerks>(t =>
+		ShopScene.Open(UITransitionMapNavigation.instance.talentButton);
+		UITransitionPerks screen = UITransitionPerks.instance;
+		foreach (Perk.PerkType type in new[] { Perk.PerkType.BoostStrength, Perk.PerkType.ChannelStrength })
 		{
-			t.rosePerkRoot = (t.rosePerks = Tree(t, PlayerType.Rose)).gameObject;
-			t.wolfPerkRoot = (t.wolfPerks = Tree(t, PlayerType.Wolf)).gameObject;
-			t.sevenPerkRoot = (t.sevenPerks = Tree(t, PlayerType.Seven)).gameObject;
-			t.docPerkRoot = (t.docPerks = Tree(t, PlayerType.Doc)).gameObject;
-		});
-		Play.Frames(1);
-		UITransitionCharacterSwitcher.instance.Activate(PlayerType.Undefined, true, UITransitionCharacterSwitcher.CharacterBackground.Solar);
-		ShopScene.Call(screen, "Activate");
-		Play.Frames(30);
-		foreach (Perk perk in screen.rosePerks.GetPerks())
-		{
-			ShopScene.Click(perk.buttonSimpleAnim);
+			ShopScene.Click(screen.rosePerks.GetPerks().Single(p => p.perkType == type).buttonSimpleAnim);
 			Play.Frames(5);
 			ShopScene.Click(screen.purchaseButton);
 			Play.Frames(30);

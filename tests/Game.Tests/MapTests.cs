@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
 
-// The Map scene for tests (others may use it): no scene file exists here, so when the program asks for "Map" its scene
-// objects are made the way the host makes a start class (blank placeholders for unassigned references), then
-// MapMasterControl (without a placeholder chapterSequence: its Awake sets it), which swaps in the chapter group.
+// The Map scene as the program starts it: when the program asks for "Map" the host starts Resources/Scenes/Map.prefab.
 public static class MapScene
 {
 	// A new program that loads "Map" for the chapter the way the program does (through the loading scene).
@@ -20,61 +16,12 @@ public static class MapScene
 		Start(done);
 	}
 
-	// Runs until the program asks for "Map", sets the scene up, then runs until done (default: the map is idle).
+	// Runs until the host has started "Map", then until done (default: the map is idle).
 	public static void Start(Func<bool> done = null)
 	{
 		Play.Until(() => Engine.requestedScene == "Map");
-		Engine.requestedScene = null;
-		Make<DialogueSpawner>();
-		Make<UITransitionMap>(m => m.newLocationFXPool = Make<TriggerPool>(p => p.triggerTemplate = Make<TriggerStandard>()));
-		Make<UITransitionMapNavigation>();
-		Make<UIPartyConversation>();
-		Make<UITransitionMapIconPickerGamepad>();
-		Make<UITransitionMapMissionSummary>(s =>
-		{
-			s.objectives = Many(3, () => Make<Text>()); s.tokens = Many(3, () => Make<TriggerStandard>());
-			s.tokenImages = Many(3, () => Make<Image>()); s.tokenNotCompletedImages = Many(3, () => Make<Image>());
-			s.gemShardsController = Make<UIGemShardPreviewController>(g => Make<UIGemShardPreview>(red => { red.col = Gem.GemColour.Red; red.transform.SetParent(g.transform); }));
-		});
-		Make<UITransitionMapSelectParty>(p =>
-		{
-			p.selectableCharacterIcons = Many(4, () => Make<UIMapSelectPartyIcon>()); p.finalPartyIcons = Many(3, () => Make<UIMapSelectPartyIcon>());
-			p.layoutHelpers = Many(4, () => new GameObject("layoutHelper")); p.beginButton = Make<UIButtonOutlineColor>();
-		});
-		new GameObject("MapMasterControl").AddComponent<MapMasterControl>();
+		Play.Frames(1);
 		Play.Until(done ?? (() => !DialogueController2.instance.dialoguePlaying && UITransitionMapNavigation.instance.isActivated));
-	}
-
-	static T Make<T>(Action<T> set = null) where T : Component
-	{
-		GameObject go = new GameObject(typeof(T).Name);
-		go.SetActive(false);
-		T c = go.AddComponent<T>();
-		if (set != null) set(c);
-		for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.GetValue(c) as UnityEngine.Object == null)
-					f.SetValue(c, Blank(f.FieldType, go.name + "." + f.Name));
-		go.SetActive(true);
-		return c;
-	}
-
-	static UnityEngine.Object Blank(Type type, string name)
-	{
-		if (type == typeof(GameObject)) return new GameObject(name);
-		if (type == typeof(Transform)) return new GameObject(name).transform;
-		if (!typeof(Component).IsAssignableFrom(type)) return Resources.Load(name, type);
-		// A blank button is the plain one (the first by name, UIButtonOpenScene, would load a scene when clicked).
-		if (type == typeof(UIButtonSimple)) type = typeof(UIButtonSimpleRaw);
-		else if (type.IsAbstract) type = Array.Find(type.Assembly.GetTypes(), t => !t.IsAbstract && type.IsAssignableFrom(t));
-		return new GameObject(name).AddComponent(type);
-	}
-
-	static T[] Many<T>(int n, Func<T> make)
-	{
-		T[] a = new T[n];
-		for (int i = 0; i < n; i++) a[i] = make();
-		return a;
 	}
 
 	public static void Click(Component button)
@@ -214,6 +161,45 @@ public class MapTests
 		Click(party.beginButton);
 		Play.Until(() => Engine.requestedScene == "Puzzle");
 		Assert.Equal(new[] { PlayerType.Doc, PlayerType.Wolf }, SaveControl.instance.currentLevelRoster);
+	}
+
+	[Fact]
+	public void AFinishedMissionIsReplayedFromTheReplayListWithItsTokensShown()
+	{
+		ShopScene.NewMap(PlayerType.Rose);
+		SaveControl.instance.SetLevelComplete("Ch1-Mission1");
+		ShopScene.Open(UITransitionMapNavigation.instance.replayButton);
+		UIReplayMissionButton row = UIReplayMissions.instance.missionButton;
+		Play.Until(() => row.missionName.text == "The Docks");
+		Assert.True(row.starTriggers[0].gameObject.activeSelf);
+		Assert.False(row.starTriggers[1].gameObject.activeSelf);
+		Click(row);
+		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
+		Assert.Equal("THE DOCKS", UITransitionMapMissionSummary.instance.missionName.text);
+		Assert.True(SessionSettings.instance.isReplayLevel);
+		Click(UITransitionMapMissionSummary.instance.beginButton);
+		Play.Until(() => Engine.requestedScene == "Puzzle");
+		Engine.requestedScene = null;
+		Assert.Equal("Prefabs/LevelData/Ch1-Mission1", SaveControl.instance.currentLevelControlResource);
+	}
+
+	[Fact]
+	public void TheYButtonLaysTheLegendOverTheMapAndAPickedAreaShowsItsName()
+	{
+		OpenMap(Chapter.Chapter1);
+		MissionTests.Press(RCInput.GamePad_Map_Y);
+		Play.Frames(30);
+		Assert.True(MapInfoOverlay.instance.isShowing);
+		Assert.Equal("Evac Settlement", MapInfoOverlay.instance.locationImages[0].label.text);
+		MissionTests.Press("Submit");
+		Play.Frames(30);
+		Assert.True(UITransitionLocationInfo.instance.isActivated);
+		Assert.Equal("Evac Settlement", UITransitionLocationInfo.instance.locationTitle.text);
+		MissionTests.Press("Submit");
+		MissionTests.Press(RCInput.GamePad_Map_Y);
+		Play.Frames(30);
+		Assert.False(MapInfoOverlay.instance.isShowing);
+		Assert.True(UITransitionMapNavigation.instance.isActivated);
 	}
 
 	// The player presses Submit on each screen, a second apart, until the program asks for the scene (left for the

@@ -84,6 +84,8 @@ public class MissionTests
 	public static MasterControl StartMission(string levelResource = Level, bool keepSave = false, params PlayerType[] party)
 	{
 		Play.NewProgram(keepSave);
+		// As the map leaves the session when it launches a mission: its chapter, the level and the party.
+		SessionSettings.instance.currentChapter = Chapter.Chapter1;
 		SaveControl.instance.currentLevelControlResource = levelResource;
 		SaveControl.instance.currentLevelRoster = new List<PlayerType>(party.Length > 0 ? party : new[] { PlayerType.Rose });
 		UITransitionLevelLoad.instance.Activate("Puzzle");

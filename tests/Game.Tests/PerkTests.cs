@@ -4,57 +4,14 @@ using Xunit;
 
 public class PerkTests
 {
-	// A hero's talent tree: a strength boost at the root and a health perk below it.
-	static PerkControl Tree(UITransitionPerks screen, PlayerType player)
-	{
-		return Play.Make<PerkControl>(c =>
-		{
-			c.playerType = player;
-			Perk root = Play.Make<Perk>(p =>
-			{
-				p.perkType = Perk.PerkType.BoostStrength;
-				p.buttonSimpleAnim = Play.Make<UIButtonSimpleAnim>(null, p.transform);
-			}, c.transform);
-			Play.Make<Perk>(p =>
-			{
-				p.perkType = Perk.PerkType.HP;
-				p.dependencies = new[] { root };
-				p.buttonSimpleAnim = Play.Make<UIButtonSimpleAnim>(null, p.transform);
-			}, c.transform);
-		}, screen.transform);
-	}
-
-	// The talents screen as the map's talent button opens it: the switcher on the solar background, then the perks.
+	// The talents screen as the map's talent button opens it; Rose's tree has her strength boost at the root and a
+	// health perk below it.
 	static UITransitionPerks OpenTalents(int tokens)
 	{
 		ShopScene.NewMap(PlayerType.Rose);
 		SaveControl.instance.AddTokensForPlayer(PlayerType.Rose, tokens);
-		Play.Make<UIResetPerks>(r =>
-		{
-			r.resetGroup = new GameObject("resetGroup", typeof(RectTransform));
-			r.resetGroup.transform.SetParent(r.transform, false);
-			r.buttonYes = Play.Make<UIButtonSimpleTintSwap>(null, r.resetGroup.transform);
-			r.buttonNo = Play.Make<UIButtonSimpleTintSwap>(null, r.resetGroup.transform);
-			r.notEnoughJusticeGroup = Play.Make<RectTransform>(null, r.transform).gameObject;
-			r.buttonOK = Play.Make<UIButtonSimpleTintSwap>(null, r.notEnoughJusticeGroup.transform);
-		});
-		Play.Make<UIResetPerksDone>();
-		UITransitionPerks screen = Play.Make<UITransitionPerks>(t =>
-		{
-			t.rosePerks = Tree(t, PlayerType.Rose);
-			t.wolfPerks = Tree(t, PlayerType.Wolf);
-			t.sevenPerks = Tree(t, PlayerType.Seven);
-			t.docPerks = Tree(t, PlayerType.Doc);
-			t.rosePerkRoot = t.rosePerks.gameObject;
-			t.wolfPerkRoot = t.wolfPerks.gameObject;
-			t.sevenPerkRoot = t.sevenPerks.gameObject;
-			t.docPerkRoot = t.docPerks.gameObject;
-		});
-		Play.Frames(1);
-		UITransitionCharacterSwitcher.instance.Activate(PlayerType.Undefined, true, UITransitionCharacterSwitcher.CharacterBackground.Solar);
-		ShopScene.Call(screen, "Activate");
-		Play.Frames(30);
-		return screen;
+		ShopScene.Open(UITransitionMapNavigation.instance.talentButton);
+		return UITransitionPerks.instance;
 	}
 
 	static void Buy(UITransitionPerks screen, Perk.PerkType type)

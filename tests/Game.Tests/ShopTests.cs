@@ -5,8 +5,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-// The map scene's screens as a scene holds them: each made inactive, its unassigned object references given blank
-// placeholders below it (theirs too, a few levels deep; the scene's one instance of a singleton is shared), then activated.
+// The map's shops as the player opens them: the Map scene started by the host, then the nav bar's buttons.
 public static class ShopScene
 {
 	// A pointer click; an inactive object is not under any pointer.
@@ -15,50 +14,39 @@ public static class ShopScene
 		if (button.gameObject.activeInHierarchy) ExecuteEvents.Execute(button.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
 	}
 
-	// What a nav button does with a screen's internal entry (e.g. UIGemCrafting2.instance.Activate()).
-	public static void Call(object screen, string method)
+	// Calls a method the game keeps to itself (e.g. SaveControl's Save).
+	public static void Call(object target, string method)
 	{
-		screen.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(screen, null);
+		target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(target, null);
 	}
 
-	// A new program whose save knows these heroes; the character switcher and the achievements are in the scene.
+	// A new program whose save knows these heroes and has every shop opened (as the story opens them), on the Chapter 1
+	// map once it is idle.
 	public static void NewMap(params PlayerType[] known)
 	{
 		Play.NewProgram();
 		foreach (PlayerType p in known) SaveControl.instance.SetPlayerIsKnownToUser(p, true, false);
-		Play.Make<RCAchievements>();
-		Play.Make<UITransitionCharacterSwitcher>(s => s.breadCrumbs = Play.Make<UICharacterSwitcherBreadCrumbs>(b =>
-			b.indicators = Enumerable.Range(0, 4).Select(i => new GameObject("dot", typeof(RectTransform)).transform).ToArray(), s.transform));
+		foreach (ShopType shop in Enum.GetValues(typeof(ShopType))) SaveControl.instance.UnlockShopLocation(shop, false);
+		SessionSettings.instance.currentChapter = Chapter.Chapter1;
+		UITransitionLevelLoad.instance.Activate("Map");
+		MapScene.Start();
+	}
+
+	// The nav bar's button for the shop, clicked as the player does.
+	public static void Open(UIButtonOutlineColor navButton)
+	{
+		Click(navButton);
+		Play.Frames(30);
 	}
 }
 
 public class ShopTests
 {
-	static UIWeaponShop OpenArmoury(int money, bool statLimits = false)
+	static void OpenArmoury(int money)
 	{
 		ShopScene.NewMap(PlayerType.Rose, PlayerType.Wolf);
 		SaveControl.instance.SetMoney(money);
-		WeaponResourceControl weapons = Play.Make<WeaponResourceControl>(w =>
-		{
-			w.roseWeapons = new[] { "RoseAntiqueDotanuki", "RoseHarmonyBlade" };
-			w.wolfWeapons = new[] { "WolfChokeGun", "WolfVapourRifle" };
-		});
-		Play.Make<UIWeaponPurchased>();
-		Play.Make<UIWeaponSell>();
-		UIWeaponShop shop = Play.Make<UIWeaponShop>(s =>
-		{
-			s.weaponResources = weapons;
-			s.usingWeaponStatLimitations = statLimits;
-			s.shopWeaponTemplate = Play.Make<UIShopWeapon>(r =>
-			{
-				r.purchaseButton = Play.Make<UIButtonSimpleTintSwap>(null, r.transform);
-				r.buttonAppearance = Play.Make<UIPowerPurchaseButtonAppearance>(a => a.uiButtonTintSwap = r.purchaseButton, r.transform);
-			}, s.transform);
-		});
-		Play.Frames(2);
-		shop.Activate(null);
-		Play.Frames(30);
-		return shop;
+		ShopScene.Open(UITransitionMapNavigation.instance.armouryButton);
 	}
 
 	static UIShopWeapon Row(string weapon)
@@ -90,7 +78,7 @@ public class ShopTests
 	[Fact]
 	public void TheArmouryRefusesAPurchaseTheCreditsOrTheStatsDoNotCover()
 	{
-		OpenArmoury(299, statLimits: true);
+		OpenArmoury(299);
 		ShopScene.Click(Row("RoseHarmonyBlade").purchaseButton);
 		Play.Frames(30);
 		Assert.Equal(299, SaveControl.instance.GetMoney());
@@ -132,21 +120,8 @@ public class ShopTests
 		ShopScene.NewMap(PlayerType.Rose);
 		SaveControl.instance.SetMoney(money);
 		SaveControl.instance.SetPowerUnlocked(PlayerType.Rose, "SpecialFireBlade");
-		Play.Make<UIJusticeTerminal>();
-		UISelectPowers powers = Play.Make<UISelectPowers>(s =>
-		{
-			s.schoolButtons = new[] { SpecialPower.SpecialType.Melee, SpecialPower.SpecialType.Ranged, SpecialPower.SpecialType.Health, SpecialPower.SpecialType.Will }
-				.Select(t => Play.Make<UIPowerSchoolButton>(b => b.powerType = t, s.transform)).ToArray();
-			s.powerSlots = Enumerable.Range(0, 3).Select(i => Play.Make<UIPower>(p =>
-			{
-				p.index = i;
-				p.button = Play.Make<UIButtonSimpleTintSwap>(null, p.transform);
-			}, s.transform)).ToArray();
-			s.purchaseButtonAppearance = Play.Make<UIPowerPurchaseButtonAppearance>(a => a.uiButtonTintSwap = Play.Make<UIButtonSimpleTintSwap>(null, a.transform), s.transform);
-		});
-		UIJusticeTerminal.instance.Activate(null);
-		Play.Frames(30);
-		return powers;
+		ShopScene.Open(UITransitionMapNavigation.instance.justiceButton);
+		return UISelectPowers.instance;
 	}
 
 	static void ClickPower(UISelectPowers powers, string power)
@@ -180,7 +155,7 @@ public class ShopTests
 		Assert.DoesNotContain("SpecialFireBlade", SaveControl.instance.GetPurchasedSpecialPowers(PlayerType.Rose));
 
 		SaveControl.instance.SetMoney(1000);
-		powers.schoolButtons[1].Click();
+		ShopScene.Click(powers.schoolButtons[1]);
 		Play.Frames(10);
 		Assert.True(powers.powerSlots[0].GetLockedState());
 		ClickPower(powers, "SpecialShockDart");

@@ -10,22 +10,10 @@ public class SlipTests
 	static readonly MethodInfo getString = typeof(SaveControl).GetMethod("GetString", BindingFlags.Instance | BindingFlags.NonPublic);
 	static readonly MethodInfo setString = typeof(SaveControl).GetMethod("SetString", BindingFlags.Instance | BindingFlags.NonPublic);
 
-	// The Map scene again (as after a mission), with the talents screen and a Rose tree with one affordable talent.
+	// The Map scene again, as after a mission.
 	static void ReenterMap()
 	{
 		UITransitionLevelLoad.instance.Activate("Map");
-		Play.Until(() => Engine.requestedScene == "Map");
-		Play.Make<UITransitionCharacterSwitcher>(s => s.breadCrumbs = Play.Make<UICharacterSwitcherBreadCrumbs>(b =>
-			b.indicators = Enumerable.Range(0, 4).Select(i => new GameObject("dot", typeof(RectTransform)).transform).ToArray(), s.transform));
-		Play.Make<UITransitionPerks>(t =>
-		{
-			t.rosePerks = Play.Make<PerkControl>(c =>
-			{
-				c.playerType = PlayerType.Rose;
-				Play.Make<Perk>(p => { p.perkType = Perk.PerkType.BoostStrength; p.buttonSimpleAnim = Play.Make<UIButtonSimpleAnim>(null, p.transform); }, c.transform);
-			}, t.transform);
-			t.rosePerkRoot = t.rosePerks.gameObject;
-		});
 		MapScene.Start();
 	}
 
@@ -41,9 +29,6 @@ public class SlipTests
 		Play.Frames(300);
 		Assert.False(nav.talentsReminder.isActive);
 
-		// The scene's button carries its outline (a blank one turns itself off).
-		nav.talentButton.outlineComponent = nav.talentButton.gameObject.AddComponent<BetterOutlineGeneric>();
-		nav.talentButton.enabled = true;
 		MapScene.Click(nav.talentButton);
 		Play.Frames(30);
 		Assert.True(UITransitionPerks.instance.isActivated);
