@@ -114,14 +114,14 @@ public class MapTests
 		Click(Named<MapLocation>(location).buttonMainMission);
 		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
 		Click(UITransitionMapMissionSummary.instance.beginButton);
-		List<string> scenes = Play.Until(() => Engine.requestedScene == "Puzzle");
-		Engine.requestedScene = null;
-		return scenes;
+		return Play.Until(() => Engine.requestedScene == "Puzzle");
 	}
 
-	// The mission is won: the victory saves its completion (MasterControl.SaveLevelCompleted) and loads the map.
+	// The mission is won (its scene is not played): the victory saves its completion (MasterControl.SaveLevelCompleted)
+	// and loads the map.
 	static void WinMissionAndReturn(string level, Func<bool> done = null)
 	{
+		Engine.requestedScene = null;
 		SaveControl.instance.SetLevelComplete(level, true);
 		UITransitionLevelLoad.instance.Activate("Map");
 		MapScene.Start(done);

@@ -2,15 +2,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The "Puzzle" scene as a scene holds it: its start class MasterControl and the scene's screens and singletons, each
-// made inactive, given its inspector values, its unassigned object references blank placeholders (theirs too, a few
-// levels deep; a singleton's one scene instance is shared), then activated.
+// The "Puzzle" scene as the host starts it from its data file, Resources/Scenes/Puzzle.prefab (its start class
+// MasterControl, the screens and singletons of a mission).
 public static class PuzzleScene
 {
 	// The player's pad: the stick pushed one way for a frame, then let go.
@@ -24,37 +22,11 @@ public static class PuzzleScene
 		Play.Frames(1);
 	}
 
-	// The scene: its start class MasterControl as the host's Scenes.Start makes it (no placeholder for its
-	// [NonSerialized] fields, which no inspector sets), and the scene's objects, which find it awake.
+	// Runs frames until the host has started the scene the code asked for; returns its start class.
 	public static MasterControl Start()
 	{
-		MasterControl mc = new GameObject("MasterControl").AddComponent<MasterControl>();
-		Play.Make<CameraControl>(c => { c.tag = "MainCamera"; c.gameCamera = c.gameObject.AddComponent<Camera>();
-			c.gameObject.AddComponent<Animator>(); c.gameObject.AddComponent<CameraAnimControl>(); });
-		Play.Make<EnvironmentControl>();
-		Play.Make<UIMaster>(u => u.uiCamera = u.gameObject.AddComponent<Camera>());
-		Play.Make<UIInfo>();
-		Play.Make<RCAchievements>();
-		Play.Make<TipsController>();
-		Play.Make<EnemyTurnSpeedControl>();
-		Play.Make<DialogueController2>();
-		Play.Make<UISpecialInfo>();
-		Play.Make<UIPowerInfoSwipe>();
-		// The HUD: its turn list shows six portraits (and holds one more, the slot finished portraits leave to).
-		mc.uiTransitionGame = Play.Make<UITransitionGame>(g => g.uiTurnList = Play.Make<UITurnList>(l => l.uiTurnListPortraits = Play.Make<UITurnListPortraits>(p =>
-			p.portraits = Enumerable.Range(0, 7).Select(i => Play.Make<UITurnListPortraitObject>(null, p.transform)).ToList(), l.transform), g.transform));
-		// The briefing lists up to four objectives.
-		mc.uiTransitionGameBeginsTokens = Play.Make<UITransitionGameBeginsTokens>(b =>
-			b.objectives = Enumerable.Range(0, 4).Select(i => Play.Make<UIGameBeginsObjective>(null, b.transform)).ToArray());
-		mc.uiTransitionGameBegins = Play.Make<UITransitionGameBegins>();
-		mc.uiTransitionGameComplete = Play.Make<UITransitionGameComplete>();
-		mc.uiTransitionGameCompleteTokens = Play.Make<UITransitionGameCompleteTokens>(b =>
-			b.objectives = Enumerable.Range(0, 4).Select(i => Play.Make<UIGameBeginsObjective>(null, b.transform)).ToArray());
-		mc.uiTransitionGameFailed = Play.Make<UITransitionGameFailed>();
-		mc.uiTransitionGameFail = Play.Make<UITransitionGameFail>();
-		mc.uiTransitionOptions = Play.Make<UITransitionOptions>();
-		Play.Bind(mc, 0);
-		return mc;
+		Play.Until(() => Engine.requestedScene == null && SceneManager.GetActiveScene().name == "Puzzle" && MasterControl.instance != null);
+		return MasterControl.instance;
 	}
 }
 
@@ -79,16 +51,14 @@ public class MissionTests
 		Assert.Equal(tiles + 1, hero.selectionControlRef.GetSelectionLength());
 	}
 
-	// Starts the program, chooses the level and party as the party screen's launch button does, loads "Puzzle" (the
-	// scene the host would start) and runs frames until the first character's turn has begun.
+	// Starts the program, chooses the level and party as the party screen's launch button does, loads "Puzzle" (which
+	// the host starts) and runs frames until the first character's turn has begun.
 	public static MasterControl StartMission(string levelResource = Level, bool keepSave = false, params PlayerType[] party)
 	{
 		Play.NewProgram(keepSave);
 		SaveControl.instance.currentLevelControlResource = levelResource;
 		SaveControl.instance.currentLevelRoster = new List<PlayerType>(party.Length > 0 ? party : new[] { PlayerType.Rose });
 		UITransitionLevelLoad.instance.Activate("Puzzle");
-		Play.Until(() => Engine.requestedScene == "Puzzle");
-		Engine.requestedScene = null;
 		MasterControl mc = PuzzleScene.Start();
 		// The briefing takes a press once it has been up a second.
 		Play.Until(() => mc.uiTransitionGameBeginsTokens.isActivated);
@@ -260,5 +230,29 @@ public class MissionTests
 		Click(turnList.buttonEndTurn);
 		Play.Until(() => mc.roundCount == 2 && mc.currCharacter == rose);
 		Assert.Equal(new CharacterStateControl[] { rose, enemy }, mc.characterTurnList);
+	}
+
+	[Fact]
+	public void TheOptionsPauseTheBattleAndTheirFastForwardSwitchRunsTheEnemyTurnFastWhileSubmitIsHeld()
+	{
+		MasterControl mc = StartMission();
+		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
+		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		Click(mc.uiTransitionGame.optionsButton);
+		Assert.True(mc.uiTransitionOptions.isActivated && mc.isPaused);
+		Assert.False(SaveControl.GetFastForwardEnabled());
+		Click(mc.uiTransitionOptions.fastForwardToggle);
+		Assert.True(SaveControl.GetFastForwardEnabled());
+		Click(mc.uiTransitionOptions.buttonCloseOptions);
+		Assert.False(mc.uiTransitionOptions.isActivated || mc.isPaused);
+		Click(mc.uiTransitionGame.uiTurnList.buttonWait);
+		Play.Until(() => mc.currCharacter is EnemyStateControl);
+		Input.SetButton("Submit", true);
+		Play.Frames(1);
+		Assert.Equal(3f, Time.timeScale);
+		Assert.True(UITransitionFastForward.instance.isActivated);
+		Input.SetButton("Submit", false);
+		Play.Frames(1);
+		Assert.Equal(1f, Time.timeScale);
 	}
 }

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -24,14 +22,6 @@ public class MouseTests
 		MasterControl mc = MissionTests.StartMission();
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
-		// The scene's camera looks down on the board from the heroes' side.
-		Camera.main.transform.position = new Vector3(-0.5f, 6f, -4f);
-		Camera.main.transform.LookAt(new Vector3(-0.5f, 0f, 0f));
-		// The scene's move prompt, which a release of the mouse consults (PuzzleScene does not make it).
-		Play.Make<UIMoveConfirm>();
-		// The turn list's blank portraits hold placeholder characters (prefab assets in a scene), not board objects.
-		foreach (UITurnListPortraitObject p in Object.FindObjectsOfType<UITurnListPortraitObject>())
-			foreach (Collider c in p.GetComponentsInChildren<Collider>()) c.enabled = false;
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		int score = rose.attackScore;
 		GameField field = GameField.instance;
@@ -49,5 +39,22 @@ public class MouseTests
 		Button(false);
 		Play.Until(() => mc.currCharacter == enemy);
 		Assert.Equal(enemy.maxHealth - damage, enemy.currHealth);
+	}
+
+	[Fact]
+	public void HoldingThePointerOnTheEnemyOpensItsStatusWhichPausesTheBattleUntilClosed()
+	{
+		MasterControl mc = MissionTests.StartMission();
+		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
+		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
+		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		Point(enemy.characterFieldElement);
+		Button(true);
+		Play.Frames(60);
+		Assert.True(UIEnemyStatus.instance.isActivated && mc.isPaused);
+		Button(false);
+		MissionTests.Click(UIEnemyStatus.instance.closeButton);
+		Assert.False(UIEnemyStatus.instance.isActivated || mc.isPaused);
+		Assert.Equal(enemy.maxHealth, enemy.currHealth);
 	}
 }

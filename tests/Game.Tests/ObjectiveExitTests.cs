@@ -9,15 +9,6 @@ public class ObjectiveExitTests
 {
 	const string Levels = "Prefabs/LevelData/";
 
-	// The mission; the scene's objective pop-ups (over the pickups to collect) are TriggerPrimaryObjective copies, where
-	// PuzzleScene's placeholder pool would hand out plain triggers.
-	static MasterControl Start(string level)
-	{
-		MasterControl mc = MissionTests.StartMission(Levels + level);
-		UIInfo.instance.primaryObjectiveUIPool = Play.Make<TriggerPool>(p => p.triggerTemplate = Play.Make<TriggerPrimaryObjective>());
-		return mc;
-	}
-
 	// The hero walks a path of that many tiles to the east and the move is played out.
 	static void WalkEast(PlayerStateControl hero, int tiles)
 	{
@@ -73,7 +64,7 @@ public class ObjectiveExitTests
 	public void CollectingTheCoinsOnTheWayWinsTheMission()
 	{
 		// "P..E", a coin on each of the two hand tiles she walks (a dummy enemy beyond them, so she ends facing it).
-		MasterControl mc = Start("Objective-Collect");
+		MasterControl mc = MissionTests.StartMission(Levels + "Objective-Collect");
 		Assert.Equal("Collect 2 coins", mc.uiTransitionGameBeginsTokens.objectives[0].objectiveText.text);
 		WalkEast(mc.GetActivePlayerControllers()[0], 2);
 		Play.Until(() => mc.uiTransitionGameCompleteTokens.isActivated);
@@ -86,7 +77,7 @@ public class ObjectiveExitTests
 	public void AMediumCoinCountsAsACoinAndOtherPickupsDoNot()
 	{
 		// "P...E": a medium coin, a heart, then a coin on a tile of another colour (her second move).
-		MasterControl mc = Start("Objective-CollectMixed");
+		MasterControl mc = MissionTests.StartMission(Levels + "Objective-CollectMixed");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		WalkEast(rose, 2);
 		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);

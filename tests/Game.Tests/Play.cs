@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -44,8 +43,8 @@ public static class Play
 		Until(() => i++ >= n, n + 1);
 	}
 
-	// A scene object as a scene holds it: made inactive, given its inspector values, its unassigned object references
-	// blank placeholders (theirs too, a few levels deep; a singleton's one scene instance is shared), then activated.
+	// A scene object as a scene holds it (for the scenes that are not data files yet): made inactive, given its inspector
+	// values, its unassigned object references blank placeholders by the host's binder, then activated.
 	public static T Make<T>(Action<T> assign = null, Transform parent = null) where T : Component
 	{
 		GameObject go = new GameObject(typeof(T).Name, typeof(RectTransform));
@@ -53,40 +52,8 @@ public static class Play
 		if (parent != null) go.transform.SetParent(parent, false);
 		T c = go.AddComponent<T>();
 		if (assign != null) assign(c);
-		Bind(c, 3);
+		Scenes.Bind(c, 3, new List<GameObject>());
 		go.SetActive(true);
 		return c;
 	}
-
-	public static void Bind(Component c, int depth)
-	{
-		for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || (f.Attributes & FieldAttributes.NotSerialized) != 0 || !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
-				if (f.GetValue(c) as UnityEngine.Object != null) continue;
-				f.SetValue(c, Placeholder(f.FieldType, c.transform, f.Name, depth));
-			}
-	}
-
-	static UnityEngine.Object Placeholder(Type type, Transform parent, string name, int depth)
-	{
-		if (type == typeof(GameObject)) { GameObject g = new GameObject(name, typeof(RectTransform)); g.transform.SetParent(parent, false); return g; }
-		if (!typeof(Component).IsAssignableFrom(type)) return Resources.Load(name, type);
-		if (type.GetProperty("instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) != null)
-		{
-			UnityEngine.Object shared = UnityEngine.Object.FindObjectOfType(type);
-			if (shared != null) return shared;
-		}
-		// A blank scene object: what the screens' own Awake reads of it (a canvas group, a renderer) is there.
-		GameObject go = new GameObject(name, typeof(RectTransform), typeof(CanvasGroup), typeof(MeshRenderer));
-		go.SetActive(false);
-		go.transform.SetParent(parent, false);
-		if (type == typeof(Transform)) { go.SetActive(true); return go.transform; }
-				Component c = go.AddComponent(Scenes.Concrete(type));
-		if (depth > 0) Bind(c, depth - 1);
-		go.SetActive(true);
-		return c;
-	}
-
 }

@@ -12,7 +12,7 @@ public abstract class PowerMission
 	protected PlayerStateControl rose;
 
 	// The mission as MissionTests.StartMission starts it, with the hero's loadout saved on the map before (as the justice
-	// station saves it) and the justice coins she carries, and the HUD's power ring and power panels in the scene.
+	// station saves it) and the justice coins she carries.
 	protected void Start(string level, PlayerType hero, string[] loadout, int justiceCoins = 0)
 	{
 		Play.NewProgram();
@@ -23,15 +23,7 @@ public abstract class PowerMission
 		save.currentLevelControlResource = level;
 		save.currentLevelRoster = new List<PlayerType> { hero };
 		UITransitionLevelLoad.instance.Activate("Puzzle");
-		Play.Until(() => Engine.requestedScene == "Puzzle");
-		Engine.requestedScene = null;
 		mc = PuzzleScene.Start();
-		// The ring of five power buttons, a panel of the HUD that sets its buttons up when it wakes.
-		Play.Make<UITransition>(r => mc.uiTransitionGame.uiSpecialPowers = Enumerable.Range(0, 5)
-			.Select(i => Play.Make<UISpecialPower>(p => p.specialPowerIndex = i, r.transform)).ToArray(), mc.uiTransitionGame.transform);
-		Play.Make<UITransitionSpecialCancel>(c => c.uiButton = Play.Make<UIButtonSimpleRaw>(null, c.transform));
-		Scene<UITransitionPower>(); Scene<UISpecialInfo>(); Scene<FlashFXControl>();
-		Scene<UIMoveConfirm>(); Scene<UITurnTarget>(); Scene<UIPowerInfoSwipe>(); Scene<UITransitionPowerRevoked>();
 		Play.Until(() => mc.uiTransitionGameBeginsTokens.isActivated);
 		Play.Frames(70);
 		MissionTests.Press("Submit");
@@ -42,11 +34,6 @@ public abstract class PowerMission
 	}
 
 	protected static PlayerStateControl Rose { get { return (PlayerStateControl)MasterControl.instance.currCharacter; } }
-
-	static void Scene<T>() where T : Component
-	{
-		if (Object.FindObjectOfType<T>() == null) Play.Make<T>();
-	}
 
 	protected static void Click(Component button)
 	{
