@@ -34,7 +34,7 @@ public static class Scenes
 		foreach (GameObject go in objects)
 			foreach (Component c in go.GetComponentsInChildren<Component>(true))
 				Bind(c, BindDepth, objects);
-		for (int i = 0; i < objects.Count; i++) objects[i].SetActive(activeSelf[i]);
+		Engine.WakeScene(objects, activeSelf);
 		return StartClass(root);
 	}
 

@@ -62,6 +62,13 @@ namespace UnityEngine
 			finally { s_Phase = Phase.None; s_InFrame = false; }
 		}
 
+		// A loaded scene's root objects wake together, as in the engine: each is active before the first Awake runs.
+		public static void WakeScene(List<GameObject> roots, List<bool> active)
+		{
+			for (int i = 0; i < roots.Count; i++) roots[i].m_ActiveSelf = active[i];
+			foreach (GameObject go in roots) if (go.activeInHierarchy) Activate(go);
+		}
+
 		// Whether the scene or prefab file this component came from names that object reference None.
 		public static bool IsNone(Component c, string field)
 		{
