@@ -108,7 +108,7 @@ public static class Program
 			case "screen":
 				Console.WriteLine("screen (" + SceneManager.GetActiveScene().name + "):");
 				foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
-					if (text.enabled && !string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + text.text.Replace("\n", " / "));
+					if (Shown(text)) Console.WriteLine("  " + text.text.Replace("\n", " / "));
 				break;
 			case "pause":
 				foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
@@ -125,6 +125,18 @@ public static class Program
 				break;
 		}
 		return !Engine.quitRequested;
+	}
+
+	// A text on the screen: enabled, not empty, under no canvas group faded out.
+	static bool Shown(Text text)
+	{
+		if (!text.enabled || string.IsNullOrEmpty(text.text) || text.color.a <= 0f) return false;
+		for (Transform t = text.transform; t != null; t = t.parent)
+		{
+			CanvasGroup group = t.GetComponent<CanvasGroup>();
+			if (group != null && group.enabled && group.alpha <= 0f) return false;
+		}
+		return true;
 	}
 
 	static void Key(KeyCode key, bool shift)
