@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -10,10 +13,31 @@ public class StartTests
 	{
 		Play.NewProgram();
 		SceneManager.LoadScene("Splash");
-		Assert.Equal(new[] { "Splash", "LoadingScene", "Prologue", "LoadingScene", "Start" }, Play.Until(() => Object.FindObjectOfType<TitleScreen>() != null));
+		Assert.Equal(new[] { "Splash", "LoadingScene", "Prologue", "LoadingScene", "Start" }, Play.Until(() => UnityEngine.Object.FindObjectOfType<TitleScreen>() != null));
 
 		Play.NewProgram(keepSave: true);
 		SceneManager.LoadScene("Splash");
-		Assert.Equal(new[] { "Splash", "LoadingScene", "Start" }, Play.Until(() => Object.FindObjectOfType<TitleScreen>() != null));
+		Assert.Equal(new[] { "Splash", "LoadingScene", "Start" }, Play.Until(() => UnityEngine.Object.FindObjectOfType<TitleScreen>() != null));
+	}
+
+	// The README's example input, given to the program on its standard input, plays from the splash through a new
+	// profile and the first mission, won, back to the map.
+	[Fact]
+	public void TheReadmeExampleInputPlaysTheFirstMissionFromTheSplashAndComesBackToTheMap()
+	{
+		Play.NewProgram();
+		string readme = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../README.md"));
+		StringWriter screen = new StringWriter();
+		TextWriter stdout = Console.Out;
+		Console.SetOut(screen);
+		Console.SetIn(new StringReader(Regex.Match(readme, "```\n(# the splash.*?)```", RegexOptions.Singleline).Groups[1].Value));
+		try { Assert.Equal(0, Program.Main(new string[0])); }
+		finally { Console.SetOut(stdout); }
+		List<string> scenes = new List<string>();
+		foreach (Match m in Regex.Matches(screen.ToString(), "^scene (\\S+):", RegexOptions.Multiline)) scenes.Add(m.Groups[1].Value);
+		Assert.Equal(new[] { "Splash", "LoadingScene", "Prologue", "LoadingScene", "Start", "LoadingScene", "CutScene-Ch1-1-RoseIntro",
+			"LoadingScene", "Map", "LoadingScene", "Puzzle", "LoadingScene", "Map" }, scenes);
+		Assert.True(SaveControl.instance.GetLevelComplete("Ch1-Mission1"));
+		Assert.Contains("Evac Settlement", screen.ToString());
 	}
 }
