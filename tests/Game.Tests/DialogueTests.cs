@@ -8,14 +8,10 @@ public class DialogueTests
 	const string RoseRemembers = "Comic/Tutorial-RoseRemembers";
 	static readonly string[] RoseLines = { "Where am I? Last thing I remember is the alarm...", "Keep it together. One step at a time." };
 
-	// A scene that holds a DialogueSpawner (and keyboard shortcuts), as the map and mission scenes do.
+	// The Chapter 1 map, whose first activity is Rose's conversation, opened from a new program as the title opens it.
 	static void NewScene()
 	{
-		Play.NewProgram();
-		GameObject canvas = new GameObject("Canvas");
-		canvas.AddComponent<KeyboardInputManager>();
-		canvas.AddComponent<DialogueSpawner>();
-		Play.Frames(1);
+		MapScene.Open(Chapter.Chapter1, () => DialogueController2.instance != null && DialogueController2.instance.dialoguePlaying);
 	}
 
 	static Text Bubble()
@@ -38,25 +34,12 @@ public class DialogueTests
 	}
 
 	[Fact]
-	public void APreMissionConversationPlaysItsLinesInOrderThenLetsTheMissionGoOn()
+	public void TheMapsFirstConversationPlaysItsLinesInOrderThenTheMapGoesOn()
 	{
 		NewScene();
-		LevelActivityConversation convo = new GameObject("Convo").AddComponent<LevelActivityConversation>();
-		convo.conversationFile = RoseRemembers;
-		LevelControl level = new GameObject("Level").AddComponent<LevelControl>();
-		level.preLevelActivities = new LevelActivity[] { convo };
-		bool missionGoesOn = false;
-		level.StartCoroutine(Then(level.ActivateAndWaitForPreMissionActivities(), () => missionGoesOn = true));
-
-		Assert.Equal(RoseLines, Shown(() => missionGoesOn));
+		Assert.Equal(RoseLines, Shown(() => UITransitionMapNavigation.instance.isActivated));
 		Assert.False(DialogueController2.instance.dialoguePlaying);
 		Assert.False(DialogueController2.instance.skipButton.gameObject.activeSelf);
-	}
-
-	static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, System.Action after)
-	{
-		yield return routine;
-		after();
 	}
 
 	[Fact]
@@ -64,13 +47,14 @@ public class DialogueTests
 	{
 		NewScene();
 		DialogueController2 dc = DialogueController2.instance;
+		Play.Until(() => UITransitionMapNavigation.instance.isActivated);
 		List<string> ended = new List<string>();
+		Bubble().text = "";
 
-		// Cancel (the skip button's key) during the first line: the rest is not shown, the end comes once.
+		// The skip button during the first line: the rest is not shown, the end comes once.
 		dc.LoadDialogue(RoseRemembers, () => ended.Add("skipped"));
 		GameObject skip = dc.skipButton.gameObject;
-		Assert.Equal(new[] { RoseLines[0] }, Shown(() => ended.Count > 0, () => Input.SetButton("Cancel", Bubble().text == RoseLines[0])));
-		Input.SetButton("Cancel", false);
+		Assert.Equal(new[] { RoseLines[0] }, Shown(() => ended.Count > 0, () => { if (Bubble().text == RoseLines[0] && ended.Count == 0) MapScene.Click(dc.skipButton); }));
 		Play.Frames(200);
 		Assert.Equal(new[] { "skipped" }, ended);
 
