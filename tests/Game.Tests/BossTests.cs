@@ -28,6 +28,7 @@ public class BossTests
 	[InlineData(CharacterType.JackalThug_Boss, typeof(JackalThugBossStateControl))]
 	[InlineData(CharacterType.JackalThug_Boss_Despawns, typeof(JackalThugBossStateControl))]
 	[InlineData(CharacterType.Five, typeof(FiveStateControl))]
+	[InlineData(CharacterType.Six_Boss, typeof(InitiateConfessorControl))]
 	[InlineData(CharacterType.Engine_Avatar, typeof(EnemyEngineAvatarStateControl))]
 	[InlineData(CharacterType.Justice_Servitor, typeof(EnemyJusticeServitorStateControl))]
 	[InlineData(CharacterType.ZombieRanged, typeof(ZombieRangedStateControl))]
@@ -46,6 +47,7 @@ public class BossTests
 		EnemyStateControl enemy = prefab.GetComponent<EnemyStateControl>();
 		Assert.Equal(control, enemy.GetType());
 		Assert.Equal(type, enemy.characterType);
+		Assert.NotNull(enemy.GetComponentInChildren<CharacterVision>().meshReference);
 		// Powers and decoys the boss instantiates by path (knockbackBlastPath, overwatchPowerPath, decoyResourcePath, ...).
 		foreach (FieldInfo path in control.GetFields().Where(f => f.FieldType == typeof(string) && f.Name.EndsWith("Path")))
 			Assert.NotNull(Resources.Load((string)path.GetValue(enemy)));
@@ -94,5 +96,22 @@ public class BossTests
 		EnemyTests.NextTurn(mc);
 		Assert.Equal(rose.currMaxHealth - 5, rose.currHealth);
 		Assert.Equal(4, Col(sniper));
+	}
+
+	[Fact]
+	public void TheArenaChampionDrainsTheChargedPowerOfTheHeroItWounds()
+	{
+		// Rose and the champion side by side, the level charging Rose's powers: she waits, the champion strikes her and drains her one power, showing the
+		// drain at her from the environment's tile-drain pool.
+		MasterControl mc = MissionTests.StartMission(Levels + "Boss-Arena");
+		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
+		SpecialPower power = rose.specialPowers.Single(p => p != null);
+		Assert.Equal(1f, power.percentReadyToActivate);
+		EnemyTests.PassTurn(mc);
+		EnemyTests.NextTurn(mc);
+		Assert.True(rose.currHealth < rose.currMaxHealth);
+		Assert.Equal(0f, power.percentReadyToActivate);
+		// The drain shows all its flares (Activate turns off the per-type ones).
+		Assert.Contains(EnvironmentControl.instance.tileDrainPool.GetComponentsInChildren<TriggerTileDrainFX>(), fx => !fx.healthFX.gameObject.activeSelf);
 	}
 }

@@ -35,6 +35,8 @@ public class EnemyDataTests
 			Assert.True(prefab != null, type + " has no resource");
 			EnemyStateControl enemy = prefab.GetComponent<EnemyStateControl>();
 			Assert.True(enemy != null && enemy.GetType() == control && enemy.characterType == type, type + ": " + enemy);
+			// Its vision draws a tile it cannot see through (a barrier, a mine) from this mesh.
+			Assert.NotNull(enemy.GetComponentInChildren<CharacterVision>().meshReference);
 		}
 	}
 

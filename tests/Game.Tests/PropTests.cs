@@ -37,9 +37,15 @@ public class PropTests
 		{
 			Assert.True(Resources.Load("Prefabs/Terrain/" + name, type) is Component c && c.GetType() == type, name);
 		}
-		// The terrain types ManageEnemies spawns like enemies (objectives read their names there).
+		// The effectors the psychic ward, the hover mine and the reactor pole lay on their tiles.
+		Assert.NotNull(Resources.Load<FieldElementEffectorPsychicWard>("Prefabs/FieldElementEffectors/EffectorPsychicWard"));
+		Assert.NotNull(Resources.Load<FieldElementEffectorMineProximity>("Prefabs/FieldElementEffectors/EffectorMineProximity"));
+		Assert.NotNull(Resources.Load<FieldElementEffectorElectrocute>("Prefabs/FieldElementEffectors/EffectorElectrocute"));
+		// The terrain types ManageEnemies spawns like enemies, and the two props it names under EnemyControl (objectives read
+		// their names there).
 		foreach (CharacterType type in Enum.GetValues(typeof(CharacterType)).Cast<CharacterType>()
-			.Where(t => t != CharacterType.Undefined && ManageEnemies.EnemyResourceString(t).StartsWith("Prefabs/Terrain/")))
+			.Where(t => t != CharacterType.Undefined && ManageEnemies.EnemyResourceString(t).StartsWith("Prefabs/Terrain/"))
+			.Concat(new[] { CharacterType.PotPlant, CharacterType.Logic_Gate }))
 		{
 			CharacterStateControl prop = Resources.Load<CharacterStateControl>(ManageEnemies.EnemyResourceString(type));
 			Assert.True(prop != null, type.ToString());
@@ -75,6 +81,21 @@ public class PropTests
 		Assert.DoesNotContain(barrier, mc.characterTurnList);
 		Assert.True(wolf.characterVision.ObjectInRange(dummy.characterFieldElement));
 		Assert.False(mc.currLevelControl.isCompletedOrFailed());
+	}
+
+	// "P.W.Z": a psychic ward between Rose and a zombie (a mutant), which walks up into the ward's reach.
+	[Fact]
+	public void APsychicWardSetsAMutantThatStepsBesideItAlight()
+	{
+		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Prop-Ward");
+		PsychicWardStateControl ward = (PsychicWardStateControl)GameField.instance.GetElement(2, 0).GetCharacterStateControl();
+		EnemyStateControl zombie = mc.GetActiveEnemyControllers()[0];
+		// Its effectors (pooled from Prefabs/FieldElementEffectors/EffectorPsychicWard) lie on its tile and the two beside it.
+		Assert.Equal(3, ward.effectors.Count);
+		Assert.All(new[] { 1, 2, 3 }, c => Assert.Contains(GameField.instance.GetElement(c, 0).fieldElementEffectors.Single(), ward.effectors));
+		EnemyTests.PassTurn(mc);
+		EnemyTests.NextTurn(mc);
+		Assert.True(zombie.persistentStateControl.HasEffect(Effect.Fire));
 	}
 
 	// The hero passes his turns (waiting first, as the HUD offers) until his turn of the next round has begun, and the
