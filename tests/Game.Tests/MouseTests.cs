@@ -4,13 +4,13 @@ using Xunit;
 // A hero's turn played with the mouse: the pointer's ray through the mission camera picks the tiles.
 public class MouseTests
 {
-	static void Point(FieldElement fe)
+	internal static void Point(FieldElement fe)
 	{
 		Input.mousePosition = Camera.main.WorldToScreenPoint(fe.transform.position);
 		Play.Frames(1);
 	}
 
-	static void Button(bool pressed)
+	internal static void Button(bool pressed)
 	{
 		Input.SetMouseButton(0, pressed);
 		Play.Frames(1);

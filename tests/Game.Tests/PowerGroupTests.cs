@@ -121,4 +121,56 @@ public class PowerGroupTests : PowerMission
 		Assert.Equal(10, Far.currHealth);
 		Assert.False(Stunned(Far));
 	}
+
+	static bool Has(CharacterStateControl unit, PersistentStateControl.PersistentEffectType effect)
+	{
+		return unit.persistentStateControl.HasEffect(effect);
+	}
+
+	// Each power of the loadout on the unit tapped; returns after the last has played out.
+	void UseOn(params (int slot, CharacterStateControl unit)[] uses)
+	{
+		foreach ((int slot, CharacterStateControl unit) in uses)
+		{
+			Use(slot);
+			Tap(unit);
+			UntilDone();
+		}
+	}
+
+	[Fact]
+	public void WolfsDetonateTilesBlowsUpTheColourChosenOnItsPanelAndHisDartsAndGrenadesLeaveTheirEffects()
+	{
+		Start(Level, PlayerType.Wolf, new[] { "SpecialDetonateTiles", "SpecialGrenadeDart", "SpecialToxinGrenade", "SpecialFlechetteShot", "SpecialFlashGrenade" });
+		EnemyStateControl[] dummies = { Near, Far, Below };
+		int[] melee = dummies.Select(d => GameField.instance.GetCustomGridAsList(d.characterFieldElement, 1)
+			.Count(t => t != null && t.GetCollectible() != null && t.GetCollectible().type == CollectibleType.Melee)).ToArray();
+		Use(0);
+		UITransitionDetonateTilesSelect select = UITransitionDetonateTilesSelect.instance;
+		Play.Until(() => select.isActivated, 200);
+		Click(select.buttonMelee);
+		UntilDone();
+		// Each melee tile beside a dummy bursts on it for Wolf's agility 4 x 0.25: 1.
+		Assert.Contains(melee, n => n > 0);
+		Assert.Equal(melee.Select(n => 10 - n), dummies.Select(d => d.currHealth));
+		Assert.Equal(0f, Power(0).percentReadyToActivate);
+
+		// The darts reach as far as his gun (3 tiles), the grenades anywhere.
+		UseOn((1, Near), (2, Far), (3, Near), (4, Below));
+		Assert.True(Has(Near, PersistentStateControl.PersistentEffectType.TimeBomb) && Has(Near, PersistentStateControl.PersistentEffectType.Bleed));
+		Assert.True(Has(Far, PersistentStateControl.PersistentEffectType.Poison));
+		Assert.True(Has(Below, PersistentStateControl.PersistentEffectType.Blind));
+	}
+
+	[Fact]
+	public void SevensTouchesPutSleepTerrorCurseAndABombOnTheEnemyAndDominationTurnsOneOnTheOthers()
+	{
+		Start(Level, PlayerType.Seven, new[] { "SpecialSedate", "SpecialTerrorise", "SpecialDeathTouch", "SpecialExplosiveTouch", "SpecialDomination" });
+		EnemyStateControl near = Near, far = Far;
+		UseOn((0, near), (1, near), (2, near), (3, near), (4, far));
+		Assert.All(new[] { PersistentStateControl.PersistentEffectType.Sleep, PersistentStateControl.PersistentEffectType.Terror,
+			PersistentStateControl.PersistentEffectType.Cursed, PersistentStateControl.PersistentEffectType.Explode }, e => Assert.True(Has(near, e), e.ToString()));
+		Assert.False(far.IsHostile(rose));
+		Assert.True(far.IsHostile(near));
+	}
 }

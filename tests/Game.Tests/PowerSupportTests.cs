@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The heal and support, self buff, defensive and tile powers: their data, and one of each kind at work in a mission.
@@ -106,5 +107,36 @@ public class PowerSupportTests : PowerMission
 		UntilDone();
 		Assert.All(around, c => Assert.Equal(CollectibleType.Melee, c.type));
 		Assert.Equal(0f, Power(Rush).percentReadyToActivate);
+	}
+
+	// Barrier, Surge (a justice power: five coins charge it) and Reflect on Rose, each with the buffs its code names (the
+	// HUD's status icon goes round them and the nitrium immunity Barrier adds); then Teleport: she points at a tile and
+	// confirms on the panel, and stands there.
+	[Fact]
+	public void BarrierSurgeAndReflectBuffRoseAndTeleportTakesHerToThePointedTileOnConfirm()
+	{
+		Start("Prefabs/LevelData/Training-Powers", PlayerType.Rose, new[] { "SpecialBarrier", "SpecialSurge", "SpecialReflect", "SpecialTeleport" }, 5);
+		Use(0);
+		UntilDone();
+		Image status = mc.uiTransitionGame.uiActiveCharacter.statusImage;
+		Play.Until(() => status.sprite == ImmunityIconHelper.instance.defaultIcon, 600);
+		Use(1);
+		UntilDone();
+		Use(2);
+		UntilDone();
+		Assert.All(new[] { PersistentStateControl.PersistentEffectType.Invulnerable, PersistentStateControl.PersistentEffectType.Strengthened,
+			PersistentStateControl.PersistentEffectType.Focus, PersistentStateControl.PersistentEffectType.Regen, PersistentStateControl.PersistentEffectType.Reflect },
+			e => Assert.True(rose.persistentStateControl.HasEffect(e), e.ToString()));
+
+		FieldElement tile = GameField.instance.GetElement(2, 1);
+		Use(3);
+		Play.Until(() => UITransitionSpecialConfirm.instance.isActivated, 200);
+		MouseTests.Point(tile);
+		MouseTests.Button(true);
+		MouseTests.Button(false);
+		Click(UITransitionSpecialConfirm.instance.uiButton);
+		UntilDone();
+		Assert.Same(tile, rose.characterFieldElement);
+		Assert.Equal(0f, Power(3).percentReadyToActivate);
 	}
 }
