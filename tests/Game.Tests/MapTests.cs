@@ -56,7 +56,7 @@ public class MapTests
 
 	// Clicks the location's mission, then Begin on the briefing; runs until the mission scene is asked for and returns
 	// the scenes started on the way.
-	static List<string> LaunchMission(string location)
+	internal static List<string> LaunchMission(string location)
 	{
 		Click(Named<MapLocation>(location).buttonMainMission);
 		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
@@ -232,19 +232,8 @@ public class MapTests
 		MissionTests.Press("Submit");
 		Play.Until(() => mc.currCharacter != null);
 		Assert.Equal("Ch1-Mission1", mc.currLevelControl.name);
-		// Rose walks four hand tiles (down, right, right, up) to the zombot's side, turns to it and strikes it down.
-		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
-		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
-		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-		MissionTests.DrawPath(rose, 0f, -1f, 1);
-		MissionTests.DrawPath(rose, 1f, 0f, 2);
-		MissionTests.DrawPath(rose, 1f, 0f, 3);
-		MissionTests.DrawPath(rose, 0f, 1f, 4);
-		MissionTests.Press("Submit");
-		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-		rose.selectionControlRef.ForceClickOn(enemy.characterFieldElement);
-		Play.Until(() => mc.uiTransitionGameCompleteTokens.isActivated);
-		Assert.False(enemy.IsAlive());
+		// Rose plays the first lesson through to the last roach's fall.
+		TutorialTests.PlayLesson(mc);
 		Assert.Equal(new[] { "LoadingScene" }, PressUntilAsked("Map"));
 		MapScene.Start();
 		Play.Frames(120);

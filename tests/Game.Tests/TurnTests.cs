@@ -12,9 +12,9 @@ public class TurnTests
 	}
 
 	[Fact]
-	public void InTheFirstMissionRoseStepsDownTurnsToTheZombotAndHerTurnEnds()
+	public void RoseStepsDownTurnsToTheZombotAndHerTurnEnds()
 	{
-		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Ch1-Mission1");
+		MasterControl mc = MissionTests.StartMission();
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl zombot = mc.GetActiveEnemyControllers()[0];
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
