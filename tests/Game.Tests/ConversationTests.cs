@@ -10,9 +10,9 @@ using Xunit;
 
 public class ConversationTests
 {
-	// The conversations src/ names by a string (Comic/Tutorial-RoseSeesGrid is the first lesson's, tested with it).
+	// The conversations src/ names by a string.
 	static readonly string[] Named = {
-		"Comic/Tutorial-RoseRemembers", "Comic/Ch1/0.00.A", "Comic/Ch1/0.00.B", "Comic/Ch1/0.00.C", "Comic/Ch1/0.00.D",
+		"Comic/Tutorial-RoseRemembers", "Comic/Tutorial-RoseSeesGrid", "Comic/Ch1/0.00.A", "Comic/Ch1/0.00.B", "Comic/Ch1/0.00.C", "Comic/Ch1/0.00.D",
 		"Comic/Ch1/0.00.E", "Comic/Ch1/1.00.CHAT", "Comic/Ch1/1.03.C2", "Comic/Ch1/1.03.D", "Chapter1-JusticeTutorialPowerMelee",
 		"Comic/Ch1/1.03.E", "Comic/Ch1/1.03.F", "Comic/Ch1/1.03.G", "Comic/Ch1/1.03.H", "Comic/Ch1/1.07.C", "Comic/Ch1/1.07.D",
 		"Comic/Ch1/1.07.P1", "Comic/Ch1/1.07.P2", "Comic/Ch1/1.07.E", "Comic/Ch1/1.07.G", "Comic/Ch1/4.24.F",
@@ -54,8 +54,7 @@ public class ConversationTests
 		}
 	}
 
-	// Every term src/ reads through the generated ScriptLocalization classes has an English text (Tutorial is the
-	// first lesson's class, its texts tested with it).
+	// Every term src/ reads through the generated ScriptLocalization classes has an English text.
 	[Fact]
 	public void EveryTermTheCodeReadsHasAnEnglishText()
 	{
@@ -67,7 +66,7 @@ public class ConversationTests
 			foreach (Match m in Regex.Matches(File.ReadAllText(file), @"ScriptLocalization\.(\w+)\.(\w+)"))
 			{
 				System.Type terms = typeof(ScriptLocalization).GetNestedType(m.Groups[1].Value);
-				if (terms == null || terms.Name == "Tutorial") continue;
+				if (terms == null) continue;
 				if ((string)terms.GetProperty(m.Groups[2].Value).GetValue(null) == "") missing.Add(m.Value);
 			}
 		Assert.Empty(missing);
