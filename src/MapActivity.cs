@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using DarkTonic.MasterAudio;
+using Newtonsoft.Json;
 
 /// <summary>
 /// Node in the story map tree. Progress is read from and written to SaveControl, so a node keeps no
@@ -108,6 +109,19 @@ public abstract class MapActivity : MonoBehaviour
 		for (int a = 0; a < mapConvosAddedOnComplete.Length; a++) 
 		{
 			UIPartyConversation.instance.AddConversation(mapConvosAddedOnComplete[a].character, mapConvosAddedOnComplete[a].convoAssetName, mapConvosAddedOnComplete[a].persistent);
+		}
+	}
+
+	/// <summary>
+	/// Each name is the Resources path of a bulletin kept as JSON, the form SaveControl saves them in; the map's
+	/// bulletin template shows it and marks it read.
+	/// </summary>
+	public void AddBulletinsToUIBulletinTemplate()
+	{
+		for (int a = 0; a < bulletinsAddedOnComplete.Length; a++) 
+		{
+			TextAsset bulletin = Resources.Load<TextAsset>(bulletinsAddedOnComplete[a]);
+			FindObjectOfType<UIBulletinTemplate>().Populate(JsonConvert.DeserializeObject<Bulletin>(bulletin.text));
 		}
 	}
 

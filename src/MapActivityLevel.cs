@@ -52,6 +52,7 @@ public class MapActivityLevel : MapActivityLocation
 				SaveControl.instance.SetMapActivityComplete(this, true, true);
 
 				AddConversationsToUIPartyConversation();
+				AddBulletinsToUIBulletinTemplate();
 			}
 			return true;
 		}

@@ -60,6 +60,7 @@ public class MapActivityLevelShutsDownJusticeMissions : MapActivityLevel
                 SaveControl.instance.SetMapActivityComplete(this, true, true);
 
                 AddConversationsToUIPartyConversation();
+                AddBulletinsToUIBulletinTemplate();
 
                 if (completingSkipsTheseLevels != null && completingSkipsTheseLevels.Length > 0)
                 {

@@ -7,8 +7,9 @@ public class DialogueTests
 {
 	const string RoseRemembers = "Comic/Tutorial-RoseRemembers";
 	static readonly string[] RoseLines = { "Where am I? Last thing I remember is the alarm...", "Keep it together. One step at a time." };
+	static readonly string[] MapIntroLines = { "The evac settlement. Whatever is left of it.", "Someone is still calling for help down at the docks. I start there." };
 
-	// The Chapter 1 map, whose first activity is Rose's conversation, opened from a new program as the title opens it.
+	// The Chapter 1 map, whose first activity is the map's own intro conversation, opened from a new program as the title opens it.
 	static void NewScene()
 	{
 		MapScene.Open(Chapter.Chapter1, () => DialogueController2.instance != null && DialogueController2.instance.dialoguePlaying);
@@ -37,7 +38,7 @@ public class DialogueTests
 	public void TheMapsFirstConversationPlaysItsLinesInOrderThenTheMapGoesOn()
 	{
 		NewScene();
-		Assert.Equal(RoseLines, Shown(() => UITransitionMapNavigation.instance.isActivated));
+		Assert.Equal(MapIntroLines, Shown(() => UITransitionMapNavigation.instance.isActivated));
 		Assert.False(DialogueController2.instance.dialoguePlaying);
 		Assert.False(DialogueController2.instance.skipButton.gameObject.activeSelf);
 	}

@@ -11,7 +11,7 @@ public class GemTests
 		ShopScene.Open(UITransitionMapNavigation.instance.refineryButton);
 	}
 
-	static UIRecipe Row(string gem)
+	internal static UIRecipe Row(string gem)
 	{
 		System.Reflection.FieldInfo recipe = typeof(UIRecipe).GetField("recipeRef", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 		return Object.FindObjectsOfType<UIRecipe>().Single(r => recipe.GetValue(r) is Recipe x && x.gemResourceName == gem);
@@ -56,7 +56,7 @@ public class GemTests
 	}
 
 	// The inventory's entry of the gem.
-	static UIItem Item(string gem)
+	internal static UIItem Item(string gem)
 	{
 		return Object.FindObjectsOfType<UIItem>().Single(i => i.gameObject.activeInHierarchy && i.itemRef && i.itemRef.name == gem);
 	}

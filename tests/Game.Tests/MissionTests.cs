@@ -152,7 +152,7 @@ public class MissionTests
 
 	// Rose walks four hand tiles (down, right, right, up: she ends next to the enemy, facing north, and turns to it) and
 	// strikes it down; the player presses through the victory screens until the map loads.
-	static void WinMission(MasterControl mc)
+	internal static void WinMission(MasterControl mc)
 	{
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
