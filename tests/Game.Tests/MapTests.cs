@@ -66,7 +66,7 @@ public class MapTests
 
 	// The mission is won (its scene is not played): the victory saves its completion (MasterControl.SaveLevelCompleted)
 	// and loads the map.
-	static void WinMissionAndReturn(string level, Func<bool> done = null)
+	internal static void WinMissionAndReturn(string level, Func<bool> done = null)
 	{
 		Engine.requestedScene = null;
 		SaveControl.instance.SetLevelComplete(level, true);
