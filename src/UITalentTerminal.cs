@@ -46,7 +46,7 @@ public class UITalentTerminal : UITransition {
 	}
 
 	public void ActivateForTutorial(){
-		UITransitionCharacterSwitcher.instance.ActivateSpecialCase (UITransitionCharacterSwitcher.SpecialCaseCharacter.TalentTutorial, UITransitionCharacterSwitcher.CharacterBackground.Solar, PlayerType.Rose);
+		UITransitionCharacterSwitcher.instance.ActivateSpecialCase (UITransitionCharacterSwitcher.SpecialCaseCharacter.TalentTutorial, UITransitionCharacterSwitcher.CharacterBackground.Solar, PlayerType.Undefined);
 		UITransitionPerks.instance.ActivateForTutorial ();
 	}
 

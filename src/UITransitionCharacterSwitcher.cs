@@ -92,10 +92,15 @@ public class UITransitionCharacterSwitcher : UITransition
 	}
 
 	// A shopkeeper or guide instead of a hero; a given player type becomes the hero the screens underneath work on.
+	// Undefined keeps the hero shown last (Rose the first time), as Activate does.
 	public void ActivateSpecialCase(SpecialCaseCharacter specialCase, CharacterBackground background, PlayerType type = PlayerType.Undefined)
 	{
-		bool changed = type != PlayerType.Undefined && type != currentPlayerType;
-		if (type != PlayerType.Undefined) currentPlayerType = type;
+		if (type == PlayerType.Undefined)
+		{
+			type = IndexOf(currentPlayerType) >= 0 ? currentPlayerType : PlayerType.Rose;
+		}
+		bool changed = type != currentPlayerType;
+		currentPlayerType = type;
 		inSpecialCaseMode = true;
 		SetBackground(background);
 		if (portrait) portrait.SetNewCharacter(PlayerType.Undefined, !isActivated, true);
