@@ -56,7 +56,7 @@ public class MapTests
 
 	// Clicks the location's mission, then Begin on the briefing; runs until the mission scene is asked for and returns
 	// the scenes started on the way.
-	static List<string> LaunchMission(string location)
+	internal static List<string> LaunchMission(string location)
 	{
 		Click(Named<MapLocation>(location).buttonMainMission);
 		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
@@ -66,7 +66,7 @@ public class MapTests
 
 	// The mission is won (its scene is not played): the victory saves its completion (MasterControl.SaveLevelCompleted)
 	// and loads the map.
-	static void WinMissionAndReturn(string level, Func<bool> done = null)
+	internal static void WinMissionAndReturn(string level, Func<bool> done = null)
 	{
 		Engine.requestedScene = null;
 		SaveControl.instance.SetLevelComplete(level, true);
