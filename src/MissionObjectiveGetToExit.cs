@@ -73,7 +73,7 @@ public class MissionObjectiveGetToExit : MissionObjective {
 	}
 
 	private bool AllPlayersExited() {
-		bool allExited = true;
+		bool allExited = exitedPlayers != null && exitedPlayers.Count > 0;
 		foreach(PlayerStateControl ps in allPlayers) {
 			// When deaths are allowed, dead players are not required to exit; when they are not
 			// allowed, every listed player must exit.

@@ -112,8 +112,7 @@ public class MissionObjectiveKillEnemies : MissionObjective {
 			}
 		}
 
-		// A non-empty list narrows Undefined to those types, and the later branches are skipped
-		// for a match.
+		// A non-empty list narrows Undefined to those types: an enemy of another type does not count.
 		if(undefinedEnemyTypeIsOneOfThese != null && undefinedEnemyTypeIsOneOfThese.Count > 0
 			&& requiredEnemyType == CharacterType.Undefined
 			&& undefinedEnemyTypeIsOneOfThese.Contains(character.characterType)) {
@@ -124,7 +123,8 @@ public class MissionObjectiveKillEnemies : MissionObjective {
 		}
 		
 		else if(character.characterType == requiredEnemyType
-		   	|| (requiredEnemyType == CharacterType.Undefined && character is EnemyStateControl)) {
+		   	|| (requiredEnemyType == CharacterType.Undefined && character is EnemyStateControl
+		   		&& (undefinedEnemyTypeIsOneOfThese == null || undefinedEnemyTypeIsOneOfThese.Count == 0))) {
 			currentKillCount++;
 			if(isPrimaryObjective) {
 		        UISpecialInfo.instance.ActivateThenHideAtEndOfFrame(GetUIStatusUpdate(), popUpMessageDisplayTime, UISpecialInfo.Position.Bottom);

@@ -18,10 +18,10 @@ public class StoryMissionTestsA
 		return mc.currCharacter is PlayerStateControl hero && hero.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput;
 	}
 
-	// The player's way through a battle: a hero in reach of a foe (an enemy, or the prop her objective names) with a
-	// charged strike (or her last action) strikes the nearest; else she walks the longest chain of matching tiles that
-	// ends in reach of a foe, or nearest to one (to the exit once it is open); else (boxed in) she ends her turn. Until the
-	// mission is decided.
+	// The player's way through a battle: the hero goes for the unit her objective names (else any enemy) or, once it is
+	// open, the exit. In reach of one with a charged strike (or her last action, or no longer walk that keeps it in
+	// reach) she strikes the nearest; else she walks the longest chain of matching tiles that ends in reach (or
+	// nearest); else (boxed in) she ends her turn. Until the mission is decided.
 	internal static void Fight(MasterControl mc, int actions = 400)
 	{
 		for (int n = 0; n < actions && !Decided(mc); n++)
@@ -31,10 +31,13 @@ public class StoryMissionTestsA
 			PlayerStateControl hero = (PlayerStateControl)mc.currCharacter;
 			int left = hero.numActionsRemainThisTurn;
 			Func<bool> acted = () => Decided(mc) || mc.currCharacter != hero || (hero.numActionsRemainThisTurn < left && HeroWaits(mc));
-			List<FieldElement> path = Walk(mc, hero);
-			CharacterStateControl target = Foes(mc, hero, hero.characterFieldElement).FirstOrDefault();
-			bool leaving = path.Count > 1 && path[path.Count - 1].GetObject() is ExitPoint;
-			if (target != null && !leaving && (left == 1 || hero.attackScore >= 4 || path.Count < 2))
+			List<CharacterStateControl> goals = Goals(mc, hero);
+			ExitPoint exit = GameField.instance.GetFirstExitInLevel();
+			bool leaving = exit != null && !exit.IsLocked();
+			List<FieldElement> path = Walk(hero, leaving ? new List<CharacterStateControl>() : goals, leaving ? exit.transform.position : (Vector3?)null);
+			CharacterStateControl target = leaving ? null : InReach(hero, goals, hero.characterFieldElement).FirstOrDefault();
+			bool walkKeepsReach = path.Count > 1 && InReach(hero, goals, path[path.Count - 1]).Any();
+			if (target != null && (left == 1 || hero.attackScore >= 4 || !walkKeepsReach))
 			{
 				hero.selectionControlRef.ForceClickOn(target.characterFieldElement);
 				Await(acted);
@@ -56,14 +59,20 @@ public class StoryMissionTestsA
 		Assert.True(Decided(mc));
 	}
 
-	// The foes in the hero's reach from a tile, the one her objective names first, then the nearest.
-	static IEnumerable<CharacterStateControl> Foes(MasterControl mc, PlayerStateControl hero, FieldElement from)
+	// The hostile units the hero goes for: those her primary objective names (its type or its list), else the enemies.
+	static List<CharacterStateControl> Goals(MasterControl mc, PlayerStateControl hero)
 	{
 		MissionObjectiveKillEnemies kill = mc.currLevelControl.GetPrimaryObjective() as MissionObjectiveKillEnemies;
-		return hero.characterVision.AllTargetsInRange(from, true)
-			.Where(c => c is EnemyStateControl || (kill != null && c.characterType == kill.requiredEnemyType))
-			.OrderBy(c => kill != null && c.characterType == kill.requiredEnemyType ? 0 : 1)
-			.ThenBy(c => Vector3.Distance(c.characterFieldElement.transform.position, from.transform.position));
+		List<CharacterStateControl> hostile = mc.characterTurnList.Where(c => c.isSpawned && c.IsAlive() && c.characterFieldElement != null && hero.IsHostile(c)).ToList();
+		List<CharacterStateControl> named = hostile.Where(c => kill != null && (c.characterType == kill.requiredEnemyType || kill.undefinedEnemyTypeIsOneOfThese.Contains(c.characterType))).ToList();
+		return named.Count > 0 ? named : hostile.Where(c => c is EnemyStateControl).ToList();
+	}
+
+	// The goals in the hero's reach from a tile, nearest first.
+	static IEnumerable<CharacterStateControl> InReach(PlayerStateControl hero, List<CharacterStateControl> goals, FieldElement from)
+	{
+		return hero.characterVision.AllTargetsInRange(from, true).Where(goals.Contains)
+			.OrderBy(c => Vector3.Distance(c.characterFieldElement.transform.position, from.transform.position));
 	}
 
 	// Runs frames until done; a game tip that comes up on the way is closed as the player does, with Submit.
@@ -79,28 +88,29 @@ public class StoryMissionTestsA
 		Assert.True(done());
 	}
 
-	// The hero's tile and the tiles of the best path the game lets her draw (up to eight, up, down, left or right).
-	static List<FieldElement> Walk(MasterControl mc, PlayerStateControl hero)
+	// The hero's tile and the tiles of the best path the game lets her draw (up to eight, up, down, left or right):
+	// one that ends on the exit, or in reach of a goal, the longer the better; else the one that ends nearest.
+	static List<FieldElement> Walk(PlayerStateControl hero, List<CharacterStateControl> goals, Vector3? exit)
 	{
 		ValidateNewSelection valid = hero.GetSelectionValidationDelegate();
-		ExitPoint exit = GameField.instance.GetFirstExitInLevel();
-		bool leaving = exit != null && !exit.IsLocked();
-		List<Vector3> foes = leaving ? new List<Vector3> { exit.transform.position }
-			: mc.characterTurnList.Where(c => c.isSpawned && c.IsAlive() && c.characterFieldElement != null && hero.IsHostile(c) && (c is EnemyStateControl || (mc.currLevelControl.GetPrimaryObjective() is MissionObjectiveKillEnemies k && k.requiredEnemyType == c.characterType)))
-				.Select(c => c.characterFieldElement.transform.position).ToList();
+		List<Vector3> places = exit.HasValue ? new List<Vector3> { exit.Value } : goals.Select(c => c.characterFieldElement.transform.position).ToList();
 		List<FieldElement> path = new List<FieldElement> { hero.characterFieldElement };
 		List<FieldElement> best = new List<FieldElement>(path);
 		float bestScore = float.MinValue;
 		void Search()
 		{
 			FieldElement end = path[path.Count - 1];
-			float score = Score(mc, hero, foes, end, path.Count, leaving);
-			if (path.Count > 1 && score > bestScore) { bestScore = score; best = new List<FieldElement>(path); }
+			if (path.Count > 1 && places.Count > 0)
+			{
+				bool reach = exit.HasValue ? end.GetObject() is ExitPoint : InReach(hero, goals, end).Any();
+				float score = (reach ? 100 : 0) + path.Count - 3 * places.Min(p => Vector3.Distance(p, end.transform.position));
+				if (score > bestScore) { bestScore = score; best = new List<FieldElement>(path); }
+			}
 			if (path.Count > 8) return;
 			foreach (int[] d in new[] { new[] { 1, 0 }, new[] { -1, 0 }, new[] { 0, 1 }, new[] { 0, -1 } })
 			{
 				FieldElement next = GameField.instance.GetElement(end.FieldElementCol + d[0], end.FieldElementRow + d[1]);
-				if (next == null || path.Contains(next) || (next.GetCollectible() == null && !(leaving && next.GetObject() == exit)) || !valid(path, next)) continue;
+				if (next == null || path.Contains(next) || (next.GetCollectible() == null && !(exit.HasValue && next.GetObject() is ExitPoint)) || !valid(path, next)) continue;
 				path.Add(next);
 				Search();
 				path.RemoveAt(path.Count - 1);
@@ -108,13 +118,6 @@ public class StoryMissionTestsA
 		}
 		Search();
 		return best;
-	}
-
-	static float Score(MasterControl mc, PlayerStateControl hero, List<Vector3> foes, FieldElement end, int tiles, bool leaving)
-	{
-		if (foes.Count == 0) return 0;
-		bool reach = leaving ? end.GetObject() is ExitPoint : Foes(mc, hero, end).Any();
-		return (reach ? 100 : 0) + tiles - 3 * foes.Min(f => Vector3.Distance(f, end.transform.position));
 	}
 
 	// The briefing takes a press once it has been up a second; then the first turn begins.
@@ -142,7 +145,8 @@ public class StoryMissionTestsA
 		Assert.Equal("Ch1-Mission2", mc.currLevelControl.name);
 		Fight(mc);
 		Assert.True(mc.uiTransitionGameCompleteTokens.isActivated);
-		Assert.Contains(mc.charactersKilled, c => c is ZeroChapter1Control == false && c.characterType == CharacterType.Zombot);
+		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl && c.state == CharacterStateControl.State.Exited);
+		Assert.Equal("escape", mc.currLevelControl.GetPrimaryObjective().missionID);
 		Assert.Contains(mc.characterTurnList, c => c is ZeroChapter1Control);
 		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
 		Play.Until(() => SceneManager.GetActiveScene().name == "CutScene-Ch2-0-WorldMap");
@@ -150,7 +154,7 @@ public class StoryMissionTestsA
 	}
 
 	[Fact]
-	public void TheCanalsAreWonByBreakingTheWardThenBeatingTheRestAndMadDogLeaves()
+	public void TheCanalsAreWonByBreakingTheWardThenEscapingTheHordeAndMadDog()
 	{
 		MapScene.Open(Chapter.Chapter2);
 		Play.Frames(120);
@@ -169,9 +173,58 @@ public class StoryMissionTestsA
 		Fight(mc);
 		Assert.True(mc.uiTransitionGameCompleteTokens.isActivated);
 		Assert.Contains(mc.charactersKilled, c => c.characterType == CharacterType.PsychicWard);
-		Assert.Equal("remaining", mc.currLevelControl.GetPrimaryObjective().missionID);
+		Assert.Equal("escape", mc.currLevelControl.GetPrimaryObjective().missionID);
+		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl && c.state == CharacterStateControl.State.Exited);
 		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
 		Play.Until(() => SceneManager.GetActiveScene().name == "CutScene-Ch3-1-FreezerBurn");
 		Assert.True(SaveControl.instance.GetLevelComplete("Ch2-Mission1"));
+	}
+
+	// A primary met by the hero's first action hands over to the next one (its completion activities run once the
+	// action ends), and the mission goes on.
+	[Fact]
+	public void AGoalMetWithActionsLeftSwitchesThePrimaryInsteadOfWinning()
+	{
+		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Story-SwitchPrimary");
+		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
+		Play.Until(() => HeroWaits(mc));
+		rose.selectionControlRef.ForceClickOn(GameField.instance.GetElement(1, 0));
+		Play.Until(() => UITransitionNewPrimary.instance.isActivated || Decided(mc));
+		Assert.False(Decided(mc));
+		Play.Until(() => mc.currLevelControl.GetPrimaryObjective().missionID == "dummy");
+		Assert.False(mc.currLevelControl.isCompletedOrFailed());
+	}
+
+	// "Defeat the gang": a kill objective that lists its enemy types does not count an enemy of another type.
+	[Fact]
+	public void AKillOfAnEnemyTheObjectiveDoesNotListLeavesItOpen()
+	{
+		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Story-Gang");
+		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
+		EnemyStateControl zombot = mc.GetActiveEnemyControllers()[0];
+		Play.Until(() => HeroWaits(mc));
+		MissionTests.DrawPath(rose, 1f, 0f, 1);
+		MissionTests.DrawPath(rose, 0f, -1f, 2);
+		MissionTests.DrawPath(rose, 1f, 0f, 3);
+		MissionTests.DrawPath(rose, 1f, 0f, 4);
+		MissionTests.Press("Submit");
+		Play.Until(() => rose.numActionsRemainThisTurn == 1 && HeroWaits(mc));
+		rose.selectionControlRef.ForceClickOn(zombot.characterFieldElement);
+		Play.Until(() => mc.roundCount == 2 || Decided(mc));
+		Assert.False(zombot.IsAlive());
+		Assert.False(mc.currLevelControl.GetPrimaryObjective().CheckIsCompleted());
+		Assert.False(Decided(mc));
+	}
+
+	// An escape that lets heroes fall is not won when every hero has fallen and none escaped.
+	[Fact]
+	public void AnEscapeWithNoHeroLeftFails()
+	{
+		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Story-Escape");
+		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
+		EnemyTests.PassTurn(mc);
+		Play.Until(() => Decided(mc));
+		Assert.False(rose.IsAlive());
+		Assert.True(mc.uiTransitionGameFailed.isActivated);
 	}
 }
