@@ -148,6 +148,7 @@ public class StoryMissionTestsA
 		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl && c.state == CharacterStateControl.State.Exited);
 		Assert.Equal("escape", mc.currLevelControl.GetPrimaryObjective().missionID);
 		Assert.Contains(mc.characterTurnList, c => c is ZeroChapter1Control);
+		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl doc && doc.playerType == PlayerType.Doc);
 		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
 		Play.Until(() => SceneManager.GetActiveScene().name == "CutScene-Ch2-0-WorldMap");
 		Assert.True(SaveControl.instance.GetLevelComplete("Ch1-Mission2"));
@@ -226,5 +227,37 @@ public class StoryMissionTestsA
 		Play.Until(() => Decided(mc));
 		Assert.False(rose.IsAlive());
 		Assert.True(mc.uiTransitionGameFailed.isActivated);
+	}
+
+	// The hero passes (end turn, or wait while she has not acted) until the round begins and she can act in it.
+	static void PassUntilRound(MasterControl mc, int round)
+	{
+		for (int i = 0; i < 10 && mc.roundCount < round; i++)
+		{
+			Play.Until(() => HeroWaits(mc));
+			EnemyTests.PassTurn(mc);
+		}
+		Play.Until(() => mc.roundCount == round && HeroWaits(mc));
+	}
+
+	// The offscreen sniper aims at a hero's tile at the end of a round and fires at the end of the next: the hero who
+	// stayed is hit, the one who moved away has evaded it (the objective counts the evasion).
+	[Fact]
+	public void TheOffscreenSniperHitsAHeroWhoStaysAndIsEvadedByOneWhoMoves()
+	{
+		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Story-Sniper");
+		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
+		MissionObjective evade = Array.Find(mc.currLevelControl.missionObjectives, o => o is MissionObjectiveEvadeSniper);
+		PassUntilRound(mc, 2);
+		int health = rose.currHealth;
+		PassUntilRound(mc, 3);
+		Assert.Equal(health - 3, rose.currHealth);
+		MissionTests.DrawPath(rose, 1f, 0f, 1);
+		MissionTests.Press("Submit");
+		Play.Until(() => rose.numActionsRemainThisTurn == 1 && HeroWaits(mc));
+		Assert.False(evade.CheckIsCompleted());
+		PassUntilRound(mc, 4);
+		Assert.Equal(health - 3, rose.currHealth);
+		Assert.True(evade.CheckIsCompleted());
 	}
 }
