@@ -107,14 +107,14 @@ namespace UnityEngine
 				}
 		}
 
-		// References to objects inside the copied tree point at their copies; containers and serialisable class instances are copied.
+		// References to objects inside the copied tree point at their copies; containers and serialisable class and struct instances are copied.
 		static object CopyValue(object v, Dictionary<object, object> map, int depth)
 		{
 			if (v == null) return null;
 			object m;
 			if (v is Object) return map.TryGetValue(v, out m) ? m : v;
 			Type t = v.GetType();
-			if (t.IsValueType || v is string || v is Delegate) return v;
+			if (t.IsPrimitive || t.IsEnum || (t.IsValueType && t.Assembly == s_Engine) || v is string || v is Delegate) return v;
 			if (map.TryGetValue(v, out m)) return m;
 			Array a = v as Array;
 			if (a != null)
