@@ -22,7 +22,7 @@ public class TutorialTests
 		new[] { "Melee_8", "LLDRRDR roach2" } };
 
 	// The text of the tutorial box on screen ("" when none is).
-	static string Prompt()
+	internal static string Prompt()
 	{
 		UITransition box = Array.Find(UITutorial.instance.GetComponentsInChildren<UITransition>(), t => t.isActivated);
 		return box ? box.GetComponentInChildren<Text>().text : "";
