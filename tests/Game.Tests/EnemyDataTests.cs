@@ -28,7 +28,7 @@ public class EnemyDataTests
 			(CharacterType.ClawBot, typeof(EnemyClawBotStateControl)), (CharacterType.Elevated, typeof(EnemyElevatedHumanStateControl)),
 			(CharacterType.FloatyFreak, typeof(EnemyFloatyFreakControl)), (CharacterType.InitiateConfessor, typeof(InitiateConfessorControl)),
 			(CharacterType.ZombieLeech, typeof(MutantLeechStateControl)), (CharacterType.Malware_Spike, typeof(MalwareSpikeStateControl)),
-			(CharacterType.BomBot_Dirty, typeof(BombBotStateControl)), (CharacterType.ZombotAdv, typeof(EnemyStateControl)) };
+			(CharacterType.BomBot_Dirty, typeof(BombBotDirtyStateControl)), (CharacterType.ZombotAdv, typeof(EnemyStateControl)) };
 		foreach ((CharacterType type, Type control) in enemies)
 		{
 			GameObject prefab = Resources.Load<GameObject>(ManageEnemies.EnemyResourceString(type));

@@ -171,9 +171,13 @@ public class StoryMissionTestsA
 		MasterControl mc = Begin();
 		Assert.Equal("Ch2-Mission1", mc.currLevelControl.name);
 		Assert.Equal(CharacterType.PsychicWard, ((MissionObjectiveKillEnemies)mc.currLevelControl.GetPrimaryObjective()).requiredEnemyType);
+		bool champion = false;
+		mc.turnStartedEvents += c => champion |= c is ArenaChampionControl;
 		Fight(mc);
 		Assert.True(mc.uiTransitionGameCompleteTokens.isActivated);
 		Assert.Contains(mc.charactersKilled, c => c.characterType == CharacterType.PsychicWard);
+		// Mad Dog's arena champion came with the horde.
+		Assert.True(champion);
 		Assert.Equal("escape", mc.currLevelControl.GetPrimaryObjective().missionID);
 		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl && c.state == CharacterStateControl.State.Exited);
 		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map");

@@ -38,9 +38,9 @@ public class StoryMissionTestsB
 	}
 
 	// Turns until the mission is won: a hero strikes the weakest target in her reach, else steps toward the nearest
-	// one, then ends her turn; the others take theirs. The test's only help: a hero starts her turn at full health,
-	// and her target is worn down to its last point before she strikes.
-	static void Fight(MasterControl mc)
+	// one, then ends her turn; the others take theirs. With help (only where a fresh party cannot win yet) a hero starts
+	// her turn at full health and her target is worn down to its last point before she strikes.
+	static void Fight(MasterControl mc, bool help)
 	{
 		Func<bool> won = () => mc.uiTransitionGameCompleteTokens.isActivated;
 		for (int i = 0; i < 400 && !won(); i++)
@@ -66,14 +66,14 @@ public class StoryMissionTestsB
 				return won() || mc.currCharacter != hero || hero.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput;
 			}, 6000);
 			Input.SetButton("Submit", false);
-			if (mc.currCharacter == hero) hero.SetHealth(hero.currMaxHealth);
+			if (help && mc.currCharacter == hero) hero.SetHealth(hero.currMaxHealth);
 			for (int a = 0; a < 4 && !won() && mc.currCharacter == hero && hero.numActionsRemainThisTurn > 0; a++)
 			{
 				CharacterStateControl target = mc.characterTurnList.Where(c => Target(hero, c) && hero.characterVision.ObjectInRange(c.characterFieldElement)).OrderBy(c => c.currHealth).FirstOrDefault();
 				int actions = hero.numActionsRemainThisTurn;
 				if (target != null)
 				{
-					target.SetHealth(1);
+					if (help) target.SetHealth(1);
 					hero.selectionControlRef.ForceClickOn(target.characterFieldElement);
 				}
 				else if (!Step(hero, mc)) break;
@@ -128,11 +128,11 @@ public class StoryMissionTestsB
 	}
 
 	// Fights the mission to its victory; returns every kind of character that came onto the board.
-	static HashSet<CharacterType> FightToVictory(MasterControl mc)
+	static HashSet<CharacterType> FightToVictory(MasterControl mc, bool help = false)
 	{
 		HashSet<CharacterType> seen = new HashSet<CharacterType>();
 		mc.turnStartedEvents += c => seen.UnionWith(mc.characterTurnList.Select(t => t.characterType));
-		Fight(mc);
+		Fight(mc, help);
 		return seen;
 	}
 
@@ -149,8 +149,9 @@ public class StoryMissionTestsB
 		Assert.Equal(Party, mc.currLevelControl.players.Select(p => p.playerType));
 		// Kurtz falls (two of his test subjects break out), the train's controls are wrecked in time, Doc calls the
 		// reinforcements on the couplings (Spike's gang and Malady) and the car is held; with Spike fled or the car
-		// held, the rest are cleared.
-		HashSet<CharacterType> seen = FightToVictory(mc);
+		// held, the rest are cleared. Kurtz falls to a fresh party; the reinforcements all at once are still too many
+		// for it, so the test helps.
+		HashSet<CharacterType> seen = FightToVictory(mc, true);
 		Assert.True(mc.currLevelControl.GetComponent<MissionObjectiveKillEnemiesType>().CheckIsCompleted());
 		Assert.True(Objective(mc, "DestroyTrainControls").CheckIsCompleted());
 		Assert.Contains(mc.currLevelControl.GetPrimaryObjective(), new[] { Objective(mc, "HoldTheCar"), Objective(mc, "ClearTheCar") });
@@ -166,12 +167,13 @@ public class StoryMissionTestsB
 	public void TheEngineCoreOpensFromTheJusticeEngineItsCoreIsLaidOpenAndDestroyedAndTheCreditsFollow()
 	{
 		MasterControl mc = Launch(Chapter.Chapter4, "Engine");
-		// The four couplings, then the core laid open by them.
+		// The four couplings, then the core laid open by them, won with no help; the chapter's other bosses come in round 2.
 		HashSet<CharacterType> seen = FightToVictory(mc);
 		Assert.True(mc.currLevelControl.GetPrimaryObjective() is MissionObjectivePowerCorePrimary core && core.CheckIsCompleted());
 		Assert.Subset(seen, new HashSet<CharacterType> { CharacterType.Justice_Servitor, CharacterType.Engine_Avatar, CharacterType.Turret, CharacterType.Seven_Hostile,
 			CharacterType.Six_Boss, CharacterType.ZeroBoss, CharacterType.ZeroBossFinalLevel, CharacterType.PowerCore, CharacterType.PowerCoreWeakPoint,
-			CharacterType.Logic_Gate, CharacterType.JusticeEngineGenerator, CharacterType.DestructibleLifeSupport });
+			CharacterType.Logic_Gate, CharacterType.JusticeEngineGenerator, CharacterType.DestructibleLifeSupport, CharacterType.MadDog,
+			CharacterType.MaladyBoss, CharacterType.Kurtz_Boss, CharacterType.Malware_Spike, CharacterType.InitiateConfessor });
 		// With the couplings down Seven and Wolf were beamed out; Rose and Doc finished the core.
 		Assert.Equal(new[] { PlayerType.Wolf, PlayerType.Seven }, mc.currLevelControl.players.Where(p => p.state == CharacterStateControl.State.Exited).Select(p => p.playerType).OrderBy(p => p));
 		// The victory screens, the party's exit, the platform's fall, then the chapter's end: the title, the credits next.
