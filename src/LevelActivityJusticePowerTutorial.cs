@@ -93,12 +93,12 @@ public class LevelActivityJusticePowerTutorial : LevelActivity
 		{
 			yield return null;
 		}
+		PlayerStateControl player = MasterControl.instance.currCharacter as PlayerStateControl;
 		yield return new WaitForSeconds(0.5f);
 
 		yield return new WaitForSeconds(0.5f);
 
 		//add justice charge
-		PlayerStateControl player = MasterControl.instance.currCharacter as PlayerStateControl;
 		for (int i = 0; i < setJusticeCoinsTo; i++)
 		{
 			player.JusticeCoinCollected();	

@@ -21,13 +21,15 @@ public class StoryMissionTestsA
 	// The player's way through a battle: the hero goes for the unit her objective names (else any enemy) or, once it is
 	// open, the exit. In reach of one with a charged strike (or her last action, or no longer walk that keeps it in
 	// reach) she strikes the nearest; else she walks the longest chain of matching tiles that ends in reach (or
-	// nearest); else (boxed in) she ends her turn. Until the mission is decided.
-	internal static void Fight(MasterControl mc, int actions = 400)
+	// nearest); else (boxed in) she ends her turn. Until the mission is decided (or, given, until a hero waits and
+	// "until" holds).
+	internal static void Fight(MasterControl mc, int actions = 400, Func<bool> until = null)
 	{
-		for (int n = 0; n < actions && !Decided(mc); n++)
+		Func<bool> stop = () => Decided(mc) || (until != null && HeroWaits(mc) && until());
+		for (int n = 0; n < actions && !stop(); n++)
 		{
 			Await(() => Decided(mc) || HeroWaits(mc));
-			if (Decided(mc)) break;
+			if (stop()) break;
 			PlayerStateControl hero = (PlayerStateControl)mc.currCharacter;
 			int left = hero.numActionsRemainThisTurn;
 			Func<bool> acted = () => Decided(mc) || mc.currCharacter != hero || (hero.numActionsRemainThisTurn < left && HeroWaits(mc));
@@ -56,7 +58,7 @@ public class StoryMissionTestsA
 				Await(acted);
 			}
 		}
-		Assert.True(Decided(mc));
+		Assert.True(stop());
 	}
 
 	// The hostile units the hero goes for: those her primary objective names (its type or its list), else the enemies.
@@ -75,10 +77,11 @@ public class StoryMissionTestsA
 			.OrderBy(c => Vector3.Distance(c.characterFieldElement.transform.position, from.transform.position));
 	}
 
-	// Runs frames until done; a game tip that comes up on the way is closed as the player does, with Submit.
+	// Runs frames until done; a game tip or live help's prompt that comes up on the way is closed as the player does,
+	// with Submit.
 	static void Await(Func<bool> done)
 	{
-		Func<bool> tip = () => TutorialGameTip.instance != null && TutorialGameTip.instance.isActivated;
+		Func<bool> tip = () => (TutorialGameTip.instance != null && TutorialGameTip.instance.isActivated) || TutorialTests.Prompt() != "";
 		for (int i = 0; i < 200 && !done(); i++)
 		{
 			int frames = 0;

@@ -14,11 +14,18 @@ public class StoryMissionTestsB
 
 	// Opens the chapter's map, picks its mission and begins it (the level names its party), and runs until the first
 	// turn of the mission has begun.
-	static MasterControl Launch(Chapter chapter, string location)
+	internal static MasterControl Launch(Chapter chapter, string location)
 	{
 		MapScene.Open(chapter);
 		Play.Frames(120);
-		MapScene.Click(MapScene.Named<MapLocation>(location).buttonMainMission);
+		return Enter(location);
+	}
+
+	// On the map: picks the location's mission (a side mission by its character icon) and begins it.
+	internal static MasterControl Enter(string location)
+	{
+		MapLocation at = MapScene.Named<MapLocation>(location);
+		MapScene.Click(at.buttonMainMission.gameObject.activeSelf ? at.buttonMainMission : (Component)at.buttonCharacterIcon);
 		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
 		MapScene.Click(UITransitionMapMissionSummary.instance.beginButton);
 		Play.Until(() => Engine.requestedScene == "Puzzle");
@@ -40,7 +47,7 @@ public class StoryMissionTestsB
 	// Turns until the mission is won: a hero strikes the weakest target in her reach, else steps toward the nearest
 	// one, then ends her turn; the others take theirs. The test's only help: a hero starts her turn at full health,
 	// and her target is worn down to its last point before she strikes.
-	static void Fight(MasterControl mc)
+	internal static void Fight(MasterControl mc)
 	{
 		Func<bool> won = () => mc.uiTransitionGameCompleteTokens.isActivated;
 		for (int i = 0; i < 400 && !won(); i++)

@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The map's missions that hold the level activities no story mission held before (the garden, the weir, the sluice,
+// the pier, the train roof, the depot, the engine's lobby, the fall), each opened from the map and won or ended as its
+// story says; and Zero's flight from the Market.
+public class StoryActivityTests
+{
+	static bool Won(MasterControl mc)
+	{
+		return mc.uiTransitionGameCompleteTokens.isActivated;
+	}
+
+	// The heroes hold on (each starts her turn at full health and ends it) until done or the mission is decided.
+	static void Hold(MasterControl mc, Func<bool> done)
+	{
+		for (int i = 0; i < 200 && !done() && !mc.currLevelControl.isCompletedOrFailed(); i++)
+		{
+			if (mc.currCharacter is PlayerStateControl hero)
+			{
+				hero.SetHealth(hero.currMaxHealth);
+				EnemyTests.PassTurn(mc);
+			}
+			else EnemyTests.NextTurn(mc);
+		}
+	}
+
+	// The heroes' blows wear the boss down to the health it cannot go below (what it does then is the story's).
+	static void WearDown(MasterControl mc, EnemyStateControl boss)
+	{
+		Play.Until(() => mc.currCharacter is PlayerStateControl);
+		boss.ModifyHealth(-boss.currHealth);
+	}
+
+	static void BackToMap(string level)
+	{
+		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
+		Assert.True(SaveControl.instance.GetLevelComplete(level));
+	}
+
+	[Fact]
+	public void TheGardenLessonChargesTheJusticePowerThatClearsTheZombotsWolfBeamsInAndTheFireIsPutOut()
+	{
+		MapScene.Open(Chapter.Chapter1);
+		Play.Frames(120);
+		MapTests.LaunchMission("Docks");
+		MapTests.WinMissionAndReturn("Ch1-Mission1");
+		Play.Frames(120);
+		MasterControl mc = StoryMissionTestsB.Enter("Garden");
+		Assert.Equal(new[] { PlayerType.Rose }, mc.GetActivePlayerControllers().Select(p => p.playerType));
+		// The first two zombots fall: four more come and the lesson charges the justice power of the hero whose turn
+		// it is; she unleashes it on them.
+		Func<bool> charged = () => mc.currCharacter is PlayerStateControl h && h.specialPowers[4] != null && h.specialPowers[4].IsReady();
+		StoryMissionTestsA.Fight(mc, until: charged);
+		Assert.Equal("MoreZombots", mc.currLevelControl.GetPrimaryObjective().missionID);
+		MissionTests.Click(mc.uiTransitionGame.uiSpecialPowers[4].imageButton);
+		MissionTests.Click(UITransitionPower.instance.uiActivateButton);
+		Play.Until(() => Won(mc));
+		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl wolf && wolf.playerType == PlayerType.Wolf);
+		Assert.Equal(6, mc.charactersKilled.Count(c => c.characterType == CharacterType.Zombot));
+		// After the victory the flames go out: the smoke's fog clears.
+		BackToMap("Ch1-Garden");
+		Assert.Equal(60f, RenderSettings.fogEndDistance);
+	}
+
+	[Fact]
+	public void AtTheWeirTheWardsFallSendsSixAwayStopsTheGuardsComingAndLeavesTheRestToClear()
+	{
+		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter2, "Weir");
+		StoryMissionTestsA.Fight(mc);
+		Assert.True(Won(mc));
+		Assert.Equal("ClearTheWeir", mc.currLevelControl.GetPrimaryObjective().missionID);
+		Assert.Contains(mc.charactersKilled, c => c.characterType == CharacterType.Six_Boss);
+		// Two of the four guards were on the board when the ward fell; none came after.
+		Assert.Equal(2, mc.charactersKilled.Count(c => c.characterType == CharacterType.Gobbler));
+		BackToMap("Ch2-Ward");
+	}
+
+	[Fact]
+	public void AtTheSluiceTheBeatersFallThenTheRoachesTheyCalledThenTheRest()
+	{
+		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter2, "Sluice");
+		Assert.Equal(CharacterType.Beater, ((MissionObjectiveKillEnemies)mc.currLevelControl.GetPrimaryObjective()).requiredEnemyType);
+		StoryMissionTestsA.Fight(mc, until: () => mc.currLevelControl.GetPrimaryObjective().missionID == "ClearTheSluice");
+		// The roaches on the board when the beaters fell were the goal; no more came.
+		Assert.Equal(1, mc.charactersKilled.Count(c => c.characterType == CharacterType.Gobbler));
+		Assert.All(mc.currLevelControl.GetComponent<LevelControlManageEnemies>().levelEnemyTypes, e => Assert.Equal(0, e.totalToSpawn));
+		StoryMissionTestsA.Fight(mc);
+		Assert.True(Won(mc));
+		BackToMap("Ch2-Beaters");
+	}
+
+	[Fact]
+	public void AtThePierTheEvidenceFoundStopsTheZombotsAndTheirShardsAndTheOnesLeftAreCleared()
+	{
+		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter3, "Pier");
+		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
+		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		// The data shard lies on the tile ahead of her.
+		MissionTests.DrawPath(rose, 0f, 1f, 1);
+		MissionTests.Press("Submit");
+		Play.Until(() => mc.currLevelControl.GetPrimaryObjective().missionID == "ClearThePier");
+		Assert.Equal(0, PickupControl.instance.EvidenceWeight);
+		Assert.Equal(1, ((MissionObjectiveKillEnemies)mc.currLevelControl.GetPrimaryObjective()).targetKillCount);
+		StoryMissionTestsA.Fight(mc);
+		Assert.True(Won(mc));
+		BackToMap("Ch3-Side");
+	}
+
+	[Fact]
+	public void OnTheTrainRoofKurtzMutatesAnOrderlyFleesWhenBeatenLeavingAFleshformAndOnceTheRoofIsHeldTheHatchOpens()
+	{
+		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter3, "Roof");
+		EnemyKurtzStateControl kurtz = mc.characterTurnList.OfType<EnemyKurtzStateControl>().Single();
+		Hold(mc, () => mc.roundCount == 2);
+		Assert.True(mc.currLevelControl.GetComponentInChildren<LevelActivityForcedMutation>().alreadyDone);
+		Assert.Contains(mc.charactersKilled, c => c.characterType == CharacterType.KurtzOrderly);
+		Assert.Contains(mc.characterTurnList, c => c.characterType == CharacterType.ZombieMelee);
+		WearDown(mc, kurtz);
+		Hold(mc, () => !kurtz.IsAlive());
+		Assert.DoesNotContain(kurtz, mc.characterTurnList);
+		Assert.Contains(mc.characterTurnList, c => c.characterType == CharacterType.Elevated);
+		Hold(mc, () => false);
+		Play.Until(() => Won(mc));
+		Assert.False(EnvironmentControl.instance.levelRender.transform.Find("Door/Shut").gameObject.activeSelf);
+		BackToMap("Ch3-Roof");
+	}
+
+	[Fact]
+	public void AtTheDepotMaladyWornDownFleesTheHeroesFallAndTheMissionEndsInADarkVictory()
+	{
+		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter3, "Depot");
+		EnemyMaladyStateControl malady = mc.characterTurnList.OfType<EnemyMaladyStateControl>().Single();
+		WearDown(mc, malady);
+		Assert.Equal(5, malady.currHealth);
+		Hold(mc, () => false);
+		Play.Until(() => Won(mc));
+		Assert.Equal(ScriptLocalization.Puzzle_GameComplete.DarkVictory, mc.uiTransitionGameCompleteTokens.victoryText.text);
+		Assert.DoesNotContain(mc.characterTurnList, c => c is EnemyStateControl);
+		Assert.All(mc.currLevelControl.players, p => Assert.False(p.characterModelRef.gameObject.activeSelf));
+		BackToMap("Ch3-Malady");
+	}
+
+	[Fact]
+	public void InTheLobbyTheCrystalBringsSevenAndOnceTwoBotsFallTheDoorsLeaveTheRestToClear()
+	{
+		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter4, "Lobby");
+		Hold(mc, () => mc.roundCount == 3);
+		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl seven && seven.playerType == PlayerType.Seven);
+		StoryMissionTestsA.Fight(mc);
+		Assert.True(Won(mc));
+		Assert.Equal("ClearTheLobby", mc.currLevelControl.GetPrimaryObjective().missionID);
+		// Two fell, the one left inside was cleared; the fourth never came through the doors.
+		Assert.Equal(3, mc.charactersKilled.Count(c => c.characterType == CharacterType.SpiderBot));
+		BackToMap("Ch4-Lobby");
+	}
+
+	[Fact]
+	public void InTheFallSevenMeetsKurtzWhoFleesAndSixWhoTeleportsAwayThenDefeatsHerShadow()
+	{
+		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter4, "Shaft");
+		PlayerStateControl seven = mc.GetActivePlayerControllers().Single();
+		// Six is worn down as he arrives.
+		HashSet<CharacterType> seen = new HashSet<CharacterType>();
+		mc.turnStartedEvents += c =>
+		{
+			seen.UnionWith(mc.characterTurnList.Select(t => t.characterType));
+			if (c is InitiateConfessorControl six && six.currHealth > six.minimumHealth) six.ModifyHealth(-six.currHealth);
+		};
+		StoryMissionTestsB.Fight(mc);
+		// Her fall set her death conversation; Kurtz fled, leaving a fleshform; Six teleported away; the shadow fell.
+		Assert.Equal("Comic/Ch1/4.24.F", seven.deathDialoguePaths[0]);
+		Assert.Contains(CharacterType.Elevated, seen);
+		Assert.Equal(new[] { CharacterType.Kurtz_Boss, CharacterType.Six_Boss, CharacterType.Seven_Hostile }, mc.charactersKilled.Select(c => c.characterType).Where(t => t != CharacterType.Elevated));
+		BackToMap("Ch4-FreeFall");
+	}
+
+	[Fact]
+	public void ZeroWornDownInTheMarketBeamsOutHisGangStopsComingAndTheOnesLeftMustBeBeaten()
+	{
+		MapScene.Open(Chapter.Chapter1);
+		Play.Frames(120);
+		MapTests.LaunchMission("Docks");
+		MapTests.WinMissionAndReturn("Ch1-Mission1");
+		Play.Frames(120);
+		MasterControl mc = StoryMissionTestsB.Enter("Market");
+		StoryMissionTestsA.Fight(mc, until: () => mc.characterTurnList.Any(c => c is ZeroChapter1Control z && z.isSpawned));
+		ZeroChapter1Control zero = mc.characterTurnList.OfType<ZeroChapter1Control>().Single();
+		WearDown(mc, zero);
+		StoryMissionTestsA.Fight(mc, until: () => !zero.IsAlive());
+		Assert.DoesNotContain(zero, mc.characterTurnList);
+		Assert.IsType<MissionObjectiveKillAllWaves>(mc.currLevelControl.GetPrimaryObjective());
+		Assert.All(((LevelControlManageEnemiesWaves)mc.currLevelControl.levelControlManageEnemies).enemyWaves[0].waveData, d => Assert.Equal(0, d.totalToSpawn));
+	}
+}
