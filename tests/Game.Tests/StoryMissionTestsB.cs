@@ -14,11 +14,18 @@ public class StoryMissionTestsB
 
 	// Opens the chapter's map, picks its mission and begins it (the level names its party), and runs until the first
 	// turn of the mission has begun.
-	static MasterControl Launch(Chapter chapter, string location)
+	internal static MasterControl Launch(Chapter chapter, string location)
 	{
 		MapScene.Open(chapter);
 		Play.Frames(120);
-		MapScene.Click(MapScene.Named<MapLocation>(location).buttonMainMission);
+		return Enter(location);
+	}
+
+	// On the map: picks the location's mission (a side mission by its character icon) and begins it.
+	internal static MasterControl Enter(string location)
+	{
+		MapLocation at = MapScene.Named<MapLocation>(location);
+		MapScene.Click(at.buttonMainMission.gameObject.activeSelf ? at.buttonMainMission : (Component)at.buttonCharacterIcon);
 		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
 		MapScene.Click(UITransitionMapMissionSummary.instance.beginButton);
 		Play.Until(() => Engine.requestedScene == "Puzzle");
@@ -40,7 +47,7 @@ public class StoryMissionTestsB
 	// Turns until the mission is won: a hero strikes the weakest target in her reach, else steps toward the nearest
 	// one, then ends her turn; the others take theirs. With help (only where a fresh party cannot win yet) a hero starts
 	// her turn at full health and her target is worn down to its last point before she strikes.
-	static void Fight(MasterControl mc, bool help)
+	internal static void Fight(MasterControl mc, bool help)
 	{
 		Func<bool> won = () => mc.uiTransitionGameCompleteTokens.isActivated;
 		for (int i = 0; i < 400 && !won(); i++)
@@ -173,9 +180,11 @@ public class StoryMissionTestsB
 		Assert.Subset(seen, new HashSet<CharacterType> { CharacterType.Justice_Servitor, CharacterType.Engine_Avatar, CharacterType.Turret, CharacterType.Seven_Hostile,
 			CharacterType.Six_Boss, CharacterType.ZeroBoss, CharacterType.ZeroBossFinalLevel, CharacterType.PowerCore, CharacterType.PowerCoreWeakPoint,
 			CharacterType.Logic_Gate, CharacterType.JusticeEngineGenerator, CharacterType.DestructibleLifeSupport, CharacterType.MadDog,
-			CharacterType.MaladyBoss, CharacterType.Kurtz_Boss, CharacterType.Malware_Spike, CharacterType.InitiateConfessor });
-		// With the couplings down Seven and Wolf were beamed out; Rose and Doc finished the core.
-		Assert.Equal(new[] { PlayerType.Wolf, PlayerType.Seven }, mc.currLevelControl.players.Where(p => p.state == CharacterStateControl.State.Exited).Select(p => p.playerType).OrderBy(p => p));
+			CharacterType.MaladyBoss, CharacterType.Malware_Spike, CharacterType.InitiateConfessor });
+		// With the couplings down Wolf and Seven (unless she fell first) were beamed out; Rose and Doc finished the core.
+		PlayerStateControl seven = mc.currLevelControl.players.Single(p => p.playerType == PlayerType.Seven);
+		Assert.Equal(seven.IsAlive() ? new[] { PlayerType.Wolf, PlayerType.Seven } : new[] { PlayerType.Wolf },
+			mc.currLevelControl.players.Where(p => p.state == CharacterStateControl.State.Exited).Select(p => p.playerType).OrderBy(p => p));
 		// The victory screens, the party's exit, the platform's fall, then the chapter's end: the title, the credits next.
 		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map" || Engine.requestedScene == "Start", 80);
 		Play.Until(() => SceneManager.GetActiveScene().name == "Start");
