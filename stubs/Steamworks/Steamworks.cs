@@ -4,7 +4,6 @@ namespace Steamworks
 	public enum EResult
 	{
 		k_EResultOK = 1,
-		k_EResultFail = 2,
 		k_EResultInvalidParam = 8,
 	}
 
@@ -36,7 +35,6 @@ namespace Steamworks
 	public struct UserAchievementStored_t
 	{
 		public ulong m_nGameID;
-		public bool m_bGroupAchievement;
 		public string m_rgchAchievementName;
 		public uint m_nCurProgress;
 		public uint m_nMaxProgress;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Analytics
 {
-	public enum AnalyticsResult { Ok = 0, NotInitialized, AnalyticsDisabled, TooManyItems, SizeLimitReached, TooManyRequests, InvalidData, UnsupportedPlatform }
+	public enum AnalyticsResult { Ok = 0, InvalidData = 6 }
 
 	public static class Analytics
 	{

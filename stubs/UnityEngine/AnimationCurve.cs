@@ -33,7 +33,6 @@ namespace UnityEngine
 			}
 		}
 		public int length { get { return m_Keys.Length; } }
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
 
 		// Cubic Hermite between the two keys around time, held at the end values outside the keys
 		public float Evaluate(float time)

@@ -18,13 +18,12 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+	public enum AnimatorControllerParameterType { Float = 1, Bool = 4 }
 
 	public class AnimatorControllerParameter
 	{
 		public string name { get; set; }
 		public AnimatorControllerParameterType type { get; set; }
-		public int nameHash { get { return Animator.StringToHash(name); } }
 	}
 
 	public struct AnimatorStateInfo
@@ -34,9 +33,7 @@ namespace UnityEngine
 		internal float seconds;
 
 		public bool IsName(string name) { return hash != 0 && Animator.StringToHash(name) == hash; }
-		public int shortNameHash { get { return hash; } }
 		public float normalizedTime { get { return time; } }
-		public float length { get { return seconds; } }
 	}
 
 	// States: the controller's (the first of layer 0 is the entry state, as in the engine's default state). A played state
@@ -54,7 +51,7 @@ namespace UnityEngine
 
 		class Layer { public int hash; public float start, offset, fadeEnd, weight = 1f; }
 
-		class Param { public AnimatorControllerParameter info; public float f; public int i; public bool b; }
+		class Param { public AnimatorControllerParameter info; public float f; public bool b; }
 
 		class Runtime
 		{
@@ -71,7 +68,6 @@ namespace UnityEngine
 		float m_Speed = 1f;
 
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-		public bool applyRootMotion { get; set; }
 		// The root motion of this frame's animation step (zero unless the state played moves the root).
 		public Vector3 deltaPosition { get { return R.deltaPosition; } }
 		public Quaternion deltaRotation { get { return R.deltaRotation; } }
@@ -318,12 +314,8 @@ namespace UnityEngine
 
 		public void SetFloat(string name, float value) { P(name, AnimatorControllerParameterType.Float).f = value; }
 		public float GetFloat(string name) { Param p = Find(name); return p != null ? p.f : 0f; }
-		public void SetInteger(string name, int value) { P(name, AnimatorControllerParameterType.Int).i = value; }
-		public int GetInteger(string name) { Param p = Find(name); return p != null ? p.i : 0; }
 		public void SetBool(string name, bool value) { P(name, AnimatorControllerParameterType.Bool).b = value; }
 		public bool GetBool(string name) { Param p = Find(name); return p != null && p.b; }
-		public void SetTrigger(string name) { P(name, AnimatorControllerParameterType.Trigger).b = true; }
-		public void ResetTrigger(string name) { P(name, AnimatorControllerParameterType.Trigger).b = false; }
 
 		static readonly Dictionary<Type, MethodInfo> moveHandlers = new Dictionary<Type, MethodInfo>();
 

@@ -1,16 +1,7 @@
-// Stand-in of the Unity engine (headless): UnityEngine.Assertions.
+// Stand-in of the Unity engine (headless): UnityEngine.Assertions (a script imports the namespace and calls nothing in it).
 namespace UnityEngine.Assertions
 {
-	public class AssertionException : System.Exception
-	{
-		public AssertionException(string message, string userMessage) : base(userMessage == null ? message : message + "\n" + userMessage) { }
-	}
-
 	public static class Assert
 	{
-		public static void IsTrue(bool condition, string message = null)
-		{
-			if (!condition) throw new AssertionException("Assertion failure. Value was False", message);
-		}
 	}
 }

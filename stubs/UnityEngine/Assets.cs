@@ -4,11 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum FilterMode { Bilinear = 1 }
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7, DefaultHDR = 9 }
+	public enum RenderTextureFormat { Default = 7 }
 
 	public class Texture : Object
 	{

@@ -1,14 +1,12 @@
 // Stand-in of the Unity engine (headless): Canvas, CanvasGroup, RenderMode.
 namespace UnityEngine
 {
-	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+	public enum RenderMode { ScreenSpaceOverlay = 0 }
 
 	[RequireComponent(typeof(RectTransform))]
 	public sealed class Canvas : Behaviour
 	{
 		public RenderMode renderMode;
-		public Camera worldCamera;
-		public float scaleFactor = 1f;
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
 		// Text layout is computed on demand (TextGenerator), so there is nothing to flush.

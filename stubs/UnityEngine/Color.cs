@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine (headless): Color and Color32.
+// Stand-in of the Unity engine (headless): Color.
 using System;
 using System.Globalization;
 
@@ -24,59 +24,18 @@ namespace UnityEngine
 		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
-		public float this[int i]
-		{
-			get { switch (i) { case 0: return r; case 1: return g; case 2: return b; case 3: return a; default: throw new IndexOutOfRangeException("Invalid Color index(" + i + ")!"); } }
-			set { switch (i) { case 0: r = value; break; case 1: g = value; break; case 2: b = value; break; case 3: a = value; break; default: throw new IndexOutOfRangeException("Invalid Color index(" + i + ")!"); } }
-		}
-
-		public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
-		public float maxColorComponent { get { return Math.Max(Math.Max(r, g), b); } }
-
 		public static Color Lerp(Color a, Color b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
 		public static Color LerpUnclamped(Color a, Color b, float t)
 		{
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
 
-		public static Color HSVToRGB(float H, float S, float V)
-		{
-			if (S == 0f) return new Color(V, V, V, 1f);
-			float h = (H - (float)Math.Floor(H)) * 6f, f = h - (float)Math.Floor(h);
-			float p = V * (1f - S), q = V * (1f - S * f), t = V * (1f - S * (1f - f));
-			switch ((int)Math.Floor(h) % 6)
-			{
-				case 0: return new Color(V, t, p, 1f);
-				case 1: return new Color(q, V, p, 1f);
-				case 2: return new Color(p, V, t, 1f);
-				case 3: return new Color(p, q, V, 1f);
-				case 4: return new Color(t, p, V, 1f);
-				default: return new Color(V, p, q, 1f);
-			}
-		}
-		public static void RGBToHSV(Color c, out float H, out float S, out float V)
-		{
-			float max = c.maxColorComponent, min = Math.Min(Math.Min(c.r, c.g), c.b), d = max - min;
-			V = max;
-			S = max > 0f ? d / max : 0f;
-			if (d <= 0f) { H = 0f; return; }
-			if (max == c.r) H = (c.g - c.b) / d;
-			else if (max == c.g) H = 2f + (c.b - c.r) / d;
-			else H = 4f + (c.r - c.g) / d;
-			H /= 6f;
-			if (H < 0f) H += 1f;
-		}
-
 		public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
-		public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
 		public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
 		public static Color operator *(Color a, float d) { return new Color(a.r * d, a.g * d, a.b * d, a.a * d); }
-		public static Color operator *(float d, Color a) { return new Color(a.r * d, a.g * d, a.b * d, a.a * d); }
-		public static Color operator /(Color a, float d) { return new Color(a.r / d, a.g / d, a.b / d, a.a / d); }
 		public static bool operator ==(Color a, Color b) { return (Vector4)a == (Vector4)b; }
 		public static bool operator !=(Color a, Color b) { return !(a == b); }
 		public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
-		public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
 
 		public bool Equals(Color o) { return r == o.r && g == o.g && b == o.b && a == o.a; }
 		public override bool Equals(object o) { return o is Color && Equals((Color)o); }
@@ -86,26 +45,5 @@ namespace UnityEngine
 			CultureInfo c = CultureInfo.InvariantCulture;
 			return "RGBA(" + r.ToString("F3", c) + ", " + g.ToString("F3", c) + ", " + b.ToString("F3", c) + ", " + a.ToString("F3", c) + ")";
 		}
-	}
-
-	[Serializable]
-	public struct Color32
-	{
-		public byte r, g, b, a;
-
-		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-		public static implicit operator Color32(Color c)
-		{
-			return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-		}
-		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-		static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f); }
-		public static Color32 Lerp(Color32 a, Color32 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Color32((byte)(a.r + (b.r - a.r) * t), (byte)(a.g + (b.g - a.g) * t), (byte)(a.b + (b.b - a.b) * t), (byte)(a.a + (b.a - a.a) * t));
-		}
-		public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
 	}
 }

@@ -1,5 +1,4 @@
 // Stand-in of the Unity engine (headless): UnityEngine.Component, Behaviour.
-using System;
 
 namespace UnityEngine
 {
@@ -13,7 +12,6 @@ namespace UnityEngine
 
 		public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }

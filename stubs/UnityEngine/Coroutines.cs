@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine (headless): coroutines and yield instructions (YieldInstruction, WaitFor*, WaitUntil/While, Coroutine, AsyncOperation).
+// Stand-in of the Unity engine (headless): coroutines and yield instructions (YieldInstruction, WaitFor*, Coroutine, AsyncOperation).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,20 +38,6 @@ namespace UnityEngine
 				return false;
 			}
 		}
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return !m_Predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return m_Predicate(); } }
 	}
 
 	// Done the frame after it was made; a scene load also waits for allowSceneActivation (it stops at progress 0.9).

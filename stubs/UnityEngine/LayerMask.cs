@@ -10,8 +10,6 @@ namespace UnityEngine
 
 		int m_Mask;
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
 
@@ -25,7 +23,6 @@ namespace UnityEngine
 			}
 			return -1;
 		}
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] ?? "" : ""; }
 		public static int GetMask(params string[] layerNames)
 		{
 			int mask = 0;

@@ -17,7 +17,6 @@ namespace UnityEngine
 			m03 = column3.x; m13 = column3.y; m23 = column3.z; m33 = column3.w;
 		}
 
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
 		public static Matrix4x4 identity { get { Matrix4x4 m = new Matrix4x4(); m.m00 = m.m11 = m.m22 = m.m33 = 1f; return m; } }
 
 		// Column-major index: row + column * 4
@@ -48,11 +47,6 @@ namespace UnityEngine
 		}
 		public float this[int row, int column] { get { return this[row + column * 4]; } set { this[row + column * 4] = value; } }
 
-		public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
-		public Vector4 GetRow(int i) { return new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]); }
-		public void SetColumn(int i, Vector4 c) { this[0, i] = c.x; this[1, i] = c.y; this[2, i] = c.z; this[3, i] = c.w; }
-		public void SetRow(int i, Vector4 r) { this[i, 0] = r.x; this[i, 1] = r.y; this[i, 2] = r.z; this[i, 3] = r.w; }
-
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
 			Matrix4x4 m = Rotate(q);
@@ -63,8 +57,6 @@ namespace UnityEngine
 			return m;
 		}
 		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-		public static Matrix4x4 Translate(Vector3 v) { Matrix4x4 m = identity; m.m03 = v.x; m.m13 = v.y; m.m23 = v.z; return m; }
-		public static Matrix4x4 Scale(Vector3 v) { Matrix4x4 m = new Matrix4x4(); m.m00 = v.x; m.m11 = v.y; m.m22 = v.z; m.m33 = 1f; return m; }
 		public static Matrix4x4 Rotate(Quaternion q)
 		{
 			Vector3 c0 = q * Vector3.right, c1 = q * Vector3.up, c2 = q * Vector3.forward;
@@ -77,55 +69,7 @@ namespace UnityEngine
 			float w = r.w == 0f ? 1f : 1f / r.w;
 			return new Vector3(r.x * w, r.y * w, r.z * w);
 		}
-		public Vector3 MultiplyPoint3x4(Vector3 p)
-		{
-			return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z + m03, m10 * p.x + m11 * p.y + m12 * p.z + m13, m20 * p.x + m21 * p.y + m22 * p.z + m23);
-		}
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
-		}
 
-		public Matrix4x4 transpose
-		{
-			get { Matrix4x4 t = new Matrix4x4(); for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) t[c, r] = this[r, c]; return t; }
-		}
-		// Gauss-Jordan with partial pivoting; a singular matrix gives zero
-		public Matrix4x4 inverse
-		{
-			get
-			{
-				double[,] a = new double[4, 8];
-				for (int r = 0; r < 4; r++) { for (int c = 0; c < 4; c++) a[r, c] = this[r, c]; a[r, r + 4] = 1; }
-				for (int c = 0; c < 4; c++)
-				{
-					int p = c;
-					for (int r = c + 1; r < 4; r++) if (Math.Abs(a[r, c]) > Math.Abs(a[p, c])) p = r;
-					if (Math.Abs(a[p, c]) < 1e-12) return zero;
-					for (int k = 0; k < 8; k++) { double t = a[c, k]; a[c, k] = a[p, k]; a[p, k] = t; }
-					double d = a[c, c];
-					for (int k = 0; k < 8; k++) a[c, k] /= d;
-					for (int r = 0; r < 4; r++)
-					{
-						if (r == c || a[r, c] == 0) continue;
-						double f = a[r, c];
-						for (int k = 0; k < 8; k++) a[r, k] -= f * a[c, k];
-					}
-				}
-				Matrix4x4 m = new Matrix4x4();
-				for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) m[r, c] = (float)a[r, c + 4];
-				return m;
-			}
-		}
-
-		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
-		{
-			Matrix4x4 m = new Matrix4x4();
-			for (int r = 0; r < 4; r++)
-				for (int c = 0; c < 4; c++)
-					m[r, c] = a[r, 0] * b[0, c] + a[r, 1] * b[1, c] + a[r, 2] * b[2, c] + a[r, 3] * b[3, c];
-			return m;
-		}
 		public static Vector4 operator *(Matrix4x4 m, Vector4 v)
 		{
 			return new Vector4(

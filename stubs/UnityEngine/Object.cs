@@ -21,7 +21,6 @@ namespace UnityEngine
 			set { Component c = this as Component; if (c != null && (object)c.m_GameObject != null) c.m_GameObject.m_Name = value; else m_Name = value; }
 		}
 
-		public int GetInstanceID() { return m_InstanceID; }
 		public override int GetHashCode() { return m_InstanceID; }
 		public override bool Equals(object other)
 		{
@@ -57,10 +56,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Cloner.Instantiate(original, null, true, true, position, rotation);
-		}
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, parent, true, true, position, rotation);
 		}
 
 		// Removed at the end of the frame (or after t seconds of scaled time).

@@ -1,7 +1,7 @@
 // Stand-in of the Unity engine (headless): ParticleSystem with its main module. No particles are emitted or simulated; play state and settings are kept.
 namespace UnityEngine
 {
-	public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
+	public enum ParticleSystemSimulationSpace { Local = 0, World = 1 }
 
 	// As in the engine, a particle system always comes with its renderer.
 	[RequireComponent(typeof(ParticleSystemRenderer))]
@@ -26,7 +26,6 @@ namespace UnityEngine
 			public Vector3 position { get; set; }
 			public Vector3 velocity { get; set; }
 			public float remainingLifetime { get; set; }
-			public float startLifetime { get; set; }
 		}
 
 		// Like the engine's module: a view that reads and writes its system.
@@ -41,7 +40,6 @@ namespace UnityEngine
 			public ParticleSystemSimulationSpace simulationSpace { get { return s.m_SimulationSpace; } set { s.m_SimulationSpace = value; } }
 			public MinMaxGradient startColor { get { return s.m_StartColor; } set { s.m_StartColor = value; } }
 			public MinMaxCurve startSize { get { return s.m_StartSize; } set { s.m_StartSize = value; } }
-			public MinMaxCurve startLifetime { get { return s.m_StartLifetime; } set { s.m_StartLifetime = value; } }
 			public int maxParticles { get { return s.m_MaxParticles; } set { s.m_MaxParticles = value; } }
 		}
 
@@ -49,7 +47,7 @@ namespace UnityEngine
 		bool m_Looping = true, m_PlayOnAwake = true;
 		ParticleSystemSimulationSpace m_SimulationSpace;
 		MinMaxGradient m_StartColor = new MinMaxGradient(Color.white);
-		MinMaxCurve m_StartSize = new MinMaxCurve(1f), m_StartLifetime = new MinMaxCurve(5f);
+		MinMaxCurve m_StartSize = new MinMaxCurve(1f);
 		int m_MaxParticles = 1000;
 		// playing: started at m_Start (Time.time); paused: held at m_Held seconds
 		bool m_Playing, m_Paused;
@@ -61,8 +59,6 @@ namespace UnityEngine
 
 		// A one-shot system stops by itself after its duration.
 		public bool isPlaying { get { return m_Playing && !m_Paused && (m_Looping || Elapsed < m_Duration); } }
-		public bool isPaused { get { return m_Paused; } }
-		public bool isStopped { get { return !isPlaying && !m_Paused; } }
 		public int particleCount { get { return 0; } }
 
 		public float time
@@ -88,12 +84,6 @@ namespace UnityEngine
 		{
 			foreach (ParticleSystem p in Systems(withChildren))
 				p.m_Playing = p.m_Paused = false;
-		}
-
-		public void Pause(bool withChildren = true)
-		{
-			foreach (ParticleSystem p in Systems(withChildren))
-				if (p.isPlaying) { p.m_Held = p.Elapsed; p.m_Paused = true; }
 		}
 
 		public void Clear(bool withChildren = true) { }

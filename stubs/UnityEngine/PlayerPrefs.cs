@@ -51,10 +51,8 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Set(Data.ints, key, value); }
-		public static void SetFloat(string key, float value) { Set(Data.floats, key, value); }
 		public static void SetString(string key, string value) { Set(Data.strings, key, value ?? ""); }
 		public static int GetInt(string key, int defaultValue = 0) { return Get(Data.ints, key, defaultValue); }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Get(Data.floats, key, defaultValue); }
 		public static string GetString(string key, string defaultValue = "") { return Get(Data.strings, key, defaultValue); }
 
 		public static bool HasKey(string key)

@@ -166,7 +166,7 @@ namespace UnityEngine
 			}
 			if (v.ValueKind == JsonValueKind.Array)
 			{
-				// Vector2/3/4, Quaternion, Color, Color32, Rect...: the constructor with as many numeric parameters
+				// Vector2/3/4, Quaternion, Color, Rect...: the constructor with as many numeric parameters
 				foreach (ConstructorInfo k in t.GetConstructors())
 				{
 					ParameterInfo[] ps = k.GetParameters();

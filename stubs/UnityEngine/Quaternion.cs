@@ -14,16 +14,6 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-		public float this[int i]
-		{
-			get { switch (i) { case 0: return x; case 1: return y; case 2: return z; case 3: return w; default: throw new IndexOutOfRangeException("Invalid Quaternion index!"); } }
-			set { switch (i) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; case 3: w = value; break; default: throw new IndexOutOfRangeException("Invalid Quaternion index!"); } }
-		}
-
-		public Quaternion normalized { get { return Normalize(this); } }
-		public void Normalize() { this = Normalize(this); }
-		public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
-
 		// Angles in [0, 360) from the rotation matrix of R = Ry * Rx * Rz
 		public Vector3 eulerAngles
 		{

@@ -20,16 +20,8 @@ namespace UnityEngine
 		Vector3 m_Normal;
 		float m_Distance;
 
-		public Plane(Vector3 inNormal, Vector3 inPoint) { m_Normal = inNormal.normalized; m_Distance = -Vector3.Dot(m_Normal, inPoint); }
-		public Plane(Vector3 inNormal, float d) { m_Normal = inNormal.normalized; m_Distance = d; }
 		public Plane(Vector3 a, Vector3 b, Vector3 c) { m_Normal = Vector3.Cross(b - a, c - a).normalized; m_Distance = -Vector3.Dot(m_Normal, a); }
 
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-
-		public float GetDistanceToPoint(Vector3 p) { return Vector3.Dot(m_Normal, p) + m_Distance; }
-		public bool GetSide(Vector3 p) { return GetDistanceToPoint(p) > 0f; }
-		public Vector3 ClosestPointOnPlane(Vector3 p) { return p - m_Normal * GetDistanceToPoint(p); }
 		// enter = distance along the ray to the plane; false when parallel or the plane is behind
 		public bool Raycast(Ray ray, out float enter)
 		{
@@ -48,6 +40,5 @@ namespace UnityEngine
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 }

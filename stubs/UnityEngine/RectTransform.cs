@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public sealed class RectTransform : Transform
 	{
-		public enum Axis { Horizontal = 0, Vertical = 1 }
+		public enum Axis { Horizontal = 0 }
 
 		Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f), m_Pivot = new Vector2(0.5f, 0.5f), m_SizeDelta;
 

@@ -5,18 +5,18 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine.Rendering
 {
-	public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
+	public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3 }
 
 	public enum DefaultReflectionMode { Skybox = 0, Custom = 1 }
 }
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, Depth = 3 }
 
-	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
+	public enum RenderingPath { UsePlayerSettings = -1, Forward = 1 }
 
-	public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
+	public enum LightShadows { None = 0 }
 
 	public class Material : Object
 	{
@@ -50,14 +50,10 @@ namespace UnityEngine
 		public float GetFloat(string name) { return Get(name, 0f); }
 		public void SetVector(string name, Vector4 value) { props[name] = value; }
 		public void SetMatrix(string name, Matrix4x4 value) { props[name] = value; }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public void SetTexture(string name, Texture value) { props[name] = value; }
-		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 		public void SetTextureOffset(string name, Vector2 value) { props[name + "#offset"] = value; }
 		public Vector2 GetTextureOffset(string name) { return Get(name + "#offset", Vector2.zero); }
 		public void SetTextureScale(string name, Vector2 value) { props[name + "#scale"] = value; }
-		public Vector2 GetTextureScale(string name) { return Get(name + "#scale", Vector2.one); }
 	}
 
 	public class Renderer : Component
@@ -197,7 +193,7 @@ namespace UnityEngine
 
 	public class Mesh : Object
 	{
-		Vector3[] m_Vertices = new Vector3[0], m_Normals = new Vector3[0];
+		Vector3[] m_Vertices = new Vector3[0];
 		Vector2[] m_Uv = new Vector2[0], m_Uv2 = new Vector2[0];
 		Color[] m_Colors = new Color[0];
 		List<int[]> m_Sub = new List<int[]> { new int[0] };
@@ -208,7 +204,7 @@ namespace UnityEngine
 
 		internal Mesh Copy()
 		{
-			Mesh m = new Mesh { m_Vertices = m_Vertices, m_Normals = m_Normals, m_Uv = m_Uv, m_Uv2 = m_Uv2, m_Colors = m_Colors, bounds = bounds };
+			Mesh m = new Mesh { m_Vertices = m_Vertices, m_Uv = m_Uv, m_Uv2 = m_Uv2, m_Colors = m_Colors, bounds = bounds };
 			m.m_Sub = new List<int[]>(m_Sub);
 			m.name = name;
 			return m;
@@ -218,7 +214,6 @@ namespace UnityEngine
 
 		// Getters return copies, as the engine's do.
 		public Vector3[] vertices { get { return Copy(m_Vertices); } set { m_Vertices = Copy(value); } }
-		public Vector3[] normals { get { return Copy(m_Normals); } set { m_Normals = Copy(value); } }
 		public Vector2[] uv { get { return Copy(m_Uv); } set { m_Uv = Copy(value); } }
 		public Vector2[] uv2 { get { return Copy(m_Uv2); } set { m_Uv2 = Copy(value); } }
 		public Color[] colors { get { return Copy(m_Colors); } set { m_Colors = Copy(value); } }
@@ -245,7 +240,6 @@ namespace UnityEngine
 		}
 
 		public int[] GetTriangles(int submesh) { return Copy(m_Sub[submesh]); }
-		public void SetTriangles(int[] triangles, int submesh) { m_Sub[submesh] = Copy(triangles); }
 		public void SetTriangles(List<int> triangles, int submesh) { m_Sub[submesh] = triangles.ToArray(); }
 
 		public void SetUVs(int channel, List<Vector2> uvs)
@@ -259,7 +253,6 @@ namespace UnityEngine
 		public void Clear()
 		{
 			m_Vertices = new Vector3[0];
-			m_Normals = new Vector3[0];
 			m_Uv = new Vector2[0];
 			m_Uv2 = new Vector2[0];
 			m_Colors = new Color[0];
@@ -274,21 +267,8 @@ namespace UnityEngine
 			bounds = b;
 		}
 
-		// Smooth normals: each vertex gets the normalized sum of its triangles' normals.
-		public void RecalculateNormals()
-		{
-			Vector3[] n = new Vector3[m_Vertices.Length];
-			foreach (int[] s in m_Sub)
-				for (int i = 0; i + 2 < s.Length; i += 3)
-				{
-					Vector3 f = Vector3.Cross(m_Vertices[s[i + 1]] - m_Vertices[s[i]], m_Vertices[s[i + 2]] - m_Vertices[s[i]]);
-					n[s[i]] += f;
-					n[s[i + 1]] += f;
-					n[s[i + 2]] += f;
-				}
-			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-			m_Normals = n;
-		}
+		// Nothing reads normals headless.
+		public void RecalculateNormals() { }
 	}
 
 	public class MeshFilter : Component
@@ -324,7 +304,6 @@ namespace UnityEngine
 		public float farClipPlane { get; set; } = 1000f;
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
-		public float depth { get; set; }
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public int cullingMask { get; set; } = -1;
@@ -412,7 +391,6 @@ namespace UnityEngine
 			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
 		}
 
-		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 		public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z); }
 
 		public Ray ViewportPointToRay(Vector3 position)

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single = 0, Additive = 1 }
+	public enum LoadSceneMode { Single = 0 }
 
 	public struct Scene
 	{

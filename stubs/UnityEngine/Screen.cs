@@ -1,7 +1,7 @@
 // Stand-in of the Unity engine (headless): Screen, Cursor, CursorMode. A virtual display, 1920x1080 by default.
 namespace UnityEngine
 {
-	public enum CursorMode { Auto = 0, ForceSoftware = 1 }
+	public enum CursorMode { Auto = 0 }
 
 	public static class Screen
 	{

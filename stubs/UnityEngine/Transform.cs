@@ -48,17 +48,11 @@ namespace UnityEngine
 			if (m_Parent != null) p = m_Parent.InverseTransformPoint(p);
 			return Div(Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition), m_LocalScale);
 		}
-		public Vector3 TransformVector(Vector3 v)
-		{
-			v = m_LocalRotation * Mul(m_LocalScale, v);
-			return m_Parent == null ? v : m_Parent.TransformVector(v);
-		}
 		public Vector3 InverseTransformVector(Vector3 v)
 		{
 			if (m_Parent != null) v = m_Parent.InverseTransformVector(v);
 			return Div(Quaternion.Inverse(m_LocalRotation) * v, m_LocalScale);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		static Vector3 Mul(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
@@ -74,7 +68,6 @@ namespace UnityEngine
 		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
 
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{

@@ -13,12 +13,6 @@ namespace UnityEngine
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 
-		public float this[int i]
-		{
-			get { switch (i) { case 0: return x; case 1: return y; case 2: return z; default: throw new IndexOutOfRangeException("Invalid Vector3 index!"); } }
-			set { switch (i) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; default: throw new IndexOutOfRangeException("Invalid Vector3 index!"); } }
-		}
-
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
@@ -26,7 +20,6 @@ namespace UnityEngine
 		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
@@ -34,7 +27,6 @@ namespace UnityEngine
 
 		public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
 		public void Normalize() { this = Normalize(this); }
-		public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
 
 		public static Vector3 Normalize(Vector3 v)
 		{
@@ -48,7 +40,6 @@ namespace UnityEngine
 		{
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
-		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
 		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
@@ -74,18 +65,6 @@ namespace UnityEngine
 			float a = Angle(from, to);
 			return Dot(axis, Cross(from, to)) < 0f ? -a : a;
 		}
-		public static Vector3 ClampMagnitude(Vector3 v, float maxLength)
-		{
-			float sq = v.sqrMagnitude;
-			return sq > maxLength * maxLength ? v / (float)Math.Sqrt(sq) * maxLength : v;
-		}
-		public static Vector3 Project(Vector3 v, Vector3 onNormal)
-		{
-			float sq = Dot(onNormal, onNormal);
-			return sq < Mathf.Epsilon ? zero : onNormal * (Dot(v, onNormal) / sq);
-		}
-		public static Vector3 ProjectOnPlane(Vector3 v, Vector3 planeNormal) { return v - Project(v, planeNormal); }
-		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal) { return -2f * Dot(inNormal, inDirection) * inNormal + inDirection; }
 		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
 		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
 

@@ -1,11 +1,11 @@
 // Stand-in of the Unity engine (headless): UnityEngine.Video.VideoPlayer. No decoding: a prepared video plays until stopped; settings are kept.
 namespace UnityEngine.Video
 {
-	public enum VideoAudioOutputMode { None = 0, AudioSource = 1, Direct = 2 }
+	public enum VideoAudioOutputMode { None = 0, AudioSource = 1 }
 
 	public enum VideoSource { VideoClip = 0, Url = 1 }
 
-	public enum VideoAspectRatio { NoScaling = 0, FitVertically = 1, FitHorizontally = 2, FitInside = 3, FitOutside = 4, Stretch = 5 }
+	public enum VideoAspectRatio { FitVertically = 1, FitInside = 3 }
 
 	public class VideoPlayer : Behaviour
 	{

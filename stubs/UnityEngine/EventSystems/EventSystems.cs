@@ -15,8 +15,6 @@ namespace UnityEngine.EventSystems
 		public GameObject currentSelectedGameObject { get; private set; }
 		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 		public bool IsPointerOverGameObject() { return false; }
-		public bool IsPointerOverGameObject(int pointerId) { return false; }
-		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
 		void OnEnable() { current = this; }
 		void OnDisable() { if (current == this) current = null; }
 	}
@@ -25,24 +23,20 @@ namespace UnityEngine.EventSystems
 	{
 		protected EventSystem m_EventSystem;
 		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-		public bool used { get; private set; }
-		public void Use() { used = true; }
 	}
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+		public enum InputButton { Left = 0 }
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public Vector2 position;
 		public InputButton button;
-		public int pointerId = -1;
 		public int clickCount;
 	}
 
 	public struct RaycastResult
 	{
 		public GameObject gameObject;
-		public float distance;
 	}
 
 	public abstract class BaseRaycaster : UIBehaviour
@@ -64,8 +58,6 @@ namespace UnityEngine.EventSystems
 		public static readonly EventFunction<IPointerClickHandler> pointerClickHandler = (h, e) => h.OnPointerClick((PointerEventData)e);
 		public static readonly EventFunction<IPointerDownHandler> pointerDownHandler = (h, e) => h.OnPointerDown((PointerEventData)e);
 		public static readonly EventFunction<IPointerUpHandler> pointerUpHandler = (h, e) => h.OnPointerUp((PointerEventData)e);
-		public static readonly EventFunction<IPointerEnterHandler> pointerEnterHandler = (h, e) => h.OnPointerEnter((PointerEventData)e);
-		public static readonly EventFunction<IPointerExitHandler> pointerExitHandler = (h, e) => h.OnPointerExit((PointerEventData)e);
 
 		public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
 		{

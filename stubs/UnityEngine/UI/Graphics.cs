@@ -27,16 +27,12 @@ namespace UnityEngine.UI
 			set { m_Material = value; }
 		}
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
-		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 		// Nothing is drawn: dirty marks have nothing to rebuild.
-		public virtual void SetAllDirty() { }
 		public virtual void SetVerticesDirty() { }
-		public virtual void SetMaterialDirty() { }
 	}
 
 	public abstract class MaskableGraphic : Graphic
 	{
-		public bool maskable = true;
 	}
 
 	public class Image : MaskableGraphic
@@ -50,7 +46,6 @@ namespace UnityEngine.UI
 
 	public class RawImage : MaskableGraphic
 	{
-		public Texture texture;
 		public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
 	}
 
@@ -83,7 +78,6 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(RectTransform))]
 	public class Mask : UIBehaviour
 	{
-		public bool showMaskGraphic = true;
 	}
 
 	[RequireComponent(typeof(Canvas))]

@@ -98,7 +98,6 @@ namespace UnityEngine.UI
 		{
 			[SerializeField] string m_Text;
 			public OptionData() { }
-			public OptionData(string text) { m_Text = text; }
 			public string text { get { return m_Text; } set { m_Text = value; } }
 		}
 		[Serializable] public class DropdownEvent : UnityEvent<int> { }
@@ -125,24 +124,12 @@ namespace UnityEngine.UI
 		{
 			if (captionText != null) captionText.text = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value].text ?? "" : "";
 		}
-		public void AddOptions(List<string> options)
-		{
-			foreach (string s in options) m_Options.Add(new OptionData(s));
-			RefreshShownValue();
-		}
-		public void ClearOptions()
-		{
-			m_Options.Clear();
-			m_Value = 0;
-			RefreshShownValue();
-		}
 	}
 
 	// Nothing is laid out: the scroll positions and velocity hold what was set (0 = left/bottom, 1 = right/top).
 	[RequireComponent(typeof(RectTransform))]
 	public class ScrollRect : UIBehaviour
 	{
-		public RectTransform content;
 		public Vector2 velocity;
 		public float horizontalNormalizedPosition;
 		public float verticalNormalizedPosition = 1f;
