@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Base of the achievements. RCAchievements (itself one) gathers the Achievement components below it,
-// Inits them and forwards each game event to those still pending. An achievement overrides the
-// events its condition counts and calls Award when the condition is met; the base hooks ignore
-// events, except ActivateByID, which awards an achievement that the game grants by its ID.
+/// <summary>
+/// Base of the achievements. RCAchievements (itself one) gathers the Achievement components below it,
+/// Inits them and forwards each game event to those still pending. An achievement overrides the
+/// events its condition counts and calls Award when the condition is met; the base hooks ignore
+/// events, except ActivateByID, which awards an achievement that the game grants by its ID.
+/// </summary>
 public class Achievement : MonoBehaviour
 {
 	public string achievementID;
@@ -20,7 +22,9 @@ public class Achievement : MonoBehaviour
 	protected void Award()
 	{
 		if (!isPending)
+		{
 			return;
+		}
 		isPending = false;
 		SaveControl.instance.AchievementCompleted(achievementID, true);
 		RCAchievements.instance.AwardAchievement(this);
@@ -29,7 +33,9 @@ public class Achievement : MonoBehaviour
 	public virtual void ActivateByID(string a_id)
 	{
 		if (a_id == achievementID)
+		{
 			Award();
+		}
 	}
 
 	// Event hooks: an achievement that does not count an event leaves it as is.

@@ -1,4 +1,6 @@
-// Camera treatment of an attack; passed as an int by powers that fire projectiles.
+/// <summary>
+/// Camera treatment of an attack; passed as an int by powers that fire projectiles.
+/// </summary>
 public enum AttackZoomType
 {
 	Basic

@@ -1,4 +1,6 @@
-// A character's four stats; None means "no stat required" (Weapon.requiredStatType).
+/// <summary>
+/// A character's four stats; None means "no stat required" (Weapon.requiredStatType).
+/// </summary>
 public enum CharacterStat
 {
 	None,

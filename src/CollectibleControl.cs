@@ -2,9 +2,11 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-// Keeps the coloured tiles on the grid. Each tile that has a locator owns one Collectible for the
-// whole level (the static mesh addresses it by column and row); a collected one leaves its tile
-// and is put back with a new type by the next respawn.
+/// <summary>
+/// Keeps the coloured tiles on the grid. Each tile that has a locator owns one Collectible for the
+/// whole level (the static mesh addresses it by column and row); a collected one leaves its tile
+/// and is put back with a new type by the next respawn.
+/// </summary>
 public class CollectibleControl : MonoBehaviour
 {
 	public GameObject collectiblePrefab;
@@ -40,7 +42,10 @@ public class CollectibleControl : MonoBehaviour
 		{
 			foreach (Collectible old in collectibles)
 			{
-				if (old) Destroy(old.gameObject);
+				if (old)
+				{
+					Destroy(old.gameObject);
+				}
 			}
 		}
 		gridTurnedOff = false;
@@ -57,7 +62,10 @@ public class CollectibleControl : MonoBehaviour
 			for (int row = 0; row < collectibles.GetLength(1); row++)
 			{
 				FieldElement fe = field.fieldElements[col, row];
-				if (fe == null || fe.GetLocator() == null) continue;
+				if (fe == null || fe.GetLocator() == null)
+				{
+					continue;
+				}
 				GameObject go = Instantiate(template);
 				go.name = "Collectible " + col + "," + row;
 				go.transform.SetParent(transform, false);
@@ -92,10 +100,16 @@ public class CollectibleControl : MonoBehaviour
 				{
 					spawned |= TrySpawn(col, row, 0f);
 				}
-				if (spawned) yield return new WaitForSeconds(sequenceDelay);
+				if (spawned)
+				{
+					yield return new WaitForSeconds(sequenceDelay);
+				}
 			}
 		}
-		if (onComplete != null) onComplete();
+		if (onComplete != null)
+		{
+			onComplete();
+		}
 	}
 
 	// Refills every free tile; does nothing while the level holds its grid back or after it was turned off.
@@ -112,9 +126,18 @@ public class CollectibleControl : MonoBehaviour
 				}
 			}
 		}
-		if (onComplete == null) return;
-		if (spawned) StartCoroutine(CallAfter(respawnDelay, onComplete));
-		else onComplete();
+		if (onComplete == null)
+		{
+			return;
+		}
+		if (spawned)
+		{
+			StartCoroutine(CallAfter(respawnDelay, onComplete));
+		}
+		else
+		{
+			onComplete();
+		}
 	}
 
 	IEnumerator CallAfter(float delay, Action action)
@@ -129,7 +152,10 @@ public class CollectibleControl : MonoBehaviour
 	{
 		Collectible collectible = collectibles[col, row];
 		FieldElement fe = GameField.instance.GetElement(col, row);
-		if (gridTurnedOff || !collectible || !fe || fe.GetObject() == collectible) return false;
+		if (gridTurnedOff || !collectible || !fe || fe.GetObject() == collectible)
+		{
+			return false;
+		}
 		if (fe.GetObject() != null || !fe.allowCollectibleSpawn || fe.GetLocator() == null)
 		{
 			HideInMesh(collectible);
@@ -144,7 +170,10 @@ public class CollectibleControl : MonoBehaviour
 	static void HideInMesh(Collectible collectible)
 	{
 		CollectibleStaticMeshControl mesh = EnvironmentControl.instance ? EnvironmentControl.instance.collectibleStaticMesh : null;
-		if (mesh) mesh.PickupCollectible(collectible.col, collectible.row);
+		if (mesh)
+		{
+			mesh.PickupCollectible(collectible.col, collectible.row);
+		}
 	}
 
 	// Takes a collected tile off the board; the next respawn refills it.
@@ -166,7 +195,10 @@ public class CollectibleControl : MonoBehaviour
 	IEnumerator DespawnSequence(Action onComplete)
 	{
 		yield return StartCoroutine(RemoveAllInSequence());
-		if (onComplete != null) onComplete();
+		if (onComplete != null)
+		{
+			onComplete();
+		}
 	}
 
 	// The grid goes out column by column and stays off (the platform is gone).
@@ -178,7 +210,10 @@ public class CollectibleControl : MonoBehaviour
 
 	IEnumerator RemoveAllInSequence()
 	{
-		if (collectibles == null) yield break;
+		if (collectibles == null)
+		{
+			yield break;
+		}
 		for (int col = 0; col < collectibles.GetLength(0); col++)
 		{
 			bool removed = false;
@@ -193,7 +228,10 @@ public class CollectibleControl : MonoBehaviour
 					removed = true;
 				}
 			}
-			if (removed) yield return new WaitForSeconds(sequenceDelay);
+			if (removed)
+			{
+				yield return new WaitForSeconds(sequenceDelay);
+			}
 		}
 	}
 
@@ -201,10 +239,16 @@ public class CollectibleControl : MonoBehaviour
 	public void ResetCollectiblesInstant()
 	{
 		CollectibleStaticMeshControl mesh = EnvironmentControl.instance.collectibleStaticMesh;
-		if (collectibles == null || !mesh) return;
+		if (collectibles == null || !mesh)
+		{
+			return;
+		}
 		foreach (Collectible collectible in collectibles)
 		{
-			if (!collectible) continue;
+			if (!collectible)
+			{
+				continue;
+			}
 			FieldElement fe = GameField.instance.GetElement(collectible.col, collectible.row);
 			if (fe && fe.GetObject() == collectible)
 			{

@@ -14,7 +14,11 @@ public class DecorativeCharacter : Character
 
 	public bool isWalking { get; private set; }
 
-	Transform scaleTarget { get { return scaleNode ? scaleNode : transform; } }
+	Transform scaleTarget {
+		get {
+			return scaleNode ? scaleNode : transform;
+		}
+	}
 
 	void Awake()
 	{
@@ -64,16 +68,7 @@ public class DecorativeCharacter : Character
 		}
 		float speed = Mathf.Max(0.01f, walkSpeed);
 		for (; index < waypointPath.waypoints.Length; index++) {
-			Vector3 destination = waypointPath.waypoints[index].position;
-			while (transform.position != destination) {
-				Vector3 direction = destination - transform.position;
-				direction.y = 0f;
-				if (direction.sqrMagnitude > 0.0001f) {
-					transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(direction), Mathf.Clamp01(Time.deltaTime * ROTATION_SPEED_MAX));
-				}
-				transform.position = Vector3.MoveTowards(transform.position, destination, speed * Time.deltaTime);
-				yield return null;
-			}
+			yield return Player.MoveToPoint(transform, waypointPath.waypoints[index].position, speed, ROTATION_SPEED_MAX);
 		}
 		if (animator) {
 			animator.CrossFade(completeAnimName, 0.05f);

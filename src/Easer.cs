@@ -1,8 +1,10 @@
 using System;
 using UnityEngine;
 
-// One running ease of a Vector3 (position, euler rotation or scale) from a start value to a target
-// over a duration, along one of EaseHelper's curves. Handed to the completion callback when done.
+/// <summary>
+/// One running ease of a Vector3 (position, euler rotation or scale) from a start value to a target
+/// over a duration, along one of EaseHelper's curves. Handed to the completion callback when done.
+/// </summary>
 public class Easer
 {
 	public Vector3 from;
@@ -21,7 +23,13 @@ public class Easer
 		this.onComplete = onComplete;
 	}
 
-	public bool isComplete { get { return elapsed >= duration; } }
+	public bool isComplete
+	{
+		get
+		{
+			return elapsed >= duration;
+		}
+	}
 
 	// Advances by deltaTime and returns the eased value; a zero duration jumps to the target.
 	public Vector3 Step(float deltaTime)

@@ -1,2 +1,4 @@
-// A grid tile was clicked or touched.
+/// <summary>
+/// A grid tile was clicked or touched.
+/// </summary>
 public delegate void ElementClicked(FieldElement element);

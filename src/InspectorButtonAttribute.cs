@@ -1,4 +1,6 @@
-// Editor-only: shows a button that calls the named method in the inspector.
+/// <summary>
+/// Editor-only: shows a button that calls the named method in the inspector.
+/// </summary>
 [System.AttributeUsage(System.AttributeTargets.Field)]
 public class InspectorButtonAttribute : System.Attribute
 {

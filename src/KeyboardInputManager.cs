@@ -38,19 +38,37 @@ public class KeyboardInputManager : MonoBehaviour
 	{
 		bool submit = Input.GetButtonDown(RCInput.Keyboard_Submit);
 		bool cancel = Input.GetButtonDown(RCInput.Keyboard_Cancel);
-		if (!submit && !cancel) return;
+		if (!submit && !cancel)
+		{
+			return;
+		}
 
 		mappings.RemoveAll(m => m.button == null);
 		// A copy: a click may add mappings.
 		foreach (Mapping m in mappings.ToArray())
 		{
-			if (!(m.type == KeyboardInputType.Submit ? submit : cancel)) continue;
-			if (m.button == null || !m.button.gameObject.activeInHierarchy) continue;
-			if (m.onlyWhenOnScreen && !m.button.IsOnScreen()) continue;
+			if (!(m.type == KeyboardInputType.Submit ? submit : cancel))
+			{
+				continue;
+			}
+			if (m.button == null || !m.button.gameObject.activeInHierarchy)
+			{
+				continue;
+			}
+			if (m.onlyWhenOnScreen && !m.button.IsOnScreen())
+			{
+				continue;
+			}
 			// Clicked as a pointer click would, so the button's sound and own handling run too.
 			IPointerClickHandler handler = m.button as IPointerClickHandler;
-			if (handler != null) handler.OnPointerClick(new PointerEventData(EventSystem.current));
-			else if (m.button.clickEvents != null) m.button.clickEvents();
+			if (handler != null)
+			{
+				handler.OnPointerClick(new PointerEventData(EventSystem.current));
+			}
+			else if (m.button.clickEvents != null)
+			{
+				m.button.clickEvents();
+			}
 		}
 	}
 }

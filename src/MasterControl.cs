@@ -5,17 +5,24 @@ using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.SceneManagement;
 
-// Start class of the mission scene ("Puzzle", "Puzzle_AR"): loads the level, runs the briefing and
-// the rounds of character turns with their level hooks, and ends the mission in victory or defeat.
+/// <summary>
+/// Start class of the mission scene ("Puzzle", "Puzzle_AR"): loads the level, runs the briefing and
+/// the rounds of character turns with their level hooks, and ends the mission in victory or defeat.
+/// </summary>
 public class MasterControl : MonoBehaviour
 {
 	public delegate IEnumerator OverWatchAction(CharacterStateControl whichCharacter);
 	public enum LevelEndType { Victory, Defeat, Restart, Quit }
 
 	static MasterControl pInstance;
-	public static MasterControl instance {
-		get {
-			if (pInstance == null) pInstance = FindObjectOfType<MasterControl>();
+	public static MasterControl instance
+	{
+		get
+		{
+			if (pInstance == null)
+			{
+				pInstance = FindObjectOfType<MasterControl>();
+			}
 			return pInstance;
 		}
 	}
@@ -60,13 +67,22 @@ public class MasterControl : MonoBehaviour
 	void Awake()
 	{
 		pInstance = this;
-		if (uiTransitionGame == null) uiTransitionGame = UITransitionGame.instance;
-		if (SceneManager.GetActiveScene().name == "Puzzle_AR") inARMode = true;
+		if (uiTransitionGame == null)
+		{
+			uiTransitionGame = UITransitionGame.instance;
+		}
+		if (SceneManager.GetActiveScene().name == "Puzzle_AR")
+		{
+			inARMode = true;
+		}
 	}
 
 	void OnDestroy()
 	{
-		if (pInstance == this) pInstance = null;
+		if (pInstance == this)
+		{
+			pInstance = null;
+		}
 		Time.timeScale = 1f;
 	}
 
@@ -86,43 +102,62 @@ public class MasterControl : MonoBehaviour
 		// Prop tiles create their controllers at the end of the frame the grid was built.
 		yield return null;
 		yield return null;
-		foreach (CharacterStateControl character in new List<CharacterStateControl>(characterTurnList)) {
+		foreach (CharacterStateControl character in new List<CharacterStateControl>(characterTurnList))
+		{
 			// Mines and wards set up their effectors themselves in Init.
-			if (!(character is HoverMineStateControl) && !(character is PsychicWardStateControl)) character.InitAfterGrid();
+			if (!(character is HoverMineStateControl) && !(character is PsychicWardStateControl))
+			{
+				character.InitAfterGrid();
+			}
 		}
 		SortTurnList();
 		uiTransitionGame.InitGame();
 
 		bool briefingDone = false;
 		Action briefingCallback = () => { briefingDone = true; };
-		if (uiTransitionGameBeginsTokens) {
+		if (uiTransitionGameBeginsTokens)
+		{
 			uiTransitionGameBeginsTokens.Activate(briefingCallback);
-		} else if (uiTransitionGameBegins) {
+		}
+		else if (uiTransitionGameBegins)
+		{
 			uiTransitionGameBegins.Activate(briefingCallback);
-		} else {
+		}
+		else
+		{
 			briefingDone = true;
 		}
-		while (!briefingDone) yield return null;
+		while (!briefingDone)
+		{
+			yield return null;
+		}
 		yield return StartCoroutine(currLevelControl.ActivateAndWaitForPreMissionActivities());
 		yield return StartCoroutine(SpawnNewCharacters());
 		uiTransitionGame.Activate();
-		while (!levelEnded) yield return StartCoroutine(RoundRoutine());
+		while (!levelEnded)
+		{
+			yield return StartCoroutine(RoundRoutine());
+		}
 	}
 
 	void LoadLevel()
 	{
 		string resource = SaveControl.instance.currentLevelControlResource;
 		LevelControl prefab = string.IsNullOrEmpty(resource) ? null : Resources.Load<LevelControl>(resource);
-		if (prefab) {
+		if (prefab)
+		{
 			currLevelControl = Instantiate(prefab);
 			// Saves and objectives know the level by its name.
 			currLevelControl.name = prefab.name;
-			if (sceneRootObject != null) {
+			if (sceneRootObject != null)
+			{
 				Vector3 scale = currLevelControl.transform.localScale;
 				currLevelControl.transform.SetParent(sceneRootObject.transform);
 				currLevelControl.transform.localScale = scale;
 			}
-		} else {
+		}
+		else
+		{
 			currLevelControl = FindObjectOfType<LevelControl>();
 		}
 	}
@@ -133,38 +168,64 @@ public class MasterControl : MonoBehaviour
 		bool playersFirst = TutorialControl.instance.CheckForCustomRoundSort() == TutorialControl.CustomTurnOrder.FirstTurnBiasPlayers;
 		List<CharacterStateControl> sorted = new List<CharacterStateControl>(characterTurnList);
 		List<int> order = new List<int>();
-		for (int i = 0; i < sorted.Count; i++) order.Add(i);
+		for (int i = 0; i < sorted.Count; i++)
+		{
+			order.Add(i);
+		}
 		order.Sort((a, b) => {
 			int groupA = playersFirst && sorted[a] is PlayerStateControl ? 0 : 1;
 			int groupB = playersFirst && sorted[b] is PlayerStateControl ? 0 : 1;
-			if (groupA != groupB) return groupA - groupB;
+			if (groupA != groupB)
+			{
+				return groupA - groupB;
+			}
 			int agility = sorted[b].GetAgility() - sorted[a].GetAgility();
 			return agility != 0 ? agility : a - b;
 		});
 		characterTurnList.Clear();
-		for (int i = 0; i < order.Count; i++) characterTurnList.Add(sorted[order[i]]);
+		for (int i = 0; i < order.Count; i++)
+		{
+			characterTurnList.Add(sorted[order[i]]);
+		}
 	}
 
 	IEnumerator RoundRoutine()
 	{
-		if (roundCount == 0) roundCount = 1;
+		if (roundCount == 0)
+		{
+			roundCount = 1;
+		}
 		yield return null;
 		UITransitionRoundCounter roundCounter = UITransitionRoundCounter.instance;
-		if (roundCounter) {
+		if (roundCounter)
+		{
 			bool shown = false;
 			roundCounter.Activate(roundCount, currLevelControl.GetPrimaryObjectiveStatusUpdate(), () => { shown = true; });
-			while (!shown) yield return null;
+			while (!shown)
+			{
+				yield return null;
+			}
 		}
 		roundInProgress = true;
 		characterTurnIndex = 0;
-		while (characterTurnIndex < characterTurnList.Count && !levelEnded) {
+		while (characterTurnIndex < characterTurnList.Count && !levelEnded)
+		{
 			CharacterStateControl character = characterTurnList[characterTurnIndex];
-			if (character && character.IsAlive()) yield return StartCoroutine(CharacterTurn(character));
+			if (character && character.IsAlive())
+			{
+				yield return StartCoroutine(CharacterTurn(character));
+			}
 			// A character killed or delayed during its turn has already left this slot.
-			if (characterTurnIndex < characterTurnList.Count && characterTurnList[characterTurnIndex] == character) characterTurnIndex++;
+			if (characterTurnIndex < characterTurnList.Count && characterTurnList[characterTurnIndex] == character)
+			{
+				characterTurnIndex++;
+			}
 		}
 		roundInProgress = false;
-		if (!levelEnded) yield return StartCoroutine(EndOfRound());
+		if (!levelEnded)
+		{
+			yield return StartCoroutine(EndOfRound());
+		}
 	}
 
 	IEnumerator CharacterTurn(CharacterStateControl character)
@@ -172,27 +233,48 @@ public class MasterControl : MonoBehaviour
 		currCharacter = character;
 		nextCharacter = FindNextCharacter();
 		bool resuming = character.resumeDelayedTurn;
-		if (!resuming) yield return StartCoroutine(RunMidLevelActivities(currLevelControl.midLevelActivitiesPreTurn));
-		if (!string.IsNullOrEmpty(turnBeginMessage) && UIPowerInfoSwipe.instance) {
+		if (!resuming)
+		{
+			yield return StartCoroutine(RunMidLevelActivities(currLevelControl.midLevelActivitiesPreTurn));
+		}
+		if (!string.IsNullOrEmpty(turnBeginMessage) && UIPowerInfoSwipe.instance)
+		{
 			UIPowerInfoSwipe.instance.ActivateOnCharacter(character.characterModelRef, turnBeginMessage);
 			turnBeginMessage = null;
 		}
-		if (turnStartedEvents != null) turnStartedEvents(character);
-		if (!resuming) {
+		if (turnStartedEvents != null)
+		{
+			turnStartedEvents(character);
+		}
+		if (!resuming)
+		{
 			yield return StartCoroutine(currLevelControl.CharacterTurnBegins(character));
 			currLevelControl.MissionObjectivesCharacterTurnBegins(character);
 		}
 		uiTransitionGame.CharacterTurnBegins(character);
-		if (character is PlayerStateControl) yield return StartCoroutine(TutorialControl.instance.TestForLiveHelpYield());
+		if (character is PlayerStateControl)
+		{
+			yield return StartCoroutine(TutorialControl.instance.TestForLiveHelpYield());
+		}
 		TutorialControl.instance.TurnBegins();
 
 		bool turnDone = false;
 		character.TakeTurn(() => { turnDone = true; });
 		// A character destroyed or switched off mid-turn never reports back.
-		while (!turnDone && character && character.gameObject.activeInHierarchy) yield return null;
-		if (!character) yield break;
-		while (characterTurnList.Exists(c => c && c.reviving)) yield return null;
-		if (character.delayedTurnTillLater) {
+		while (!turnDone && character && character.gameObject.activeInHierarchy)
+		{
+			yield return null;
+		}
+		if (!character)
+		{
+			yield break;
+		}
+		while (characterTurnList.Exists(c => c && c.reviving))
+		{
+			yield return null;
+		}
+		if (character.delayedTurnTillLater)
+		{
 			// Wait: the rest of this turn comes at the end of the round.
 			character.delayedTurnTillLater = false;
 			character.previouslyDelayedTurnTillLater = true;
@@ -200,7 +282,10 @@ public class MasterControl : MonoBehaviour
 			uiTransitionGame.CharacterTurnComplete();
 			yield break;
 		}
-		if (turnCompletedEvents != null) turnCompletedEvents(character);
+		if (turnCompletedEvents != null)
+		{
+			turnCompletedEvents(character);
+		}
 		uiTransitionGame.CharacterTurnComplete();
 		currLevelControl.MissionObjectivesTurnComplete();
 		yield return StartCoroutine(HandleMidTurnConversations());
@@ -216,17 +301,27 @@ public class MasterControl : MonoBehaviour
 	{
 		currLevelControl.RoundEnded();
 		yield return StartCoroutine(RunAndClear(roundCompleteActivities));
-		foreach (LevelActivity activity in new List<LevelActivity>(roundCompleteActivitiesNeverClear)) yield return StartCoroutine(RunActivity(activity));
+		foreach (LevelActivity activity in new List<LevelActivity>(roundCompleteActivitiesNeverClear))
+		{
+			yield return StartCoroutine(RunActivity(activity));
+		}
 		currLevelControl.MissionObjectivesRoundComplete();
 		GameField.instance.GameRoundComplete();
 		currLevelControl.RepopulateLevel(true);
 		yield return StartCoroutine(SpawnNewCharacters());
-		if (CheckLevelStatus()) yield break;
+		if (CheckLevelStatus())
+		{
+			yield break;
+		}
 		SortTurnList();
-		foreach (CharacterStateControl character in characterTurnList) {
+		foreach (CharacterStateControl character in characterTurnList)
+		{
 			character.currTurnPhase = CharacterStateControl.TurnPhase.NONE;
 			character.previouslyDelayedTurnTillLater = false;
-			if (character.state == CharacterStateControl.State.TurnComplete) character.state = CharacterStateControl.State.WaitingForTurn;
+			if (character.state == CharacterStateControl.State.TurnComplete)
+			{
+				character.state = CharacterStateControl.State.WaitingForTurn;
+			}
 		}
 		// The count moves on before the HUD shows it, so it reads as the round about to start.
 		roundCount++;
@@ -235,8 +330,12 @@ public class MasterControl : MonoBehaviour
 
 	CharacterStateControl FindNextCharacter()
 	{
-		for (int i = characterTurnIndex + 1; i < characterTurnList.Count; i++) {
-			if (characterTurnList[i] && characterTurnList[i].IsAlive()) return characterTurnList[i];
+		for (int i = characterTurnIndex + 1; i < characterTurnList.Count; i++)
+		{
+			if (characterTurnList[i] && characterTurnList[i].IsAlive())
+			{
+				return characterTurnList[i];
+			}
 		}
 		return null;
 	}
@@ -245,27 +344,47 @@ public class MasterControl : MonoBehaviour
 	IEnumerator SpawnNewCharacters()
 	{
 		List<CharacterStateControl> spawning = characterTurnList.FindAll(c => c && !c.isSpawned && c.IsAlive());
-		foreach (CharacterStateControl character in spawning) {
-			if (character.state != CharacterStateControl.State.Spawn) character.SpawnInit();
+		foreach (CharacterStateControl character in spawning)
+		{
+			if (character.state != CharacterStateControl.State.Spawn)
+			{
+				character.SpawnInit();
+			}
 		}
-		while (spawning.Exists(c => c && !c.isSpawned && c.IsAlive())) yield return null;
+		while (spawning.Exists(c => c && !c.isSpawned && c.IsAlive()))
+		{
+			yield return null;
+		}
 	}
 
 	IEnumerator RunActivity(LevelActivity activity)
 	{
-		if (activity == null) yield break;
-		if (activity.yieldToActivity) {
+		if (activity == null)
+		{
+			yield break;
+		}
+		if (activity.yieldToActivity)
+		{
 			yield return StartCoroutine(activity.StartActivity());
-		} else {
+		}
+		else
+		{
 			StartCoroutine(activity.StartActivity());
 		}
 	}
 
 	IEnumerator RunMidLevelActivities(LevelActivity[] activities)
 	{
-		if (activities == null) yield break;
-		foreach (LevelActivity activity in activities) {
-			if (activity != null && activity.CheckMidLevelActivation()) yield return StartCoroutine(RunActivity(activity));
+		if (activities == null)
+		{
+			yield break;
+		}
+		foreach (LevelActivity activity in activities)
+		{
+			if (activity != null && activity.CheckMidLevelActivation())
+			{
+				yield return StartCoroutine(RunActivity(activity));
+			}
 		}
 	}
 
@@ -273,13 +392,17 @@ public class MasterControl : MonoBehaviour
 	{
 		List<LevelActivity> toRun = new List<LevelActivity>(activities);
 		activities.Clear();
-		foreach (LevelActivity activity in toRun) yield return StartCoroutine(RunActivity(activity));
+		foreach (LevelActivity activity in toRun)
+		{
+			yield return StartCoroutine(RunActivity(activity));
+		}
 	}
 
 	public IEnumerator HandleMidTurnConversations()
 	{
 		List<LevelActivity> conversations = currLevelControl.midTurnConversations;
-		while (conversations != null && conversations.Count > 0) {
+		while (conversations != null && conversations.Count > 0)
+		{
 			LevelActivity conversation = conversations[0];
 			conversations.RemoveAt(0);
 			yield return StartCoroutine(RunActivity(conversation));
@@ -292,46 +415,79 @@ public class MasterControl : MonoBehaviour
 
 	internal void AddCharacter(CharacterStateControl character)
 	{
-		if (characterTurnList.Contains(character)) return;
+		if (characterTurnList.Contains(character))
+		{
+			return;
+		}
 		// Placed during a round, it acts next.
-		if (roundInProgress && characterTurnIndex < characterTurnList.Count) {
+		if (roundInProgress && characterTurnIndex < characterTurnList.Count)
+		{
 			characterTurnList.Insert(characterTurnIndex + 1, character);
-		} else {
+		}
+		else
+		{
 			characterTurnList.Add(character);
 		}
-		if (uiTransitionGame) uiTransitionGame.CharacterAddedToTurnList(character);
+		if (uiTransitionGame)
+		{
+			uiTransitionGame.CharacterAddedToTurnList(character);
+		}
 	}
 
 	// countAsKill false: the character only leaves the battle (teleported away), nobody is told of a death.
 	public void CharacterKilled(CharacterStateControl character, bool countAsKill = true)
 	{
 		int index = characterTurnList.IndexOf(character);
-		if (index >= 0) {
+		if (index >= 0)
+		{
 			characterTurnList.RemoveAt(index);
-			if (roundInProgress && index < characterTurnIndex) characterTurnIndex--;
+			if (roundInProgress && index < characterTurnIndex)
+			{
+				characterTurnIndex--;
+			}
 		}
-		if (uiTransitionGame) uiTransitionGame.CharacterKilled(character);
-		if (countAsKill && !charactersKilled.Contains(character)) {
+		if (uiTransitionGame)
+		{
+			uiTransitionGame.CharacterKilled(character);
+		}
+		if (countAsKill && !charactersKilled.Contains(character))
+		{
 			charactersKilled.Add(character);
 			currLevelControl.CharacterKilled(character);
 		}
-		if (nextCharacter == character) nextCharacter = FindNextCharacter();
+		if (nextCharacter == character)
+		{
+			nextCharacter = FindNextCharacter();
+		}
 	}
 
 	// An exited character stays in the list but is off the board.
 	internal void CharacterExited(CharacterStateControl character)
 	{
-		if (uiTransitionGame) uiTransitionGame.CharacterKilled(character);
+		if (uiTransitionGame)
+		{
+			uiTransitionGame.CharacterKilled(character);
+		}
 		currLevelControl.PlayerExited(character);
-		foreach (LevelActivity activity in currLevelControl.midLevelActivities) activity.CharacterExited(character);
-		foreach (LevelActivity activity in currLevelControl.newRoundLevelActivities_neverCleared) activity.CharacterExited(character);
+		foreach (LevelActivity activity in currLevelControl.midLevelActivities)
+		{
+			activity.CharacterExited(character);
+		}
+		foreach (LevelActivity activity in currLevelControl.newRoundLevelActivities_neverCleared)
+		{
+			activity.CharacterExited(character);
+		}
 	}
 
 	public List<PlayerStateControl> GetActivePlayerControllers()
 	{
 		List<PlayerStateControl> players = new List<PlayerStateControl>();
-		foreach (CharacterStateControl character in characterTurnList) {
-			if (character is PlayerStateControl && character.IsAlive()) players.Add((PlayerStateControl)character);
+		foreach (CharacterStateControl character in characterTurnList)
+		{
+			if (character is PlayerStateControl && character.IsAlive())
+			{
+				players.Add((PlayerStateControl)character);
+			}
 		}
 		return players;
 	}
@@ -339,8 +495,12 @@ public class MasterControl : MonoBehaviour
 	public List<EnemyStateControl> GetActiveEnemyControllers()
 	{
 		List<EnemyStateControl> enemies = new List<EnemyStateControl>();
-		foreach (CharacterStateControl character in characterTurnList) {
-			if (character is EnemyStateControl && character.IsAlive()) enemies.Add((EnemyStateControl)character);
+		foreach (CharacterStateControl character in characterTurnList)
+		{
+			if (character is EnemyStateControl && character.IsAlive())
+			{
+				enemies.Add((EnemyStateControl)character);
+			}
 		}
 		return enemies;
 	}
@@ -349,9 +509,14 @@ public class MasterControl : MonoBehaviour
 	public List<CharacterStateControl> GetActiveHostileCharacters(CharacterStateControl character, bool inVisionRangeOnly = false)
 	{
 		List<CharacterStateControl> hostiles = new List<CharacterStateControl>();
-		foreach (CharacterStateControl other in characterTurnList) {
-			if (other && other != character && other.IsAlive() && character.IsHostile(other)) {
-				if (!inVisionRangeOnly || (character.characterVision && character.characterVision.ObjectInRange(other.characterFieldElement))) hostiles.Add(other);
+		foreach (CharacterStateControl other in characterTurnList)
+		{
+			if (other && other != character && other.IsAlive() && character.IsHostile(other))
+			{
+				if (!inVisionRangeOnly || (character.characterVision && character.characterVision.ObjectInRange(other.characterFieldElement)))
+				{
+					hostiles.Add(other);
+				}
 			}
 		}
 		return hostiles;
@@ -361,9 +526,11 @@ public class MasterControl : MonoBehaviour
 	{
 		PlayerStateControl nearest = null;
 		float nearestDistance = Mathf.Infinity;
-		foreach (PlayerStateControl player in GetActivePlayerControllers()) {
+		foreach (PlayerStateControl player in GetActivePlayerControllers())
+		{
 			float distance = Vector3.Distance(position, player.characterModelRef.transform.position);
-			if (distance < nearestDistance) {
+			if (distance < nearestDistance)
+			{
 				nearestDistance = distance;
 				nearest = player;
 			}
@@ -374,8 +541,12 @@ public class MasterControl : MonoBehaviour
 	public bool IsFinalEntryInTurnList(PlayerStateControl player)
 	{
 		int index = characterTurnList.IndexOf(player);
-		for (int i = index + 1; i < characterTurnList.Count; i++) {
-			if (characterTurnList[i] && characterTurnList[i].IsAlive()) return false;
+		for (int i = index + 1; i < characterTurnList.Count; i++)
+		{
+			if (characterTurnList[i] && characterTurnList[i].IsAlive())
+			{
+				return false;
+			}
 		}
 		return true;
 	}
@@ -384,7 +555,10 @@ public class MasterControl : MonoBehaviour
 	public IEnumerator HandleTurnDelayedRoutine()
 	{
 		PlayerStateControl player = currCharacter as PlayerStateControl;
-		if (player == null || player.previouslyDelayedTurnTillLater || player.HasMadeAnAction() || IsFinalEntryInTurnList(player) || debugDisableDelayTurn) yield break;
+		if (player == null || player.previouslyDelayedTurnTillLater || player.HasMadeAnAction() || IsFinalEntryInTurnList(player) || debugDisableDelayTurn)
+		{
+			yield break;
+		}
 		uiTransitionGame.DeactivateEndTurnButton();
 		uiTransitionGame.HideWaitButton();
 		player.selectionControlRef.SetActive(SelectionControl.ActiveState.Disabled);
@@ -422,7 +596,10 @@ public class MasterControl : MonoBehaviour
 
 	static void AddOnce(List<LevelActivity> list, LevelActivity activity)
 	{
-		if (activity != null && !list.Contains(activity)) list.Add(activity);
+		if (activity != null && !list.Contains(activity))
+		{
+			list.Add(activity);
+		}
 	}
 
 	#endregion
@@ -432,7 +609,10 @@ public class MasterControl : MonoBehaviour
 	bool CheckLevelStatus()
 	{
 		LevelControl.LevelStatus status = debugNextTurnIsVictory ? LevelControl.LevelStatus.LevelCompleted : currLevelControl.CheckLevelStatus();
-		if (levelEnded || status == LevelControl.LevelStatus.Playing) return levelEnded;
+		if (levelEnded || status == LevelControl.LevelStatus.Playing)
+		{
+			return levelEnded;
+		}
 		levelEnded = true;
 		StartCoroutine(status == LevelControl.LevelStatus.LevelCompleted ? VictoryRoutine() : DefeatRoutine());
 		return true;
@@ -449,17 +629,25 @@ public class MasterControl : MonoBehaviour
 		AnalyticsLevelEndEvent(LevelEndType.Victory);
 		bool done = false;
 		Action callback = () => { done = true; };
-		if (uiTransitionGameCompleteTokens) {
+		if (uiTransitionGameCompleteTokens)
+		{
 			// The victory screen awards rewards and saves the completion.
 			uiTransitionGameCompleteTokens.Activate(callback);
-		} else if (uiTransitionGameComplete) {
+		}
+		else if (uiTransitionGameComplete)
+		{
 			uiTransitionGameComplete.Activate(callback);
 			SaveLevelCompleted(true);
-		} else {
+		}
+		else
+		{
 			SaveLevelCompleted(true);
 			done = true;
 		}
-		while (!done) yield return null;
+		while (!done)
+		{
+			yield return null;
+		}
 		// After the victory screen has paid the objectives done for the first time (it reads the saved ones).
 		currLevelControl.SaveCompleteMissions();
 		SaveControl.instance.Save();
@@ -479,18 +667,29 @@ public class MasterControl : MonoBehaviour
 		string dialogue = currLevelControl.GetGameOverDialogue(GameOverPlayer());
 		bool done = false;
 		Action callback = () => { done = true; };
-		if (!string.IsNullOrEmpty(dialogue)) {
+		if (!string.IsNullOrEmpty(dialogue))
+		{
 			DialogueController2.instance.LoadDialogue(dialogue, callback);
-			while (!done) yield return null;
+			while (!done)
+			{
+				yield return null;
+			}
 			done = false;
 		}
-		if (uiTransitionGameFailed) {
+		if (uiTransitionGameFailed)
+		{
 			uiTransitionGameFailed.Activate(callback);
-			while (!done) yield return null;
+			while (!done)
+			{
+				yield return null;
+			}
 		}
-		if (uiTransitionGameFail) {
+		if (uiTransitionGameFail)
+		{
 			uiTransitionGameFail.Activate(RestartLevel, QuitGame_UserRequested);
-		} else {
+		}
+		else
+		{
 			QuitGame_UserRequested();
 		}
 	}
@@ -498,8 +697,12 @@ public class MasterControl : MonoBehaviour
 	// The last player to fall speaks the game-over line; otherwise the first of the party.
 	PlayerType GameOverPlayer()
 	{
-		for (int i = charactersKilled.Count - 1; i >= 0; i--) {
-			if (charactersKilled[i] is PlayerStateControl) return ((PlayerStateControl)charactersKilled[i]).playerType;
+		for (int i = charactersKilled.Count - 1; i >= 0; i--)
+		{
+			if (charactersKilled[i] is PlayerStateControl)
+			{
+				return ((PlayerStateControl)charactersKilled[i]).playerType;
+			}
 		}
 		PlayerStateControl[] players = currLevelControl.players;
 		return players != null && players.Length > 0 && players[0] ? players[0].playerType : PlayerType.Undefined;
@@ -520,14 +723,23 @@ public class MasterControl : MonoBehaviour
 
 	public void SaveLevelCompleted(bool saveNow)
 	{
-		if (!currLevelControl.dontSaveCompleted) SaveControl.instance.SetLevelComplete(currLevelControl.name, saveNow);
+		if (!currLevelControl.dontSaveCompleted)
+		{
+			SaveControl.instance.SetLevelComplete(currLevelControl.name, saveNow);
+		}
 	}
 
 	// The players who fought keep their stats (health, perks, weapon) in the save.
 	public void SetPlayersFought(bool fought)
 	{
-		if (!fought || currLevelControl.players == null) return;
-		foreach (PlayerStateControl player in currLevelControl.players) SaveControl.instance.SavePlayerStats(player, false);
+		if (!fought || currLevelControl.players == null)
+		{
+			return;
+		}
+		foreach (PlayerStateControl player in currLevelControl.players)
+		{
+			SaveControl.instance.SavePlayerStats(player, false);
+		}
 	}
 
 	public void AnalyticsLevelEndEvent(LevelEndType endType)
@@ -558,18 +770,31 @@ public class MasterControl : MonoBehaviour
 	public void OptionsOpened()
 	{
 		Pause();
-		if (uiTransitionOptions) uiTransitionOptions.Activate();
-		if (optionsOpenedEvents != null) optionsOpenedEvents();
+		if (uiTransitionOptions)
+		{
+			uiTransitionOptions.Activate();
+		}
+		if (optionsOpenedEvents != null)
+		{
+			optionsOpenedEvents();
+		}
 	}
 
 	public void OptionsClosed()
 	{
 		UnPause();
-		if (!levelEnded) {
+		if (!levelEnded)
+		{
 			uiTransitionGame.Activate();
-			if (currCharacter is PlayerStateControl && currCharacter.IsAlive()) uiTransitionGame.ActivatePlayerCharacterUI(currCharacter);
+			if (currCharacter is PlayerStateControl && currCharacter.IsAlive())
+			{
+				uiTransitionGame.ActivatePlayerCharacterUI(currCharacter);
+			}
 		}
-		if (optionsClosedEvents != null) optionsClosedEvents();
+		if (optionsClosedEvents != null)
+		{
+			optionsClosedEvents();
+		}
 	}
 
 	#endregion

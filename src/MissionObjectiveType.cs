@@ -1,4 +1,6 @@
-// Kind of a mission's main objective; its name is the localization key under "MissionObjectiveType/".
+/// <summary>
+/// Kind of a mission's main objective; its name is the localization key under "MissionObjectiveType/".
+/// </summary>
 public enum MissionObjectiveType
 {
 	UNDEFINED,

@@ -195,21 +195,27 @@ public class Player : Character
 			animator.SetBool("Walk", true);
 		}
 		PlayState("Run");
-		float speed = Mathf.Max(0.01f, cutsceneRunSpeed);
-		while (transform.position != destination) {
-			Vector3 direction = destination - transform.position;
-			direction.y = 0f;
-			if (direction.sqrMagnitude > 0.0001f) {
-				transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(direction), Mathf.Clamp01(Time.deltaTime * ROTATION_SPEED_MAX));
-			}
-			transform.position = Vector3.MoveTowards(transform.position, destination, speed * Time.deltaTime);
-			yield return null;
-		}
+		yield return MoveToPoint(transform, destination, Mathf.Max(0.01f, cutsceneRunSpeed), ROTATION_SPEED_MAX);
 		AnimatorResetBools();
 		PlayState("Idle");
 		rotatesWhenMoving = wasRotating;
 		if (callback != null) {
 			callback();
+		}
+	}
+
+	// Moves mover straight to destination at speed (units a second), turning it at turnSpeed to face
+	// the way on the ground plane (cutscene runs here, DecorativeCharacter's waypoint walks).
+	internal static IEnumerator MoveToPoint(Transform mover, Vector3 destination, float speed, float turnSpeed)
+	{
+		while (mover.position != destination) {
+			Vector3 direction = destination - mover.position;
+			direction.y = 0f;
+			if (direction.sqrMagnitude > 0.0001f) {
+				mover.rotation = Quaternion.Lerp(mover.rotation, Quaternion.LookRotation(direction), Mathf.Clamp01(Time.deltaTime * turnSpeed));
+			}
+			mover.position = Vector3.MoveTowards(mover.position, destination, speed * Time.deltaTime);
+			yield return null;
 		}
 	}
 

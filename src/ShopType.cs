@@ -1,4 +1,6 @@
-// The map's shop and location buttons.
+/// <summary>
+/// The map's shop and location buttons.
+/// </summary>
 public enum ShopType
 {
 	Info,

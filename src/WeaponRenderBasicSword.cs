@@ -1,4 +1,6 @@
-// A blade: power glow (specialFX), burning blade, critical strike and poison effects.
+/// <summary>
+/// A blade: power glow (specialFX), burning blade, critical strike and poison effects.
+/// </summary>
 public class WeaponRenderBasicSword : WeaponRender
 {
 	public TriggerStandard specialFX;

@@ -1,4 +1,6 @@
-// Doc's weapon: glows while a critical strike is armed.
+/// <summary>
+/// Doc's weapon: glows while a critical strike is armed.
+/// </summary>
 public class WeaponRenderDoc : WeaponRender
 {
 	public TriggerStandard criticalStrikeFX;

@@ -1,4 +1,6 @@
-// Character sound events (SFXHelper plays every collection registered for one).
+/// <summary>
+/// Character sound events (SFXHelper plays every collection registered for one).
+/// </summary>
 public enum eSFX
 {
 	SPAWN,
