@@ -481,28 +481,26 @@ public class MasterControl : MonoBehaviour
 
 	public List<PlayerStateControl> GetActivePlayerControllers()
 	{
-		List<PlayerStateControl> players = new List<PlayerStateControl>();
-		foreach (CharacterStateControl character in characterTurnList)
-		{
-			if (character is PlayerStateControl && character.IsAlive())
-			{
-				players.Add((PlayerStateControl)character);
-			}
-		}
-		return players;
+		return GetActiveControllers<PlayerStateControl>();
 	}
 
 	public List<EnemyStateControl> GetActiveEnemyControllers()
 	{
-		List<EnemyStateControl> enemies = new List<EnemyStateControl>();
+		return GetActiveControllers<EnemyStateControl>();
+	}
+
+	// The living characters of the turn list that are a T, in turn order.
+	List<T> GetActiveControllers<T>() where T : CharacterStateControl
+	{
+		List<T> found = new List<T>();
 		foreach (CharacterStateControl character in characterTurnList)
 		{
-			if (character is EnemyStateControl && character.IsAlive())
+			if (character is T && character.IsAlive())
 			{
-				enemies.Add((EnemyStateControl)character);
+				found.Add((T)character);
 			}
 		}
-		return enemies;
+		return found;
 	}
 
 	// inVisionRangeOnly: only those the character's vision reaches.
