@@ -718,19 +718,24 @@ public class CharacterStateControl : MonoBehaviour
 			yield return StartCoroutine(characterFieldElement.CharacterTurnBegins());
 		}
 		yield return StartCoroutine(persistentStateControl.TargetTurnBegins(this));
-		SpecialPower[] powers = specialPowers;
-		for (int i = 0; i < powers.Length; i++)
-		{
-			if (powers[i] != null)
-			{
-				yield return StartCoroutine(powers[i].CharacterTurnBegins());
-			}
-		}
+		yield return EachPower(specialPowers, power => power.CharacterTurnBegins());
 		if (weapon)
 		{
 			weapon.CharacterTurnBegins();
 		}
 		UpdateCharacterAttackScore();
+	}
+
+	// Runs hook's coroutine for each of the powers in turn, each to its end.
+	IEnumerator EachPower(SpecialPower[] powers, System.Func<SpecialPower, IEnumerator> hook)
+	{
+		for (int i = 0; i < powers.Length; i++)
+		{
+			if (powers[i] != null)
+			{
+				yield return StartCoroutine(hook(powers[i]));
+			}
+		}
 	}
 
 	// Base behaviour: a character without its own logic spends its turn doing nothing.
@@ -759,14 +764,7 @@ public class CharacterStateControl : MonoBehaviour
 		}
 		persistentStateControl.CharacterTurnEnd();
 		yield return StartCoroutine(persistentStateControl.TargetTurnEnds(this));
-		SpecialPower[] powers = specialPowers;
-		for (int i = 0; i < powers.Length; i++)
-		{
-			if (powers[i] != null)
-			{
-				yield return StartCoroutine(powers[i].CharacterTurnEnds());
-			}
-		}
+		yield return EachPower(specialPowers, power => power.CharacterTurnEnds());
 		if (weapon)
 		{
 			weapon.CharacterTurnEnds();
@@ -922,13 +920,7 @@ public class CharacterStateControl : MonoBehaviour
 			weapon.CharacterMovementInit();
 		}
 		SpecialPower[] powers = specialPowers;
-		for (int i = 0; i < powers.Length; i++)
-		{
-			if (powers[i] != null)
-			{
-				yield return StartCoroutine(powers[i].CharacterMovementInit());
-			}
-		}
+		yield return EachPower(powers, power => power.CharacterMovementInit());
 		if (UITransitionGame.instance)
 		{
 			UITransitionGame.instance.CharacterTurnMovmentInitialized(this);
@@ -969,13 +961,7 @@ public class CharacterStateControl : MonoBehaviour
 			{
 				yield return StartCoroutine(PickupCollected(collectible));
 			}
-			for (int p = 0; p < powers.Length; p++)
-			{
-				if (powers[p] != null)
-				{
-					yield return StartCoroutine(powers[p].CharacterMovement());
-				}
-			}
+			yield return EachPower(powers, power => power.CharacterMovement());
 			yield return StartCoroutine(CheckOverwatch());
 		}
 
@@ -984,13 +970,7 @@ public class CharacterStateControl : MonoBehaviour
 		{
 			weapon.CharacterMovementCompleted();
 		}
-		for (int i = 0; i < powers.Length; i++)
-		{
-			if (powers[i] != null)
-			{
-				yield return StartCoroutine(powers[i].CharacterMovementCompleted());
-			}
-		}
+		yield return EachPower(powers, power => power.CharacterMovementCompleted());
 		if (movementCompletedEvents != null)
 		{
 			movementCompletedEvents(this);
@@ -1076,14 +1056,7 @@ public class CharacterStateControl : MonoBehaviour
 			collectiblePickedUpEvents(collectible);
 		}
 		yield return StartCoroutine(persistentStateControl.TargetPointsCollected(this, collectible.type));
-		SpecialPower[] powers = specialPowers;
-		for (int i = 0; i < powers.Length; i++)
-		{
-			if (powers[i] != null)
-			{
-				yield return StartCoroutine(powers[i].CharacterPointsCollected(collectible.type));
-			}
-		}
+		yield return EachPower(specialPowers, power => power.CharacterPointsCollected(collectible.type));
 		UpdateCharacterAttackScore();
 	}
 
