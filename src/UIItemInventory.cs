@@ -299,11 +299,18 @@ public class UIItemInventory : UITransition
 
 	void SelectItem(int index)
 	{
-		gamepadIndex = Mathf.Clamp(index, 0, Mathf.Max(shownItems - 1, 0));
+		SelectRow(ref gamepadIndex, index, shownItems, (i, selected) => items[i].SetSelected(selected));
+	}
+
+	// Moves a list's gamepad selection to index, kept within the shown rows; a row shows it only while the gamepad is in
+	// use. UIWeaponShop selects its rows so too.
+	internal static void SelectRow(ref int gamepadIndex, int index, int shownRows, System.Action<int, bool> setSelected)
+	{
+		gamepadIndex = Mathf.Clamp(index, 0, Mathf.Max(shownRows - 1, 0));
 		bool show = GamepadInputManagerMap.instance.gamepadInputEnabled;
-		for (int i = 0; i < shownItems; i++)
+		for (int i = 0; i < shownRows; i++)
 		{
-			items[i].SetSelected(show && i == gamepadIndex);
+			setSelected(i, show && i == gamepadIndex);
 		}
 	}
 

@@ -69,14 +69,7 @@ public class UIJusticeTerminal : UITransition
 	public override void Deactivate()
 	{
 		base.Deactivate();
-		if (UISelectPowers.instance.isActivated)
-		{
-			UISelectPowers.instance.Deactivate();
-		}
-		if (UITransitionCharacterSwitcher.instance.isActivated)
-		{
-			UITransitionCharacterSwitcher.instance.Deactivate();
-		}
+		UIPowerShop.CloseScreens();
 		System.Action callback = closedCallback;
 		closedCallback = null;
 		if (callback != null) callback();

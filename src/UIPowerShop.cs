@@ -37,6 +37,12 @@ public class UIPowerShop : UITransition
 	public override void Deactivate()
 	{
 		base.Deactivate();
+		CloseScreens();
+	}
+
+	// Closes the power screen and the character switcher where they are open; UIJusticeTerminal closes them so too.
+	internal static void CloseScreens()
+	{
 		if (UISelectPowers.instance.isActivated)
 		{
 			UISelectPowers.instance.Deactivate();

@@ -255,12 +255,7 @@ public class UIWeaponShop : UITransition
 
 	void SelectRow(int index)
 	{
-		gamepadIndex = Mathf.Clamp(index, 0, Mathf.Max(shownRows - 1, 0));
-		bool show = GamepadInputManagerMap.instance.gamepadInputEnabled;
-		for (int i = 0; i < shownRows; i++)
-		{
-			rows[i].SetGamepadSelected(show && i == gamepadIndex);
-		}
+		UIItemInventory.SelectRow(ref gamepadIndex, index, shownRows, (i, selected) => rows[i].SetGamepadSelected(selected));
 	}
 
 	void KeyUp()
