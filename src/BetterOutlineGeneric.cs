@@ -1,8 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// Outline effect around a UI graphic's mesh. A new colour marks the graphic's vertices for rebuild,
-// as a mesh effect does.
+/// <summary>
+/// Outline effect around a UI graphic's mesh. A new colour marks the graphic's vertices for rebuild,
+/// as a mesh effect does.
+/// </summary>
 public class BetterOutlineGeneric : MonoBehaviour
 {
 	[SerializeField] Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
@@ -15,7 +17,9 @@ public class BetterOutlineGeneric : MonoBehaviour
 			m_EffectColor = value;
 			Graphic graphic = GetComponent<Graphic>();
 			if (graphic != null)
+			{
 				graphic.SetVerticesDirty();
+			}
 		}
 	}
 }

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 
-// A news bulletin: title, body text resource, image resources and named extra texts, with its read flag. Saved as JSON
-// by SaveControl ("BulletinData").
+/// <summary>
+/// A news bulletin: title, body text resource, image resources and named extra texts, with its read flag. Saved as JSON
+/// by SaveControl ("BulletinData").
+/// </summary>
 [System.Serializable]
 public class Bulletin
 {

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 
-// Keeps which bulletins were read, in the save.
+/// <summary>
+/// Keeps which bulletins were read, in the save.
+/// </summary>
 public class BulletinControl
 {
 	static BulletinControl pInstance;

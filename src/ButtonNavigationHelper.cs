@@ -64,11 +64,17 @@ public class ButtonNavigationHelper : MonoBehaviour
 		Vector3 from = transform.position;
 		foreach (ButtonNavigationHelper candidate in candidates)
 		{
-			if (candidate == null || candidate == this || !candidate.gameObject.activeInHierarchy) continue;
+			if (candidate == null || candidate == this || !candidate.gameObject.activeInHierarchy)
+			{
+				continue;
+			}
 			Vector3 offset = candidate.transform.position - from;
 			offset.z = 0f;
 			float along = Vector3.Dot(offset, direction);
-			if (offset.magnitude < 1e-5f || along / offset.magnitude <= minAlignment) continue;
+			if (offset.magnitude < 1e-5f || along / offset.magnitude <= minAlignment)
+			{
+				continue;
+			}
 			float score = along + sidewaysWeight * (offset - direction * along).magnitude;
 			if (score < bestScore)
 			{

@@ -1,7 +1,9 @@
-// Chapters (episodes) and the special chapter groups. Saved by name (START_SCENE_CHAPTER,
-// ChapterUnlocked_<name>). The story chapters come last and in order: the world map walks the
-// values in enum order and keeps the last unlocked one, and UNDEFINED (always "unlocked") must not
-// win over them.
+/// <summary>
+/// Chapters (episodes) and the special chapter groups. Saved by name (START_SCENE_CHAPTER,
+/// ChapterUnlocked_<name>). The story chapters come last and in order: the world map walks the
+/// values in enum order and keeps the last unlocked one, and UNDEFINED (always "unlocked") must not
+/// win over them.
+/// </summary>
 public enum Chapter
 {
 	UNDEFINED,

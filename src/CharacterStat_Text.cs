@@ -1,6 +1,8 @@
 using I2.Loc;
 
-// Localized stat names.
+/// <summary>
+/// Localized stat names.
+/// </summary>
 public static class CharacterStat_Text
 {
 	public static string GetStatName(CharacterStat stat)

@@ -1,9 +1,11 @@
 using System;
 using UnityEngine;
 
-// Recolours the collectibles on the board to a set pattern. Each pattern is drawn like a level
-// file: one line per row, the first line at the top; a letter is the first letter of a
-// CollectibleType (H, M, R, W, N, A), any other character leaves that tile as it is.
+/// <summary>
+/// Recolours the collectibles on the board to a set pattern. Each pattern is drawn like a level
+/// file: one line per row, the first line at the top; a letter is the first letter of a
+/// CollectibleType (H, M, R, W, N, A), any other character leaves that tile as it is.
+/// </summary>
 public class CollectibleSwitcher : MonoBehaviour
 {
 	public string[] patterns;
@@ -12,7 +14,10 @@ public class CollectibleSwitcher : MonoBehaviour
 	// Patterns repeat when the index runs past the last one.
 	public void SwitchBoardToPattern(int index)
 	{
-		if (patterns.Length == 0) return;
+		if (patterns.Length == 0)
+		{
+			return;
+		}
 		GameField field = GameField.instance;
 		string[] lines = patterns[Mathf.Abs(index) % patterns.Length].Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 		for (int line = 0; line < lines.Length; line++)

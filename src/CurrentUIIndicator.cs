@@ -21,16 +21,25 @@ public class CurrentUIIndicator : MonoBehaviour
 		Release();
 		SetHover(false);
 		target = newTarget;
-		if (target == null) return;
+		if (target == null)
+		{
+			return;
+		}
 		Show(true);
 		transform.position = target.transform.position;
 		SetHover(true);
-		if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(target);
+		if (EventSystem.current != null)
+		{
+			EventSystem.current.SetSelectedGameObject(target);
+		}
 	}
 
 	public void Click()
 	{
-		if (target == null || !target.activeInHierarchy) return;
+		if (target == null || !target.activeInHierarchy)
+		{
+			return;
+		}
 		if (lockedSlider != null || lockedDropdown != null)
 		{
 			Release();
@@ -39,7 +48,10 @@ public class CurrentUIIndicator : MonoBehaviour
 		Slider slider = target.GetComponentInChildren<Slider>();
 		if (slider != null)
 		{
-			if (slider.IsInteractable()) lockedSlider = slider;
+			if (slider.IsInteractable())
+			{
+				lockedSlider = slider;
+			}
 			return;
 		}
 		Dropdown dropdown = target.GetComponentInChildren<Dropdown>();
@@ -64,7 +76,10 @@ public class CurrentUIIndicator : MonoBehaviour
 			}
 		}
 		UIButtonSimple button = target.GetComponentInChildren<UIButtonSimple>();
-		if (button != null && button.clickEvents != null) button.clickEvents();
+		if (button != null && button.clickEvents != null)
+		{
+			button.clickEvents();
+		}
 	}
 
 	/// <summary>
@@ -105,7 +120,10 @@ public class CurrentUIIndicator : MonoBehaviour
 
 	private void StepSlider(float sign)
 	{
-		if (lockedSlider == null) return;
+		if (lockedSlider == null)
+		{
+			return;
+		}
 		float step = lockedSlider.wholeNumbers ? 1f : (lockedSlider.maxValue - lockedSlider.minValue) * sliderStep;
 		lockedSlider.value += sign * step;
 	}
@@ -113,12 +131,18 @@ public class CurrentUIIndicator : MonoBehaviour
 	// Options are listed top down, so up is the previous one.
 	private void DropdownPrevious()
 	{
-		if (lockedDropdown != null && lockedDropdown.value > 0) lockedDropdown.value -= 1;
+		if (lockedDropdown != null && lockedDropdown.value > 0)
+		{
+			lockedDropdown.value -= 1;
+		}
 	}
 
 	private void DropdownNext()
 	{
-		if (lockedDropdown != null) lockedDropdown.value += 1;
+		if (lockedDropdown != null)
+		{
+			lockedDropdown.value += 1;
+		}
 	}
 
 	private void Release()
@@ -134,13 +158,22 @@ public class CurrentUIIndicator : MonoBehaviour
 
 	private void Show(bool show)
 	{
-		foreach (Graphic g in GetComponentsInChildren<Graphic>(true)) g.enabled = show;
+		foreach (Graphic g in GetComponentsInChildren<Graphic>(true))
+		{
+			g.enabled = show;
+		}
 	}
 
 	private void SetHover(bool hovering)
 	{
-		if (target == null) return;
+		if (target == null)
+		{
+			return;
+		}
 		UIButtonSimple button = target.GetComponentInChildren<UIButtonSimple>();
-		if (button != null) button.Hover(hovering);
+		if (button != null)
+		{
+			button.Hover(hovering);
+		}
 	}
 }

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// On a character's controller: a marker that follows the tile of that character while it takes
-// its turn. Powers hide it while they pick targets and show it again when done.
+/// <summary>
+/// On a character's controller: a marker that follows the tile of that character while it takes
+/// its turn. Powers hide it while they pick targets and show it again when done.
+/// </summary>
 public class FieldElementTracker : MonoBehaviour
 {
 	public GameObject marker;
@@ -31,25 +33,37 @@ public class FieldElementTracker : MonoBehaviour
 
 	void TurnStarted(CharacterStateControl character)
 	{
-		if (character == owner) Activate(character);
+		if (character == owner)
+		{
+			Activate(character);
+		}
 	}
 
 	void TurnCompleted(CharacterStateControl character)
 	{
-		if (character == owner) DeactivateImmediately();
+		if (character == owner)
+		{
+			DeactivateImmediately();
+		}
 	}
 
 	public void Activate(CharacterStateControl character)
 	{
 		tracked = character;
-		if (marker) marker.SetActive(true);
+		if (marker)
+		{
+			marker.SetActive(true);
+		}
 		Follow();
 	}
 
 	public void DeactivateImmediately()
 	{
 		tracked = null;
-		if (marker) marker.SetActive(false);
+		if (marker)
+		{
+			marker.SetActive(false);
+		}
 	}
 
 	void LateUpdate()

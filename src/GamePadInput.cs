@@ -1,2 +1,4 @@
-// A gamepad button or direction event.
+/// <summary>
+/// A gamepad button or direction event.
+/// </summary>
 public delegate void GamePadInput();

@@ -1,6 +1,8 @@
 using I2.Loc;
 
-// Gem kinds. Unknown is "not set yet"; Any is a wildcard entry in saved gem lists.
+/// <summary>
+/// Gem kinds. Unknown is "not set yet"; Any is a wildcard entry in saved gem lists.
+/// </summary>
 public static class Gem
 {
 	public enum GemColour

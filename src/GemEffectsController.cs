@@ -1,8 +1,10 @@
 using UnityEngine;
 using I2.Loc;
 
-// What a gem of each colour does on the offensive and on the defensive side of a weapon: a localized description with
-// "#" for the value, and the value for each gem size (chip, shard, crystal).
+/// <summary>
+/// What a gem of each colour does on the offensive and on the defensive side of a weapon: a localized description with
+/// "#" for the value, and the value for each gem size (chip, shard, crystal).
+/// </summary>
 public class GemEffectsController : MonoBehaviour
 {
 	[System.Serializable]
@@ -35,7 +37,10 @@ public class GemEffectsController : MonoBehaviour
 	{
 		for (int i = 0; i < effects.Length; i++)
 		{
-			if (effects[i].colour == colour) return effects[i];
+			if (effects[i].colour == colour)
+			{
+				return effects[i];
+			}
 		}
 		return null;
 	}
@@ -44,7 +49,10 @@ public class GemEffectsController : MonoBehaviour
 	public string GetEffectDescription(Gem.GemColour colour, Gem.GemMode mode)
 	{
 		GemEffect effect = Find(colour);
-		if (effect == null || mode == Gem.GemMode.Inactive) return "";
+		if (effect == null || mode == Gem.GemMode.Inactive)
+		{
+			return "";
+		}
 		string term = mode == Gem.GemMode.Offensive ? effect.offensiveTerm : effect.defensiveTerm;
 		return string.IsNullOrEmpty(term) ? "" : (ScriptLocalization.Get(term) ?? "");
 	}
@@ -52,7 +60,10 @@ public class GemEffectsController : MonoBehaviour
 	public float GetEffectVal(Gem.GemColour colour, Gem.GemSize size, Gem.GemMode mode)
 	{
 		GemEffect effect = Find(colour);
-		if (effect == null || mode == Gem.GemMode.Inactive) return 0f;
+		if (effect == null || mode == Gem.GemMode.Inactive)
+		{
+			return 0f;
+		}
 		float[] values = mode == Gem.GemMode.Offensive ? effect.offensiveValues : effect.defensiveValues;
 		int index = (int)size - (int)Gem.GemSize.Chip;
 		return values != null && index >= 0 && index < values.Length ? values[index] : 0f;

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Sprites of gems by colour and size (an entry of size Any serves every size of its colour).
+/// <summary>
+/// Sprites of gems by colour and size (an entry of size Any serves every size of its colour).
+/// </summary>
 public class GemSpriteController : MonoBehaviour
 {
 	[System.Serializable]

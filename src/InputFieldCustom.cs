@@ -20,16 +20,28 @@ public class InputFieldCustom : Selectable
 		set
 		{
 			m_Text = value ?? "";
-			if (characterLimit > 0 && m_Text.Length > characterLimit) m_Text = m_Text.Substring(0, characterLimit);
-			if (textComponent != null) textComponent.text = m_Text;
+			if (characterLimit > 0 && m_Text.Length > characterLimit)
+			{
+				m_Text = m_Text.Substring(0, characterLimit);
+			}
+			if (textComponent != null)
+			{
+				textComponent.text = m_Text;
+			}
 		}
 	}
 
 	public void ActivateInputField()
 	{
-		if (!IsActive() || !IsInteractable()) return;
+		if (!IsActive() || !IsInteractable())
+		{
+			return;
+		}
 		focused = true;
-		if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
+		if (EventSystem.current != null)
+		{
+			EventSystem.current.SetSelectedGameObject(gameObject);
+		}
 	}
 
 	void OnDisable()
@@ -39,7 +51,10 @@ public class InputFieldCustom : Selectable
 
 	void Update()
 	{
-		if (!focused) return;
+		if (!focused)
+		{
+			return;
+		}
 		if (EventSystem.current != null && EventSystem.current.currentSelectedGameObject != gameObject)
 		{
 			focused = false;
@@ -54,13 +69,25 @@ public class InputFieldCustom : Selectable
 		string typed = "";
 		for (KeyCode k = KeyCode.A; k <= KeyCode.Z; k++)
 		{
-			if (Input.GetKeyDown(k)) typed += shift ? char.ToUpperInvariant((char)k) : (char)k;
+			if (Input.GetKeyDown(k))
+			{
+				typed += shift ? char.ToUpperInvariant((char)k) : (char)k;
+			}
 		}
 		for (KeyCode k = KeyCode.Alpha0; k <= KeyCode.Alpha9; k++)
 		{
-			if (Input.GetKeyDown(k)) typed += (char)('0' + (k - KeyCode.Alpha0));
+			if (Input.GetKeyDown(k))
+			{
+				typed += (char)('0' + (k - KeyCode.Alpha0));
+			}
 		}
-		if (Input.GetKeyDown(KeyCode.Space)) typed += " ";
-		if (typed.Length > 0) text = m_Text + typed;
+		if (Input.GetKeyDown(KeyCode.Space))
+		{
+			typed += " ";
+		}
+		if (typed.Length > 0)
+		{
+			text = m_Text + typed;
+		}
 	}
 }

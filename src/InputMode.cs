@@ -1,4 +1,6 @@
-// The input device the player is using.
+/// <summary>
+/// The input device the player is using.
+/// </summary>
 public enum InputMode
 {
 	MOUSE,

@@ -1,5 +1,7 @@
-// Base of activities that fire once, on a set round: the first check from that round on starts
-// them, or, with mustBePlayersTurn, the first check there when a player acts next.
+/// <summary>
+/// Base of activities that fire once, on a set round: the first check from that round on starts
+/// them, or, with mustBePlayersTurn, the first check there when a player acts next.
+/// </summary>
 public abstract class LevelActivityOnTurn : LevelActivity
 {
 	public int activateOnTurn;

@@ -1,6 +1,8 @@
 using I2.Loc;
 
-// Localized objective type: the term "MissionObjectiveType/<NAME>".
+/// <summary>
+/// Localized objective type: the term "MissionObjectiveType/<NAME>".
+/// </summary>
 public static class MissionObjectiveType_Text
 {
 	public static string GetText(MissionObjectiveType type)

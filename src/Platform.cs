@@ -1,4 +1,6 @@
-// Platform family that DisablePerPlatform hides an object on.
+/// <summary>
+/// Platform family that DisablePerPlatform hides an object on.
+/// </summary>
 public enum Platform
 {
 	Desktop,

@@ -1,8 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// One profile in the title screen's profile picker: name, episode reached, money, last save and the
-// heroes met. Play switches to the profile; delete asks first, then removes it and its save.
+/// <summary>
+/// One profile in the title screen's profile picker: name, episode reached, money, last save and the
+/// heroes met. Play switches to the profile; delete asks first, then removes it and its save.
+/// </summary>
 public class PlayerProfileSummary : MonoBehaviour
 {
 	public Text nameText;
@@ -23,11 +25,17 @@ public class PlayerProfileSummary : MonoBehaviour
 	void Awake()
 	{
 		if (navHelper == null)
+		{
 			navHelper = GetComponent<ButtonNavigationHelper>();
+		}
 		if (playButton != null)
+		{
 			playButton.clickEvents += OnClickPlay;
+		}
 		if (deleteButton != null)
+		{
 			deleteButton.clickEvents += OnClickDelete;
+		}
 	}
 
 	public void Populate(PlayerProfile playerProfile)
@@ -47,9 +55,13 @@ public class PlayerProfileSummary : MonoBehaviour
 	public void Select(bool selected)
 	{
 		if (selectedHighlight != null)
+		{
 			selectedHighlight.SetActive(selected);
+		}
 		if (playButton != null)
+		{
 			playButton.Hover(selected);
+		}
 	}
 
 	public void OnClickPlay()
@@ -78,12 +90,16 @@ public class PlayerProfileSummary : MonoBehaviour
 	static void SetText(Text text, string value)
 	{
 		if (text != null)
+		{
 			text.text = value;
+		}
 	}
 
 	void ShowIcon(GameObject icon, PlayerType player)
 	{
 		if (icon != null)
+		{
 			icon.SetActive(profile.unlockedCharacters != null && profile.unlockedCharacters.Contains(player));
+		}
 	}
 }

@@ -1,6 +1,8 @@
 using I2.Loc;
 
-// Localized names of the playable characters.
+/// <summary>
+/// Localized names of the playable characters.
+/// </summary>
 public static class PlayerTypeText
 {
 	public static string GetPlayerName(PlayerType type)

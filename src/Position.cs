@@ -1,5 +1,7 @@
-// A direction on a 3x3 neighbourhood (grid neighbours, gamepad stick, button navigation). TOP is
-// row + 1 on the grid, RIGHT is col + 1.
+/// <summary>
+/// A direction on a 3x3 neighbourhood (grid neighbours, gamepad stick, button navigation). TOP is
+/// row + 1 on the grid, RIGHT is col + 1.
+/// </summary>
 public enum Position
 {
 	TOP_LEFT,

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// A refinery recipe: the shards it costs (colour and amount) and the crafted gem it makes (gemResourceName, a prefab
-// under Prefabs/Gems). Shards and crafted gems are kept by SaveControl.
+/// <summary>
+/// A refinery recipe: the shards it costs (colour and amount) and the crafted gem it makes (gemResourceName, a prefab
+/// under Prefabs/Gems). Shards and crafted gems are kept by SaveControl.
+/// </summary>
 [System.Serializable]
 public class Recipe
 {
@@ -34,7 +36,10 @@ public class Recipe
 	{
 		for (int i = 0; i < ingredients.Length; i++)
 		{
-			if (SaveControl.instance.GetGemShards(ingredients[i].color) < ingredients[i].amount) return false;
+			if (SaveControl.instance.GetGemShards(ingredients[i].color) < ingredients[i].amount)
+			{
+				return false;
+			}
 		}
 		return true;
 	}
@@ -42,7 +47,10 @@ public class Recipe
 	// Spends the shards and adds the gem; without enough shards nothing changes.
 	public void Craft()
 	{
-		if (!CanAfford()) return;
+		if (!CanAfford())
+		{
+			return;
+		}
 		for (int i = 0; i < ingredients.Length; i++)
 		{
 			SaveControl.instance.AddGemShards(ingredients[i].color, -ingredients[i].amount);

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
 
-// Receives the finished selection (path) from SelectionControl.
+/// <summary>
+/// Receives the finished selection (path) from SelectionControl.
+/// </summary>
 public delegate void SelectionAcquiredCallback(List<FieldElement> selection);

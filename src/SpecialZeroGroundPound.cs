@@ -22,31 +22,38 @@ public class SpecialZeroGroundPound : SpecialPower
 		isActive = true;
 		Character model = characterStateController.characterModelRef;
 		model.ShowSpecialPowerFX(true, false);
-		if (model.animator && model.animator.HasState(0, Animator.StringToHash(poundAnimation))) {
+		if (model.animator && model.animator.HasState(0, Animator.StringToHash(poundAnimation)))
+		{
 			model.animator.CrossFade(poundAnimation, 0.05f);
 		}
 		yield return new WaitForSeconds(impactDelay);
 
-		if (poundFX) {
+		if (poundFX)
+		{
 			poundFX.transform.position = model.transform.position;
 			poundFX.Activate();
 		}
-		if (CameraAnimControl.instance) {
+		if (CameraAnimControl.instance)
+		{
 			CameraAnimControl.instance.ActivateAnimation("CameraShakeStrong");
 		}
 
 		List<FieldElement> area = GameField.instance.GetCustomGridAsList(characterStateController.characterFieldElement, range);
-		for (int i = 0; i < area.Count; i++) {
+		for (int i = 0; i < area.Count; i++)
+		{
 			CharacterStateControl target = area[i] ? area[i].GetCharacterStateControl() : null;
-			if (!target || target == characterStateController || !target.IsAlive() || !characterStateController.IsHostile(target)) {
+			if (!target || target == characterStateController || !target.IsAlive() || !characterStateController.IsHostile(target))
+			{
 				continue;
 			}
-			if (target.immuneToPowers) {
+			if (target.immuneToPowers)
+			{
 				UIPowerInfoSwipe.instance.ActivateOnCharacter(target.characterModelRef, I2.Loc.ScriptLocalization.Combat.Immune, false);
 				continue;
 			}
 			PersistentEffectSetupData[] effects = null;
-			if (stunDuration > 0) {
+			if (stunDuration > 0)
+			{
 				effects = new PersistentEffectSetupData[] { new PersistentEffectSetupData(PersistentStateControl.PersistentEffectType.Stun, stunDuration, true) };
 			}
 			StartCoroutine(target.ReceiveDamage(this, model.transform.position, damage, "", true, true, true, true, effects));

@@ -1,8 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// Result card after refining: the crafted gem's icon, name and description. OK (or submit on a pad) closes it and the
-// refinery shows the new counts.
+/// <summary>
+/// Result card after refining: the crafted gem's icon, name and description. OK (or submit on a pad) closes it and the
+/// refinery shows the new counts.
+/// </summary>
 public class UIGemCraftingResult2 : UITransition
 {
 	static UIGemCraftingResult2 pInstance;
@@ -36,9 +38,18 @@ public class UIGemCraftingResult2 : UITransition
 
 	public void ShowCraftingResult(Recipe recipe)
 	{
-		if (gemIcon) gemIcon.sprite = recipe.icon;
-		if (gemNameLabel) gemNameLabel.text = recipe.recipeName;
-		if (gemDescriptionLabel) gemDescriptionLabel.text = recipe.recipeDescription;
+		if (gemIcon)
+		{
+			gemIcon.sprite = recipe.icon;
+		}
+		if (gemNameLabel)
+		{
+			gemNameLabel.text = recipe.recipeName;
+		}
+		if (gemDescriptionLabel)
+		{
+			gemDescriptionLabel.text = recipe.recipeDescription;
+		}
 		UIGemCrafting2.instance.LoseGamepadFocus();
 		base.Activate();
 		TakeGamepadFocus();
@@ -46,7 +57,10 @@ public class UIGemCraftingResult2 : UITransition
 
 	void OkClicked()
 	{
-		if (!isActivated) return;
+		if (!isActivated)
+		{
+			return;
+		}
 		LoseGamepadFocus();
 		Deactivate();
 		UIGemCrafting2.instance.RefreshMenu();
@@ -59,7 +73,10 @@ public class UIGemCraftingResult2 : UITransition
 	// Goes through the button's events, so whoever listens to the OK button (the crafting tutorial) hears it too.
 	void KeySubmit()
 	{
-		if (okButton.clickEvents != null) okButton.clickEvents();
+		if (okButton.clickEvents != null)
+		{
+			okButton.clickEvents();
+		}
 	}
 
 	public override void TakeGamepadFocus()

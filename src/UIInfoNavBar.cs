@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// Tabs of the info hub (general, weapons, talents) under the character switcher. A tab click opens its screen and closes
-// the one shown; Y on a pad moves to the next tab; the switcher's back button closes the whole hub.
+/// <summary>
+/// Tabs of the info hub (general, weapons, talents) under the character switcher. A tab click opens its screen and
+/// closes the one shown; Y on a pad moves to the next tab; the switcher's back button closes the whole hub.
+/// </summary>
 public class UIInfoNavBar : UITransition
 {
 	public enum Button { General, Weapons, Perks }
@@ -119,13 +121,19 @@ public class UIInfoNavBar : UITransition
 	static void OpenScreen(Button button)
 	{
 		UITransition screen = ScreenFor(button);
-		if (screen && !screen.isActivated) screen.Activate();
+		if (screen && !screen.isActivated)
+		{
+			screen.Activate();
+		}
 	}
 
 	static void CloseScreen(Button button)
 	{
 		UITransition screen = ScreenFor(button);
-		if (screen && screen.isActivated) screen.Deactivate();
+		if (screen && screen.isActivated)
+		{
+			screen.Deactivate();
+		}
 	}
 
 	// Back: every hub screen, the unavailable panel, the bar and the switcher go.
@@ -147,7 +155,10 @@ public class UIInfoNavBar : UITransition
 
 	void KeyY()
 	{
-		if (tutorialLocked) return;
+		if (tutorialLocked)
+		{
+			return;
+		}
 		SwitchToButton((Button)(((int)currentButton + 1) % 3), true);
 	}
 

@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The crafted gems the player holds, one UIItem row each. For weapon sockets it works on a copy of the save's gem counts
-// that the weapon screen changes as gems go in and out and saves with SaveWithCraftedItems; for the gem meltdown it lists
-// the saved counts and hands clicks to the refund screen.
+/// <summary>
+/// The crafted gems the player holds, one UIItem row each. For weapon sockets it works on a copy of the save's gem
+/// counts that the weapon screen changes as gems go in and out and saves with SaveWithCraftedItems; for the gem
+/// meltdown it lists the saved counts and hands clicks to the refund screen.
+/// </summary>
 public class UIItemInventory : UITransition
 {
 	static UIItemInventory pInstance;
@@ -50,8 +52,14 @@ public class UIItemInventory : UITransition
 	{
 		itemTemplate.onClicked = ItemClicked;
 		items.Add(itemTemplate);
-		if (closeButton) closeButton.clickEvents += CloseClicked;
-		if (gemMoveImage) gemMoveImage.enabled = false;
+		if (closeButton)
+		{
+			closeButton.clickEvents += CloseClicked;
+		}
+		if (gemMoveImage)
+		{
+			gemMoveImage.enabled = false;
+		}
 		base.Awake();
 	}
 
@@ -76,14 +84,20 @@ public class UIItemInventory : UITransition
 
 	public void IncrementCraftedItem(string itemID)
 	{
-		if (craftedItems == null) GetCraftedItems();
+		if (craftedItems == null)
+		{
+			GetCraftedItems();
+		}
 		craftedItems[itemID] = GetItemQuantity(itemID) + 1;
 	}
 
 	public void RemoveCraftedItem(string itemID)
 	{
 		int amount = GetItemQuantity(itemID);
-		if (amount > 0) craftedItems[itemID] = amount - 1;
+		if (amount > 0)
+		{
+			craftedItems[itemID] = amount - 1;
+		}
 	}
 
 	// The row of a gem with its count brought up to date; a gem not listed yet gets its row.
@@ -95,7 +109,10 @@ public class UIItemInventory : UITransition
 			BuildItems();
 			item = FindItem(itemID);
 		}
-		if (item) item.SetContent(itemID, 0f, GetItemQuantity(itemID));
+		if (item)
+		{
+			item.SetContent(itemID, 0f, GetItemQuantity(itemID));
+		}
 		return item;
 	}
 
@@ -103,7 +120,10 @@ public class UIItemInventory : UITransition
 	{
 		for (int i = 0; i < shownItems; i++)
 		{
-			if (items[i].itemRef && items[i].itemRef.gameObject.name == itemID) return items[i];
+			if (items[i].itemRef && items[i].itemRef.gameObject.name == itemID)
+			{
+				return items[i];
+			}
 		}
 		return null;
 	}
@@ -129,8 +149,14 @@ public class UIItemInventory : UITransition
 	{
 		forGemMeltdown = meltdown;
 		inTutorial = tutorial;
-		if (craftedItems == null) GetCraftedItems();
-		if (closeButton) closeButton.gameObject.SetActive(!tutorial);
+		if (craftedItems == null)
+		{
+			GetCraftedItems();
+		}
+		if (closeButton)
+		{
+			closeButton.gameObject.SetActive(!tutorial);
+		}
 		SetScreenFaded(false, true);
 		BuildItems();
 		base.Activate();
@@ -172,14 +198,20 @@ public class UIItemInventory : UITransition
 		for (int i = 0; i < items.Count; i++)
 		{
 			items[i].gameObject.SetActive(i < ids.Count);
-			if (i < ids.Count) items[i].SetContent(ids[i], i * itemRevealDelay, craftedItems[ids[i]]);
+			if (i < ids.Count)
+			{
+				items[i].SetContent(ids[i], i * itemRevealDelay, craftedItems[ids[i]]);
+			}
 		}
 		shownItems = ids.Count;
 	}
 
 	void ItemClicked(UIItem item)
 	{
-		if (screenFade && !screenFade.interactable) return;
+		if (screenFade && !screenFade.interactable)
+		{
+			return;
+		}
 		if (forGemMeltdown)
 		{
 			UITransitionGemRefund.instance.UIItemClickedForGemMeltdown(item);
@@ -193,7 +225,10 @@ public class UIItemInventory : UITransition
 	// Sockets: back to the weapon. Meltdown: the refund screen closes and the refinery comes back.
 	void CloseClicked()
 	{
-		if (!isActivated || inTutorial || (screenFade && !screenFade.interactable)) return;
+		if (!isActivated || inTutorial || (screenFade && !screenFade.interactable))
+		{
+			return;
+		}
 		if (forGemMeltdown)
 		{
 			UITransitionGemRefund.instance.Deactivate();
@@ -219,10 +254,16 @@ public class UIItemInventory : UITransition
 
 	void SetScreenFaded(bool faded, bool instant)
 	{
-		if (!screenFade) return;
+		if (!screenFade)
+		{
+			return;
+		}
 		screenFade.interactable = !faded;
 		screenFade.blocksRaycasts = !faded;
-		if (fadeRoutine != null) StopCoroutine(fadeRoutine);
+		if (fadeRoutine != null)
+		{
+			StopCoroutine(fadeRoutine);
+		}
 		fadeRoutine = null;
 		if (instant)
 		{
@@ -251,7 +292,10 @@ public class UIItemInventory : UITransition
 	// A gem icon flies from the inventory to a socket; swapped marks a socket whose old gem was replaced.
 	public void DoGemMoveEffect(Sprite icon, Vector3 from, Vector3 to, float time, bool swapped)
 	{
-		if (gemMoveImage) StartCoroutine(GemMoveRoutine(icon, from, to, time, swapped));
+		if (gemMoveImage)
+		{
+			StartCoroutine(GemMoveRoutine(icon, from, to, time, swapped));
+		}
 	}
 
 	IEnumerator GemMoveRoutine(Sprite icon, Vector3 from, Vector3 to, float time, bool swapped)
@@ -326,6 +370,9 @@ public class UIItemInventory : UITransition
 
 	void KeySubmit()
 	{
-		if (gamepadIndex < shownItems) items[gamepadIndex].Click();
+		if (gamepadIndex < shownItems)
+		{
+			items[gamepadIndex].Click();
+		}
 	}
 }

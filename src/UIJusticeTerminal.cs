@@ -1,7 +1,10 @@
 using UnityEngine;
 
-// The justice station on the map: the power screen (UISelectPowers) with the character switcher on the justice
-// background. The power tutorial opens it on Rose with a guide, school buttons and back button locked until it is done.
+/// <summary>
+/// The justice station on the map: the power screen (UISelectPowers) with the character switcher on the justice
+/// background. The power tutorial opens it on Rose with a guide, school buttons and back button locked until it is
+/// done.
+/// </summary>
 public class UIJusticeTerminal : UITransition
 {
 	static UIJusticeTerminal pInstance;
@@ -72,6 +75,9 @@ public class UIJusticeTerminal : UITransition
 		UIPowerShop.CloseScreens();
 		System.Action callback = closedCallback;
 		closedCallback = null;
-		if (callback != null) callback();
+		if (callback != null)
+		{
+			callback();
+		}
 	}
 }

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// Power shop opened from the map's nav bar: the character switcher on the justice background with the power screen
-// (UISelectPowers); the back button closes all three.
+/// <summary>
+/// Power shop opened from the map's nav bar: the character switcher on the justice background with the power screen
+/// (UISelectPowers); the back button closes all three.
+/// </summary>
 public class UIPowerShop : UITransition
 {
 	static UIPowerShop pInstance;

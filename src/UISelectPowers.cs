@@ -3,9 +3,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using DarkTonic.MasterAudio;
 
-// Power screen for the switcher's hero: the powers of one school (melee, ranged, health, will, justice) as slots. A power
-// the story has unlocked is bought with credits (its goldCost); a bought one is equipped into the school's loadout slot
-// (0 melee, 1 ranged, 2 health, 3 will, 4 justice), which the missions read.
+/// <summary>
+/// Power screen for the switcher's hero: the powers of one school (melee, ranged, health, will, justice) as slots. A
+/// power the story has unlocked is bought with credits (its goldCost); a bought one is equipped into the school's
+/// loadout slot (0 melee, 1 ranged, 2 health, 3 will, 4 justice), which the missions read.
+/// </summary>
 public class UISelectPowers : UITransition
 {
 	// Tutorial pointer that sits on a school's button.
@@ -18,7 +20,10 @@ public class UISelectPowers : UITransition
 		public void Activate(SpecialPower.SpecialType type)
 		{
 			UIPowerSchoolButton button = owner.GetSchoolButton(type);
-			if (button) element.transform.position = button.transform.position;
+			if (button)
+			{
+				element.transform.position = button.transform.position;
+			}
 			element.Activate();
 		}
 
@@ -135,7 +140,10 @@ public class UISelectPowers : UITransition
 	{
 		for (int i = 0; i < schoolButtons.Length; i++)
 		{
-			if (schoolButtons[i].powerType == type) return schoolButtons[i];
+			if (schoolButtons[i].powerType == type)
+			{
+				return schoolButtons[i];
+			}
 		}
 		return null;
 	}
@@ -145,7 +153,10 @@ public class UISelectPowers : UITransition
 	{
 		currentPowerType = type;
 		UIPowerSchoolButton button = GetSchoolButton(type);
-		if (button && selectedButtonGraphic) selectedButtonGraphic.transform.position = button.transform.position;
+		if (button && selectedButtonGraphic)
+		{
+			selectedButtonGraphic.transform.position = button.transform.position;
+		}
 
 		UITransitionCharacterSwitcher switcher = UITransitionCharacterSwitcher.instance;
 		PlayerType player = switcher.currentPlayerType;
@@ -154,7 +165,10 @@ public class UISelectPowers : UITransition
 		{
 			foreach (SessionSettings.CachedSpecialPowerInformation info in GetPowerList(player))
 			{
-				if (info.powerType == type) powers.Add(info);
+				if (info.powerType == type)
+				{
+					powers.Add(info);
+				}
 			}
 		}
 		string equipped = SaveControl.instance.GetPlayerSpecialPower(player, SlotOf(type));
@@ -181,15 +195,24 @@ public class UISelectPowers : UITransition
 			slot.SetContent(info, isEquipped);
 			slot.SetLockedState(!slot.isPurchased && !SaveControl.instance.GetPowerUnlocked(player, info.resourceName));
 			slot.SetNewState(newPowers.Contains(info.resourceName));
-			if (first == null) first = slot;
-			if (isEquipped) equippedSlot = slot;
+			if (first == null)
+			{
+				first = slot;
+			}
+			if (isEquipped)
+			{
+				equippedSlot = slot;
+			}
 		}
 		SelectPower(equippedSlot ? equippedSlot : first);
 	}
 
 	void PowerClicked(UIPower power)
 	{
-		if (power.powerRef == null) return;
+		if (power.powerRef == null)
+		{
+			return;
+		}
 		List<string> newPowers = SaveControl.instance.GetNewPowers();
 		if (newPowers.Remove(power.powerRef.resourceName))
 		{
@@ -203,7 +226,10 @@ public class UISelectPowers : UITransition
 		selectedPower = power;
 		for (int i = 0; i < powerSlots.Length; i++)
 		{
-			if (powerSlots[i].powerRef != null) powerSlots[i].Select(powerSlots[i] == power);
+			if (powerSlots[i].powerRef != null)
+			{
+				powerSlots[i].Select(powerSlots[i] == power);
+			}
 		}
 		SessionSettings.CachedSpecialPowerInformation info = power ? power.powerRef : null;
 		SetText(powerNameLabel, info != null ? info.GetPowerName() : "");
@@ -214,15 +240,33 @@ public class UISelectPowers : UITransition
 		SetText(costLabel, info != null ? info.goldCost.ToString() : "");
 		if (info != null)
 		{
-			if (effectivenessOrganic) effectivenessOrganic.SetStatus(info.GetEffectivenessOrganic());
-			if (effectivenessCyber) effectivenessCyber.SetStatus(info.GetEffectivenessCyber());
-			if (effectivenessMutant) effectivenessMutant.SetStatus(info.GetEffectivenessMutant());
+			if (effectivenessOrganic)
+			{
+				effectivenessOrganic.SetStatus(info.GetEffectivenessOrganic());
+			}
+			if (effectivenessCyber)
+			{
+				effectivenessCyber.SetStatus(info.GetEffectivenessCyber());
+			}
+			if (effectivenessMutant)
+			{
+				effectivenessMutant.SetStatus(info.GetEffectivenessMutant());
+			}
 		}
 		else
 		{
-			if (effectivenessOrganic) effectivenessOrganic.ResetIcons();
-			if (effectivenessCyber) effectivenessCyber.ResetIcons();
-			if (effectivenessMutant) effectivenessMutant.ResetIcons();
+			if (effectivenessOrganic)
+			{
+				effectivenessOrganic.ResetIcons();
+			}
+			if (effectivenessCyber)
+			{
+				effectivenessCyber.ResetIcons();
+			}
+			if (effectivenessMutant)
+			{
+				effectivenessMutant.ResetIcons();
+			}
 		}
 		RefreshPurchaseState();
 	}
@@ -258,7 +302,10 @@ public class UISelectPowers : UITransition
 	void PurchaseClicked()
 	{
 		UITransitionCharacterSwitcher switcher = UITransitionCharacterSwitcher.instance;
-		if (selectedPower == null || selectedPower.powerRef == null || !switcher.characterIsKnown) return;
+		if (selectedPower == null || selectedPower.powerRef == null || !switcher.characterIsKnown)
+		{
+			return;
+		}
 		PlayerType player = switcher.currentPlayerType;
 		SessionSettings.CachedSpecialPowerInformation info = selectedPower.powerRef;
 		if (IsPurchased(player, info.resourceName))
@@ -285,7 +332,10 @@ public class UISelectPowers : UITransition
 		for (int i = 0; i < powerSlots.Length; i++)
 		{
 			SessionSettings.CachedSpecialPowerInformation info = powerSlots[i].powerRef;
-			if (info == null) continue;
+			if (info == null)
+			{
+				continue;
+			}
 			powerSlots[i].isPurchased = IsPurchased(player, info.resourceName);
 			powerSlots[i].UpdateSprite();
 			powerSlots[i].EquippedTick(SaveControl.instance.GetPlayerSpecialPower(player, SlotOf(info.powerType)) == info.resourceName);
@@ -337,7 +387,10 @@ public class UISelectPowers : UITransition
 
 	static void SetText(Text label, string text)
 	{
-		if (label) label.text = text;
+		if (label)
+		{
+			label.text = text;
+		}
 	}
 
 	public override void TakeGamepadFocus()
@@ -404,7 +457,10 @@ public class UISelectPowers : UITransition
 	void KeySubmit()
 	{
 		UIButtonSimpleTintSwap button = purchaseButtonAppearance.uiButtonTintSwap;
-		if (button.interactable && button.clickEvents != null) button.clickEvents();
+		if (button.interactable && button.clickEvents != null)
+		{
+			button.clickEvents();
+		}
 	}
 
 	void KeyCancel()

@@ -1,9 +1,11 @@
 using System;
 using UnityEngine;
 
-// Hero picker shared by the shops, the talents and the info hub: portrait, background, gradient colours, progress dots,
-// previous/next arrows (bumpers on a pad) and a back button whose action the open screen sets. A special case shows a
-// non-player character (shopkeeper, tutorial guide) instead of a hero and cannot be switched.
+/// <summary>
+/// Hero picker shared by the shops, the talents and the info hub: portrait, background, gradient colours, progress
+/// dots, previous/next arrows (bumpers on a pad) and a back button whose action the open screen sets. A special case
+/// shows a non-player character (shopkeeper, tutorial guide) instead of a hero and cannot be switched.
+/// </summary>
 public class UITransitionCharacterSwitcher : UITransition
 {
 	public enum SpecialCaseCharacter { Crystal, Servitor, ServitorRefinery, JusticeTutorial, TalentTutorial, ReplayTutorial, GemCraftingTutorial, ArmouryTutorial }
@@ -47,16 +49,31 @@ public class UITransitionCharacterSwitcher : UITransition
 
 	public PlayerType currentPlayerType { get; private set; }
 	public bool inSpecialCaseMode { get; private set; }
-	public bool characterIsKnown { get { return SaveControl.instance.GetIsPlayerKnownToUser(currentPlayerType); } }
+	public bool characterIsKnown
+	{
+		get
+		{
+			return SaveControl.instance.GetIsPlayerKnownToUser(currentPlayerType);
+		}
+	}
 
 	bool switchingLocked;
 	Action backAction;
 
 	protected override void Awake()
 	{
-		if (backButton) backButton.clickEvents += BackClicked;
-		if (previousButton) previousButton.clickEvents += SelectPrevious;
-		if (nextButton) nextButton.clickEvents += SelectNext;
+		if (backButton)
+		{
+			backButton.clickEvents += BackClicked;
+		}
+		if (previousButton)
+		{
+			previousButton.clickEvents += SelectPrevious;
+		}
+		if (nextButton)
+		{
+			nextButton.clickEvents += SelectNext;
+		}
 		base.Awake();
 	}
 
@@ -88,7 +105,10 @@ public class UITransitionCharacterSwitcher : UITransition
 		SetBackground(background);
 		ShowCharacter(type, firstTimeSetup);
 		Open();
-		if (changed && onCharacterPicked != null) onCharacterPicked(currentPlayerType);
+		if (changed && onCharacterPicked != null)
+		{
+			onCharacterPicked(currentPlayerType);
+		}
 	}
 
 	// A shopkeeper or guide instead of a hero; a given player type becomes the hero the screens underneath work on.
@@ -103,11 +123,20 @@ public class UITransitionCharacterSwitcher : UITransition
 		currentPlayerType = type;
 		inSpecialCaseMode = true;
 		SetBackground(background);
-		if (portrait) portrait.SetNewCharacter(PlayerType.Undefined, !isActivated, true);
+		if (portrait)
+		{
+			portrait.SetNewCharacter(PlayerType.Undefined, !isActivated, true);
+		}
 		ShowSpecialPortrait((int)specialCase);
-		if (gradientFader) gradientFader.SetColor(specialCase, !isActivated);
+		if (gradientFader)
+		{
+			gradientFader.SetColor(specialCase, !isActivated);
+		}
 		Open();
-		if (changed && onCharacterPicked != null) onCharacterPicked(currentPlayerType);
+		if (changed && onCharacterPicked != null)
+		{
+			onCharacterPicked(currentPlayerType);
+		}
 	}
 
 	// The gem tutorial works on Doc with the back button hidden until ShowBackButton.
@@ -121,10 +150,19 @@ public class UITransitionCharacterSwitcher : UITransition
 		currentPlayerType = PlayerType.Doc;
 		inSpecialCaseMode = false;
 		ShowSpecialPortrait(-1);
-		if (portrait) portrait.SetNewCharacter(PlayerType.Doc, !isActivated, characterIsKnown);
-		if (breadCrumbs) breadCrumbs.SetIndex(IndexOf(PlayerType.Doc));
+		if (portrait)
+		{
+			portrait.SetNewCharacter(PlayerType.Doc, !isActivated, characterIsKnown);
+		}
+		if (breadCrumbs)
+		{
+			breadCrumbs.SetIndex(IndexOf(PlayerType.Doc));
+		}
 		Open();
-		if (changed && onCharacterPicked != null) onCharacterPicked(currentPlayerType);
+		if (changed && onCharacterPicked != null)
+		{
+			onCharacterPicked(currentPlayerType);
+		}
 	}
 
 	public override void Deactivate()
@@ -153,13 +191,19 @@ public class UITransitionCharacterSwitcher : UITransition
 
 	public void SwitchToPlayerColor(PlayerType type)
 	{
-		if (gradientFader) gradientFader.SetColor(type, false);
+		if (gradientFader)
+		{
+			gradientFader.SetColor(type, false);
+		}
 	}
 
 	// The back button (or a screen's cancel key) runs the open screen's action, or just closes the switcher.
 	internal void BackClicked()
 	{
-		if (!isActivated) return;
+		if (!isActivated)
+		{
+			return;
+		}
 		Action action = backAction;
 		if (action != null)
 		{
@@ -186,31 +230,58 @@ public class UITransitionCharacterSwitcher : UITransition
 		currentPlayerType = type;
 		inSpecialCaseMode = false;
 		ShowSpecialPortrait(-1);
-		if (portrait) portrait.SetNewCharacter(type, instant, characterIsKnown);
-		if (gradientFader) gradientFader.SetColor(type, instant);
-		if (breadCrumbs) breadCrumbs.SetIndex(IndexOf(type));
+		if (portrait)
+		{
+			portrait.SetNewCharacter(type, instant, characterIsKnown);
+		}
+		if (gradientFader)
+		{
+			gradientFader.SetColor(type, instant);
+		}
+		if (breadCrumbs)
+		{
+			breadCrumbs.SetIndex(IndexOf(type));
+		}
 	}
 
 	void SetBackground(CharacterBackground background)
 	{
-		if (backgroundGeneral) backgroundGeneral.SetActive(background == CharacterBackground.General);
-		if (backgroundSolar) backgroundSolar.SetActive(background == CharacterBackground.Solar);
-		if (backgroundJustice) backgroundJustice.SetActive(background == CharacterBackground.Justice);
+		if (backgroundGeneral)
+		{
+			backgroundGeneral.SetActive(background == CharacterBackground.General);
+		}
+		if (backgroundSolar)
+		{
+			backgroundSolar.SetActive(background == CharacterBackground.Solar);
+		}
+		if (backgroundJustice)
+		{
+			backgroundJustice.SetActive(background == CharacterBackground.Justice);
+		}
 	}
 
 	void ShowSpecialPortrait(int index)
 	{
 		for (int i = 0; i < specialCasePortraits.Length; i++)
 		{
-			if (specialCasePortraits[i]) specialCasePortraits[i].SetActive(i == index);
+			if (specialCasePortraits[i])
+			{
+				specialCasePortraits[i].SetActive(i == index);
+			}
 		}
 	}
 
 	void UpdateArrows()
 	{
 		bool canSwitch = !inSpecialCaseMode && !switchingLocked && CharacterCount() > 1;
-		if (previousButton) previousButton.gameObject.SetActive(canSwitch);
-		if (nextButton) nextButton.gameObject.SetActive(canSwitch);
+		if (previousButton)
+		{
+			previousButton.gameObject.SetActive(canSwitch);
+		}
+		if (nextButton)
+		{
+			nextButton.gameObject.SetActive(canSwitch);
+		}
 	}
 
 	// Heroes reachable by switching: as many as the progress dots show (all four without dots).
@@ -221,7 +292,10 @@ public class UITransitionCharacterSwitcher : UITransition
 		{
 			for (int i = 0; i < breadCrumbs.indicators.Length && i < characterOrder.Length; i++)
 			{
-				if (breadCrumbs.indicators[i] && breadCrumbs.indicators[i].gameObject.activeSelf) count++;
+				if (breadCrumbs.indicators[i] && breadCrumbs.indicators[i].gameObject.activeSelf)
+				{
+					count++;
+				}
 			}
 		}
 		return count > 0 ? count : characterOrder.Length;
@@ -245,12 +319,18 @@ public class UITransitionCharacterSwitcher : UITransition
 	// Unknown heroes are not skipped: the screens show them as unavailable.
 	void Step(int direction)
 	{
-		if (!isActivated || inSpecialCaseMode || switchingLocked) return;
+		if (!isActivated || inSpecialCaseMode || switchingLocked)
+		{
+			return;
+		}
 		int count = CharacterCount();
 		int index = Mathf.Max(IndexOf(currentPlayerType), 0);
 		index = ((index + direction) % count + count) % count;
 		ShowCharacter(characterOrder[index], false);
-		if (onCharacterPicked != null) onCharacterPicked(currentPlayerType);
+		if (onCharacterPicked != null)
+		{
+			onCharacterPicked(currentPlayerType);
+		}
 	}
 
 	public override void TakeGamepadFocus()

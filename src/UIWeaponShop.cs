@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Armoury: one row (UIShopWeapon: buy, equip, sell) per weapon of the hero picked in the character switcher that the
-// save has made available or that the hero owns. Credits and weapons go through SaveControl.
+/// <summary>
+/// Armoury: one row (UIShopWeapon: buy, equip, sell) per weapon of the hero picked in the character switcher that the
+/// save has made available or that the hero owns. Credits and weapons go through SaveControl.
+/// </summary>
 public class UIWeaponShop : UITransition
 {
 	static UIWeaponShop pInstance;
@@ -33,7 +35,13 @@ public class UIWeaponShop : UITransition
 	public float cashLerpTime = 0.5f;
 
 	// The shop always lists the switcher's hero.
-	public UITransitionCharacterSwitcher characterSelect { get { return UITransitionCharacterSwitcher.instance; } }
+	public UITransitionCharacterSwitcher characterSelect
+	{
+		get
+		{
+			return UITransitionCharacterSwitcher.instance;
+		}
+	}
 
 	List<UIShopWeapon> rows = new List<UIShopWeapon>();
 	int shownRows;
@@ -104,7 +112,10 @@ public class UIWeaponShop : UITransition
 		}
 		System.Action callback = closedCallback;
 		closedCallback = null;
-		if (callback != null) callback();
+		if (callback != null)
+		{
+			callback();
+		}
 	}
 
 	void CharacterPicked(PlayerType player)
@@ -151,8 +162,14 @@ public class UIWeaponShop : UITransition
 		shownRows = weapons.Count;
 
 		UITransitionUnavailable unavailable = UITransitionUnavailable.instance;
-		if (unavailable && !available && !unavailable.isActivated) unavailable.Activate();
-		if (unavailable && available && unavailable.isActivated) unavailable.Deactivate();
+		if (unavailable && !available && !unavailable.isActivated)
+		{
+			unavailable.Activate();
+		}
+		if (unavailable && available && unavailable.isActivated)
+		{
+			unavailable.Deactivate();
+		}
 	}
 
 	// The hero's weapons in the resource list's order: those the save made available, and any already owned.
@@ -160,7 +177,10 @@ public class UIWeaponShop : UITransition
 	{
 		List<KeyValuePair<string, Weapon>> result = new List<KeyValuePair<string, Weapon>>();
 		WeaponResourceControl resources = weaponResources ? weaponResources : FindObjectOfType<WeaponResourceControl>();
-		if (resources == null) return result;
+		if (resources == null)
+		{
+			return result;
+		}
 		List<string> availableWeapons = SaveControl.instance.GetAllAvailableWeapons();
 		List<WeaponInfo> owned = SaveControl.instance.GetWeapons(player);
 		foreach (string weaponName in resources.GetWeapons(player, false))
@@ -168,7 +188,10 @@ public class UIWeaponShop : UITransition
 			if ((availableWeapons != null && availableWeapons.Contains(weaponName)) || Owns(owned, weaponName))
 			{
 				Weapon weapon = resources.GetWeaponResource(weaponName);
-				if (weapon) result.Add(new KeyValuePair<string, Weapon>(weaponName, weapon));
+				if (weapon)
+				{
+					result.Add(new KeyValuePair<string, Weapon>(weaponName, weapon));
+				}
 			}
 		}
 		return result;
@@ -176,10 +199,16 @@ public class UIWeaponShop : UITransition
 
 	static bool Owns(List<WeaponInfo> owned, string weaponName)
 	{
-		if (owned == null) return false;
+		if (owned == null)
+		{
+			return false;
+		}
 		for (int i = 0; i < owned.Count; i++)
 		{
-			if (owned[i].weaponName == weaponName) return true;
+			if (owned[i].weaponName == weaponName)
+			{
+				return true;
+			}
 		}
 		return false;
 	}
@@ -195,7 +224,10 @@ public class UIWeaponShop : UITransition
 	public void RefreshPlayerCash()
 	{
 		displayedCash = SaveControl.instance.GetMoney();
-		if (playerCashLabel) playerCashLabel.text = displayedCash.ToString();
+		if (playerCashLabel)
+		{
+			playerCashLabel.text = displayedCash.ToString();
+		}
 	}
 
 	// Counts the cash display from its shown value to newCash.
@@ -209,7 +241,10 @@ public class UIWeaponShop : UITransition
 			timer += Time.deltaTime;
 			t = cashLerpTime > 0f ? Mathf.Clamp01(timer / cashLerpTime) : 1f;
 			displayedCash = Mathf.RoundToInt(Mathf.Lerp(startCash, newCash, t));
-			if (playerCashLabel) playerCashLabel.text = displayedCash.ToString();
+			if (playerCashLabel)
+			{
+				playerCashLabel.text = displayedCash.ToString();
+			}
 			yield return null;
 		}
 	}
@@ -221,12 +256,21 @@ public class UIWeaponShop : UITransition
 		int money = SaveControl.instance.GetMoney();
 		foreach (PlayerType player in UITransitionCharacterSwitcher.characterOrder)
 		{
-			if (!SaveControl.instance.GetIsPlayerKnownToUser(player)) continue;
+			if (!SaveControl.instance.GetIsPlayerKnownToUser(player))
+			{
+				continue;
+			}
 			List<WeaponInfo> owned = SaveControl.instance.GetWeapons(player);
 			foreach (KeyValuePair<string, Weapon> weapon in GetShopWeapons(player))
 			{
-				if (Owns(owned, weapon.Key) || weapon.Value.cost > money) continue;
-				if (usingWeaponStatLimitations && !shopWeaponTemplate.MeetsRequiredStats(player, weapon.Value.requiredStatType, weapon.Value.requiredStatValue)) continue;
+				if (Owns(owned, weapon.Key) || weapon.Value.cost > money)
+				{
+					continue;
+				}
+				if (usingWeaponStatLimitations && !shopWeaponTemplate.MeetsRequiredStats(player, weapon.Value.requiredStatType, weapon.Value.requiredStatValue))
+				{
+					continue;
+				}
 				return true;
 			}
 		}
@@ -271,9 +315,15 @@ public class UIWeaponShop : UITransition
 	// Goes through the row's button, so a button that is not interactable (too expensive, stats not met) refuses it.
 	void KeySubmit()
 	{
-		if (gamepadIndex >= shownRows) return;
+		if (gamepadIndex >= shownRows)
+		{
+			return;
+		}
 		UIButtonSimpleTintSwap button = rows[gamepadIndex].purchaseButton;
-		if (button.interactable && button.clickEvents != null) button.clickEvents();
+		if (button.interactable && button.clickEvents != null)
+		{
+			button.clickEvents();
+		}
 	}
 
 	void KeyY()
