@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// Power shop opened from the map's nav bar: the character switcher on the justice background with the power screen
-// (UISelectPowers); the back button closes all three.
+/// <summary>
+/// Power shop opened from the map's nav bar: the character switcher on the justice background with the power screen
+/// (UISelectPowers); the back button closes all three.
+/// </summary>
 public class UIPowerShop : UITransition
 {
 	static UIPowerShop pInstance;
@@ -37,6 +39,12 @@ public class UIPowerShop : UITransition
 	public override void Deactivate()
 	{
 		base.Deactivate();
+		CloseScreens();
+	}
+
+	// Closes the power screen and the character switcher where they are open; UIJusticeTerminal closes them so too.
+	internal static void CloseScreens()
+	{
 		if (UISelectPowers.instance.isActivated)
 		{
 			UISelectPowers.instance.Deactivate();
