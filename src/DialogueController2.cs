@@ -5,10 +5,12 @@ using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Plays conversation files: a JSON array of DialogueLine records, loaded as a TextAsset from
-// Resources/ + dialogueResourcePrefix + the name the caller passes. Each line goes to the panel whose
-// id is the line's PanelStyle. Conversations asked for while one plays are queued, and every
-// caller's end callback runs exactly once, also when skipped.
+/// <summary>
+/// Plays conversation files: a JSON array of DialogueLine records, loaded as a TextAsset from
+/// Resources/ + dialogueResourcePrefix + the name the caller passes. Each line goes to the panel whose
+/// id is the line's PanelStyle. Conversations asked for while one plays are queued, and every
+/// caller's end callback runs exactly once, also when skipped.
+/// </summary>
 public class DialogueController2 : MonoBehaviour
 {
     private static DialogueController2 pInstance;
@@ -194,34 +196,6 @@ public class DialogueController2 : MonoBehaviour
         for (int i = 0; i < lines.Count && !skipRequested; i++)
         {
             DialogueLine line = lines[i];
-            string command = string.IsNullOrEmpty(line.Command) ? "" : line.Command.Trim();
-            string upper = command.ToUpperInvariant();
-
-            if (upper == "END")
-            {
-                break;
-            }
-            if (upper == "WAIT")
-            {
-                // A silent beat: nothing shown, no tap.
-                yield return Wait((float)line.DurationSeconds, false);
-                continue;
-            }
-            if (upper == "CLOSE")
-            {
-                CloseAllPanels();
-                yield return Wait((float)line.DurationSeconds, false);
-                continue;
-            }
-            if (upper.StartsWith("SFX:"))
-            {
-                DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget(command.Substring(4).Trim());
-            }
-            else if (command.Length > 0)
-            {
-                Debug.LogWarning("Conversation " + r.path + " has unknown command " + command + "; the line is shown as usual.");
-            }
-
             ShowLine(line, r.path);
             yield return Wait((float)line.DurationSeconds, true);
         }

@@ -32,7 +32,7 @@ public class HologramProjector : MonoBehaviour
     {
         // Shuffled once here and again after each full pass, so every route is used once before
         // any repeats.
-        Utilities.ShuffleArray(positions);
+        Utilities.ShuffleList(positions);
         deactivateThisWhileInactive.SetActive(false);
 
         StartCoroutine(HologramBehaviour());
@@ -116,7 +116,7 @@ public class HologramProjector : MonoBehaviour
         {
             if (positionsIndex >= positions.Length)
             {
-                Utilities.ShuffleArray<HologramPosition>(positions);
+                Utilities.ShuffleList<HologramPosition>(positions);
                 positionsIndex = 0;
             }
 

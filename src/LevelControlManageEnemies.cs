@@ -66,7 +66,7 @@ public class LevelControlManageEnemies : ManageEnemies
         // The first pass keeps the inspector order and later passes shuffle it, so no type always
         // gets first pick of the free spawn spots.
         if(!isInitialSpawn)
-            Utilities.ShuffleArray(levelEnemyTypes);
+            Utilities.ShuffleList(levelEnemyTypes);
 
         for(int i = 0; i < levelEnemyTypes.Length; i++)
         {

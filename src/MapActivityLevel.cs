@@ -145,7 +145,7 @@ public class MapActivityLevel : MapActivityLocation
 		{
 			if (level.missionType == LevelControl.MissionType.Story)
 			{
-				// Only Normal missions update the profile's current-level label.
+				// Only Story missions update the profile's current-level label.
 				SaveControl.selectedPlayerProfile_currentLevel = level.levelNameDisplayText;
 			}
 			UITransitionMapNavigation.instance.MapInfoOverlayButtonEnabled(mapInfoOverlayEnabled);

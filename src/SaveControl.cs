@@ -3084,7 +3084,7 @@ public class SaveControl : MonoBehaviour {
 		{
 			for ( int i = 0; i < levelInformation.missionTokensAwarded.Count; i++ )
 			{
-				// For an Unrated mission the first entry counts as 1 token, whatever its listed
+				// For a Story mission the first entry counts as 1 token, whatever its listed
 				// award. The level's completion decides it, not a mission flag.
 				if ( i == 0 && levelInformation.missionType == LevelControl.MissionType.Story ) {
 					tokensTotal += 1;

@@ -76,7 +76,7 @@ public class UIReplayMissionButton : UIButtonSimpleAnim {
 				starTriggers[i].gameObject.SetActive(true);
 
 				bool missionAwardsTokenForCompletion;
-				// For Mission type, slot 0 is always worth one token, whatever
+				// For a Story mission, slot 0 is always worth one token, whatever
 				// missionTokensAwarded[0] holds. Other slots are worth their awarded count and
 				// show a tick instead of a token when that count is zero. For example, awarded
 				// [0,2,0] with the level complete and slot 1 done gives a total of 3 and a

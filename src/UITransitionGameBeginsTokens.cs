@@ -73,7 +73,7 @@ public class UITransitionGameBeginsTokens : UITransition {
             
             UIGameBeginsObjective.IndicatorType type;
             
-            // The first entry is the primary objective; normal missions always show a token,
+            // The first entry is the primary objective; story missions always show a token,
             // others only when it rewards tokens.
             if(ctrl.missionType == LevelControl.MissionType.Story || objectives[0].rewardTokens > 0){
                 type = UIGameBeginsObjective.IndicatorType.Token;

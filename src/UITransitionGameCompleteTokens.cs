@@ -149,7 +149,7 @@ public class UITransitionGameCompleteTokens : UITransition
             }
 
             UIGameBeginsObjective.IndicatorType indicatorType;
-            // The primary shows a token icon for Version1 levels or when it pays tokens, otherwise
+            // The primary shows a token icon for Story levels or when it pays tokens, otherwise
             // a tick.
             if (levelControl.missionType == LevelControl.MissionType.Story || finalMissionList[0].rewardTokens > 0)
             {
@@ -190,7 +190,7 @@ public class UITransitionGameCompleteTokens : UITransition
                     if (!SaveControl.instance.GetLevelComplete(MasterControl.instance.currLevelControl.name))
                     {
                         newlyCompletedObjectives.Add(finalMissionList[i]);
-                        // Primary tokens are paid only on Version1 levels, while secondary tokens
+                        // Primary tokens are paid only on Story levels, while secondary tokens
                         // are paid whatever the mission type.
                         if (levelControl.missionType == LevelControl.MissionType.Story && finalMissionList[i].rewardTokens > 0)
                         {

@@ -2,11 +2,14 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Small shared helpers: shuffles, index wrapping, colours, geometry and debug drawing.
+/// <summary>
+/// Small shared helpers: shuffles, index wrapping, colours, geometry and debug drawing.
+/// </summary>
 public static class Utilities
 {
-	// Fisher-Yates with the engine's random, so a seeded Random gives a repeatable order.
-	public static void ShuffleList<T>(List<T> list)
+	// Fisher-Yates with the engine's random, so a seeded Random gives a repeatable order. Arrays
+	// and lists alike.
+	public static void ShuffleList<T>(IList<T> list)
 	{
 		for (int i = list.Count - 1; i > 0; i--)
 		{
@@ -14,17 +17,6 @@ public static class Utilities
 			T tmp = list[i];
 			list[i] = list[j];
 			list[j] = tmp;
-		}
-	}
-
-	public static void ShuffleArray<T>(T[] array)
-	{
-		for (int i = array.Length - 1; i > 0; i--)
-		{
-			int j = Random.Range(0, i + 1);
-			T tmp = array[i];
-			array[i] = array[j];
-			array[j] = tmp;
 		}
 	}
 
@@ -36,7 +28,7 @@ public static class Utilities
 		{
 			result[i] = i;
 		}
-		ShuffleArray(result);
+		ShuffleList(result);
 		return result;
 	}
 
@@ -145,7 +137,8 @@ public static class Utilities
 
 	public static bool IsDiagonal(Vector2 a, Vector2 b)
 	{
-		float dx = Mathf.Abs(a.x - b.x), dy = Mathf.Abs(a.y - b.y);
+		float dx = Mathf.Abs(a.x - b.x);
+		float dy = Mathf.Abs(a.y - b.y);
 		return dx > 0f && Mathf.Approximately(dx, dy);
 	}
 
@@ -234,7 +227,8 @@ public static class Utilities
 		{
 			to.SetParent(from.parent, false);
 		}
-		RectTransform a = from as RectTransform, b = to as RectTransform;
+		RectTransform a = from as RectTransform;
+		RectTransform b = to as RectTransform;
 		if (a != null && b != null)
 		{
 			b.anchorMin = a.anchorMin;
@@ -261,7 +255,8 @@ public static class Utilities
 	// The twelve edges of the box.
 	public static void DrawAABB(Bounds bounds, Color color)
 	{
-		Vector3 mn = bounds.min, mx = bounds.max;
+		Vector3 mn = bounds.min;
+		Vector3 mx = bounds.max;
 		Vector3[] c = new Vector3[8];
 		for (int i = 0; i < 8; i++)
 		{
