@@ -1,6 +1,8 @@
-// Every kind of character or destructible on the grid. Undefined is the "no type" default; Any and
-// Clover are wildcards that some callers test for. ManageEnemies.EnemyResourceString maps each
-// spawnable type to its prefab.
+/// <summary>
+/// Every kind of character or destructible on the grid. Undefined is the "no type" default; Any and
+/// Clover are wildcards that some callers test for. ManageEnemies.EnemyResourceString maps each
+/// spawnable type to its prefab.
+/// </summary>
 public enum CharacterType
 {
 	Undefined,

@@ -1,8 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// One character in the party chat menu (UIPartyConversation): shown once known, greyed out while it
-// has no queued conversation, marked while one is unseen; a click asks the menu to play its chat.
+/// <summary>
+/// One character in the party chat menu (UIPartyConversation): shown once known, greyed out while it
+/// has no queued conversation, marked while one is unseen; a click asks the menu to play its chat.
+/// </summary>
 public class ConversationCharacter : MonoBehaviour
 {
     public UIPartyConversation.ConversationCharacterType character;

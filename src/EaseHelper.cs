@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// Easing curves (the usual Penner shapes): GetTweenValue maps t in 0..1 to a value from start to
-// end, exactly start at t = 0 and end at t = 1.
+/// <summary>
+/// Easing curves (the usual Penner shapes): GetTweenValue maps t in 0..1 to a value from start to
+/// end, exactly start at t = 0 and end at t = 1.
+/// </summary>
 public static class EaseHelper
 {
 	public enum EaseType
@@ -83,7 +85,8 @@ public static class EaseHelper
 	// Falls to 1 and rebounds three times with shrinking height.
 	static float Bounce(float t)
 	{
-		const float n = 7.5625f, d = 2.75f;
+		const float n = 7.5625f;
+		const float d = 2.75f;
 		if (t >= 1f)
 		{
 			return 1f;

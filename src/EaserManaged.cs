@@ -1,8 +1,10 @@
 using System;
 using UnityEngine;
 
-// Eases this object's world position, local rotation (euler angles) and local scale. One ease per
-// channel: a new ease of a channel replaces the running one, starting from the current value.
+/// <summary>
+/// Eases this object's world position, local rotation (euler angles) and local scale. One ease per
+/// channel: a new ease of a channel replaces the running one, starting from the current value.
+/// </summary>
 public class EaserManaged : MonoBehaviour
 {
 	Easer position;
@@ -30,21 +32,35 @@ public class EaserManaged : MonoBehaviour
 	void Update()
 	{
 		float dt = Time.deltaTime;
-		Easer p = position, r = rotation, s = scale;
+		Easer p = position;
+		Easer r = rotation;
+		Easer s = scale;
 		if (p != null)
+		{
 			transform.position = p.Step(dt);
+		}
 		if (r != null)
+		{
 			transform.localEulerAngles = r.Step(dt);
+		}
 		if (s != null)
+		{
 			transform.localScale = s.Step(dt);
+		}
 
 		// Cleared before the callbacks run, so a callback may start the next ease of a channel.
 		if (p != null && p.isComplete)
+		{
 			position = null;
+		}
 		if (r != null && r.isComplete)
+		{
 			rotation = null;
+		}
 		if (s != null && s.isComplete)
+		{
 			scale = null;
+		}
 		Complete(p);
 		Complete(r);
 		Complete(s);
@@ -53,6 +69,8 @@ public class EaserManaged : MonoBehaviour
 	static void Complete(Easer easer)
 	{
 		if (easer != null && easer.isComplete && easer.onComplete != null)
+		{
 			easer.onComplete(easer);
+		}
 	}
 }

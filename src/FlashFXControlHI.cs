@@ -1,8 +1,10 @@
 using System.Collections;
 using UnityEngine;
 
-// Screen flash for the high-end render path: a camera image effect that tints the picture; the
-// component is enabled only while a flash or fade shows. Headless it keeps the tint it would draw.
+/// <summary>
+/// Screen flash for the high-end render path: a camera image effect that tints the picture; the
+/// component is enabled only while a flash or fade shows. Headless it keeps the tint it would draw.
+/// </summary>
 public class FlashFXControlHI : FlashFXControl
 {
 	Color tint = Color.white;
@@ -59,7 +61,10 @@ public class FlashFXControlHI : FlashFXControl
 		{
 			tint = Color.white;
 			enabled = false;
-			if (resetOcclusion) ResetSpecialCaseOcclusion();
+			if (resetOcclusion)
+			{
+				ResetSpecialCaseOcclusion();
+			}
 		}
 	}
 

@@ -1,8 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// Wide-screen option: on a display narrower than targetAspect, black bars above and below keep the
-// visible view at that ratio. The choice is kept in RCPlayerPrefs under saveKey and applied on Start.
+/// <summary>
+/// Wide-screen option: on a display narrower than targetAspect, black bars above and below keep the
+/// visible view at that ratio. The choice is kept in RCPlayerPrefs under saveKey and applied on Start.
+/// </summary>
 public class ForceCameraRatio : MonoBehaviour
 {
 	public const string saveKey = "FORCE_CAMERA_RATIO";
@@ -35,14 +37,18 @@ public class ForceCameraRatio : MonoBehaviour
 	void Start()
 	{
 		if (RCPlayerPrefs.GetInt(saveKey, 0) == 1)
+		{
 			Activate();
+		}
 	}
 
 	void Update()
 	{
 		// Follows changes of the window size.
 		if (topBar != null && topBar.gameObject.activeSelf)
+		{
 			Fit();
+		}
 	}
 
 	public void Activate()
@@ -65,7 +71,9 @@ public class ForceCameraRatio : MonoBehaviour
 	public void Deactivate()
 	{
 		if (topBar == null)
+		{
 			return;
+		}
 		topBar.gameObject.SetActive(false);
 		bottomBar.gameObject.SetActive(false);
 	}

@@ -27,7 +27,10 @@ public class GamepadInputManager : MonoBehaviour
 
 	public bool gamePadInputEnabled
 	{
-		get { return GamepadInputManagerMap.instance.gamepadInputEnabled; }
+		get
+		{
+			return GamepadInputManagerMap.instance.gamepadInputEnabled;
+		}
 	}
 
 	// The tile the pad cursor is on: the end of the path being drawn.
@@ -55,32 +58,63 @@ public class GamepadInputManager : MonoBehaviour
 		moveTimer = 0f;
 		SelectionControl sc = psc.selectionControlRef;
 		if (sc != null && sc.GetSelectionLength() > 0)
+		{
 			currFieldElementGamepad = sc.currSelection[sc.currSelection.Count - 1];
+		}
 		else
+		{
 			currFieldElementGamepad = psc.characterFieldElement;
+		}
 	}
 
 	void Update()
 	{
-		if (moveTimer > 0f) moveTimer -= Time.unscaledDeltaTime;
-		if (inputLocked || !gamePadInputEnabled) return;
+		if (moveTimer > 0f)
+		{
+			moveTimer -= Time.unscaledDeltaTime;
+		}
+		if (inputLocked || !gamePadInputEnabled)
+		{
+			return;
+		}
 
 		MasterControl master = MasterControl.instance;
-		if (master == null) return;
+		if (master == null)
+		{
+			return;
+		}
 		PlayerStateControl current = master.currCharacter as PlayerStateControl;
-		if (current == null) return;
-		if (current != player) TurnBegins(current);
+		if (current == null)
+		{
+			return;
+		}
+		if (current != player)
+		{
+			TurnBegins(current);
+		}
 
 		// The power ring and the unit picker read the pad themselves while open.
 		if ((UIPowersSelectGamepad.instance && UIPowersSelectGamepad.instance.isActivated) ||
-			(UIGamePadCharacterPicker.instance && UIGamePadCharacterPicker.instance.isActivated)) return;
+			(UIGamePadCharacterPicker.instance && UIGamePadCharacterPicker.instance.isActivated))
+		{
+			return;
+		}
 
 		SelectionControl sc = player.selectionControlRef;
-		if (sc == null || sc.currSelection == null || sc.activeState != SelectionControl.ActiveState.ClickingAndDraging) return;
+		if (sc == null || sc.currSelection == null || sc.activeState != SelectionControl.ActiveState.ClickingAndDraging)
+		{
+			return;
+		}
 
 		int length = sc.GetSelectionLength();
-		if (length == 0) currFieldElementGamepad = player.characterFieldElement;
-		if (currFieldElementGamepad == null) return;
+		if (length == 0)
+		{
+			currFieldElementGamepad = player.characterFieldElement;
+		}
+		if (currFieldElementGamepad == null)
+		{
+			return;
+		}
 
 		if (RCInput.GetButtonDown_Submit())
 		{
@@ -90,7 +124,9 @@ public class GamepadInputManager : MonoBehaviour
 				sc.StartCoroutine(sc.HandleGamepadSelectionDone());
 			}
 			else if (UIGamePadCharacterPicker.instance)
+			{
 				UIGamePadCharacterPicker.instance.ActivateForAttack(player);
+			}
 			return;
 		}
 		if (RCInput.GetButtonDown_Cancel())
@@ -100,7 +136,10 @@ public class GamepadInputManager : MonoBehaviour
 		}
 		if (Input.GetButtonDown(RCInput.GamePad_Puzzle_PowerSelect))
 		{
-			if (UIPowersSelectGamepad.instance) UIPowersSelectGamepad.instance.Activate();
+			if (UIPowersSelectGamepad.instance)
+			{
+				UIPowersSelectGamepad.instance.Activate();
+			}
 			return;
 		}
 		if (Input.GetButtonDown(RCInput.GamePad_Puzzle_EndTurn))
@@ -110,7 +149,10 @@ public class GamepadInputManager : MonoBehaviour
 		}
 		if (Input.GetButtonDown(RCInput.GamePad_Puzzle_CharacterInfo))
 		{
-			if (UIGamePadCharacterPicker.instance) UIGamePadCharacterPicker.instance.ActivateForInspectInfo();
+			if (UIGamePadCharacterPicker.instance)
+			{
+				UIGamePadCharacterPicker.instance.ActivateForInspectInfo();
+			}
 			return;
 		}
 
@@ -122,17 +164,26 @@ public class GamepadInputManager : MonoBehaviour
 			moveTimer = 0f;
 			return;
 		}
-		if (moveTimer > 0f) return;
+		if (moveTimer > 0f)
+		{
+			return;
+		}
 		moveTimer = moveInterval;
 
 		// After the first step the path follows tiles of the same collectible type; stepping back
 		// onto the character's tile is always allowed (it truncates the path).
 		FieldElement next = currFieldElementGamepad.GetBestNeighbourByDirection(dir, length > 1, length > 0 ? sc.currSelection[0] : null);
-		if (next == null) return;
+		if (next == null)
+		{
+			return;
+		}
 
 		// The character's own tile starts the path; it is never a valid pick, so it goes in as the
 		// mouse path puts it in, directly.
-		if (length == 0) sc.currSelection.Add(player.characterFieldElement);
+		if (length == 0)
+		{
+			sc.currSelection.Add(player.characterFieldElement);
+		}
 		sc.SetSelectionInProgress(true);
 		sc.AddToSelection(next);
 		currFieldElementGamepad = sc.currSelection[sc.currSelection.Count - 1];

@@ -49,7 +49,8 @@ public class GamepadInputManagerMap : MonoBehaviour
 	public float repeatDelay = 0.4f;
 	public float repeatInterval = 0.15f;
 
-	private int heldX, heldY;
+	private int heldX;
+	private int heldY;
 	private float repeatTimer;
 	private Vector3 lastMousePosition;
 
@@ -92,7 +93,10 @@ public class GamepadInputManagerMap : MonoBehaviour
 		if (dirX == 0 && dirY == 0)
 		{
 			heldX = heldY = 0;
-			if (noInputEvent != null) noInputEvent();
+			if (noInputEvent != null)
+			{
+				noInputEvent();
+			}
 		}
 		else if (dirX != heldX || dirY != heldY)
 		{
@@ -111,11 +115,26 @@ public class GamepadInputManagerMap : MonoBehaviour
 			}
 		}
 
-		if (submit && submitEvent != null) submitEvent();
-		if (cancel && cancelEvent != null) cancelEvent();
-		if (yButton && yEvent != null) yEvent();
-		if (bumperL && bumperLeftEvent != null) bumperLeftEvent();
-		if (bumperR && bumperRightEvent != null) bumperRightEvent();
+		if (submit && submitEvent != null)
+		{
+			submitEvent();
+		}
+		if (cancel && cancelEvent != null)
+		{
+			cancelEvent();
+		}
+		if (yButton && yEvent != null)
+		{
+			yEvent();
+		}
+		if (bumperL && bumperLeftEvent != null)
+		{
+			bumperLeftEvent();
+		}
+		if (bumperR && bumperRightEvent != null)
+		{
+			bumperRightEvent();
+		}
 	}
 
 	// The four-way event follows the stronger axis, so four-way menus also follow a diagonal push;
@@ -124,15 +143,25 @@ public class GamepadInputManagerMap : MonoBehaviour
 	{
 		GamePadInput straight;
 		if (Mathf.Abs(x) >= Mathf.Abs(y))
+		{
 			straight = dirX > 0 ? rightEvent : leftEvent;
+		}
 		else
+		{
 			straight = dirY > 0 ? upEvent : downEvent;
-		if (straight != null) straight();
+		}
+		if (straight != null)
+		{
+			straight();
+		}
 
 		if (dirX != 0 && dirY != 0)
 		{
 			GamePadInput diagonal = dirY > 0 ? (dirX > 0 ? upRightEvent : upLeftEvent) : (dirX > 0 ? downRightEvent : downLeftEvent);
-			if (diagonal != null) diagonal();
+			if (diagonal != null)
+			{
+				diagonal();
+			}
 		}
 	}
 }

@@ -1,4 +1,6 @@
-// One gem: colour, size and how many uses it has left. Saved as JSON in the gem inventory.
+/// <summary>
+/// One gem: colour, size and how many uses it has left. Saved as JSON in the gem inventory.
+/// </summary>
 [System.Serializable]
 public class GemInfo
 {

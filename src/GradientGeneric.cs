@@ -1,8 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// Two-colour vertical gradient over a UI graphic's mesh: firstColor at the bottom, secondColor at the
-// top. A new colour marks the graphic's vertices for rebuild, as a mesh effect does.
+/// <summary>
+/// Two-colour vertical gradient over a UI graphic's mesh: firstColor at the bottom, secondColor at the
+/// top. A new colour marks the graphic's vertices for rebuild, as a mesh effect does.
+/// </summary>
 public class GradientGeneric : MonoBehaviour
 {
 	[SerializeField] Color m_FirstColor = Color.black;
@@ -11,19 +13,29 @@ public class GradientGeneric : MonoBehaviour
 	public Color firstColor
 	{
 		get { return m_FirstColor; }
-		set { m_FirstColor = value; SetDirty(); }
+		set
+		{
+			m_FirstColor = value;
+			SetDirty();
+		}
 	}
 
 	public Color secondColor
 	{
 		get { return m_SecondColor; }
-		set { m_SecondColor = value; SetDirty(); }
+		set
+		{
+			m_SecondColor = value;
+			SetDirty();
+		}
 	}
 
 	void SetDirty()
 	{
 		Graphic graphic = GetComponent<Graphic>();
 		if (graphic != null)
+		{
 			graphic.SetVerticesDirty();
+		}
 	}
 }

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Icons shown in the status panels for a temporary immunity, one per effect type.
+/// <summary>
+/// Icons shown in the status panels for a temporary immunity, one per effect type.
+/// </summary>
 public class ImmunityIconHelper : MonoBehaviour
 {
 	[System.Serializable]

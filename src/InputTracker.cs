@@ -29,7 +29,10 @@ public class InputTracker : MonoBehaviour
 
 	public InputMode inputMode
 	{
-		get { return GamepadInputManagerMap.instance.gamepadInputEnabled ? InputMode.GAMEPAD : InputMode.MOUSE; }
+		get
+		{
+			return GamepadInputManagerMap.instance.gamepadInputEnabled ? InputMode.GAMEPAD : InputMode.MOUSE;
+		}
 	}
 
 	private bool active = true;
@@ -45,7 +48,10 @@ public class InputTracker : MonoBehaviour
 		active = on;
 		pressed = false;
 		// A press already under way when tracking starts is not this tracker's.
-		if (on && Input.GetMouseButton(0)) waitForMouseUp = true;
+		if (on && Input.GetMouseButton(0))
+		{
+			waitForMouseUp = true;
+		}
 	}
 
 	/// <summary>
@@ -62,15 +68,24 @@ public class InputTracker : MonoBehaviour
 		bool held = Input.GetMouseButton(0);
 		if (waitForMouseUp)
 		{
-			if (!held) waitForMouseUp = false;
+			if (!held)
+			{
+				waitForMouseUp = false;
+			}
 			return;
 		}
-		if (!active) return;
+		if (!active)
+		{
+			return;
+		}
 
 		Vector3 pos = Input.mousePosition;
 		GameObject over = ObjectUnder(pos);
 
-		if (Input.GetMouseButtonDown(1) && RightClickEvent != null) RightClickEvent(over, pos);
+		if (Input.GetMouseButtonDown(1) && RightClickEvent != null)
+		{
+			RightClickEvent(over, pos);
+		}
 
 		if (Input.GetMouseButtonDown(0))
 		{
@@ -79,32 +94,56 @@ public class InputTracker : MonoBehaviour
 			downObject = over;
 			downPosition = pos;
 			downTime = Time.unscaledTime;
-			if (MouseDownEvent != null) MouseDownEvent(over, pos);
+			if (MouseDownEvent != null)
+			{
+				MouseDownEvent(over, pos);
+			}
 		}
 		else if (pressed && held)
 		{
-			if (MouseMoveEvent != null) MouseMoveEvent(over, pos);
+			if (MouseMoveEvent != null)
+			{
+				MouseMoveEvent(over, pos);
+			}
 			if (!holdFired && over != null && over == downObject && (pos - downPosition).magnitude <= holdMoveTolerance && Time.unscaledTime - downTime >= holdTime)
 			{
 				holdFired = true;
-				if (MouseHoldEvent != null) MouseHoldEvent(over, pos);
+				if (MouseHoldEvent != null)
+				{
+					MouseHoldEvent(over, pos);
+				}
 			}
 		}
 		else if (pressed && !held)
 		{
 			pressed = false;
-			if (!holdFired && over != null && over == downObject && ClickEvent != null) ClickEvent(over, pos);
-			if (MouseUpEvent != null) MouseUpEvent(over, pos);
+			if (!holdFired && over != null && over == downObject && ClickEvent != null)
+			{
+				ClickEvent(over, pos);
+			}
+			if (MouseUpEvent != null)
+			{
+				MouseUpEvent(over, pos);
+			}
 		}
 	}
 
 	private GameObject ObjectUnder(Vector3 screenPosition)
 	{
-		if (EventSystem.current != null && EventSystem.current.IsPointerOverGameObject()) return null;
+		if (EventSystem.current != null && EventSystem.current.IsPointerOverGameObject())
+		{
+			return null;
+		}
 		Camera cam = inputCamera != null ? inputCamera : Camera.main;
-		if (cam == null) return null;
+		if (cam == null)
+		{
+			return null;
+		}
 		RaycastHit hit;
-		if (Physics.Raycast(cam.ScreenPointToRay(screenPosition), out hit) && hit.collider != null) return hit.collider.gameObject;
+		if (Physics.Raycast(cam.ScreenPointToRay(screenPosition), out hit) && hit.collider != null)
+		{
+			return hit.collider.gameObject;
+		}
 		return null;
 	}
 }

@@ -4,8 +4,10 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using I2.Loc;
 
-// One place on the map info overlay: a marker image and a name label. A click opens the place's info panel with its
-// picture and localized title and text.
+/// <summary>
+/// One place on the map info overlay: a marker image and a name label. A click opens the place's info panel with its
+/// picture and localized title and text.
+/// </summary>
 public class MapInfoOverlayLocationButton : MonoBehaviour, IPointerClickHandler
 {
 	public Image img;
@@ -20,7 +22,10 @@ public class MapInfoOverlayLocationButton : MonoBehaviour, IPointerClickHandler
 	public void Show(int index)
 	{
 		img.enabled = true;
-		if (label) label.text = ScriptLocalization.Get(titleTerm);
+		if (label)
+		{
+			label.text = ScriptLocalization.Get(titleTerm);
+		}
 		StopAllCoroutines();
 		StartCoroutine(ShowTextAfter(index * labelDelayPerIndex));
 	}
@@ -34,7 +39,10 @@ public class MapInfoOverlayLocationButton : MonoBehaviour, IPointerClickHandler
 
 	public void ShowText(bool show)
 	{
-		if (label) label.enabled = show;
+		if (label)
+		{
+			label.enabled = show;
+		}
 	}
 
 	IEnumerator ShowTextAfter(float delay)
@@ -46,12 +54,18 @@ public class MapInfoOverlayLocationButton : MonoBehaviour, IPointerClickHandler
 	// Ignored while the overlay is between clicks, as its other buttons are.
 	public void OnClick()
 	{
-		if (!MapInfoOverlay.instance.IsClickable()) return;
+		if (!MapInfoOverlay.instance.IsClickable())
+		{
+			return;
+		}
 		UITransitionLocationInfo.instance.Activate(locationSprite, ScriptLocalization.Get(titleTerm), ScriptLocalization.Get(textTerm), imageScale);
 	}
 
 	void IPointerClickHandler.OnPointerClick(PointerEventData eventData)
 	{
-		if (img.enabled && img.raycastTarget) OnClick();
+		if (img.enabled && img.raycastTarget)
+		{
+			OnClick();
+		}
 	}
 }

@@ -1,4 +1,6 @@
-// Perk groups, in the order the perk summary cycles through them.
+/// <summary>
+/// Perk groups, in the order the perk summary cycles through them.
+/// </summary>
 public enum PerkCategory
 {
 	Stats,

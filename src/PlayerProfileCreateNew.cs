@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// The "create new profile" entry, kept last in the profile picker: asks for a name, then the picker
-// creates the profile and lists it.
+/// <summary>
+/// The "create new profile" entry, kept last in the profile picker: asks for a name, then the picker
+/// creates the profile and lists it.
+/// </summary>
 public class PlayerProfileCreateNew : MonoBehaviour
 {
 	public UIButtonSimple createNewButton;
@@ -10,7 +12,9 @@ public class PlayerProfileCreateNew : MonoBehaviour
 	void Awake()
 	{
 		if (navHelper == null)
+		{
 			navHelper = createNewButton.GetComponent<ButtonNavigationHelper>();
+		}
 		createNewButton.clickEvents += ClickCreateNew;
 	}
 

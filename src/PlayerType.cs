@@ -1,4 +1,6 @@
-// The playable characters. Saves store them by name (Enum.Parse of the roster, "<name>_KnownToPlayer").
+/// <summary>
+/// The playable characters. Saves store them by name (Enum.Parse of the roster, "<name>_KnownToPlayer").
+/// </summary>
 public enum PlayerType
 {
 	Undefined,

@@ -1,7 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// One shard colour on the end-of-mission reward panel, with the number of shards of that colour picked up.
+/// <summary>
+/// One shard colour on the end-of-mission reward panel, with the number of shards of that colour picked up.
+/// </summary>
 public class ShardRewardedIcon : MonoBehaviour
 {
 	public Gem.GemColour col;

@@ -19,7 +19,13 @@ public class SpecialWormHole : SpecialPower
 	public float worldTintTime = 0.5f;
 	public float worldTintResetTime = 0.5f;
 
-	bool firstUse { get { return !SaveControl.instance.GetHasUsedWormhole(); } }
+	bool firstUse
+	{
+		get
+		{
+			return !SaveControl.instance.GetHasUsedWormhole();
+		}
+	}
 
 	public override string GetPowerName()
 	{
@@ -52,13 +58,16 @@ public class SpecialWormHole : SpecialPower
 		SaveControl.instance.SetHasUsedWormhole(true);
 
 		List<CharacterStateControl> targets = new List<CharacterStateControl>();
-		for (int i = 0; i < MasterControl.instance.characterTurnList.Count; i++) {
+		for (int i = 0; i < MasterControl.instance.characterTurnList.Count; i++)
+		{
 			CharacterStateControl test = MasterControl.instance.characterTurnList[i];
-			if (!(test is DestructibleBarrierStateControl) && !(test is DestructibleBeaterStateControl) && test.IsAlive() && characterStateController.IsHostile(test)) {
+			if (!(test is DestructibleBarrierStateControl) && !(test is DestructibleBeaterStateControl) && test.IsAlive() && characterStateController.IsHostile(test))
+			{
 				targets.Add(test);
 			}
 		}
-		if (targets.Count == 0) {
+		if (targets.Count == 0)
+		{
 			yield break;
 		}
 
@@ -72,13 +81,16 @@ public class SpecialWormHole : SpecialPower
 		characterStateController.characterModelRef.ShowSpecialPowerFX(true, true);
 
 		int damage = GetDamage();
-		for (int i = 0; i < targets.Count; i++) {
+		for (int i = 0; i < targets.Count; i++)
+		{
 			CharacterStateControl target = targets[i];
 			// Earlier hits and moves may have changed the board during the waits.
-			if (!target.IsAlive() || !characterStateController.IsHostile(target)) {
+			if (!target.IsAlive() || !characterStateController.IsHostile(target))
+			{
 				continue;
 			}
-			if (target.immuneToJusticePowers || target.immuneToPowers) {
+			if (target.immuneToJusticePowers || target.immuneToPowers)
+			{
 				UIPowerInfoSwipe.instance.ActivateOnCharacter(target.characterModelRef, ScriptLocalization.Combat.Immune, false);
 				yield return new WaitForSeconds(0.75f);
 				continue;
@@ -87,10 +99,12 @@ public class SpecialWormHole : SpecialPower
 			MasterAudio.PlaySoundAndForget("Teleport");
 			yield return new WaitForSeconds(0.25f);
 			FieldElement destination = GameField.instance.FindFieldElementForDismiss(target.characterFieldElement);
-			if (destination) {
+			if (destination)
+			{
 				target.characterFieldElement.RemoveObject();
 				Collectible collectible = destination.GetCollectible();
-				if (collectible) {
+				if (collectible)
+				{
 					collectible.PickedUp();
 				}
 				target.SetCharacterFieldElement(destination);
@@ -110,9 +124,11 @@ public class SpecialWormHole : SpecialPower
 
 	void PlayWormholeFX(Vector3 position)
 	{
-		if (wormholeFXPool) {
+		if (wormholeFXPool)
+		{
 			TriggerStandard fx = wormholeFXPool.GetTrigger();
-			if (fx) {
+			if (fx)
+			{
 				fx.transform.position = position;
 				fx.Activate();
 			}

@@ -1,4 +1,6 @@
-// Keys of the per-tile commands in a level file's footer ("tileID,KEY:value"), parsed by name.
+/// <summary>
+/// Keys of the per-tile commands in a level file's footer ("tileID,KEY:value"), parsed by name.
+/// </summary>
 public enum TileCommandKey
 {
 	TAG,

@@ -2,7 +2,9 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Pop-up with a game tip; OK (button, Submit or Cancel) closes it and runs the caller's callback once.
+/// <summary>
+/// Pop-up with a game tip; OK (button, Submit or Cancel) closes it and runs the caller's callback once.
+/// </summary>
 public class TutorialGameTip : UITransition
 {
     private static TutorialGameTip pInstance;

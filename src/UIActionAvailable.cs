@@ -1,8 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// One action-point icon on a hero's health bar: hidden (Off), an action left (Ready), or an action the
-// current selection would spend (Pending).
+/// <summary>
+/// One action-point icon on a hero's health bar: hidden (Off), an action left (Ready), or an action the
+/// current selection would spend (Pending).
+/// </summary>
 public class UIActionAvailable : MonoBehaviour
 {
 	public enum ActionImage
@@ -20,12 +22,20 @@ public class UIActionAvailable : MonoBehaviour
 	ActionImage current = ActionImage.Off;
 
 	// True while the icon shows an action (Ready or Pending).
-	public bool imageEnabled { get { return current != ActionImage.Off; } }
+	public bool imageEnabled
+	{
+		get
+		{
+			return current != ActionImage.Off;
+		}
+	}
 
 	void Awake()
 	{
 		if (image == null)
+		{
 			image = GetComponent<Image>();
+		}
 		SetImage(ActionImage.Off);
 	}
 
@@ -33,12 +43,18 @@ public class UIActionAvailable : MonoBehaviour
 	{
 		current = actionImage;
 		if (image == null)
+		{
 			return;
+		}
 		image.enabled = actionImage != ActionImage.Off;
 		if (actionImage == ActionImage.Ready)
+		{
 			image.sprite = readySprite;
+		}
 		else if (actionImage == ActionImage.Pending)
+		{
 			image.sprite = pendingSprite;
+		}
 	}
 
 	// Start of the hero's turn: the action is ready again.
@@ -46,6 +62,8 @@ public class UIActionAvailable : MonoBehaviour
 	{
 		SetImage(ActionImage.Ready);
 		if (activateTrigger != null)
+		{
 			activateTrigger.Activate();
+		}
 	}
 }

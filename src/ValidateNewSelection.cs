@@ -1,4 +1,6 @@
 using System.Collections.Generic;
 
-// Says whether newSelection may be added to the selection being built.
+/// <summary>
+/// Says whether newSelection may be added to the selection being built.
+/// </summary>
 public delegate bool ValidateNewSelection(List<FieldElement> currSelection, FieldElement newSelection);

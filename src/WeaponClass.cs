@@ -1,4 +1,6 @@
-// How a weapon fights (set per weapon in its prefab, Weapon.weaponClass).
+/// <summary>
+/// How a weapon fights (set per weapon in its prefab, Weapon.weaponClass).
+/// </summary>
 public enum WeaponClass
 {
 	Melee,

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// The visible model of a character's weapon (Weapon.weaponRenderResource): plays its attack
-// effect, glows while a power is armed, falls from the hand when its owner dies.
+/// <summary>
+/// The visible model of a character's weapon (Weapon.weaponRenderResource): plays its attack
+/// effect, glows while a power is armed, falls from the hand when its owner dies.
+/// </summary>
 public class WeaponRender : MountedWeaponRender
 {
 	public TriggerStandard weaponActivateFX;
@@ -16,14 +18,16 @@ public class WeaponRender : MountedWeaponRender
 	{
 		this.weapon = weapon;
 		body = GetComponent<Rigidbody>();
-		if (body) {
+		if (body)
+		{
 			body.isKinematic = true;
 		}
 	}
 
 	public virtual void WeaponActivate(CharacterStateControl targetCharacter)
 	{
-		if (weaponActivateFX) {
+		if (weaponActivateFX)
+		{
 			weaponActivateFX.transform.position = muzzle.position;
 			weaponActivateFX.Activate();
 		}
@@ -31,14 +35,16 @@ public class WeaponRender : MountedWeaponRender
 
 	public void PowerDisplayOn()
 	{
-		if (powerDisplayFX) {
+		if (powerDisplayFX)
+		{
 			powerDisplayFX.Activate();
 		}
 	}
 
 	public void PowerDisplayOff()
 	{
-		if (powerDisplayFX && powerDisplayFX.isActivated) {
+		if (powerDisplayFX && powerDisplayFX.isActivated)
+		{
 			powerDisplayFX.Deactivate();
 		}
 	}
@@ -46,7 +52,8 @@ public class WeaponRender : MountedWeaponRender
 	public virtual void CharacterKilled(Vector3 positionOfKiller)
 	{
 		AllFXOff();
-		if (body) {
+		if (body)
+		{
 			// Dropped: leaves the hand and falls away from the killer.
 			Transform root = MasterControl.instance && MasterControl.instance.sceneRootObject ? MasterControl.instance.sceneRootObject.transform : null;
 			transform.SetParent(root, true);
@@ -60,12 +67,14 @@ public class WeaponRender : MountedWeaponRender
 	// Weapon.ResetFromPlayerKilled puts the model back on the attachment point afterwards.
 	public virtual void ReviveFromPlayerKilled()
 	{
-		if (body) {
+		if (body)
+		{
 			body.velocity = Vector3.zero;
 			body.angularVelocity = Vector3.zero;
 			body.isKinematic = true;
 		}
-		if (weapon && weapon.GetPowerDisplayOn()) {
+		if (weapon && weapon.GetPowerDisplayOn())
+		{
 			PowerDisplayOn();
 		}
 	}
@@ -84,12 +93,16 @@ public class WeaponRender : MountedWeaponRender
 
 	protected static void SetFX(TriggerStandard fx, bool on)
 	{
-		if (!fx) {
+		if (!fx)
+		{
 			return;
 		}
-		if (on) {
+		if (on)
+		{
 			fx.Activate();
-		} else if (fx.isActivated) {
+		}
+		else if (fx.isActivated)
+		{
 			fx.Deactivate();
 		}
 	}

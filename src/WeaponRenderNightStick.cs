@@ -1,8 +1,10 @@
 using System.Collections;
 using UnityEngine;
 
-// A telescopic baton: the shaft (baton) is scaled out at turn start and back in with the
-// retract animation (KurtzOrderly).
+/// <summary>
+/// A telescopic baton: the shaft (baton) is scaled out at turn start and back in with the
+/// retract animation (KurtzOrderly).
+/// </summary>
 public class WeaponRenderNightStick : WeaponRender
 {
 	public Transform baton;
@@ -18,7 +20,8 @@ public class WeaponRenderNightStick : WeaponRender
 	{
 		base.Init(weapon);
 		isExpanded = false;
-		if (baton) {
+		if (baton)
+		{
 			baton.localScale = retractedScale;
 		}
 	}
@@ -37,26 +40,32 @@ public class WeaponRenderNightStick : WeaponRender
 
 	void ScaleBaton(Vector3 target, float delay)
 	{
-		if (!baton) {
+		if (!baton)
+		{
 			return;
 		}
 		StopAllCoroutines();
-		if (gameObject.activeInHierarchy) {
+		if (gameObject.activeInHierarchy)
+		{
 			StartCoroutine(ScaleRoutine(target, delay));
-		} else {
+		}
+		else
+		{
 			baton.localScale = target;
 		}
 	}
 
 	IEnumerator ScaleRoutine(Vector3 target, float delay)
 	{
-		if (delay > 0f) {
+		if (delay > 0f)
+		{
 			yield return new WaitForSeconds(delay);
 		}
 		Vector3 start = baton.localScale;
 		float lerp = 0f;
 		float speed = extendTime > 0f ? 1f / extendTime : float.MaxValue;
-		while (lerp < 1f) {
+		while (lerp < 1f)
+		{
 			lerp = Mathf.Clamp01(lerp + Time.deltaTime * speed);
 			baton.localScale = Vector3.Lerp(start, target, lerp);
 			yield return null;

@@ -1,4 +1,6 @@
-// The zealot's scythe: attackFX glows through its special strike; impactFX marks the victim.
+/// <summary>
+/// The zealot's scythe: attackFX glows through its special strike; impactFX marks the victim.
+/// </summary>
 public class WeaponRenderZealotScythe : WeaponRender
 {
 	public TriggerStandard attackFX;
@@ -6,7 +8,8 @@ public class WeaponRenderZealotScythe : WeaponRender
 
 	public void ShowImpactFXOnCharacter(CharacterStateControl targetCharacter)
 	{
-		if (impactFX && targetCharacter && targetCharacter.characterModelRef) {
+		if (impactFX && targetCharacter && targetCharacter.characterModelRef)
+		{
 			impactFX.transform.position = targetCharacter.characterModelRef.preferredAttackTransform.position;
 			impactFX.Activate();
 		}
