@@ -10,8 +10,6 @@ public class BossTests
 {
 	const string Levels = "Prefabs/LevelData/";
 
-	static int Col(CharacterStateControl c) { return c.characterFieldElement.FieldElementCol; }
-
 	[Theory]
 	[InlineData(CharacterType.ArenaChampion, typeof(ArenaChampionControl))]
 	[InlineData(CharacterType.Kurtz, typeof(EnemyKurtzStateControl))]
@@ -58,7 +56,7 @@ public class BossTests
 	{
 		// "P.E", Zero facing her; the level sets Rose to 40 HP. She waits: his pound (first turn) hits everyone within
 		// two tiles for 20 and stuns them, then he walks up beside her.
-		MasterControl mc = MissionTests.StartMission(Levels + "Boss-Zero");
+		MasterControl mc = Play.StartMission(Levels + "Boss-Zero");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		ZeroBossControl zero = (ZeroBossControl)mc.GetActiveEnemyControllers()[0];
 		EnemyTests.PassTurn(mc);
@@ -66,7 +64,7 @@ public class BossTests
 		EnemyTests.NextTurn(mc);
 		Assert.Equal(20, rose.currHealth);
 		Assert.True(rose.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Stun));
-		Assert.Equal(1, Col(zero));
+		Assert.Equal(1, Play.Col(zero));
 		// Stunned, she can only end her turn. In round two (the fight worn him down to his last point) her blow fells
 		// him and the mission is won.
 		EnemyTests.PassTurn(mc);
@@ -82,12 +80,12 @@ public class BossTests
 	public void AGhostSniperStepsUpAndTakesAimThenShootsTheHeroOnItsNextTurn()
 	{
 		// "P....S", the sniper facing her: it walks one tile (into its range of 5) and aims, which ends its turn.
-		MasterControl mc = MissionTests.StartMission(Levels + "Enemy-Sniper");
+		MasterControl mc = Play.StartMission(Levels + "Enemy-Sniper");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		EnemyGhostSniperStateControl sniper = (EnemyGhostSniperStateControl)mc.GetActiveEnemyControllers()[0];
 		EnemyTests.PassTurn(mc);
 		EnemyTests.NextTurn(mc);
-		Assert.Equal(4, Col(sniper));
+		Assert.Equal(4, Play.Col(sniper));
 		Assert.Equal(EnemyGhostSniperStateControl.SniperState.AIMED, sniper.sniperState);
 		Assert.Equal(rose.currMaxHealth, rose.currHealth);
 		// Round two: aimed, it fires at her for its weapon's 5.
@@ -95,7 +93,7 @@ public class BossTests
 		EnemyTests.PassTurn(mc);
 		EnemyTests.NextTurn(mc);
 		Assert.Equal(rose.currMaxHealth - 5, rose.currHealth);
-		Assert.Equal(4, Col(sniper));
+		Assert.Equal(4, Play.Col(sniper));
 	}
 
 	[Fact]
@@ -103,7 +101,7 @@ public class BossTests
 	{
 		// Rose and the champion side by side, the level charging Rose's powers: she waits, the champion strikes her and drains her one power, showing the
 		// drain at her from the environment's tile-drain pool.
-		MasterControl mc = MissionTests.StartMission(Levels + "Boss-Arena");
+		MasterControl mc = Play.StartMission(Levels + "Boss-Arena");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		SpecialPower power = rose.specialPowers.Single(p => p != null);
 		Assert.Equal(1f, power.percentReadyToActivate);

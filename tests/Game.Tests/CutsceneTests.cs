@@ -1,4 +1,3 @@
-#pragma warning disable xUnit1013
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -20,8 +19,7 @@ public class CutsceneTests
 		Assert.True(prologue.tapToContinue.isActivated);
 		Assert.False(prologue.GetComponent<CutsceneSceneController>().skipButton.gameObject.activeSelf);
 
-		MissionTests.Press("Submit");
-		Play.Frames(60);
+		Play.Press("Submit", 61);
 		Assert.Equal(2, prologue.elementIndex);
 		Assert.False(prologue.tapToContinue.isActivated);
 		// The last step goes on by itself.
@@ -36,16 +34,16 @@ public class CutsceneTests
 		SceneManager.LoadScene("Start");
 		Play.Until(() => TitleScreen.instance != null);
 		SessionSettings.instance.playerProfileIsSelected = true;
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 		Play.Until(() => TitleScreen.instance.pcMacButtonGroup.interactable);
-		MissionTests.Click(TitleScreen.instance.pcMoviesButton);
-		MissionTests.Click(UITransitionTitleMoviePlayer.instance.PrologueButton);
+		Play.Click(TitleScreen.instance.pcMoviesButton, 1);
+		Play.Click(UITransitionTitleMoviePlayer.instance.PrologueButton, 1);
 		Play.Until(() => Object.FindObjectOfType<CutsceneSceneController>() != null);
 		CutsceneSceneController cutscene = Object.FindObjectOfType<CutsceneSceneController>();
 		Play.Frames(120);
 		Assert.Equal("CutScene-Ch1-Prologue", SceneManager.GetActiveScene().name);
 
-		MissionTests.Click(cutscene.skipButton);
+		Play.Click(cutscene.skipButton, 1);
 		Assert.Equal(new[] { "LoadingScene", "Start" }, Play.Until(() => Object.FindObjectOfType<TitleScreen>() != null));
 		Assert.True(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch1-Prologue"));
 		// The replay's way back is used once: the next cutscene goes on to its own next scene.
@@ -61,8 +59,8 @@ public class CutsceneTests
 		SceneManager.LoadScene("CutScene-Ch2-0-WorldMap");
 		Play.Until(() => Object.FindObjectOfType<WorldMapControl>() != null);
 		Animator animator = Object.FindObjectOfType<WorldMapControl>().animator;
-		MissionTests.PressUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("WorldMapCutsceneIdle"));
-		MissionTests.Press("Submit");
+		Play.PressUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("WorldMapCutsceneIdle"));
+		Play.Press("Submit");
 		Play.Until(() => SceneManager.GetActiveScene().name == "CutScene-Ch2-1-DocIntro");
 	}
 }

@@ -55,7 +55,7 @@ public class DialogueTests
 		// The skip button during the first line: the rest is not shown, the end comes once.
 		dc.LoadDialogue(RoseRemembers, () => ended.Add("skipped"));
 		GameObject skip = dc.skipButton.gameObject;
-		Assert.Equal(new[] { RoseLines[0] }, Shown(() => ended.Count > 0, () => { if (Bubble().text == RoseLines[0] && ended.Count == 0) MapScene.Click(dc.skipButton); }));
+		Assert.Equal(new[] { RoseLines[0] }, Shown(() => ended.Count > 0, () => { if (Bubble().text == RoseLines[0] && ended.Count == 0) Play.Click(dc.skipButton); }));
 		Play.Frames(200);
 		Assert.Equal(new[] { "skipped" }, ended);
 

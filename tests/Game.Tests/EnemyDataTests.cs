@@ -8,8 +8,6 @@ public class EnemyDataTests
 {
 	const string Levels = "Prefabs/LevelData/";
 
-	static int Col(CharacterStateControl c) { return c.characterFieldElement.FieldElementCol; }
-
 	[Fact]
 	public void EveryPathFindingEnemysResourceHoldsItsClassAndType()
 	{
@@ -44,14 +42,14 @@ public class EnemyDataTests
 	public void AZealotChargesDownItsLineOfTilesAJackalAndAGobblerWalkUpAndEachStrikesTheHero()
 	{
 		// "...J / P..Z / ...G", all facing west: the hero waits, then each enemy takes its turn.
-		MasterControl mc = MissionTests.StartMission(Levels + "Enemy-PathFinders");
+		MasterControl mc = Play.StartMission(Levels + "Enemy-PathFinders");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		EnemyTests.PassTurn(mc);
 		// The zealot sees her at the end of a straight line of tiles: it slides to the tile beside her in one action
 		// and hits for double its weapon's strength.
 		EnemyStateControl blade = (ZealotBladeStateControl)mc.currCharacter;
 		EnemyTests.NextTurn(mc);
-		Assert.Equal(1, Col(blade));
+		Assert.Equal(1, Play.Col(blade));
 		Assert.Equal(rose.currMaxHealth - 2 * blade.weapon.baseAttackStength, rose.currHealth);
 		// The jackal lieutenant and the gobbler walk up beside her and strike.
 		foreach (Type type in new[] { typeof(JackalLieutenantStateControl), typeof(EnemyGobblerStateControl) })
@@ -60,7 +58,7 @@ public class EnemyDataTests
 			Assert.IsType(type, enemy);
 			int health = rose.currHealth;
 			EnemyTests.NextTurn(mc);
-			Assert.Equal(1, Col(enemy));
+			Assert.Equal(1, Play.Col(enemy));
 			Assert.True(rose.currHealth < health);
 		}
 		Assert.Same(rose, mc.currCharacter);
@@ -70,7 +68,7 @@ public class EnemyDataTests
 	public void OnItsSecondTurnAnElevatedHumanTurnsTheCommonestTilesToNitrium()
 	{
 		// "P.E": it walks up and strikes; on its next turn its first power blackens the tiles (a board of one row).
-		MasterControl mc = MissionTests.StartMission(Levels + "Enemy-Elevated");
+		MasterControl mc = Play.StartMission(Levels + "Enemy-Elevated");
 		EnemyTests.PassTurn(mc);
 		EnemyTests.NextTurn(mc);
 		EnemyTests.PassTurn(mc);

@@ -10,20 +10,18 @@ public class EnemyRangedTests
 	// A turret's aim as TurretStateControl builds it from a heading (north is 270).
 	static Quaternion Aim(float heading) { return Quaternion.Euler(-90f, heading, 0f); }
 
-	static int Col(CharacterStateControl c) { return c.characterFieldElement.FieldElementCol; }
-
 	[Fact]
 	public void ARangedZombotShootsTheHeroInFrontOfItThenWalksUp()
 	{
 		// "P..E", the zombot facing west: the hero waits, the zombot fires its bullet along its line, then moves.
-		MasterControl mc = MissionTests.StartMission(Levels + "Enemy-Ranged");
+		MasterControl mc = Play.StartMission(Levels + "Enemy-Ranged");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		ZombotRangedStateControl zombot = (ZombotRangedStateControl)mc.GetActiveEnemyControllers()[0];
 		EnemyTests.PassTurn(mc);
 		Assert.Same(zombot, mc.currCharacter);
 		EnemyTests.NextTurn(mc);
 		Assert.Equal(rose.currMaxHealth - 3, rose.currHealth);
-		Assert.True(Col(zombot) < 3);
+		Assert.True(Play.Col(zombot) < 3);
 		Assert.False(((WeaponRanged)zombot.weapon).GetProjectile().isActive);
 	}
 
@@ -31,7 +29,7 @@ public class EnemyRangedTests
 	public void ARangedZombotNeverShootsThroughAnAllyAndFacingAwayItTurnsToTheHeroForItsNextShot()
 	{
 		// "P.EE", both facing west: the back one has its ally in its line and holds fire; only the front one hits.
-		MasterControl mc = MissionTests.StartMission(Levels + "Enemy-RangedPair");
+		MasterControl mc = Play.StartMission(Levels + "Enemy-RangedPair");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		EnemyTests.PassTurn(mc);
 		EnemyTests.NextTurn(mc);
@@ -39,13 +37,13 @@ public class EnemyRangedTests
 		Assert.Equal(rose.currMaxHealth - 3, rose.currHealth);
 
 		// "P..E" facing east: the shot goes nowhere, it walks west and ends its turn facing her; next round it hits.
-		mc = MissionTests.StartMission(Levels + "Enemy-RangedAway");
+		mc = Play.StartMission(Levels + "Enemy-RangedAway");
 		rose = mc.GetActivePlayerControllers()[0];
 		EnemyStateControl zombot = mc.GetActiveEnemyControllers()[0];
 		EnemyTests.PassTurn(mc);
 		EnemyTests.NextTurn(mc);
 		Assert.Equal(rose.currMaxHealth, rose.currHealth);
-		Assert.True(Col(zombot) < 3);
+		Assert.True(Play.Col(zombot) < 3);
 		Assert.True(Vector3.Dot(zombot.characterModelRef.transform.forward, Vector3.left) > 0.9f);
 		// She ends her turn; in round two she waits again and it fires.
 		EnemyTests.PassTurn(mc);
@@ -58,21 +56,21 @@ public class EnemyRangedTests
 	public void ATurretShootsTheHeroInItsConeOfFire()
 	{
 		// "P..T", the turret pointing west at her, three tiles away.
-		MasterControl mc = MissionTests.StartMission(Levels + "Enemy-Turret");
+		MasterControl mc = Play.StartMission(Levels + "Enemy-Turret");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		TurretStateControl turret = (TurretStateControl)mc.GetActiveEnemyControllers()[0];
 		EnemyTests.PassTurn(mc);
 		Assert.Same(turret, mc.currCharacter);
 		EnemyTests.NextTurn(mc);
 		Assert.Equal(rose.currMaxHealth - 4, rose.currHealth);
-		Assert.Equal(3, Col(turret));
+		Assert.Equal(3, Play.Col(turret));
 	}
 
 	[Fact]
 	public void ATurretWithNobodyInItsConeTurnsInsteadAndALockedOneKeepsItsAim()
 	{
 		// Both point north, away from her: the free one turns by its rotation per turn, the static one stays.
-		MasterControl mc = MissionTests.StartMission(Levels + "Enemy-TurretAway");
+		MasterControl mc = Play.StartMission(Levels + "Enemy-TurretAway");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		TurretStateControl[] turrets = mc.GetActiveEnemyControllers().Cast<TurretStateControl>().ToArray();
 		TurretStateControl free = turrets.Single(t => !t.isRotationLocked), locked = turrets.Single(t => t.isRotationLocked);

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 // Enemy turns as EnemyStateControl, its subclasses and path finders run them inside a mission.
@@ -8,22 +7,17 @@ public class EnemyTests
 {
 	const string Levels = "Prefabs/LevelData/";
 
-	static void Click(Component button)
-	{
-		ExecuteEvents.Execute(button.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
-	}
-
 	// The hero whose turn it is presses Wait or, when that is not offered, End turn; returns when the next turn began.
-	public static void PassTurn(MasterControl mc)
+	internal static void PassTurn(MasterControl mc)
 	{
 		PlayerStateControl hero = (PlayerStateControl)mc.currCharacter;
 		UITurnList list = mc.uiTransitionGame.uiTurnList;
 		Play.Until(() => hero.selectionControlRef.activeState == SelectionControl.ActiveState.ClickingAndDraging);
-		NextTurn(mc, () => Click(list.buttonEndTurn.interactable ? list.buttonEndTurn : list.buttonWait));
+		NextTurn(mc, () => Play.Click(list.buttonEndTurn.interactable ? list.buttonEndTurn : list.buttonWait));
 	}
 
 	// Runs frames until the next character's turn begins or the mission is decided.
-	public static void NextTurn(MasterControl mc, System.Action act = null)
+	internal static void NextTurn(MasterControl mc, System.Action act = null)
 	{
 		int started = 0;
 		System.Action<CharacterStateControl> count = c => started++;
@@ -33,20 +27,18 @@ public class EnemyTests
 		mc.turnStartedEvents -= count;
 	}
 
-	static int Col(CharacterStateControl c) { return c.characterFieldElement.FieldElementCol; }
-
 	[Fact]
 	public void AZombotWalksUpToTheHeroAndStrikes()
 	{
 		// "P.E": the hero acts first and waits; the zombot takes its turn.
-		MasterControl mc = MissionTests.StartMission(Levels + "Enemy-Melee");
+		MasterControl mc = Play.StartMission(Levels + "Enemy-Melee");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		EnemyStateControl zombot = mc.GetActiveEnemyControllers()[0];
 		PassTurn(mc);
 		Assert.Same(zombot, mc.currCharacter);
 		NextTurn(mc);
 		// It stops on the tile beside her (her own tile is cut from its path) and hits her.
-		Assert.Equal(1, Col(zombot));
+		Assert.Equal(1, Play.Col(zombot));
 		Assert.Same(zombot.characterModelRef, GameField.instance.GetElement(1, 0).GetObject());
 		Assert.True(rose.currHealth < rose.currMaxHealth);
 		Assert.Equal(0, zombot.numActionsRemainThisTurn);
@@ -56,31 +48,31 @@ public class EnemyTests
 	public void PathFindersNeverEnterANoAIWalkTileAndAnAvoidingEnemyRunsAway()
 	{
 		// "P..E" with tile 2 marked NO_AI_WALK: the only way to the hero is closed, so the zombot stays.
-		MasterControl mc = MissionTests.StartMission(Levels + "Enemy-NoAIWalk");
+		MasterControl mc = Play.StartMission(Levels + "Enemy-NoAIWalk");
 		EnemyStateControl zombot = mc.GetActiveEnemyControllers()[0];
 		Assert.True(GameField.instance.GetElement(2, 0).noAIWalk);
 		PassTurn(mc);
 		NextTurn(mc);
-		Assert.Equal(3, Col(zombot));
+		Assert.Equal(3, Play.Col(zombot));
 		Assert.Equal(20, mc.GetActivePlayerControllers()[0].currHealth);
 
 		// "P.E...": an enemy whose path finder always avoids hostiles walks away from the hero.
-		mc = MissionTests.StartMission(Levels + "Enemy-Flee");
+		mc = Play.StartMission(Levels + "Enemy-Flee");
 		EnemyStateControl tox = mc.GetActiveEnemyControllers()[0];
 		Assert.Same(tox, mc.currCharacter);
 		NextTurn(mc);
-		Assert.True(Col(tox) > 2);
+		Assert.True(Play.Col(tox) > 2);
 	}
 
 	[Fact]
 	public void ABombBotArmsBesideTheHeroAndExplodesOnItsNextTurn()
 	{
 		// "P.E": it walks up, arms (count 1), and on its next turn blasts everything within 2 tiles and dies.
-		MasterControl mc = MissionTests.StartMission(Levels + "Enemy-BombBot");
+		MasterControl mc = Play.StartMission(Levels + "Enemy-BombBot");
 		BombBotStateControl bot = (BombBotStateControl)mc.GetActiveEnemyControllers()[0];
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		NextTurn(mc);
-		Assert.Equal(1, Col(bot));
+		Assert.Equal(1, Play.Col(bot));
 		Assert.True(bot.isInExplodeMode);
 		Assert.Equal(20, rose.currHealth);
 		PassTurn(mc);
@@ -94,7 +86,7 @@ public class EnemyTests
 	[Fact]
 	public void ReinforcementsArriveAtTheirTaggedTileWhenTheirRoundComes()
 	{
-		MasterControl mc = MissionTests.StartMission(Levels + "Enemy-Reinforcements");
+		MasterControl mc = Play.StartMission(Levels + "Enemy-Reinforcements");
 		EnemyStateControl first = mc.GetActiveEnemyControllers().Single();
 		// Round 1: the hero waits, the zombot acts, the hero ends her turn: nobody new comes.
 		PassTurn(mc);

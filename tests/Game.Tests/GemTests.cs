@@ -8,7 +8,7 @@ public class GemTests
 	// The refinery as the map's refinery button opens it.
 	static void OpenRefinery()
 	{
-		ShopScene.Open(UITransitionMapNavigation.instance.refineryButton);
+		Play.Click(UITransitionMapNavigation.instance.refineryButton, 30);
 	}
 
 	internal static UIRecipe Row(string gem)
@@ -29,14 +29,12 @@ public class GemTests
 		ShopScene.NewMap(PlayerType.Rose);
 		SaveControl.instance.AddGemShards(Gem.GemColour.Red, 7);
 		OpenRefinery();
-		ShopScene.Click(Row("RedDamageGem").refineButton);
-		Play.Frames(30);
+		Play.Click(Row("RedDamageGem").refineButton, 30);
 		Assert.Equal(2, SaveControl.instance.GetGemShards(Gem.GemColour.Red));
 		Assert.Equal(1, Held("RedDamageGem"));
 		Assert.True(UIGemCraftingResult2.instance.isActivated);
 
-		ShopScene.Click(UIGemCraftingResult2.instance.okButton);
-		Play.Frames(30);
+		Play.Click(UIGemCraftingResult2.instance.okButton, 30);
 		Assert.False(UIGemCraftingResult2.instance.isActivated);
 		Assert.False(Row("RedDamageGem").refineButton.interactable);
 	}
@@ -49,9 +47,8 @@ public class GemTests
 		SaveControl.instance.AddWeapon(new WeaponInfo(Resources.Load<Weapon>("Prefabs/WeaponObjects/RoseHarmonyBlade")), PlayerType.Rose);
 		SaveControl.instance.SetEquippedWeapon(PlayerType.Rose, "RoseHarmonyBlade");
 		SaveControl.instance.AddCraftedItem("RedDamageGem");
-		ShopScene.Open(UITransitionMapNavigation.instance.infoButton);
-		ShopScene.Click(UIInfoNavBar.instance.weaponsButton);
-		Play.Frames(30);
+		Play.Click(UITransitionMapNavigation.instance.infoButton, 30);
+		Play.Click(UIInfoNavBar.instance.weaponsButton, 30);
 		return UIWeaponInfo.instance;
 	}
 
@@ -71,29 +68,23 @@ public class GemTests
 	{
 		UIWeaponInfo info = OpenWeaponsTab();
 		Assert.True(info.isActivated);
-		ShopScene.Click(info.itemSockets[0]);
-		Play.Frames(30);
+		Play.Click(info.itemSockets[0], 30);
 		Assert.True(UIItemInventory.instance.isActivated);
-		ShopScene.Click(Item("RedDamageGem"));
-		Play.Frames(60);
+		Play.Click(Item("RedDamageGem"), 60);
 		Assert.Equal(new[] { "RedDamageGem" }, SocketedGems());
 		Assert.Equal(0, Held("RedDamageGem"));
 		Assert.False(UIItemInventory.instance.isActivated);
 
-		ShopScene.Click(info.itemSockets[0]);
-		Play.Frames(30);
+		Play.Click(info.itemSockets[0], 30);
 		Assert.Empty(SocketedGems());
-		ShopScene.Click(UITransitionCharacterSwitcher.instance.backButton);
-		Play.Frames(30);
+		Play.Click(UITransitionCharacterSwitcher.instance.backButton, 30);
 		Assert.Equal(1, Held("RedDamageGem"));
 	}
 
 	static void Meltdown(string gem)
 	{
-		ShopScene.Click(UIGemCrafting2.instance.gemMeltdownButton);
-		Play.Frames(30);
-		ShopScene.Click(Item(gem));
-		Play.Frames(30);
+		Play.Click(UIGemCrafting2.instance.gemMeltdownButton, 30);
+		Play.Click(Item(gem), 30);
 	}
 
 	[Fact]
@@ -105,10 +96,8 @@ public class GemTests
 		SaveControl.instance.AddCraftedItem("BlueVitalityGem");
 		OpenRefinery();
 		Meltdown("BlueVitalityGem");
-		ShopScene.Click(UITransitionGemRefundConfirm.instance.buttonYes);
-		Play.Frames(60);
-		ShopScene.Click(UITransitionGemRefundResult.instance.buttonOK);
-		Play.Frames(60);
+		Play.Click(UITransitionGemRefundConfirm.instance.buttonYes, 60);
+		Play.Click(UITransitionGemRefundResult.instance.buttonOK, 60);
 		Assert.Equal(100, SaveControl.instance.GetMoney());
 		Assert.Equal(0, Held("BlueVitalityGem"));
 		Assert.Equal(3, SaveControl.instance.GetGemShards(Gem.GemColour.Blue));
@@ -125,8 +114,7 @@ public class GemTests
 		SaveControl.instance.AddGemShards(Gem.GemColour.Red, 1);
 		SaveControl.instance.AddCraftedItem("RedDamageGem");
 		OpenRefinery();
-		ShopScene.Click(Row("BlueVitalityGem").refineButton);
-		Play.Frames(30);
+		Play.Click(Row("BlueVitalityGem").refineButton, 30);
 		Assert.Equal(0, Held("BlueVitalityGem"));
 		Assert.Equal(3, SaveControl.instance.GetGemShards(Gem.GemColour.Blue));
 		Assert.False(UIGemCraftingResult2.instance.isActivated);

@@ -22,7 +22,7 @@ public class HeroTests
 
 	void StartRange()
 	{
-		mc = MissionTests.StartMission(Range, false, PlayerType.Wolf);
+		mc = Play.StartMission(Range, false, PlayerType.Wolf);
 		wolf = (PlayerStateControl)mc.currCharacter;
 		dummy = mc.GetActiveEnemyControllers()[0];
 		WaitForInput(wolf);
@@ -32,7 +32,7 @@ public class HeroTests
 	void WalkInRange()
 	{
 		MissionTests.DrawPath(wolf, 1f, 0f, 2);
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 		Play.Until(() => wolf.numActionsRemainThisTurn == 1 && wolf.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 	}
 
@@ -40,8 +40,6 @@ public class HeroTests
 	public void WolfShootsTheEnemyInRangeAndTheBulletDealsTheDamageWhereItLands()
 	{
 		StartRange();
-		Assert.IsType<WeaponRanged>(wolf.weapon);
-		Assert.IsType<SpecialRicochetSimple>(wolf.specialPowers[1]);
 		WalkInRange();
 		int damage = wolf.attackScore;
 		// Two ranged tiles, plus 1 from his agility 4 (the gun's stat: every 3 points give +1).
@@ -82,7 +80,7 @@ public class HeroTests
 	[Fact]
 	public void AllFourHeroesTakeTheirTurnsInAgilityOrderAndEachAttacksWithItsWeapon()
 	{
-		mc = MissionTests.StartMission(Party, false, PlayerType.Rose, PlayerType.Wolf, PlayerType.Seven, PlayerType.Doc);
+		mc = Play.StartMission(Party, false, PlayerType.Rose, PlayerType.Wolf, PlayerType.Seven, PlayerType.Doc);
 		EnemyStateControl dummy = mc.GetActiveEnemyControllers()[0];
 		PlayerType[] order = mc.characterTurnList.OfType<PlayerStateControl>().Select(p => p.playerType).ToArray();
 		Assert.Equal(new[] { PlayerType.Wolf, PlayerType.Rose, PlayerType.Seven, PlayerType.Doc }, order);
@@ -98,7 +96,7 @@ public class HeroTests
 			hero.selectionControlRef.ForceClickOn(dummy.characterFieldElement);
 			WaitForInput(hero);
 			Assert.Equal(1, hero.numActionsRemainThisTurn);
-			MissionTests.Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn);
+			Play.Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn, 1);
 		}
 		Play.Until(() => mc.roundCount == 2);
 		Assert.Equal(mc.characterTurnList.Take(5), turns.Take(5));

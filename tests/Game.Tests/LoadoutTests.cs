@@ -31,7 +31,7 @@ public class LoadoutTests
 	{
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		MissionTests.DrawPath(rose, 1f, 0f, 2);
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		return rose.attackScore;
 	}
@@ -39,47 +39,38 @@ public class LoadoutTests
 	[Fact]
 	public void ARedGemInTheEquippedBladeAddsItsDamageToEveryStrike()
 	{
-		int plain = MissionTests.StartMission().currCharacter.attackScore;
 		Socket(null, "RedDamageGem");
-		MasterControl mc = MissionTests.StartMission(MissionTests.Level, true);
+		MasterControl mc = Play.StartMission(MissionTests.Level, true);
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
 		Assert.Equal("RedDamageGem", rose.weapon.craftedItems.Single().itemID);
-		Assert.Equal(plain + 1, rose.attackScore);
-		Assert.Equal(plain + 3, WalkToEnemy(rose));
+		// Her blade's +1 for her strength 4, and the gem's +1.
+		Assert.Equal(2, rose.attackScore);
+		Assert.Equal(4, WalkToEnemy(rose));
 		// The strike (4 with her strength bonus) fells the 4-HP enemy: count what it dealt.
 		int dealt = 0;
 		enemy.receiveDamageEvents += (c, source, damage) => dealt += damage;
 		rose.selectionControlRef.ForceClickOn(enemy.characterFieldElement);
 		Play.Until(() => !enemy.IsAlive());
-		Assert.Equal(plain + 3, dealt);
+		Assert.Equal(4, dealt);
 	}
 
 	[Fact]
 	public void BoughtTalentsRaiseTheHerosStrengthAndWhatEachMeleeTileAddsToHerAttack()
 	{
-		int plain = MissionTests.StartMission().currCharacter.attackScore;
-		ShopScene.NewMap(PlayerType.Rose);
-		SaveControl.instance.AddTokensForPlayer(PlayerType.Rose, 8);
-		ShopScene.Open(UITransitionMapNavigation.instance.talentButton);
-		UITransitionPerks screen = UITransitionPerks.instance;
-		foreach (Perk.PerkType type in new[] { Perk.PerkType.BoostStrength, Perk.PerkType.ChannelStrength })
-		{
-			ShopScene.Click(screen.rosePerks.GetPerks().Single(p => p.perkType == type).buttonSimpleAnim);
-			Play.Frames(5);
-			ShopScene.Click(screen.purchaseButton);
-			Play.Frames(30);
-		}
+		Play.OpenTalents(8);
+		Play.BuyTalent(Perk.PerkType.BoostStrength);
+		Play.BuyTalent(Perk.PerkType.ChannelStrength);
 		Assert.Equal(0, SaveControl.instance.GetTokenCount(PlayerType.Rose));
 		Launch();
 
-		MasterControl mc = MissionTests.StartMission(MissionTests.Level, true);
+		MasterControl mc = Play.StartMission(MissionTests.Level, true);
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		Assert.Equal(4 + 3, rose.GetStrength());
 		Assert.Equal(1, rose.meleeTileAffinity);
 		// Her blade counts strength: 7 gives +2 where 4 gave +1.
-		Assert.Equal(plain + 1, rose.attackScore);
-		Assert.Equal(plain + 1 + 2 * 2, WalkToEnemy(rose));
+		Assert.Equal(2, rose.attackScore);
+		Assert.Equal(2 + 2 * 2, WalkToEnemy(rose));
 	}
 
 	// Gems that guard: the ward takes off a share of a strike by its race's entry (at most half), the vitality gem adds
@@ -87,20 +78,19 @@ public class LoadoutTests
 	[Fact]
 	public void AWardGemTakesAtMostHalfOfAStrikeAndAVitalityGemAddsHitPoints()
 	{
-		MasterControl mc = MissionTests.StartMission();
-		int health = mc.currCharacter.maxHealth;
 		Socket("RoseHarmonyBlade", "GreenWardGem", "BlueVitalityGem");
-		mc = MissionTests.StartMission(MissionTests.Level, true);
+		MasterControl mc = Play.StartMission(MissionTests.Level, true);
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
-		Assert.Equal(health + 2, rose.currHealth);
+		// Her 20 hit points and the gem's 2.
+		Assert.Equal(20 + 2, rose.currHealth);
 		WalkToEnemy(rose);
 		int strike = 0, taken = 0;
 		rose.receiveDamageEvents += (c, source, damage) => { strike = enemy.attackScore; taken += damage; };
-		MissionTests.Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn);
+		Play.Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn, 1);
 		Play.Until(() => mc.currCharacter == rose && mc.roundCount == 2);
 		Assert.Equal(strike - strike / 2, taken);
-		Assert.Equal(health + 2 - taken, rose.currHealth);
+		Assert.Equal(20 + 2 - taken, rose.currHealth);
 	}
 
 	// A revival gem: the hero who falls with it gets up again with half her health and the mission goes on; the gem is
@@ -109,7 +99,7 @@ public class LoadoutTests
 	public void AHeroWhoFallsWithARevivalGemGetsUpOnceWithHalfHerHealth()
 	{
 		Socket(null, "WhiteRevivalGem");
-		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Training-LastStand", true);
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Training-LastStand", true);
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
 		WalkToEnemy(rose);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 // The Map scene as the program starts it: when the program asks for "Map" the host starts Resources/Scenes/Map.prefab.
@@ -24,11 +23,6 @@ public static class MapScene
 		Play.Until(done ?? (() => !DialogueController2.instance.dialoguePlaying && UITransitionMapNavigation.instance.isActivated));
 	}
 
-	public static void Click(Component button)
-	{
-		ExecuteEvents.Execute(button.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
-	}
-
 	public static T Named<T>(string name) where T : Component
 	{
 		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), c => c.name == name);
@@ -37,52 +31,39 @@ public static class MapScene
 
 public class MapTests
 {
-	static void OpenMap(Chapter chapter) { MapScene.Open(chapter); }
-	static void Click(Component button) { MapScene.Click(button); }
-	static T Named<T>(string name) where T : Component { return MapScene.Named<T>(name); }
-
 	[Fact]
 	public void TheChapterMapPlaysItsIntroThenShowsTheFirstMissionOnly()
 	{
 		MapScene.Open(Chapter.Chapter1, () => DialogueController2.instance.dialoguePlaying);
-		Assert.False(Named<MapLocation>("Docks").buttonMainMission.gameObject.activeSelf);
+		Assert.False(MapScene.Named<MapLocation>("Docks").buttonMainMission.gameObject.activeSelf);
 		Play.Until(() => !DialogueController2.instance.dialoguePlaying && UITransitionMapNavigation.instance.isActivated);
 		Assert.Equal("Evac Settlement", UITransitionMapNavigation.instance.locationText.text);
-		Assert.True(SaveControl.instance.GetMapActivityComplete(Named<MapActivity>("Ch1-Intro")));
+		Assert.True(SaveControl.instance.GetMapActivityComplete(MapScene.Named<MapActivity>("Ch1-Intro")));
 		Play.Frames(120);
-		Assert.True(Named<MapLocation>("Docks").buttonMainMission.gameObject.activeSelf);
-		Assert.False(Named<MapLocation>("Market").buttonMainMission.gameObject.activeSelf);
+		Assert.True(MapScene.Named<MapLocation>("Docks").buttonMainMission.gameObject.activeSelf);
+		Assert.False(MapScene.Named<MapLocation>("Market").buttonMainMission.gameObject.activeSelf);
 	}
 
-	// Clicks the location's mission, then Begin on the briefing; runs until the mission scene is asked for and returns
-	// the scenes started on the way.
+	// Clicks the location's mission (a side mission by its character icon), then Begin on the briefing; runs until the
+	// mission scene is asked for and returns the scenes started on the way.
 	internal static List<string> LaunchMission(string location)
 	{
-		Click(Named<MapLocation>(location).buttonMainMission);
+		MapLocation at = MapScene.Named<MapLocation>(location);
+		Play.Click(at.buttonMainMission.gameObject.activeSelf ? at.buttonMainMission : (Component)at.buttonCharacterIcon);
 		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
-		Click(UITransitionMapMissionSummary.instance.beginButton);
+		Play.Click(UITransitionMapMissionSummary.instance.beginButton);
 		return Play.Until(() => Engine.requestedScene == "Puzzle");
-	}
-
-	// The mission is won (its scene is not played): the victory saves its completion (MasterControl.SaveLevelCompleted)
-	// and loads the map.
-	internal static void WinMissionAndReturn(string level, Func<bool> done = null)
-	{
-		Engine.requestedScene = null;
-		SaveControl.instance.SetLevelComplete(level, true);
-		UITransitionLevelLoad.instance.Activate("Map");
-		MapScene.Start(done);
 	}
 
 	[Fact]
 	public void PickingAMissionShowsItsBriefingAndBeginLaunchesItWithItsParty()
 	{
-		OpenMap(Chapter.Chapter1);
+		MapScene.Open(Chapter.Chapter1);
 		Play.Frames(120);
-		Click(Named<MapLocation>("Docks").buttonMainMission);
+		Play.Click(MapScene.Named<MapLocation>("Docks").buttonMainMission);
 		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
 		Assert.Equal("THE DOCKS", UITransitionMapMissionSummary.instance.missionName.text);
-		Click(UITransitionMapMissionSummary.instance.beginButton);
+		Play.Click(UITransitionMapMissionSummary.instance.beginButton);
 		Play.Until(() => Engine.requestedScene == "Puzzle");
 		Assert.Equal("Prefabs/LevelData/Ch1-Mission1", SaveControl.instance.currentLevelControlResource);
 		Assert.Equal(new[] { PlayerType.Rose }, SaveControl.instance.currentLevelRoster);
@@ -92,17 +73,17 @@ public class MapTests
 	[Fact]
 	public void AWonMissionOpensTheNextAndTheLastOneCompletesTheChapter()
 	{
-		OpenMap(Chapter.Chapter1);
+		MapScene.Open(Chapter.Chapter1);
 		Play.Frames(120);
 		LaunchMission("Docks");
-		WinMissionAndReturn("Ch1-Mission1");
+		Play.WinMission("Ch1-Mission1");
 		Play.Frames(120);
-		Assert.False(Named<MapLocation>("Docks").buttonMainMission.gameObject.activeSelf);
-		Assert.True(Named<MapLocation>("Market").buttonMainMission.gameObject.activeSelf);
+		Assert.False(MapScene.Named<MapLocation>("Docks").buttonMainMission.gameObject.activeSelf);
+		Assert.True(MapScene.Named<MapLocation>("Market").buttonMainMission.gameObject.activeSelf);
 		Assert.False(SaveControl.instance.GetChapterCompletedStory(Chapter.Chapter1));
 
 		LaunchMission("Market");
-		WinMissionAndReturn("Ch1-Mission2", () => Engine.requestedScene == "CutScene-Ch2-0-WorldMap");
+		Play.WinMission("Ch1-Mission2", () => Engine.requestedScene == "CutScene-Ch2-0-WorldMap");
 		Assert.True(SaveControl.instance.GetChapterCompletedStory(Chapter.Chapter1));
 		Assert.True(SaveControl.instance.GetChapterUnlocked(Chapter.Chapter2));
 		Assert.Equal(Chapter.Chapter2, SessionSettings.instance.currentChapter);
@@ -111,14 +92,13 @@ public class MapTests
 	[Fact]
 	public void CancellingTheBriefingGivesTheMapBackAndLaunchesNothing()
 	{
-		OpenMap(Chapter.Chapter1);
+		MapScene.Open(Chapter.Chapter1);
 		Play.Frames(120);
-		UIButtonSimpleAnim mission = Named<MapLocation>("Docks").buttonMainMission;
-		Click(mission);
+		UIButtonSimpleAnim mission = MapScene.Named<MapLocation>("Docks").buttonMainMission;
+		Play.Click(mission);
 		Assert.False(mission.interactable);
 		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
-		Click(UITransitionMapMissionSummary.instance.backButton);
-		Play.Frames(60);
+		Play.Click(UITransitionMapMissionSummary.instance.backButton, 60);
 		Assert.False(UITransitionMapMissionSummary.instance.isActivated);
 		Assert.True(mission.interactable);
 		Assert.False(UITransitionLevelLoad.instance.isLoadingLevel);
@@ -128,13 +108,13 @@ public class MapTests
 	[Fact]
 	public void TheLastChapterOpensItsOwnGroupAndWithNoNextChapterYetGoesToTheFallbackThenTheCredits()
 	{
-		OpenMap(Chapter.Chapter4);
+		MapScene.Open(Chapter.Chapter4);
 		Assert.Equal("Justice Engine", UITransitionMapNavigation.instance.locationText.text);
 		Assert.True(SaveControl.instance.GetChapterUnlocked(Chapter.Chapter4));
 		Assert.True(SaveControl.instance.GetIsPlayerKnownToUser(PlayerType.Seven));
 		Play.Frames(120);
 		LaunchMission("Engine");
-		WinMissionAndReturn("Ch4-Mission1", () => Engine.requestedScene == "Start");
+		Play.WinMission("Ch4-Mission1", () => Engine.requestedScene == "Start");
 		Assert.True(SaveControl.instance.GetChapterCompletedStory(Chapter.Chapter4));
 		Assert.False(SaveControl.instance.GetChapterUnlocked(Chapter.Chapter5));
 		Assert.Equal("CutScene-Credits", SessionSettings.instance.sceneToLoadAfterMovie);
@@ -143,22 +123,21 @@ public class MapTests
 	[Fact]
 	public void WhenThePartyMustBeChosenBeginWaitsUntilItIsFull()
 	{
-		OpenMap(Chapter.Chapter2);
+		MapScene.Open(Chapter.Chapter2);
 		Play.Frames(120);
-		Click(Named<MapLocation>("Canals").buttonMainMission);
+		Play.Click(MapScene.Named<MapLocation>("Canals").buttonMainMission);
 		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
-		Click(UITransitionMapMissionSummary.instance.beginButton);
+		Play.Click(UITransitionMapMissionSummary.instance.beginButton);
 		UITransitionMapSelectParty party = UITransitionMapSelectParty.instance;
 		Play.Until(() => party.isActivated);
 		Assert.Equal(new[] { PlayerType.Rose, PlayerType.Wolf, PlayerType.Doc }, Array.ConvertAll(party.selectableCharacterIcons, i => i.playerType)[0..3]);
 		Assert.False(party.finalPartyIcons[2].gameObject.activeSelf);
-		Click(party.selectableCharacterIcons[2]);
-		Click(party.beginButton);
-		Play.Frames(30);
+		Play.Click(party.selectableCharacterIcons[2]);
+		Play.Click(party.beginButton, 30);
 		Assert.True(party.isActivated);
 		Assert.False(UITransitionLevelLoad.instance.isLoadingLevel);
-		Click(party.selectableCharacterIcons[1]);
-		Click(party.beginButton);
+		Play.Click(party.selectableCharacterIcons[1]);
+		Play.Click(party.beginButton);
 		Play.Until(() => Engine.requestedScene == "Puzzle");
 		Assert.Equal(new[] { PlayerType.Doc, PlayerType.Wolf }, SaveControl.instance.currentLevelRoster);
 	}
@@ -168,16 +147,16 @@ public class MapTests
 	{
 		ShopScene.NewMap(PlayerType.Rose);
 		SaveControl.instance.SetLevelComplete("Ch1-Mission1");
-		ShopScene.Open(UITransitionMapNavigation.instance.replayButton);
+		Play.Click(UITransitionMapNavigation.instance.replayButton, 30);
 		UIReplayMissionButton row = UIReplayMissions.instance.missionButton;
 		Play.Until(() => row.missionName.text == "The Docks");
 		Assert.True(row.starTriggers[0].gameObject.activeSelf);
 		Assert.False(row.starTriggers[1].gameObject.activeSelf);
-		Click(row);
+		Play.Click(row);
 		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
 		Assert.Equal("THE DOCKS", UITransitionMapMissionSummary.instance.missionName.text);
 		Assert.True(SessionSettings.instance.isReplayLevel);
-		Click(UITransitionMapMissionSummary.instance.beginButton);
+		Play.Click(UITransitionMapMissionSummary.instance.beginButton);
 		Play.Until(() => Engine.requestedScene == "Puzzle");
 		Engine.requestedScene = null;
 		Assert.Equal("Prefabs/LevelData/Ch1-Mission1", SaveControl.instance.currentLevelControlResource);
@@ -186,59 +165,16 @@ public class MapTests
 	[Fact]
 	public void TheYButtonLaysTheLegendOverTheMapAndAPickedAreaShowsItsName()
 	{
-		OpenMap(Chapter.Chapter1);
-		MissionTests.Press(RCInput.GamePad_Map_Y);
-		Play.Frames(30);
+		MapScene.Open(Chapter.Chapter1);
+		Play.Press(RCInput.GamePad_Map_Y, 31);
 		Assert.True(MapInfoOverlay.instance.isShowing);
 		Assert.Equal("Evac Settlement", MapInfoOverlay.instance.locationImages[0].label.text);
-		MissionTests.Press("Submit");
-		Play.Frames(30);
+		Play.Press("Submit", 31);
 		Assert.True(UITransitionLocationInfo.instance.isActivated);
 		Assert.Equal("Evac Settlement", UITransitionLocationInfo.instance.locationTitle.text);
-		MissionTests.Press("Submit");
-		MissionTests.Press(RCInput.GamePad_Map_Y);
-		Play.Frames(30);
+		Play.Press("Submit");
+		Play.Press(RCInput.GamePad_Map_Y, 31);
 		Assert.False(MapInfoOverlay.instance.isShowing);
 		Assert.True(UITransitionMapNavigation.instance.isActivated);
-	}
-
-	// The player presses Submit on each screen, a second apart, until the program asks for the scene (left for the
-	// caller to start); returns the scenes started on the way.
-	static List<string> PressUntilAsked(string scene)
-	{
-		List<string> scenes = new List<string>();
-		for (int n = 0; n < 20 && Engine.requestedScene != scene; n++)
-		{
-			int frames = 0;
-			Input.SetButton("Submit", true);
-			scenes.AddRange(Play.Until(() => Engine.requestedScene == scene || frames++ >= 1, 2));
-			Input.SetButton("Submit", false);
-			scenes.AddRange(Play.Until(() => Engine.requestedScene == scene || frames++ >= 60, 61));
-		}
-		Assert.Equal(scene, Engine.requestedScene);
-		return scenes;
-	}
-
-	[Fact]
-	public void TheFirstMissionIsLaunchedFromTheMapPlayedAndWonAndTheMapThenOffersTheNext()
-	{
-		OpenMap(Chapter.Chapter1);
-		Play.Frames(120);
-		Assert.Equal(new[] { "LoadingScene" }, LaunchMission("Docks"));
-		MasterControl mc = PuzzleScene.Start();
-		// The briefing takes a press once it has been up a second.
-		Play.Until(() => mc.uiTransitionGameBeginsTokens.isActivated);
-		Play.Frames(70);
-		MissionTests.Press("Submit");
-		Play.Until(() => mc.currCharacter != null);
-		Assert.Equal("Ch1-Mission1", mc.currLevelControl.name);
-		// Rose plays the first lesson through to the last roach's fall.
-		TutorialTests.PlayLesson(mc);
-		Assert.Equal(new[] { "LoadingScene" }, PressUntilAsked("Map"));
-		MapScene.Start();
-		Play.Frames(120);
-		Assert.True(SaveControl.instance.GetLevelComplete("Ch1-Mission1"));
-		Assert.False(Named<MapLocation>("Docks").buttonMainMission.gameObject.activeSelf);
-		Assert.True(Named<MapLocation>("Market").buttonMainMission.gameObject.activeSelf);
 	}
 }

@@ -1,9 +1,5 @@
-#pragma warning disable SYSLIB0050, xUnit1013
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -11,17 +7,6 @@ using Xunit;
 // MasterControl, the screens and singletons of a mission).
 public static class PuzzleScene
 {
-	// The player's pad: the stick pushed one way for a frame, then let go.
-	public static void Stick(float x, float y)
-	{
-		Input.SetAxis(RCInput.Keyboard_Horizontal, x);
-		Input.SetAxis(RCInput.Keyboard_Vertical, y);
-		Play.Frames(1);
-		Input.SetAxis(RCInput.Keyboard_Horizontal, 0f);
-		Input.SetAxis(RCInput.Keyboard_Vertical, 0f);
-		Play.Frames(1);
-	}
-
 	// Runs frames until the host has started the scene the code asked for; returns its start class.
 	public static MasterControl Start()
 	{
@@ -35,62 +20,18 @@ public class MissionTests
 {
 	public const string Level = "Prefabs/LevelData/Training-KillAll";
 
-	public static void Press(string button)
-	{
-		Input.SetButton(button, true);
-		Play.Frames(1);
-		Input.SetButton(button, false);
-		Play.Frames(1);
-	}
-
 	// The stick pushed one way until the hero's path holds that many tiles beyond her own (the first push may only
 	// wake the pad).
-	public static void DrawPath(PlayerStateControl hero, float x, float y, int tiles)
+	internal static void DrawPath(PlayerStateControl hero, float x, float y, int tiles)
 	{
-		for (int i = 0; i < tiles + 3 && hero.selectionControlRef.GetSelectionLength() < tiles + 1; i++) PuzzleScene.Stick(x, y);
+		for (int i = 0; i < tiles + 3 && hero.selectionControlRef.GetSelectionLength() < tiles + 1; i++) Play.Stick(x, y);
 		Assert.Equal(tiles + 1, hero.selectionControlRef.GetSelectionLength());
-	}
-
-	// Starts the program, chooses the level and party as the party screen's launch button does, loads "Puzzle" (which
-	// the host starts) and runs frames until the first character's turn has begun.
-	public static MasterControl StartMission(string levelResource = Level, bool keepSave = false, params PlayerType[] party)
-	{
-		Play.NewProgram(keepSave);
-		// As the map leaves the session when it launches a mission: its chapter, the level and the party.
-		SessionSettings.instance.currentChapter = Chapter.Chapter1;
-		SaveControl.instance.currentLevelControlResource = levelResource;
-		SaveControl.instance.currentLevelRoster = new List<PlayerType>(party.Length > 0 ? party : new[] { PlayerType.Rose });
-		UITransitionLevelLoad.instance.Activate("Puzzle");
-		MasterControl mc = PuzzleScene.Start();
-		// The briefing takes a press once it has been up a second.
-		Play.Until(() => mc.uiTransitionGameBeginsTokens.isActivated);
-		Play.Frames(70);
-		Press("Submit");
-		Play.Until(() => mc.currCharacter != null);
-		return mc;
-	}
-
-	// The player presses Submit on each screen that comes up until the condition holds.
-	public static void PressUntil(Func<bool> done, int presses = 20)
-	{
-		for (int i = 0; i < presses && !done(); i++)
-		{
-			Press("Submit");
-			Play.Frames(60);
-		}
-		Assert.True(done());
-	}
-
-	public static void Click(Component button)
-	{
-		ExecuteEvents.Execute(button.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
-		Play.Frames(1);
 	}
 
 	[Fact]
 	public void TheMissionBuildsItsBoardBriefsThePlayerAndStartsRoundOneWithTheFastestCharacter()
 	{
-		MasterControl mc = StartMission();
+		MasterControl mc = Play.StartMission();
 		Assert.Equal(1, mc.roundCount);
 		Assert.Equal(4, GameField.instance.GameFieldCols);
 		Assert.Equal(3, GameField.instance.GameFieldRows);
@@ -112,13 +53,13 @@ public class MissionTests
 	[Fact]
 	public void AHeroMovesAlongMatchingTilesThenAttacksTheEnemyInRange()
 	{
-		MasterControl mc = StartMission();
+		MasterControl mc = Play.StartMission();
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
 		Play.Until(() => rose.selectionControlRef.activeState == SelectionControl.ActiveState.ClickingAndDraging);
 		int score = rose.attackScore;
 		DrawPath(rose, 1f, 0f, 2);
-		Press("Submit");
+		Play.Press("Submit");
 		FieldElement target = GameField.instance.GetElement(2, 2);
 		Play.Until(() => rose.characterFieldElement == target && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		Assert.Equal(score + 2, rose.attackScore);
@@ -134,15 +75,15 @@ public class MissionTests
 	[Fact]
 	public void AfterTheHeroEndsHerTurnTheEnemyStrikesHerAndTheNextRoundBegins()
 	{
-		MasterControl mc = StartMission();
+		MasterControl mc = Play.StartMission();
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		DrawPath(rose, 1f, 0f, 2);
-		Press("Submit");
+		Play.Press("Submit");
 		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		int health = rose.currHealth;
-		Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn);
+		Play.Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn, 1);
 		Play.Until(() => mc.currCharacter == enemy);
 		Assert.Equal(1, mc.roundCount);
 		Play.Until(() => mc.currCharacter == rose && mc.roundCount == 2);
@@ -150,78 +91,53 @@ public class MissionTests
 		Assert.Contains(enemy.characterFieldElement, rose.characterFieldElement.borderElements);
 	}
 
-	// Rose walks four hand tiles (down, right, right, up: she ends next to the enemy, facing north, and turns to it) and
-	// strikes it down; the player presses through the victory screens until the map loads.
-	internal static void WinMission(MasterControl mc)
-	{
-		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
-		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
-		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-		DrawPath(rose, 0f, -1f, 1);
-		DrawPath(rose, 1f, 0f, 2);
-		DrawPath(rose, 1f, 0f, 3);
-		DrawPath(rose, 0f, 1f, 4);
-		Press("Submit");
-		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-		rose.selectionControlRef.ForceClickOn(enemy.characterFieldElement);
-		Play.Until(() => mc.uiTransitionGameCompleteTokens.isActivated);
-		Assert.False(enemy.IsAlive());
-		PressUntil(() => SceneManager.GetActiveScene().name == "Map");
-	}
-
 	[Fact]
-	public void KillingTheLastEnemyWinsTheMissionPaysTheObjectivesAndGoesBackToTheMap()
+	public void KillingTheLastEnemyWinsTheMissionPaysTheObjectivesOnceAndGoesBackToTheMap()
 	{
-		MasterControl mc = StartMission();
+		MasterControl mc = Play.StartMission();
 		int money = SaveControl.instance.GetMoney();
-		WinMission(mc);
+		Play.WinMission(mc);
 		Assert.True(SaveControl.instance.GetLevelComplete("Training-KillAll"));
 		// The kill (100) and the bonus objective, all heroes surviving (50), done for the first time.
 		Assert.Equal(money + 150, SaveControl.instance.GetMoney());
-	}
-
-	[Fact]
-	public void WinningTheMissionAgainAfterARestartPaysNothing()
-	{
-		WinMission(StartMission());
-		int money = SaveControl.instance.GetMoney();
-		WinMission(StartMission(keepSave: true));
-		Assert.Equal(money, SaveControl.instance.GetMoney());
+		// Won again after a restart, it pays nothing.
+		Play.WinMission(Play.StartMission(keepSave: true));
+		Assert.Equal(money + 150, SaveControl.instance.GetMoney());
 		Assert.True(SaveControl.instance.GetMissionComplete("Training-KillAll", "Complete with all heroes surviving"));
 	}
 
 	[Fact]
 	public void WhenTheLastHeroFallsTheFailScreenOffersARestart()
 	{
-		MasterControl mc = StartMission("Prefabs/LevelData/Training-LastStand");
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Training-LastStand");
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		Assert.Equal(2, rose.currHealth);
 		DrawPath(rose, 1f, 0f, 2);
-		Press("Submit");
+		Play.Press("Submit");
 		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		rose.selectionControlRef.ForceClickOn(enemy.characterFieldElement);
 		Play.Until(() => mc.uiTransitionGameFailed.isActivated);
 		Assert.False(rose.IsAlive());
 		Assert.True(enemy.IsAlive());
-		PressUntil(() => mc.uiTransitionGameFail.isActivated);
+		Play.PressUntil(() => mc.uiTransitionGameFail.isActivated);
 		Assert.False(SaveControl.instance.GetLevelComplete("Training-LastStand"));
-		Click(mc.uiTransitionGameFail.restartButton);
+		Play.Click(mc.uiTransitionGameFail.restartButton, 1);
 		Play.Until(() => Engine.requestedScene == "Puzzle");
 	}
 
 	[Fact]
 	public void WaitPutsTheHeroAfterTheEnemyOnceThisRoundAndTheNextRoundRestoresTheOrder()
 	{
-		MasterControl mc = StartMission();
+		MasterControl mc = Play.StartMission();
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
 		UITurnList turnList = mc.uiTransitionGame.uiTurnList;
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		Assert.True(turnList.buttonWait.gameObject.activeSelf && turnList.buttonWait.interactable);
 		Assert.False(turnList.buttonEndTurn.interactable);
-		Click(turnList.buttonWait);
+		Play.Click(turnList.buttonWait, 1);
 		Play.Until(() => mc.currCharacter == enemy);
 		Assert.Equal(new CharacterStateControl[] { enemy, rose }, mc.characterTurnList);
 		Play.Until(() => mc.currCharacter == rose && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
@@ -229,7 +145,7 @@ public class MissionTests
 		// Her turn comes back once: no second wait, the end-turn button instead.
 		Assert.False(turnList.buttonWait.gameObject.activeSelf);
 		Assert.True(turnList.buttonEndTurn.interactable);
-		Click(turnList.buttonEndTurn);
+		Play.Click(turnList.buttonEndTurn, 1);
 		Play.Until(() => mc.roundCount == 2 && mc.currCharacter == rose);
 		Assert.Equal(new CharacterStateControl[] { rose, enemy }, mc.characterTurnList);
 	}
@@ -237,17 +153,17 @@ public class MissionTests
 	[Fact]
 	public void TheOptionsPauseTheBattleAndTheirFastForwardSwitchRunsTheEnemyTurnFastWhileSubmitIsHeld()
 	{
-		MasterControl mc = StartMission();
+		MasterControl mc = Play.StartMission();
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-		Click(mc.uiTransitionGame.optionsButton);
+		Play.Click(mc.uiTransitionGame.optionsButton, 1);
 		Assert.True(mc.uiTransitionOptions.isActivated && mc.isPaused);
 		Assert.False(SaveControl.GetFastForwardEnabled());
-		Click(mc.uiTransitionOptions.fastForwardToggle);
+		Play.Click(mc.uiTransitionOptions.fastForwardToggle, 1);
 		Assert.True(SaveControl.GetFastForwardEnabled());
-		Click(mc.uiTransitionOptions.buttonCloseOptions);
+		Play.Click(mc.uiTransitionOptions.buttonCloseOptions, 1);
 		Assert.False(mc.uiTransitionOptions.isActivated || mc.isPaused);
-		Click(mc.uiTransitionGame.uiTurnList.buttonWait);
+		Play.Click(mc.uiTransitionGame.uiTurnList.buttonWait, 1);
 		Play.Until(() => mc.currCharacter is EnemyStateControl);
 		Input.SetButton("Submit", true);
 		Play.Frames(1);

@@ -19,7 +19,7 @@ public class MouseTests
 	[Fact]
 	public void TheHeroDrawsHerPathWithTheMouseFromHerTileAndClicksTheEnemyToStrikeIt()
 	{
-		MasterControl mc = MissionTests.StartMission();
+		MasterControl mc = Play.StartMission();
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
@@ -44,7 +44,7 @@ public class MouseTests
 	[Fact]
 	public void HoldingThePointerOnTheEnemyOpensItsStatusWhichPausesTheBattleUntilClosed()
 	{
-		MasterControl mc = MissionTests.StartMission();
+		MasterControl mc = Play.StartMission();
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
@@ -53,7 +53,7 @@ public class MouseTests
 		Play.Frames(60);
 		Assert.True(UIEnemyStatus.instance.isActivated && mc.isPaused);
 		Button(false);
-		MissionTests.Click(UIEnemyStatus.instance.closeButton);
+		Play.Click(UIEnemyStatus.instance.closeButton, 1);
 		Assert.False(UIEnemyStatus.instance.isActivated || mc.isPaused);
 		Assert.Equal(enemy.maxHealth, enemy.currHealth);
 	}

@@ -14,20 +14,20 @@ public class ObjectiveExitTests
 	{
 		Play.Until(() => hero.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		MissionTests.DrawPath(hero, 1f, 0f, tiles);
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 	}
 
 	[Fact]
 	public void TheHeroWalkingOntoTheOpenExitLeavesTheLevelAndWinsTheMission()
 	{
 		// "P.X": the exit is open from the start.
-		MasterControl mc = MissionTests.StartMission(Levels + "Objective-Exit");
+		MasterControl mc = Play.StartMission(Levels + "Objective-Exit");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		WalkEast(rose, 2);
 		Play.Until(() => mc.uiTransitionGameCompleteTokens.isActivated);
 		Assert.Equal(CharacterStateControl.State.Exited, rose.state);
 		Assert.Equal(LevelControl.LevelStatus.LevelCompleted, mc.currLevelControl.CheckLevelStatus());
-		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
+		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
 		Assert.True(SaveControl.instance.GetLevelComplete("Objective-Exit"));
 		Assert.True(SaveControl.instance.GetMissionComplete("Objective-Exit", "exit"));
 	}
@@ -36,13 +36,13 @@ public class ObjectiveExitTests
 	public void ALockedExitRefusesThePathUntilItOpensAfterTheRoundsToSurvive()
 	{
 		// "P.XE", the exit locked until the end of round 2 (one round survived after the first); a dummy enemy beyond it.
-		MasterControl mc = MissionTests.StartMission(Levels + "Objective-ExitLocked");
+		MasterControl mc = Play.StartMission(Levels + "Objective-ExitLocked");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		ExitPoint exit = (ExitPoint)GameField.instance.GetElement(2, 0).GetObject();
 		Assert.True(exit.IsLocked());
 		WalkEast(rose, 1);
 		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-		for (int i = 0; i < 3; i++) PuzzleScene.Stick(1f, 0f);
+		for (int i = 0; i < 3; i++) Play.Stick(1f, 0f);
 		Assert.True(rose.selectionControlRef.GetSelectionLength() < 2, "the locked exit is not added to her path");
 		EnemyTests.PassTurn(mc);
 		EnemyTests.NextTurn(mc);
@@ -64,11 +64,11 @@ public class ObjectiveExitTests
 	public void CollectingTheCoinsOnTheWayWinsTheMission()
 	{
 		// "P..", a coin on each of the two hand tiles she walks; with no enemy to face she then turns back to the fixed point.
-		MasterControl mc = MissionTests.StartMission(Levels + "Objective-Collect");
+		MasterControl mc = Play.StartMission(Levels + "Objective-Collect");
 		Assert.Equal("Collect 2 coins", mc.uiTransitionGameBeginsTokens.objectives[0].objectiveText.text);
 		WalkEast(mc.GetActivePlayerControllers()[0], 2);
 		Play.Until(() => mc.uiTransitionGameCompleteTokens.isActivated);
-		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
+		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
 		Assert.True(SaveControl.instance.GetLevelComplete("Objective-Collect"));
 		Assert.True(SaveControl.instance.GetMissionComplete("Objective-Collect", "coins"));
 	}
@@ -77,7 +77,7 @@ public class ObjectiveExitTests
 	public void AMediumCoinCountsAsACoinAndOtherPickupsDoNot()
 	{
 		// "P...E": a medium coin, a heart, then a coin on a tile of another colour (her second move).
-		MasterControl mc = MissionTests.StartMission(Levels + "Objective-CollectMixed");
+		MasterControl mc = Play.StartMission(Levels + "Objective-CollectMixed");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		WalkEast(rose, 2);
 		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);

@@ -14,28 +14,17 @@ public class ObjectiveTests
 		return mc.uiTransitionGameBeginsTokens.objectives.Where(o => o.gameObject.activeSelf).Select(o => o.objectiveText.text).ToArray();
 	}
 
-	// The closing screens take a press each.
-	static void PressUntil(System.Func<bool> done)
-	{
-		for (int i = 0; i < 30 && !done(); i++)
-		{
-			Play.Frames(60);
-			MissionTests.Press("Submit");
-		}
-		Play.Until(done);
-	}
-
 	[Fact]
 	public void SurvivingTheRoundsWinsTheMissionAndSavesTheObjectivesMet()
 	{
-		MasterControl mc = MissionTests.StartMission(Levels + "Objective-Survive");
+		MasterControl mc = Play.StartMission(Levels + "Objective-Survive");
 		Assert.Equal(new[] { "Survive 1 rounds", "Complete with all heroes surviving", "Make a move of 6 tiles" }, Briefing(mc));
 		// Round 1 is free; the round after it is the one to survive.
 		EnemyTests.PassTurn(mc);
 		Assert.Equal(LevelControl.LevelStatus.Playing, mc.currLevelControl.CheckLevelStatus());
 		EnemyTests.PassTurn(mc);
 		Assert.Equal(LevelControl.LevelStatus.LevelCompleted, mc.currLevelControl.CheckLevelStatus());
-		PressUntil(() => SceneManager.GetActiveScene().name == "Map");
+		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
 		SaveControl save = SaveControl.instance;
 		Assert.True(save.GetLevelComplete("Objective-Survive"));
 		Assert.True(save.GetMissionComplete("Objective-Survive", "survive"));
@@ -46,7 +35,7 @@ public class ObjectiveTests
 	[Fact]
 	public void TheProtectedHeroFallingFailsTheMissionOnItsPrimaryObjective()
 	{
-		MasterControl mc = MissionTests.StartMission(Levels + "Objective-Protect");
+		MasterControl mc = Play.StartMission(Levels + "Objective-Protect");
 		Assert.Equal(new[] { "Protect Rose for 2 rounds" }, Briefing(mc));
 		// The brute acts first, walks up and strikes her down.
 		EnemyTests.NextTurn(mc);
@@ -54,7 +43,7 @@ public class ObjectiveTests
 		Assert.Equal(LevelControl.LevelStatus.LevelFailed, mc.currLevelControl.CheckLevelStatus());
 		// The primary objective failing is the reason given, checked before "all heroes down".
 		Assert.Equal(TipsController.LevelFailReason.PRIMARY_FAILED, TipsController.instance.levelFailedReason);
-		PressUntil(() => mc.uiTransitionGameFail.isActivated);
+		Play.PressUntil(() => mc.uiTransitionGameFail.isActivated);
 		Assert.False(SaveControl.instance.GetLevelComplete("Objective-Protect"));
 	}
 }

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The engine is one static world: tests run one at a time.
@@ -41,5 +44,128 @@ public static class Play
 	{
 		int i = 0;
 		Until(() => i++ >= n, n + 1);
+	}
+
+	// The player presses the button for a frame and lets go; then the frames run.
+	public static void Press(string button, int frames = 1)
+	{
+		Input.SetButton(button, true);
+		Frames(1);
+		Input.SetButton(button, false);
+		Frames(frames);
+	}
+
+	// The player presses Submit on each screen that comes up, a second apart, until the condition holds.
+	public static void PressUntil(Func<bool> done, int presses = 30)
+	{
+		for (int i = 0; i < presses && !done(); i++)
+		{
+			Press("Submit");
+			Frames(60);
+		}
+		Assert.True(done());
+	}
+
+	// The player's pad: the stick pushed one way for that many frames, then let go.
+	public static void Stick(float x, float y, int frames = 1)
+	{
+		Input.SetAxis(RCInput.Keyboard_Horizontal, x);
+		Input.SetAxis(RCInput.Keyboard_Vertical, y);
+		Frames(frames);
+		Input.SetAxis(RCInput.Keyboard_Horizontal, 0f);
+		Input.SetAxis(RCInput.Keyboard_Vertical, 0f);
+		Frames(1);
+	}
+
+	// A pointer click on the button, which must take it (an inactive object is under no pointer); then the frames run.
+	public static void Click(Component button, int frames = 0)
+	{
+		Assert.True(ExecuteEvents.Execute(button.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler), button.name + " is not clickable");
+		Frames(frames);
+	}
+
+	// Starts the program, chooses the level and party as the party screen's launch button does, loads "Puzzle" and
+	// begins the mission.
+	public static MasterControl StartMission(string levelResource = MissionTests.Level, bool keepSave = false, params PlayerType[] party)
+	{
+		NewProgram(keepSave);
+		// As the map leaves the session when it launches a mission: its chapter, the level and the party.
+		SessionSettings.instance.currentChapter = Chapter.Chapter1;
+		SaveControl.instance.currentLevelControlResource = levelResource;
+		SaveControl.instance.currentLevelRoster = new List<PlayerType>(party.Length > 0 ? party : new[] { PlayerType.Rose });
+		UITransitionLevelLoad.instance.Activate("Puzzle");
+		return BeginMission();
+	}
+
+	// Runs until the host has started the mission the program asked for; the briefing takes a press once it has been up
+	// a second; then runs until the first character's turn has begun.
+	public static MasterControl BeginMission()
+	{
+		MasterControl mc = PuzzleScene.Start();
+		Until(() => mc.uiTransitionGameBeginsTokens.isActivated);
+		Frames(70);
+		Press("Submit");
+		Until(() => mc.currCharacter != null, 6000);
+		return mc;
+	}
+
+	// Rose walks four hand tiles (down, right, right, up: she ends next to the enemy, facing north, and turns to it) and
+	// strikes it down; the player presses through the victory screens until the map loads.
+	public static void WinMission(MasterControl mc)
+	{
+		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
+		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
+		Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		MissionTests.DrawPath(rose, 0f, -1f, 1);
+		MissionTests.DrawPath(rose, 1f, 0f, 2);
+		MissionTests.DrawPath(rose, 1f, 0f, 3);
+		MissionTests.DrawPath(rose, 0f, 1f, 4);
+		Press("Submit");
+		Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		rose.selectionControlRef.ForceClickOn(enemy.characterFieldElement);
+		Until(() => mc.uiTransitionGameCompleteTokens.isActivated);
+		Assert.False(enemy.IsAlive());
+		PressUntil(() => SceneManager.GetActiveScene().name == "Map");
+	}
+
+	// The mission is won (its scene is not played): the victory saves its completion (MasterControl.SaveLevelCompleted)
+	// and loads the map.
+	public static void WinMission(string level, Func<bool> done = null)
+	{
+		Engine.requestedScene = null;
+		SaveControl.instance.SetLevelComplete(level, true);
+		UITransitionLevelLoad.instance.Activate("Map");
+		MapScene.Start(done);
+	}
+
+	// The talents screen as the map's talent button opens it, Rose holding the tokens.
+	public static UITransitionPerks OpenTalents(int tokens)
+	{
+		ShopScene.NewMap(PlayerType.Rose);
+		SaveControl.instance.AddTokensForPlayer(PlayerType.Rose, tokens);
+		Play.Click(UITransitionMapNavigation.instance.talentButton, 30);
+		return UITransitionPerks.instance;
+	}
+
+	// Buys Rose's talent of that type on the talents screen: its place in her tree, then the purchase button.
+	public static void BuyTalent(Perk.PerkType type)
+	{
+		UITransitionPerks screen = UITransitionPerks.instance;
+		Click(screen.rosePerks.GetPerks().Single(p => p.perkType == type).buttonSimpleAnim, 5);
+		Click(screen.purchaseButton, 30);
+	}
+
+	// Clicks the power's slot on the powers screen, then the button under it (buy, or equip once bought).
+	public static void PickPower(string power)
+	{
+		UISelectPowers screen = UISelectPowers.instance;
+		Click(screen.powerSlots.Single(p => p.powerRef != null && p.powerRef.resourceName == power).button);
+		Click(screen.purchaseButtonAppearance.uiButtonTintSwap, 10);
+	}
+
+	// The unit's column on the board.
+	public static int Col(CharacterStateControl c)
+	{
+		return c.characterFieldElement.FieldElementCol;
 	}
 }

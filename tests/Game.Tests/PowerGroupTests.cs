@@ -98,8 +98,8 @@ public class PowerGroupTests : PowerMission
 		Start(Level, PlayerType.Wolf, Wolf);
 		Use(3);
 		Play.Until(() => UITransitionSpecialCancel.instance.isActivated, 200);
-		PuzzleScene.Stick(1, 0);
-		MissionTests.Press("Submit");
+		Play.Stick(1, 0);
+		Play.Press("Submit");
 		UntilDone();
 		// Strength 2 against a cyber unit.
 		Assert.Equal(8, Near.currHealth);
@@ -148,7 +148,7 @@ public class PowerGroupTests : PowerMission
 		Use(0);
 		UITransitionDetonateTilesSelect select = UITransitionDetonateTilesSelect.instance;
 		Play.Until(() => select.isActivated, 200);
-		Click(select.buttonMelee);
+		Play.Click(select.buttonMelee, 2);
 		UntilDone();
 		// Each melee tile beside a dummy bursts on it for Wolf's agility 4 x 0.25: 1.
 		Assert.Contains(melee, n => n > 0);

@@ -134,7 +134,7 @@ public class PowerSupportTests : PowerMission
 		MouseTests.Point(tile);
 		MouseTests.Button(true);
 		MouseTests.Button(false);
-		Click(UITransitionSpecialConfirm.instance.uiButton);
+		Play.Click(UITransitionSpecialConfirm.instance.uiButton, 2);
 		UntilDone();
 		Assert.Same(tile, rose.characterFieldElement);
 		Assert.Equal(0f, Power(3).percentReadyToActivate);

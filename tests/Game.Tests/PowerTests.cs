@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 // A hero's special powers in a mission (what the power tests share): the power ring on the HUD, the power panel,
@@ -11,7 +10,7 @@ public abstract class PowerMission
 	internal MasterControl mc;
 	internal PlayerStateControl rose;
 
-	// The mission as MissionTests.StartMission starts it, with the hero's loadout saved on the map before (as the justice
+	// The mission as Play.StartMission starts it, with the hero's loadout saved on the map before (as the justice
 	// station saves it) and the justice coins she carries.
 	protected void Start(string level, PlayerType hero, string[] loadout, int justiceCoins = 0)
 	{
@@ -23,10 +22,7 @@ public abstract class PowerMission
 		save.currentLevelControlResource = level;
 		save.currentLevelRoster = new List<PlayerType> { hero };
 		UITransitionLevelLoad.instance.Activate("Puzzle");
-		mc = PuzzleScene.Start();
-		Play.Until(() => mc.uiTransitionGameBeginsTokens.isActivated);
-		Play.Frames(70);
-		MissionTests.Press("Submit");
+		mc = Play.BeginMission();
 		// The player goes on with the pointer (a touch moves it), so a power's target is picked by tapping it.
 		Input.mousePosition = new Vector3(10, 10, 0);
 		Play.Until(() => mc.currCharacter is PlayerStateControl && Rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
@@ -35,19 +31,13 @@ public abstract class PowerMission
 
 	protected static PlayerStateControl Rose { get { return (PlayerStateControl)MasterControl.instance.currCharacter; } }
 
-	protected static void Click(Component button)
-	{
-		ExecuteEvents.Execute(button.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
-		Play.Frames(2);
-	}
-
 	protected SpecialPower Power(int slot) { return rose.specialPowers[slot]; }
 	protected UITransitionPower Panel { get { return UITransitionPower.instance; } }
 
 	// Taps the power's button on the ring: its panel opens (and pauses the battle).
 	protected void Open(int slot)
 	{
-		Click(mc.uiTransitionGame.uiSpecialPowers[slot].imageButton);
+		Play.Click(mc.uiTransitionGame.uiSpecialPowers[slot].imageButton, 2);
 		Assert.True(Panel.isActivated);
 		Assert.True(mc.isPaused);
 	}
@@ -56,7 +46,7 @@ public abstract class PowerMission
 	internal void Use(int slot)
 	{
 		Open(slot);
-		Click(Panel.uiActivateButton);
+		Play.Click(Panel.uiActivateButton, 2);
 		Assert.False(mc.isPaused);
 		if (Power(slot) is SpecialPowerSelectUnit) Play.Until(() => UITransitionSpecialCancel.instance.isActivated, 200);
 	}
@@ -143,7 +133,7 @@ public class PowerTests : PowerMission
 		Assert.False(Panel.uiActivateButton.interactable);
 		Assert.True(Panel.uiButtonCostGroup.activeSelf);
 		Assert.Equal("0", Panel.uiButtonTextCollected.text);
-		Click(Panel.uiActivateButton);
+		Play.Click(Panel.uiActivateButton, 2);
 		Assert.True(Panel.isActivated);
 		Assert.Null(rose.activateRequestedSpecialPower);
 		Assert.Equal(14, rose.currHealth);
@@ -159,7 +149,7 @@ public class PowerTests : PowerMission
 		Play.Frames(30);
 		Assert.True(UITransitionSpecialCancel.instance.isActivated);
 		Assert.False(far.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Weaken));
-		Click(UITransitionSpecialCancel.instance.uiButton);
+		Play.Click(UITransitionSpecialCancel.instance.uiButton, 2);
 		UntilDone();
 		Assert.Equal(1f, Power(Fear).percentReadyToActivate);
 		Assert.False(far.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Weaken));
@@ -191,7 +181,7 @@ public class PowerTests : PowerMission
 		Open(Justice);
 		Assert.False(Panel.uiActivateButton.interactable);
 		Assert.Equal("2", Panel.uiButtonTextCollected.text);
-		Click(Panel.closeButtonQuad);
+		Play.Click(Panel.closeButtonQuad, 2);
 		Assert.False(Panel.isActivated);
 		Assert.False(mc.isPaused);
 		Assert.Equal(2, mc.GetActiveEnemyControllers().Count);

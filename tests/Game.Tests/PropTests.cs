@@ -57,7 +57,7 @@ public class PropTests
 	[Fact]
 	public void ABarrierHidesTheUnitBehindItUntilAShotBreaksIt()
 	{
-		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Prop-Barrier", false, PlayerType.Wolf);
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Prop-Barrier", false, PlayerType.Wolf);
 		PlayerStateControl wolf = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl dummy = mc.GetActiveEnemyControllers()[0];
 		DestructibleBarrierStateControl barrier = (DestructibleBarrierStateControl)GameField.instance.GetElement(2, 0).GetCharacterStateControl();
@@ -73,7 +73,7 @@ public class PropTests
 
 		// He walks onto the ranged tile (2 points) and shoots the barrier down; it bursts on the dummy beside it.
 		MissionTests.DrawPath(wolf, 1f, 0f, 1);
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 		Play.Until(() => wolf.numActionsRemainThisTurn == 1 && wolf.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		wolf.selectionControlRef.ForceClickOn(barrier.characterFieldElement);
 		Play.Until(() => !barrier.IsAlive() && dummy.currHealth < dummy.maxHealth);
@@ -87,7 +87,7 @@ public class PropTests
 	[Fact]
 	public void APsychicWardSetsAMutantThatStepsBesideItAlight()
 	{
-		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Prop-Ward");
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Prop-Ward");
 		PsychicWardStateControl ward = (PsychicWardStateControl)GameField.instance.GetElement(2, 0).GetCharacterStateControl();
 		EnemyStateControl zombie = mc.GetActiveEnemyControllers()[0];
 		// Its effectors (pooled from Prefabs/FieldElementEffectors/EffectorPsychicWard) lie on its tile and the two beside it.
@@ -118,7 +118,7 @@ public class PropTests
 	[Fact]
 	public void TheEffectsPowersGiveTakeHoldTickOnTheirTurnsAndRunOut()
 	{
-		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Heroes-Range", false, PlayerType.Wolf);
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Heroes-Range", false, PlayerType.Wolf);
 		PlayerStateControl wolf = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl dummy = mc.GetActiveEnemyControllers()[0];
 		Effect[] buffs = { Effect.Strengthened, Effect.Focus, Effect.Invulnerable, Effect.Regen, Effect.Reflect };

@@ -2,18 +2,11 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 // The map's shops as the player opens them: the Map scene started by the host, then the nav bar's buttons.
 public static class ShopScene
 {
-	// A pointer click; an inactive object is not under any pointer.
-	public static void Click(Component button)
-	{
-		if (button.gameObject.activeInHierarchy) ExecuteEvents.Execute(button.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
-	}
-
 	// Calls a method the game keeps to itself (e.g. SaveControl's Save).
 	public static void Call(object target, string method)
 	{
@@ -31,13 +24,6 @@ public static class ShopScene
 		UITransitionLevelLoad.instance.Activate("Map");
 		MapScene.Start();
 	}
-
-	// The nav bar's button for the shop, clicked as the player does.
-	public static void Open(UIButtonOutlineColor navButton)
-	{
-		Click(navButton);
-		Play.Frames(30);
-	}
 }
 
 public class ShopTests
@@ -46,7 +32,7 @@ public class ShopTests
 	{
 		ShopScene.NewMap(PlayerType.Rose, PlayerType.Wolf);
 		SaveControl.instance.SetMoney(money);
-		ShopScene.Open(UITransitionMapNavigation.instance.armouryButton);
+		Play.Click(UITransitionMapNavigation.instance.armouryButton, 30);
 	}
 
 	static UIShopWeapon Row(string weapon)
@@ -63,14 +49,12 @@ public class ShopTests
 	public void BuyingAWeaponAtTheArmouryTakesTheCreditsGivesTheWeaponAndEquipsItOnYes()
 	{
 		OpenArmoury(500);
-		ShopScene.Click(Row("RoseHarmonyBlade").purchaseButton);
-		Play.Frames(30);
+		Play.Click(Row("RoseHarmonyBlade").purchaseButton, 30);
 		Assert.Equal(200, SaveControl.instance.GetMoney());
 		Assert.True(Owns(PlayerType.Rose, "RoseHarmonyBlade"));
 		Assert.True(UIWeaponPurchased.instance.isActivated);
 
-		ShopScene.Click(UIWeaponPurchased.instance.yesButton);
-		Play.Frames(30);
+		Play.Click(UIWeaponPurchased.instance.yesButton, 30);
 		Assert.Equal("RoseHarmonyBlade", SaveControl.instance.GetEquippedWeapon(PlayerType.Rose));
 		Assert.False(Row("RoseHarmonyBlade").purchaseButton.interactable);
 	}
@@ -79,19 +63,16 @@ public class ShopTests
 	public void TheArmouryRefusesAPurchaseTheCreditsOrTheStatsDoNotCover()
 	{
 		OpenArmoury(299);
-		ShopScene.Click(Row("RoseHarmonyBlade").purchaseButton);
-		Play.Frames(30);
+		Play.Click(Row("RoseHarmonyBlade").purchaseButton, 30);
 		Assert.Equal(299, SaveControl.instance.GetMoney());
 		Assert.False(Owns(PlayerType.Rose, "RoseHarmonyBlade"));
 		Assert.False(UIWeaponPurchased.instance.isActivated);
 
 		// Wolf's rifle needs agility 6 (he has 4): credits enough, the button still refuses.
 		SaveControl.instance.SetMoney(1000);
-		ShopScene.Click(UITransitionCharacterSwitcher.instance.nextButton);
-		Play.Frames(5);
+		Play.Click(UITransitionCharacterSwitcher.instance.nextButton, 5);
 		Assert.Equal(PlayerType.Wolf, UITransitionCharacterSwitcher.instance.currentPlayerType);
-		ShopScene.Click(Row("WolfVapourRifle").purchaseButton);
-		Play.Frames(30);
+		Play.Click(Row("WolfVapourRifle").purchaseButton, 30);
 		Assert.Equal(1000, SaveControl.instance.GetMoney());
 		Assert.False(Owns(PlayerType.Wolf, "WolfVapourRifle"));
 	}
@@ -100,16 +81,12 @@ public class ShopTests
 	public void SellingTheEquippedWeaponRefundsItsCostAndEquipsTheDefaultAgain()
 	{
 		OpenArmoury(300);
-		ShopScene.Click(Row("RoseHarmonyBlade").purchaseButton);
-		Play.Frames(30);
-		ShopScene.Click(UIWeaponPurchased.instance.yesButton);
-		Play.Frames(30);
+		Play.Click(Row("RoseHarmonyBlade").purchaseButton, 30);
+		Play.Click(UIWeaponPurchased.instance.yesButton, 30);
 		Assert.False(Row("RoseAntiqueDotanuki").GetSellButtonEnabled());
 
-		ShopScene.Click(Row("RoseHarmonyBlade").sellButton);
-		Play.Frames(30);
-		ShopScene.Click(UIWeaponSell.instance.yesButton);
-		Play.Frames(30);
+		Play.Click(Row("RoseHarmonyBlade").sellButton, 30);
+		Play.Click(UIWeaponSell.instance.yesButton, 30);
 		Assert.Equal(300, SaveControl.instance.GetMoney());
 		Assert.False(Owns(PlayerType.Rose, "RoseHarmonyBlade"));
 		Assert.Equal("RoseAntiqueDotanuki", SaveControl.instance.GetEquippedWeapon(PlayerType.Rose));
@@ -120,15 +97,8 @@ public class ShopTests
 		ShopScene.NewMap(PlayerType.Rose);
 		SaveControl.instance.SetMoney(money);
 		SaveControl.instance.SetPowerUnlocked(PlayerType.Rose, "SpecialFireBlade");
-		ShopScene.Open(UITransitionMapNavigation.instance.justiceButton);
+		Play.Click(UITransitionMapNavigation.instance.justiceButton, 30);
 		return UISelectPowers.instance;
-	}
-
-	static void ClickPower(UISelectPowers powers, string power)
-	{
-		ShopScene.Click(powers.powerSlots.Single(p => p.powerRef != null && p.powerRef.resourceName == power).button);
-		ShopScene.Click(powers.purchaseButtonAppearance.uiButtonTintSwap);
-		Play.Frames(10);
 	}
 
 	[Fact]
@@ -136,11 +106,11 @@ public class ShopTests
 	{
 		UISelectPowers powers = OpenJusticeStation(600);
 		Assert.Equal("SpecialWaveBlade", SaveControl.instance.GetPlayerSpecialPower(PlayerType.Rose, 0));
-		ClickPower(powers, "SpecialFireBlade");
+		Play.PickPower("SpecialFireBlade");
 		Assert.Equal(100, SaveControl.instance.GetMoney());
 		Assert.Contains("SpecialFireBlade", SaveControl.instance.GetPurchasedSpecialPowers(PlayerType.Rose));
 
-		ClickPower(powers, "SpecialFireBlade");
+		Play.PickPower("SpecialFireBlade");
 		Assert.Equal("SpecialFireBlade", SaveControl.instance.GetPlayerSpecialPower(PlayerType.Rose, 0));
 		Assert.Equal("SpecialFireBlade", powers.roseCurrentPowers.melee);
 		Assert.Equal(100, SaveControl.instance.GetMoney());
@@ -150,15 +120,14 @@ public class ShopTests
 	public void APowerIsRefusedWhenTheCreditsDoNotCoverItOrTheStoryHasNotUnlockedIt()
 	{
 		UISelectPowers powers = OpenJusticeStation(499);
-		ClickPower(powers, "SpecialFireBlade");
+		Play.PickPower("SpecialFireBlade");
 		Assert.Equal(499, SaveControl.instance.GetMoney());
 		Assert.DoesNotContain("SpecialFireBlade", SaveControl.instance.GetPurchasedSpecialPowers(PlayerType.Rose));
 
 		SaveControl.instance.SetMoney(1000);
-		ShopScene.Click(powers.schoolButtons[1]);
-		Play.Frames(10);
+		Play.Click(powers.schoolButtons[1], 10);
 		Assert.True(powers.powerSlots[0].GetLockedState());
-		ClickPower(powers, "SpecialShockDart");
+		Play.PickPower("SpecialShockDart");
 		Assert.Equal(1000, SaveControl.instance.GetMoney());
 		Assert.DoesNotContain("SpecialShockDart", SaveControl.instance.GetPurchasedSpecialPowers(PlayerType.Rose));
 		Assert.Equal("", SaveControl.instance.GetPlayerSpecialPower(PlayerType.Rose, 1));

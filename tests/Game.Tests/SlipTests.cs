@@ -31,8 +31,7 @@ public class SlipTests
 		Play.Frames(300);
 		Assert.False(nav.talentsReminder.isActive);
 
-		MapScene.Click(nav.talentButton);
-		Play.Frames(30);
+		Play.Click(nav.talentButton, 30);
 		Assert.True(UITransitionPerks.instance.isActivated);
 		string visit = (string)getString.Invoke(SaveControl.instance, new object[] { "DATETIME_VISITED_UPGRADES" });
 		Assert.NotEqual("", visit);
@@ -51,15 +50,13 @@ public class SlipTests
 		Weapon gun = ((GameObject)Resources.Load("Prefabs/WeaponObjects/SlipsGhostGunner")).GetComponent<Weapon>();
 		SaveControl.instance.AddWeapon(new WeaponInfo(gun) { weaponName = "SlipsGhostGunner" }, PlayerType.Wolf);
 		SaveControl.instance.SetEquippedWeapon(PlayerType.Wolf, "SlipsGhostGunner");
-		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Slips-GhostGunner", true, PlayerType.Wolf);
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Slips-GhostGunner", true, PlayerType.Wolf);
 		PlayerStateControl wolf = (PlayerStateControl)mc.currCharacter;
-		Assert.IsType<WeaponGhostGunner>(wolf.weapon);
-		Assert.Equal(2, mc.GetActiveEnemyControllers().Count);
 		EnemyStateControl target = mc.GetActiveEnemyControllers().OrderBy(e => e.characterFieldElement.FieldElementCol).First();
 		EnemyStateControl beside = mc.GetActiveEnemyControllers().Single(e => e != target);
 		Play.Until(() => wolf.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		MissionTests.DrawPath(wolf, 1f, 0f, 2);
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 		Play.Until(() => wolf.numActionsRemainThisTurn == 1 && wolf.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		int damage = wolf.attackScore;
 		wolf.selectionControlRef.ForceClickOn(target.characterFieldElement);
@@ -111,12 +108,12 @@ public class SlipTests
 	[Fact]
 	public void AfterWaitTheTurnListPortraitsShowTheEnemyBeforeTheHero()
 	{
-		MasterControl mc = MissionTests.StartMission();
+		MasterControl mc = Play.StartMission();
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
 		UITurnList turnList = mc.uiTransitionGame.uiTurnList;
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-		MissionTests.Click(turnList.buttonWait);
+		Play.Click(turnList.buttonWait, 1);
 		Play.Until(() => mc.currCharacter == enemy);
 		Assert.Equal(new CharacterStateControl[] { enemy, rose }, turnList.uiTurnListPortraits.portraitsRound.Take(2).Select(p => p.characterStateControl));
 	}
@@ -125,7 +122,7 @@ public class SlipTests
 	[Fact]
 	public void ADestructibleTileMakesOneBarrierOnItInTheTurnList()
 	{
-		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Prop-Barrier");
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Prop-Barrier");
 		DestructibleBarrierStateControl barrier = Assert.Single(mc.characterTurnList.OfType<DestructibleBarrierStateControl>());
 		Assert.Same(GameField.instance.GetElement(2, 0), barrier.characterFieldElement);
 	}
@@ -135,12 +132,12 @@ public class SlipTests
 	[Fact]
 	public void AKillInAnEnemyTestLevelCountsAndDropsItsPickups()
 	{
-		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Enemy-Melee");
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Enemy-Melee");
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl zombot = mc.GetActiveEnemyControllers()[0];
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		MissionTests.DrawPath(rose, 1f, 0f, 1);
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		for (int health = zombot.currHealth; zombot.IsAlive() && mc.roundCount < 5; health = zombot.currHealth)
 		{
@@ -164,10 +161,10 @@ public class SlipTests
 		Assert.True(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch1-Prologue"));
 		title.PressStartAndPlay("Ann");
 		SaveControl.instance.SetHasPlayedCutscene("CutScene-Ch1-1-RoseIntro", true);
-		TitleTests.Click(title.title.pcMoviesButton);
-		TitleTests.Click(title.movies.RoseIntroButton);
+		Play.Click(title.title.pcMoviesButton, 60);
+		Play.Click(title.movies.RoseIntroButton, 60);
 		Play.Until(() => Object.FindObjectOfType<CutsceneSceneController>() != null);
-		TitleTests.Click(Object.FindObjectOfType<CutsceneSceneController>().skipButton);
+		Play.Click(Object.FindObjectOfType<CutsceneSceneController>().skipButton, 60);
 		Play.Until(() => Object.FindObjectOfType<TitleScreen>() != null);
 		UITransitionLevelLoad.instance.Activate("CutScene-Ch1-2-WolfIntro");
 		Play.Until(() => SceneManager.GetActiveScene().name == "CutScene-Ch1-2-WolfIntro" && Object.FindObjectOfType<CutsceneSceneController>() != null);

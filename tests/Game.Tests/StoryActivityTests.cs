@@ -39,7 +39,7 @@ public class StoryActivityTests
 
 	static void BackToMap(string level)
 	{
-		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
+		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
 		Assert.True(SaveControl.instance.GetLevelComplete(level));
 	}
 
@@ -49,17 +49,18 @@ public class StoryActivityTests
 		MapScene.Open(Chapter.Chapter1);
 		Play.Frames(120);
 		MapTests.LaunchMission("Docks");
-		MapTests.WinMissionAndReturn("Ch1-Mission1");
+		Play.WinMission("Ch1-Mission1");
 		Play.Frames(120);
-		MasterControl mc = StoryMissionTestsB.Enter("Garden");
+		MapTests.LaunchMission("Garden");
+		MasterControl mc = Play.BeginMission();
 		Assert.Equal(new[] { PlayerType.Rose }, mc.GetActivePlayerControllers().Select(p => p.playerType));
 		// The first two zombots fall: four more come and the lesson charges the justice power of the hero whose turn
 		// it is; she unleashes it on them.
 		Func<bool> charged = () => mc.currCharacter is PlayerStateControl h && h.specialPowers[4] != null && h.specialPowers[4].IsReady();
 		StoryMissionTestsA.Fight(mc, until: charged);
 		Assert.Equal("MoreZombots", mc.currLevelControl.GetPrimaryObjective().missionID);
-		MissionTests.Click(mc.uiTransitionGame.uiSpecialPowers[4].imageButton);
-		MissionTests.Click(UITransitionPower.instance.uiActivateButton);
+		Play.Click(mc.uiTransitionGame.uiSpecialPowers[4].imageButton, 1);
+		Play.Click(UITransitionPower.instance.uiActivateButton, 1);
 		Play.Until(() => Won(mc));
 		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl wolf && wolf.playerType == PlayerType.Wolf);
 		Assert.Equal(6, mc.charactersKilled.Count(c => c.characterType == CharacterType.Zombot));
@@ -103,7 +104,7 @@ public class StoryActivityTests
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		// The data shard lies on the tile ahead of her.
 		MissionTests.DrawPath(rose, 0f, 1f, 1);
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 		Play.Until(() => mc.currLevelControl.GetPrimaryObjective().missionID == "ClearThePier");
 		Assert.Equal(0, PickupControl.instance.EvidenceWeight);
 		Assert.Equal(1, ((MissionObjectiveKillEnemies)mc.currLevelControl.GetPrimaryObjective()).targetKillCount);
@@ -186,9 +187,10 @@ public class StoryActivityTests
 		MapScene.Open(Chapter.Chapter1);
 		Play.Frames(120);
 		MapTests.LaunchMission("Docks");
-		MapTests.WinMissionAndReturn("Ch1-Mission1");
+		Play.WinMission("Ch1-Mission1");
 		Play.Frames(120);
-		MasterControl mc = StoryMissionTestsB.Enter("Market");
+		MapTests.LaunchMission("Market");
+		MasterControl mc = Play.BeginMission();
 		StoryMissionTestsA.Fight(mc, until: () => mc.characterTurnList.Any(c => c is ZeroChapter1Control z && z.isSpawned));
 		ZeroChapter1Control zero = mc.characterTurnList.OfType<ZeroChapter1Control>().Single();
 		WearDown(mc, zero);

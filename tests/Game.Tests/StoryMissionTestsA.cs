@@ -48,13 +48,13 @@ public class StoryMissionTestsA
 			{
 				for (int i = 1; i < path.Count; i++)
 					MissionTests.DrawPath(hero, path[i].FieldElementCol - path[i - 1].FieldElementCol, path[i].FieldElementRow - path[i - 1].FieldElementRow, i);
-				MissionTests.Press("Submit");
+				Play.Press("Submit");
 				Await(acted);
 			}
 			else
 			{
 				UITurnList list = mc.uiTransitionGame.uiTurnList;
-				MissionTests.Click(list.buttonEndTurn.interactable ? list.buttonEndTurn : list.buttonWait);
+				Play.Click(list.buttonEndTurn.interactable ? list.buttonEndTurn : list.buttonWait, 1);
 				Await(acted);
 			}
 		}
@@ -86,7 +86,7 @@ public class StoryMissionTestsA
 		{
 			int frames = 0;
 			Play.Until(() => done() || tip() || frames++ >= 500, 501);
-			if (tip()) MissionTests.Press("Submit");
+			if (tip()) Play.Press("Submit");
 		}
 		Assert.True(done());
 	}
@@ -123,28 +123,17 @@ public class StoryMissionTestsA
 		return best;
 	}
 
-	// The briefing takes a press once it has been up a second; then the first turn begins.
-	static MasterControl Begin()
-	{
-		MasterControl mc = PuzzleScene.Start();
-		Play.Until(() => mc.uiTransitionGameBeginsTokens.isActivated);
-		Play.Frames(70);
-		MissionTests.Press("Submit");
-		Play.Until(() => mc.currCharacter != null);
-		return mc;
-	}
-
 	[Fact]
 	public void TheMarketOpensFromTheMapAfterTheDocksAndIsWonByEscapingZero()
 	{
 		MapScene.Open(Chapter.Chapter1);
 		Play.Frames(120);
 		MapTests.LaunchMission("Docks");
-		MapTests.WinMissionAndReturn("Ch1-Mission1");
+		Play.WinMission("Ch1-Mission1");
 		Play.Frames(120);
 		MapTests.LaunchMission("Market");
 		Assert.Equal(new[] { PlayerType.Rose, PlayerType.Wolf }, SaveControl.instance.currentLevelRoster);
-		MasterControl mc = Begin();
+		MasterControl mc = Play.BeginMission();
 		Assert.Equal("Ch1-Mission2", mc.currLevelControl.name);
 		Fight(mc);
 		Assert.True(mc.uiTransitionGameCompleteTokens.isActivated);
@@ -152,7 +141,7 @@ public class StoryMissionTestsA
 		Assert.Equal("escape", mc.currLevelControl.GetPrimaryObjective().missionID);
 		Assert.Contains(mc.characterTurnList, c => c is ZeroChapter1Control);
 		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl doc && doc.playerType == PlayerType.Doc);
-		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
+		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
 		Play.Until(() => SceneManager.GetActiveScene().name == "CutScene-Ch2-0-WorldMap");
 		Assert.True(SaveControl.instance.GetLevelComplete("Ch1-Mission2"));
 	}
@@ -162,16 +151,16 @@ public class StoryMissionTestsA
 	{
 		MapScene.Open(Chapter.Chapter2);
 		Play.Frames(120);
-		MapScene.Click(MapScene.Named<MapLocation>("Canals").buttonMainMission);
+		Play.Click(MapScene.Named<MapLocation>("Canals").buttonMainMission);
 		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
-		MapScene.Click(UITransitionMapMissionSummary.instance.beginButton);
+		Play.Click(UITransitionMapMissionSummary.instance.beginButton);
 		UITransitionMapSelectParty party = UITransitionMapSelectParty.instance;
 		Play.Until(() => party.isActivated);
-		MapScene.Click(party.selectableCharacterIcons[0]);
-		MapScene.Click(party.selectableCharacterIcons[1]);
-		MapScene.Click(party.beginButton);
+		Play.Click(party.selectableCharacterIcons[0]);
+		Play.Click(party.selectableCharacterIcons[1]);
+		Play.Click(party.beginButton);
 		Play.Until(() => Engine.requestedScene == "Puzzle");
-		MasterControl mc = Begin();
+		MasterControl mc = Play.BeginMission();
 		Assert.Equal("Ch2-Mission1", mc.currLevelControl.name);
 		Assert.Equal(CharacterType.PsychicWard, ((MissionObjectiveKillEnemies)mc.currLevelControl.GetPrimaryObjective()).requiredEnemyType);
 		bool champion = false;
@@ -183,7 +172,7 @@ public class StoryMissionTestsA
 		Assert.True(champion);
 		Assert.Equal("escape", mc.currLevelControl.GetPrimaryObjective().missionID);
 		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl && c.state == CharacterStateControl.State.Exited);
-		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
+		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
 		Play.Until(() => SceneManager.GetActiveScene().name == "CutScene-Ch3-1-FreezerBurn");
 		Assert.True(SaveControl.instance.GetLevelComplete("Ch2-Mission1"));
 	}
@@ -193,7 +182,7 @@ public class StoryMissionTestsA
 	[Fact]
 	public void AGoalMetWithActionsLeftSwitchesThePrimaryInsteadOfWinning()
 	{
-		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Story-SwitchPrimary");
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Story-SwitchPrimary");
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		Play.Until(() => HeroWaits(mc));
 		rose.selectionControlRef.ForceClickOn(GameField.instance.GetElement(1, 0));
@@ -207,7 +196,7 @@ public class StoryMissionTestsA
 	[Fact]
 	public void AKillOfAnEnemyTheObjectiveDoesNotListLeavesItOpen()
 	{
-		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Story-Gang");
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Story-Gang");
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl zombot = mc.GetActiveEnemyControllers()[0];
 		Play.Until(() => HeroWaits(mc));
@@ -215,7 +204,7 @@ public class StoryMissionTestsA
 		MissionTests.DrawPath(rose, 0f, -1f, 2);
 		MissionTests.DrawPath(rose, 1f, 0f, 3);
 		MissionTests.DrawPath(rose, 1f, 0f, 4);
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 		Play.Until(() => rose.numActionsRemainThisTurn == 1 && HeroWaits(mc));
 		rose.selectionControlRef.ForceClickOn(zombot.characterFieldElement);
 		Play.Until(() => mc.roundCount == 2 || Decided(mc));
@@ -228,7 +217,7 @@ public class StoryMissionTestsA
 	[Fact]
 	public void AnEscapeWithNoHeroLeftFails()
 	{
-		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Story-Escape");
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Story-Escape");
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyTests.PassTurn(mc);
 		Play.Until(() => Decided(mc));
@@ -252,7 +241,7 @@ public class StoryMissionTestsA
 	[Fact]
 	public void TheOffscreenSniperHitsAHeroWhoStaysAndIsEvadedByOneWhoMoves()
 	{
-		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Story-Sniper");
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Story-Sniper");
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		MissionObjective evade = Array.Find(mc.currLevelControl.missionObjectives, o => o is MissionObjectiveEvadeSniper);
 		PassUntilRound(mc, 2);
@@ -260,7 +249,7 @@ public class StoryMissionTestsA
 		PassUntilRound(mc, 3);
 		Assert.Equal(health - 3, rose.currHealth);
 		MissionTests.DrawPath(rose, 1f, 0f, 1);
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 		Play.Until(() => rose.numActionsRemainThisTurn == 1 && HeroWaits(mc));
 		Assert.False(evade.CheckIsCompleted());
 		PassUntilRound(mc, 4);

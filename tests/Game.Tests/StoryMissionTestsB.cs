@@ -18,23 +18,8 @@ public class StoryMissionTestsB
 	{
 		MapScene.Open(chapter);
 		Play.Frames(120);
-		return Enter(location);
-	}
-
-	// On the map: picks the location's mission (a side mission by its character icon) and begins it.
-	internal static MasterControl Enter(string location)
-	{
-		MapLocation at = MapScene.Named<MapLocation>(location);
-		MapScene.Click(at.buttonMainMission.gameObject.activeSelf ? at.buttonMainMission : (Component)at.buttonCharacterIcon);
-		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
-		MapScene.Click(UITransitionMapMissionSummary.instance.beginButton);
-		Play.Until(() => Engine.requestedScene == "Puzzle");
-		MasterControl mc = PuzzleScene.Start();
-		Play.Until(() => mc.uiTransitionGameBeginsTokens.isActivated);
-		Play.Frames(70);
-		MissionTests.Press("Submit");
-		Play.Until(() => mc.currCharacter != null, 6000);
-		return mc;
+		MapTests.LaunchMission(location);
+		return Play.BeginMission();
 	}
 
 	// What a hero goes for: her foes, and the props the objectives ask her to wreck.
@@ -114,10 +99,10 @@ public class StoryMissionTestsB
 				{
 					while (from[at] != null && from[at] != start) at = from[at];
 					if (at == start) return false;
-					for (int i = 0; i < 4 && hero.selectionControlRef.GetSelectionLength() < 2; i++) PuzzleScene.Stick(at.FieldElementCol - start.FieldElementCol, at.FieldElementRow - start.FieldElementRow);
+					for (int i = 0; i < 4 && hero.selectionControlRef.GetSelectionLength() < 2; i++) Play.Stick(at.FieldElementCol - start.FieldElementCol, at.FieldElementRow - start.FieldElementRow);
 					if (hero.selectionControlRef.GetSelectionLength() == 2)
 					{
-						MissionTests.Press("Submit");
+						Play.Press("Submit");
 						return true;
 					}
 					MouseTests.Point(start);
@@ -165,7 +150,7 @@ public class StoryMissionTestsB
 		Assert.Subset(seen, new HashSet<CharacterType> { CharacterType.Kurtz, CharacterType.KurtzOrderly, CharacterType.Elevated,
 			CharacterType.JackalThug_Boss_Despawns, CharacterType.ZealotBlade, CharacterType.ZealotFist, CharacterType.ZealotAngel, CharacterType.ZealotScythe,
 			CharacterType.Malady, CharacterType.TrainControls, CharacterType.FlamingBarrel, CharacterType.Generator });
-		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map", 80);
+		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map", 80);
 		Assert.True(SaveControl.instance.GetLevelComplete("Ch3-Mission1"));
 		Assert.Equal(Chapter.Chapter4, SessionSettings.instance.currentChapter);
 	}
@@ -186,7 +171,7 @@ public class StoryMissionTestsB
 		Assert.Equal(seven.IsAlive() ? new[] { PlayerType.Wolf, PlayerType.Seven } : new[] { PlayerType.Wolf },
 			mc.currLevelControl.players.Where(p => p.state == CharacterStateControl.State.Exited).Select(p => p.playerType).OrderBy(p => p));
 		// The victory screens, the party's exit, the platform's fall, then the chapter's end: the title, the credits next.
-		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map" || Engine.requestedScene == "Start", 80);
+		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map" || Engine.requestedScene == "Start", 80);
 		Play.Until(() => SceneManager.GetActiveScene().name == "Start");
 		Assert.True(SaveControl.instance.GetChapterCompletedStory(Chapter.Chapter4));
 		Assert.Equal("CutScene-Credits", SessionSettings.instance.sceneToLoadAfterMovie);
@@ -213,7 +198,7 @@ public class StoryMissionTestsB
 	public void TheColdBitesEveryHeroAtTheRoundsEndButTheOnesBesideAFlamingBarrelWhoCountAsKeptWarm()
 	{
 		// The heroes stand on the four tiles at the car's corner: three of them beside its flaming barrel.
-		MasterControl mc = MissionTests.StartMission(Levels + "Ch3-Mission1", false, Party);
+		MasterControl mc = Play.StartMission(Levels + "Ch3-Mission1", false, Party);
 		FieldElement barrel = GameField.instance.GetElement(0, 7);
 		Assert.Equal(CharacterType.FlamingBarrel, barrel.GetCharacterStateControl().characterType);
 		(Dictionary<PlayerStateControl, int> before, Dictionary<PlayerStateControl, int> after) = RoundEnd(mc);
@@ -231,7 +216,7 @@ public class StoryMissionTestsB
 	{
 		// One life-support regulator on the board: a point a round from each hero; from the reactor's waking (round
 		// two) the vents add a point of nitrium.
-		MasterControl mc = MissionTests.StartMission(Levels + "Ch4-Mission1", false, Party);
+		MasterControl mc = Play.StartMission(Levels + "Ch4-Mission1", false, Party);
 		foreach (int hurt in new[] { 1, 2 })
 		{
 			(Dictionary<PlayerStateControl, int> before, Dictionary<PlayerStateControl, int> after) = RoundEnd(mc);
@@ -242,7 +227,7 @@ public class StoryMissionTestsB
 	[Fact]
 	public void TheLobbysAvatarsPatrolUntilTheFirstBlowAndTheServitorWornBelowSixtyPercentCallsTwoTurrets()
 	{
-		MasterControl mc = MissionTests.StartMission(Levels + "Ch4-Mission1", false, Party);
+		MasterControl mc = Play.StartMission(Levels + "Ch4-Mission1", false, Party);
 		List<EnemyEngineAvatarStateControl> avatars = mc.characterTurnList.OfType<EnemyEngineAvatarStateControl>().ToList();
 		Assert.Equal(2, avatars.Count);
 		Assert.All(avatars, a => Assert.False(a.isInAttackMode));
@@ -269,7 +254,7 @@ public class StoryMissionTestsB
 		// spawned is not missing from the second.
 		for (int start = 0; start < 2; start++)
 		{
-			MasterControl mc = MissionTests.StartMission(Levels + "Ch3-Mission1", start > 0, Party);
+			MasterControl mc = Play.StartMission(Levels + "Ch3-Mission1", start > 0, Party);
 			Assert.Contains(mc.characterTurnList, c => c.characterType == CharacterType.Kurtz);
 		}
 	}

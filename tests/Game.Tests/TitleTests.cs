@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -39,20 +38,6 @@ public class TitleTests
 		Play.Frames(5);
 	}
 
-	internal static void Click(Component button)
-	{
-		Assert.True(ExecuteEvents.Execute(button.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler), button.name + " is not clickable");
-		Play.Frames(60);
-	}
-
-	static void Press(string button)
-	{
-		Input.SetButton(button, true);
-		Play.Frames(1);
-		Input.SetButton(button, false);
-		Play.Frames(60);
-	}
-
 	static void Type(string text)
 	{
 		foreach (char ch in text)
@@ -80,27 +65,27 @@ public class TitleTests
 
 	void CreateProfile(string name)
 	{
-		Click(picker.GetComponentInChildren<PlayerProfileCreateNew>().createNewButton);
+		Play.Click(picker.GetComponentInChildren<PlayerProfileCreateNew>().createNewButton, 60);
 		Assert.True(nameBox.isActivated);
 		Type(name);
-		Click(nameBox.OkButton);
+		Play.Click(nameBox.OkButton, 60);
 	}
 
 	// Press start, pick (or first create) the profile, and wait for the PC menu.
 	internal void PressStartAndPlay(string name)
 	{
-		Press("Submit");
+		Play.Press("Submit", 60);
 		Assert.True(picker.isActivated);
 		if (Listed(name) == null) CreateProfile(name);
-		Click(Listed(name).playButton);
+		Play.Click(Listed(name).playButton, 60);
 		Play.Until(() => title.pcMacButtonGroup.interactable);
 	}
 
 	// New game on the PC menu; returns the scene it leads to.
 	string NewGame()
 	{
-		Click(title.pcNewGameButton);
-		if (difficulty.isActivated) Click(difficulty.closeButton);
+		Play.Click(title.pcNewGameButton, 60);
+		if (difficulty.isActivated) Play.Click(difficulty.closeButton, 60);
 		Play.Until(() => Engine.requestedScene != null && Engine.requestedScene != "LoadingScene");
 		return Engine.requestedScene;
 	}
@@ -117,22 +102,22 @@ public class TitleTests
 		Assert.Equal(Chapter.Chapter1, Backdrop(title));
 		Assert.True(title.textCh1.activeSelf && !title.textCh2.activeSelf);
 
-		Press("Submit");
+		Play.Press("Submit", 60);
 		Assert.True(picker.isActivated);
 		Assert.False(picker.buttonBack.gameObject.activeSelf);
 		// The save made at the splash went to the default profile.
 		Assert.Equal(new[] { "RC DEFAULT" }, Listed().ConvertAll(p => p.nameText.text));
 		CreateProfile("Ann");
 		Assert.Equal("Episode 1", Listed("Ann").chapterText.text);
-		Click(Listed("Ann").playButton);
+		Play.Click(Listed("Ann").playButton, 60);
 		Play.Until(() => title.pcMacButtonGroup.interactable);
 		Assert.True(SessionSettings.instance.playerProfileIsSelected);
 
-		Click(title.pcNewGameButton);
+		Play.Click(title.pcNewGameButton, 60);
 		Assert.True(difficulty.isActivated);
-		Click(difficulty.buttonEasy);
+		Play.Click(difficulty.buttonEasy, 60);
 		Assert.Equal("A gentler challenge for players who want to enjoy the story.", difficulty.descriptionText.text);
-		Click(difficulty.closeButton);
+		Play.Click(difficulty.closeButton, 60);
 		// The prologue played after the splash, so the story goes on with Rose's introduction.
 		Assert.Equal(new[] { "LoadingScene" }, Play.Until(() => Engine.requestedScene == "CutScene-Ch1-1-RoseIntro"));
 		Assert.True(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch1-Prologue"));
@@ -156,13 +141,13 @@ public class TitleTests
 		// Picking the profile shows its furthest chapter and keeps it for the next title.
 		Assert.Equal(Chapter.Chapter3, Backdrop(title));
 		Assert.Equal(SaveControl.Difficulty.Easy, SaveControl.instance.GetDifficulty());
-		Click(title.pcNewGameButton);
+		Play.Click(title.pcNewGameButton, 60);
 		Assert.False(difficulty.isActivated);
 
 		StartProgram(keepSave: true);
 		Assert.Equal(Chapter.Chapter3, Backdrop(title));
 		Assert.True(title.textCh3.activeSelf && !title.textCh1.activeSelf);
-		Press("Submit");
+		Play.Press("Submit", 60);
 		Assert.Equal("Episode 3", Listed("Ann").chapterText.text);
 	}
 
@@ -199,26 +184,26 @@ public class TitleTests
 		string bo = SaveControl.SelectedPlayerProfile;
 		Assert.True(RCPlayerPrefs.HasKey(bo + "-MasterBool"));
 
-		Click(title.pcProfileButton);
+		Play.Click(title.pcProfileButton, 60);
 		Assert.True(picker.isActivated && picker.buttonBack.gameObject.activeSelf);
 		CreateProfile("   ");
-		Click(picker.GetComponentInChildren<PlayerProfileCreateNew>().createNewButton);
+		Play.Click(picker.GetComponentInChildren<PlayerProfileCreateNew>().createNewButton, 60);
 		Type("Cy");
-		Click(nameBox.CancelButton);
+		Play.Click(nameBox.CancelButton, 60);
 		Assert.Equal(new[] { "RC DEFAULT", "Bo" }, Listed().ConvertAll(p => p.nameText.text));
 
-		Click(Listed("Bo").deleteButton);
+		Play.Click(Listed("Bo").deleteButton, 60);
 		Assert.True(confirm.isActivated);
-		Click(confirm.CancelButton);
+		Play.Click(confirm.CancelButton, 60);
 		Assert.NotNull(Listed("Bo"));
-		Click(Listed("Bo").deleteButton);
-		Click(confirm.OkButton);
+		Play.Click(Listed("Bo").deleteButton, 60);
+		Play.Click(confirm.OkButton, 60);
 		Assert.Equal(new[] { "RC DEFAULT" }, Listed().ConvertAll(p => p.nameText.text));
 		Assert.False(RCPlayerPrefs.HasKey(bo + "-MasterBool"));
 		Assert.False(picker.buttonBack.gameObject.activeSelf);
 
 		StartProgram(keepSave: true);
-		Press("Submit");
+		Play.Press("Submit", 60);
 		Assert.Equal(new[] { "RC DEFAULT" }, Listed().ConvertAll(p => p.nameText.text));
 	}
 
@@ -228,22 +213,22 @@ public class TitleTests
 		StartProgram();
 		PressStartAndPlay("Ann");
 		int normalHealth = SaveControl.instance.LoadPlayerStats(PlayerType.Rose).maxHealth;
-		Click(title.pcSettingsButton);
+		Play.Click(title.pcSettingsButton, 60);
 		Assert.True(settings.isActivated && settings.audioToggle.isOn);
-		Click(settings.audioToggle);
+		Play.Click(settings.audioToggle, 60);
 		settings.musicSlider.value = 0.25f;
 
-		Click(settings.difficultyButton);
-		Click(difficulty.buttonEasy);
+		Play.Click(settings.difficultyButton, 60);
+		Play.Click(difficulty.buttonEasy, 60);
 		Assert.True(SaveControl.instance.LoadPlayerStats(PlayerType.Rose).maxHealth > normalHealth);
-		Click(difficulty.closeButton);
+		Play.Click(difficulty.closeButton, 60);
 		Assert.True(settings.isActivated);
 
-		Click(settings.SelectLanguageButton);
-		Click(UITransitionTitleLanguageSelectDialog.instance.GermanButton);
+		Play.Click(settings.SelectLanguageButton, 60);
+		Play.Click(UITransitionTitleLanguageSelectDialog.instance.GermanButton, 60);
 		Assert.Equal("German", I2.Loc.LocalizationManager.CurrentLanguage);
 		Assert.Equal("Leicht", I2.Loc.ScriptLocalization.Start_Settings.Easy);
-		Click(settings.BackButton);
+		Play.Click(settings.BackButton, 60);
 		Assert.False(settings.isActivated);
 
 		StartProgram(keepSave: true);
@@ -265,12 +250,12 @@ public class TitleTests
 
 		StartProgram(keepSave: true);
 		PressStartAndPlay("Ann");
-		Click(title.settingsButton);
-		Click(mobileSettings.DeleteAllDataButton);
-		Click(deleteConfirm.CancelButton);
+		Play.Click(title.settingsButton, 60);
+		Play.Click(mobileSettings.DeleteAllDataButton, 60);
+		Play.Click(deleteConfirm.CancelButton, 60);
 		Assert.True(SaveControl.instance.GetPlayerHasSelectedDifficulty());
-		Click(mobileSettings.DeleteAllDataButton);
-		Click(deleteConfirm.ConfirmButton);
+		Play.Click(mobileSettings.DeleteAllDataButton, 60);
+		Play.Click(deleteConfirm.ConfirmButton, 60);
 		Assert.True(message.isActivated);
 		Assert.Equal("All save data has been deleted.", message.MessageText.text);
 
@@ -286,16 +271,16 @@ public class TitleTests
 		StartProgram();
 		PressStartAndPlay("Ann");
 		SaveControl.instance.SetHasPlayedCutscene("CutScene-Ch1-1-RoseIntro", true);
-		Click(title.pcMoviesButton);
+		Play.Click(title.pcMoviesButton, 60);
 		Assert.True(movies.PrologueButton.gameObject.activeSelf && movies.RoseIntroButton.gameObject.activeSelf);
 		Assert.False(movies.WolfIntroButton.gameObject.activeSelf || movies.DocIntroButton.gameObject.activeSelf);
 
-		Click(movies.RoseIntroButton);
+		Play.Click(movies.RoseIntroButton, 60);
 		Play.Until(() => Object.FindObjectOfType<CutsceneSceneController>() != null);
 		Assert.Equal("CutScene-Ch1-1-RoseIntro", SceneManager.GetActiveScene().name);
 		CutsceneSceneController cutscene = Object.FindObjectOfType<CutsceneSceneController>();
 		Assert.True(cutscene.skipButton.gameObject.activeSelf);
-		Click(cutscene.skipButton);
+		Play.Click(cutscene.skipButton, 60);
 		Play.Until(() => Engine.requestedScene == "Start");
 		Assert.True(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch1-1-RoseIntro"));
 	}

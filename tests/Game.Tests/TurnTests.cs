@@ -14,18 +14,18 @@ public class TurnTests
 	[Fact]
 	public void RoseStepsDownTurnsToTheZombotAndHerTurnEnds()
 	{
-		MasterControl mc = MissionTests.StartMission();
+		MasterControl mc = Play.StartMission();
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl zombot = mc.GetActiveEnemyControllers()[0];
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		MissionTests.DrawPath(rose, 0f, -1f, 1);
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 		// She steps south, away from the zombot to the north-east, and turns to it in place.
 		Play.Until(() => rose.characterFieldElement == GameField.instance.GetElement(0, 1));
 		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		Assert.True(Facing(rose, zombot) >= 0.9f);
 		Assert.Equal(GameField.instance.GetElement(0, 1).GetLocator().position, rose.characterModelRef.transform.position);
-		MissionTests.Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn);
+		Play.Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn, 1);
 		Play.Until(() => mc.currCharacter == zombot);
 		Play.Until(() => mc.currCharacter == rose && mc.roundCount == 2);
 	}
@@ -34,7 +34,7 @@ public class TurnTests
 	public void AZombotFacingAwayFromTheHeroBesideItTurnsAndStrikesHer()
 	{
 		// "PE", the zombot facing east, away from her: she waits, it turns to her and strikes.
-		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Enemy-MeleeAway");
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Enemy-MeleeAway");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		EnemyStateControl zombot = mc.GetActiveEnemyControllers()[0];
 		Assert.True(Facing(zombot, rose) < -0.9f);
@@ -49,14 +49,14 @@ public class TurnTests
 	public void AHerosWalkAlongHerPathIsMovedByTheWalkStateToItsEnd()
 	{
 		// Down, then right round the corner: she passes between the tiles at the walk's pace and stops on the last one.
-		MasterControl mc = MissionTests.StartMission();
+		MasterControl mc = Play.StartMission();
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		Transform model = rose.characterModelRef.transform;
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		MissionTests.DrawPath(rose, 0f, -1f, 1);
 		MissionTests.DrawPath(rose, 1f, 0f, 2);
 		Vector3 start = model.position;
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 		Play.Until(() => rose.characterModelRef.animator.GetCurrentAnimatorStateInfo(0).IsName("Walk"));
 		Play.Frames(15);
 		Assert.InRange(Vector3.Distance(start, model.position), 0.3f, 0.7f);
@@ -70,7 +70,7 @@ public class TurnTests
 	{
 		// "P.......G", the gunner facing west: in round one it steps to the end of its longest path (one tile, as the tiles
 		// alternate); in round two she is out of its range, so it turns round on its tile, and her turn comes.
-		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Enemy-GhostGunner");
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Enemy-GhostGunner");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		EnemyStateControl gunner = mc.GetActiveEnemyControllers()[0];
 		EnemyTests.PassTurn(mc);

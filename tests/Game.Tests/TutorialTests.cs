@@ -32,7 +32,7 @@ public class TutorialTests
 	static void Until(Func<bool> done)
 	{
 		Play.Until(() => {
-			if (DialogueController2.instance.dialoguePlaying) MissionTests.Press("Submit");
+			if (DialogueController2.instance.dialoguePlaying) Play.Press("Submit");
 			return done();
 		});
 	}
@@ -41,7 +41,7 @@ public class TutorialTests
 	{
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		if (answer == "press") {
-			MissionTests.Press("Submit");
+			Play.Press("Submit");
 			return;
 		}
 		Until(() => !DialogueController2.instance.dialoguePlaying && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
@@ -56,11 +56,11 @@ public class TutorialTests
 			char d = answer[i];
 			MissionTests.DrawPath(rose, d == 'R' ? 1f : d == 'L' ? -1f : 0f, d == 'U' ? 1f : d == 'D' ? -1f : 0f, i + 1);
 		}
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 	}
 
 	// Plays the lesson from the first turn of the mission to its victory screen; onPrompt sees each step's prompt up.
-	public static void PlayLesson(MasterControl mc, Action<int> onPrompt = null)
+	static void PlayLesson(MasterControl mc, Action<int> onPrompt = null)
 	{
 		for (int step = 0; step < Lesson.Length; step++) {
 			string prompt = ScriptLocalization.Get("Tutorial/" + Lesson[step][0]);
@@ -84,11 +84,7 @@ public class TutorialTests
 		MapScene.Open(Chapter.Chapter1);
 		Play.Frames(120);
 		MapTests.LaunchMission("Docks");
-		MasterControl mc = PuzzleScene.Start();
-		Play.Until(() => mc.uiTransitionGameBeginsTokens.isActivated);
-		Play.Frames(70);
-		MissionTests.Press("Submit");
-		Play.Until(() => mc.currCharacter != null);
+		MasterControl mc = Play.BeginMission();
 		Assert.Equal(ScriptLocalization.ObjectiveName.LearnTheBasics, mc.currLevelControl.GetPrimaryObjective().GetUIMissionName());
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		LevelControlManageTutorialEnemies roaches = mc.currLevelControl.GetComponent<LevelControlManageTutorialEnemies>();
@@ -124,20 +120,20 @@ public class TutorialTests
 	public void AHeroWhoStepsOneTileWhereALongPathLeadsToTheEnemyGetsLiveHelpAtHerNextTurn()
 	{
 		// "P....E", four sword tiles between Rose and a training dummy: her path finder would take all four.
-		MasterControl mc = MissionTests.StartMission("Prefabs/LevelData/Tutorial-LiveHelp");
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Tutorial-LiveHelp");
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		MissionTests.DrawPath(rose, 1f, 0f, 1);
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-		MissionTests.Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn);
+		Play.Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn, 1);
 		Play.Until(() => Prompt().EndsWith(ScriptLocalization.Tutorial.LiveHelp_1));
 		Assert.StartsWith("<color=#FF0000>" + ScriptLocalization.Tutorial.Title_Movement, Prompt());
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 		// The path her path finder would take is marked on the board.
 		Play.Until(() => Prompt().EndsWith(ScriptLocalization.Tutorial.LiveHelp_2));
 		Assert.True(GameField.instance.fieldElements.Cast<FieldElement>().Count(fe => fe && fe.tutorialPath) >= 5);
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 		Play.Until(() => Prompt() == "" && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 	}
 }
