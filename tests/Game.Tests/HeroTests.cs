@@ -28,19 +28,12 @@ public class HeroTests
 		WaitForInput(wolf);
 	}
 
-	// He walks two tiles (two attack points) and shoots from three tiles away.
-	void WalkInRange()
-	{
-		MissionTests.DrawPath(wolf, 1f, 0f, 2);
-		Play.Press("Submit");
-		Play.Until(() => wolf.numActionsRemainThisTurn == 1 && wolf.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-	}
-
 	[Fact]
 	public void WolfShootsTheEnemyInRangeAndTheBulletDealsTheDamageWhereItLands()
 	{
 		StartRange();
-		WalkInRange();
+		// He walks two tiles (two attack points) and shoots from three tiles away.
+		Play.Walk(wolf, 1f, 0f, 2);
 		int damage = wolf.attackScore;
 		// Two ranged tiles, plus 1 from his agility 4 (the gun's stat: every 3 points give +1).
 		Assert.Equal(2 + 1, damage);
@@ -66,7 +59,7 @@ public class HeroTests
 		Play.Frames(30);
 		Assert.Equal(2, wolf.numActionsRemainThisTurn);
 		Assert.Null(Object.FindObjectOfType<ProjectileObject>());
-		WalkInRange();
+		Play.Walk(wolf, 1f, 0f, 2);
 		int damage = wolf.attackScore;
 		((EnemyTestDummyControl)dummy).reflectProjectiles = true;
 		wolf.selectionControlRef.ForceClickOn(dummy.characterFieldElement);

@@ -26,16 +26,6 @@ public class LoadoutTests
 		Launch();
 	}
 
-	// Rose walks two melee tiles to the enemy's side; returns her attack score then.
-	static int WalkToEnemy(PlayerStateControl rose)
-	{
-		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-		MissionTests.DrawPath(rose, 1f, 0f, 2);
-		Play.Press("Submit");
-		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-		return rose.attackScore;
-	}
-
 	[Fact]
 	public void ARedGemInTheEquippedBladeAddsItsDamageToEveryStrike()
 	{
@@ -46,7 +36,9 @@ public class LoadoutTests
 		Assert.Equal("RedDamageGem", rose.weapon.craftedItems.Single().itemID);
 		// Her blade's +1 for her strength 4, and the gem's +1.
 		Assert.Equal(2, rose.attackScore);
-		Assert.Equal(4, WalkToEnemy(rose));
+		// Rose walks two melee tiles to the enemy's side.
+		Play.Walk(rose, 1f, 0f, 2);
+		Assert.Equal(4, rose.attackScore);
 		// The strike (4 with her strength bonus) fells the 4-HP enemy: count what it dealt.
 		int dealt = 0;
 		enemy.receiveDamageEvents += (c, source, damage) => dealt += damage;
@@ -70,7 +62,8 @@ public class LoadoutTests
 		Assert.Equal(1, rose.meleeTileAffinity);
 		// Her blade counts strength: 7 gives +2 where 4 gave +1.
 		Assert.Equal(2, rose.attackScore);
-		Assert.Equal(2 + 2 * 2, WalkToEnemy(rose));
+		Play.Walk(rose, 1f, 0f, 2);
+		Assert.Equal(2 + 2 * 2, rose.attackScore);
 	}
 
 	// Gems that guard: the ward takes off a share of a strike by its race's entry (at most half), the vitality gem adds
@@ -84,7 +77,7 @@ public class LoadoutTests
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
 		// Her 20 hit points and the gem's 2.
 		Assert.Equal(20 + 2, rose.currHealth);
-		WalkToEnemy(rose);
+		Play.Walk(rose, 1f, 0f, 2);
 		int strike = 0, taken = 0;
 		rose.receiveDamageEvents += (c, source, damage) => { strike = enemy.attackScore; taken += damage; };
 		Play.Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn, 1);
@@ -102,7 +95,7 @@ public class LoadoutTests
 		MasterControl mc = Play.StartMission("Prefabs/LevelData/Training-LastStand", true);
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
-		WalkToEnemy(rose);
+		Play.Walk(rose, 1f, 0f, 2);
 		bool fell = false;
 		rose.receiveDamageEvents += (c, source, damage) => fell |= c.currHealth == 0;
 		rose.selectionControlRef.ForceClickOn(enemy.characterFieldElement);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -45,14 +44,14 @@ public class MapTests
 	}
 
 	// Clicks the location's mission (a side mission by its character icon), then Begin on the briefing; runs until the
-	// mission scene is asked for and returns the scenes started on the way.
-	internal static List<string> LaunchMission(string location)
+	// mission scene is asked for (or the party screen is up, where the mission leaves the party to the player).
+	internal static void LaunchMission(string location)
 	{
 		MapLocation at = MapScene.Named<MapLocation>(location);
 		Play.Click(at.buttonMainMission.gameObject.activeSelf ? at.buttonMainMission : (Component)at.buttonCharacterIcon);
 		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
 		Play.Click(UITransitionMapMissionSummary.instance.beginButton);
-		return Play.Until(() => Engine.requestedScene == "Puzzle");
+		Play.Until(() => Engine.requestedScene == "Puzzle" || (UITransitionMapSelectParty.instance && UITransitionMapSelectParty.instance.isActivated));
 	}
 
 	[Fact]
@@ -73,11 +72,7 @@ public class MapTests
 	[Fact]
 	public void AWonMissionOpensTheNextAndTheLastOneCompletesTheChapter()
 	{
-		MapScene.Open(Chapter.Chapter1);
-		Play.Frames(120);
-		LaunchMission("Docks");
-		Play.WinMission("Ch1-Mission1");
-		Play.Frames(120);
+		Play.AfterTheDocks();
 		Assert.False(MapScene.Named<MapLocation>("Docks").buttonMainMission.gameObject.activeSelf);
 		Assert.True(MapScene.Named<MapLocation>("Market").buttonMainMission.gameObject.activeSelf);
 		Assert.False(SaveControl.instance.GetChapterCompletedStory(Chapter.Chapter1));
@@ -125,11 +120,8 @@ public class MapTests
 	{
 		MapScene.Open(Chapter.Chapter2);
 		Play.Frames(120);
-		Play.Click(MapScene.Named<MapLocation>("Canals").buttonMainMission);
-		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
-		Play.Click(UITransitionMapMissionSummary.instance.beginButton);
+		LaunchMission("Canals");
 		UITransitionMapSelectParty party = UITransitionMapSelectParty.instance;
-		Play.Until(() => party.isActivated);
 		Assert.Equal(new[] { PlayerType.Rose, PlayerType.Wolf, PlayerType.Doc }, Array.ConvertAll(party.selectableCharacterIcons, i => i.playerType)[0..3]);
 		Assert.False(party.finalPartyIcons[2].gameObject.activeSelf);
 		Play.Click(party.selectableCharacterIcons[2]);

@@ -78,10 +78,7 @@ public class MissionTests
 		MasterControl mc = Play.StartMission();
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
-		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-		DrawPath(rose, 1f, 0f, 2);
-		Play.Press("Submit");
-		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		Play.Walk(rose, 1f, 0f, 2);
 		int health = rose.currHealth;
 		Play.Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn, 1);
 		Play.Until(() => mc.currCharacter == enemy);
@@ -114,9 +111,7 @@ public class MissionTests
 		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		Assert.Equal(2, rose.currHealth);
-		DrawPath(rose, 1f, 0f, 2);
-		Play.Press("Submit");
-		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		Play.Walk(rose, 1f, 0f, 2);
 		rose.selectionControlRef.ForceClickOn(enemy.characterFieldElement);
 		Play.Until(() => mc.uiTransitionGameFailed.isActivated);
 		Assert.False(rose.IsAlive());
@@ -140,6 +135,8 @@ public class MissionTests
 		Play.Click(turnList.buttonWait, 1);
 		Play.Until(() => mc.currCharacter == enemy);
 		Assert.Equal(new CharacterStateControl[] { enemy, rose }, mc.characterTurnList);
+		// The HUD's turn list follows the new order (its further portraits are blank).
+		Assert.Equal(new CharacterStateControl[] { enemy, rose }, turnList.uiTurnListPortraits.portraitsRound.Take(2).Select(p => p.characterStateControl));
 		Play.Until(() => mc.currCharacter == rose && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		Assert.Equal(1, mc.roundCount);
 		// Her turn comes back once: no second wait, the end-turn button instead.

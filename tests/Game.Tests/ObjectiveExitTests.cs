@@ -40,8 +40,7 @@ public class ObjectiveExitTests
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		ExitPoint exit = (ExitPoint)GameField.instance.GetElement(2, 0).GetObject();
 		Assert.True(exit.IsLocked());
-		WalkEast(rose, 1);
-		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		Play.Walk(rose, 1f, 0f, 1);
 		for (int i = 0; i < 3; i++) Play.Stick(1f, 0f);
 		Assert.True(rose.selectionControlRef.GetSelectionLength() < 2, "the locked exit is not added to her path");
 		EnemyTests.PassTurn(mc);
@@ -79,8 +78,7 @@ public class ObjectiveExitTests
 		// "P...E": a medium coin, a heart, then a coin on a tile of another colour (her second move).
 		MasterControl mc = Play.StartMission(Levels + "Objective-CollectMixed");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
-		WalkEast(rose, 2);
-		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		Play.Walk(rose, 1f, 0f, 2);
 		Assert.Equal("1 more required", mc.currLevelControl.GetPrimaryObjective().GetUIMissionProgress());
 		Assert.Equal(LevelControl.LevelStatus.Playing, mc.currLevelControl.CheckLevelStatus());
 		WalkEast(rose, 1);

@@ -97,6 +97,15 @@ public static class Play
 		return BeginMission();
 	}
 
+	// Opens the chapter's map, picks the location's mission and begins it (the level names its party).
+	public static MasterControl StartMission(Chapter chapter, string location)
+	{
+		MapScene.Open(chapter);
+		Frames(120);
+		MapTests.LaunchMission(location);
+		return BeginMission();
+	}
+
 	// Runs until the host has started the mission the program asked for; the briefing takes a press once it has been up
 	// a second; then runs until the first character's turn has begun.
 	public static MasterControl BeginMission()
@@ -107,6 +116,16 @@ public static class Play
 		Press("Submit");
 		Until(() => mc.currCharacter != null, 6000);
 		return mc;
+	}
+
+	// The hero's move: once her turn waits for input the stick draws her path of that many tiles one way and Submit
+	// sends her along it; runs until she waits again with one action left.
+	public static void Walk(PlayerStateControl hero, float x, float y, int tiles)
+	{
+		Until(() => hero.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		MissionTests.DrawPath(hero, x, y, tiles);
+		Press("Submit");
+		Until(() => hero.numActionsRemainThisTurn == 1 && hero.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 	}
 
 	// Rose walks four hand tiles (down, right, right, up: she ends next to the enemy, facing north, and turns to it) and
@@ -136,6 +155,16 @@ public static class Play
 		SaveControl.instance.SetLevelComplete(level, true);
 		UITransitionLevelLoad.instance.Activate("Map");
 		MapScene.Start(done);
+	}
+
+	// A new program on the Chapter 1 map after its first mission, the Docks, was launched and won.
+	public static void AfterTheDocks()
+	{
+		MapScene.Open(Chapter.Chapter1);
+		Frames(120);
+		MapTests.LaunchMission("Docks");
+		WinMission("Ch1-Mission1");
+		Frames(120);
 	}
 
 	// The talents screen as the map's talent button opens it, Rose holding the tokens.

@@ -72,9 +72,7 @@ public class PropTests
 		Assert.Null(UnityEngine.Object.FindObjectOfType<ProjectileObject>());
 
 		// He walks onto the ranged tile (2 points) and shoots the barrier down; it bursts on the dummy beside it.
-		MissionTests.DrawPath(wolf, 1f, 0f, 1);
-		Play.Press("Submit");
-		Play.Until(() => wolf.numActionsRemainThisTurn == 1 && wolf.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		Play.Walk(wolf, 1f, 0f, 1);
 		wolf.selectionControlRef.ForceClickOn(barrier.characterFieldElement);
 		Play.Until(() => !barrier.IsAlive() && dummy.currHealth < dummy.maxHealth);
 		Assert.Equal(dummy.maxHealth - barrier.splashDamage, dummy.currHealth);

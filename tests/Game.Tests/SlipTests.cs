@@ -54,10 +54,7 @@ public class SlipTests
 		PlayerStateControl wolf = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl target = mc.GetActiveEnemyControllers().OrderBy(e => e.characterFieldElement.FieldElementCol).First();
 		EnemyStateControl beside = mc.GetActiveEnemyControllers().Single(e => e != target);
-		Play.Until(() => wolf.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-		MissionTests.DrawPath(wolf, 1f, 0f, 2);
-		Play.Press("Submit");
-		Play.Until(() => wolf.numActionsRemainThisTurn == 1 && wolf.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		Play.Walk(wolf, 1f, 0f, 2);
 		int damage = wolf.attackScore;
 		wolf.selectionControlRef.ForceClickOn(target.characterFieldElement);
 		Play.Until(() => beside.currHealth < beside.maxHealth && target.currHealth < target.maxHealth);
@@ -104,20 +101,6 @@ public class SlipTests
 		Assert.Equal("-4 HP!", near.characterModelRef.uiCharacterInfoText.text.text);
 	}
 
-	// The HUD's turn list follows the new order (its further portraits are blank).
-	[Fact]
-	public void AfterWaitTheTurnListPortraitsShowTheEnemyBeforeTheHero()
-	{
-		MasterControl mc = Play.StartMission();
-		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
-		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
-		UITurnList turnList = mc.uiTransitionGame.uiTurnList;
-		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-		Play.Click(turnList.buttonWait, 1);
-		Play.Until(() => mc.currCharacter == enemy);
-		Assert.Equal(new CharacterStateControl[] { enemy, rose }, turnList.uiTurnListPortraits.portraitsRound.Take(2).Select(p => p.characterStateControl));
-	}
-
 	// "P.BE": the tile copy the board makes to read a tile's character is gone before it can make a prop.
 	[Fact]
 	public void ADestructibleTileMakesOneBarrierOnItInTheTurnList()
@@ -135,10 +118,7 @@ public class SlipTests
 		MasterControl mc = Play.StartMission("Prefabs/LevelData/Enemy-Melee");
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		EnemyStateControl zombot = mc.GetActiveEnemyControllers()[0];
-		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-		MissionTests.DrawPath(rose, 1f, 0f, 1);
-		Play.Press("Submit");
-		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		Play.Walk(rose, 1f, 0f, 1);
 		for (int health = zombot.currHealth; zombot.IsAlive() && mc.roundCount < 5; health = zombot.currHealth)
 		{
 			Play.Until(() => mc.currCharacter == rose && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput

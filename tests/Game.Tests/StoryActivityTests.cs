@@ -46,11 +46,7 @@ public class StoryActivityTests
 	[Fact]
 	public void TheGardenLessonChargesTheJusticePowerThatClearsTheZombotsWolfBeamsInAndTheFireIsPutOut()
 	{
-		MapScene.Open(Chapter.Chapter1);
-		Play.Frames(120);
-		MapTests.LaunchMission("Docks");
-		Play.WinMission("Ch1-Mission1");
-		Play.Frames(120);
+		Play.AfterTheDocks();
 		MapTests.LaunchMission("Garden");
 		MasterControl mc = Play.BeginMission();
 		Assert.Equal(new[] { PlayerType.Rose }, mc.GetActivePlayerControllers().Select(p => p.playerType));
@@ -72,7 +68,7 @@ public class StoryActivityTests
 	[Fact]
 	public void AtTheWeirTheWardsFallSendsSixAwayStopsTheGuardsComingAndLeavesTheRestToClear()
 	{
-		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter2, "Weir");
+		MasterControl mc = Play.StartMission(Chapter.Chapter2, "Weir");
 		StoryMissionTestsA.Fight(mc);
 		Assert.True(Won(mc));
 		Assert.Equal("ClearTheWeir", mc.currLevelControl.GetPrimaryObjective().missionID);
@@ -85,7 +81,7 @@ public class StoryActivityTests
 	[Fact]
 	public void AtTheSluiceTheBeatersFallThenTheRoachesTheyCalledThenTheRest()
 	{
-		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter2, "Sluice");
+		MasterControl mc = Play.StartMission(Chapter.Chapter2, "Sluice");
 		Assert.Equal(CharacterType.Beater, ((MissionObjectiveKillEnemies)mc.currLevelControl.GetPrimaryObjective()).requiredEnemyType);
 		StoryMissionTestsA.Fight(mc, until: () => mc.currLevelControl.GetPrimaryObjective().missionID == "ClearTheSluice");
 		// The roaches on the board when the beaters fell were the goal; no more came.
@@ -99,7 +95,7 @@ public class StoryActivityTests
 	[Fact]
 	public void AtThePierTheEvidenceFoundStopsTheZombotsAndTheirShardsAndTheOnesLeftAreCleared()
 	{
-		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter3, "Pier");
+		MasterControl mc = Play.StartMission(Chapter.Chapter3, "Pier");
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		// The data shard lies on the tile ahead of her.
@@ -116,7 +112,7 @@ public class StoryActivityTests
 	[Fact]
 	public void OnTheTrainRoofKurtzMutatesAnOrderlyFleesWhenBeatenLeavingAFleshformAndOnceTheRoofIsHeldTheHatchOpens()
 	{
-		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter3, "Roof");
+		MasterControl mc = Play.StartMission(Chapter.Chapter3, "Roof");
 		EnemyKurtzStateControl kurtz = mc.characterTurnList.OfType<EnemyKurtzStateControl>().Single();
 		Hold(mc, () => mc.roundCount == 2);
 		Assert.True(mc.currLevelControl.GetComponentInChildren<LevelActivityForcedMutation>().alreadyDone);
@@ -135,7 +131,7 @@ public class StoryActivityTests
 	[Fact]
 	public void AtTheDepotMaladyWornDownFleesTheHeroesFallAndTheMissionEndsInADarkVictory()
 	{
-		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter3, "Depot");
+		MasterControl mc = Play.StartMission(Chapter.Chapter3, "Depot");
 		EnemyMaladyStateControl malady = mc.characterTurnList.OfType<EnemyMaladyStateControl>().Single();
 		WearDown(mc, malady);
 		Assert.Equal(5, malady.currHealth);
@@ -150,7 +146,7 @@ public class StoryActivityTests
 	[Fact]
 	public void InTheLobbyTheCrystalBringsSevenAndOnceTwoBotsFallTheDoorsLeaveTheRestToClear()
 	{
-		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter4, "Lobby");
+		MasterControl mc = Play.StartMission(Chapter.Chapter4, "Lobby");
 		Hold(mc, () => mc.roundCount == 3);
 		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl seven && seven.playerType == PlayerType.Seven);
 		StoryMissionTestsA.Fight(mc);
@@ -164,7 +160,7 @@ public class StoryActivityTests
 	[Fact]
 	public void InTheFallSevenMeetsKurtzWhoFleesAndSixWhoTeleportsAwayThenDefeatsHerShadow()
 	{
-		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter4, "Shaft");
+		MasterControl mc = Play.StartMission(Chapter.Chapter4, "Shaft");
 		PlayerStateControl seven = mc.GetActivePlayerControllers().Single();
 		// Six is worn down as he arrives.
 		HashSet<CharacterType> seen = new HashSet<CharacterType>();
@@ -184,11 +180,7 @@ public class StoryActivityTests
 	[Fact]
 	public void ZeroWornDownInTheMarketBeamsOutHisGangStopsComingAndTheOnesLeftMustBeBeaten()
 	{
-		MapScene.Open(Chapter.Chapter1);
-		Play.Frames(120);
-		MapTests.LaunchMission("Docks");
-		Play.WinMission("Ch1-Mission1");
-		Play.Frames(120);
+		Play.AfterTheDocks();
 		MapTests.LaunchMission("Market");
 		MasterControl mc = Play.BeginMission();
 		StoryMissionTestsA.Fight(mc, until: () => mc.characterTurnList.Any(c => c is ZeroChapter1Control z && z.isSpawned));

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // A new player's story on the map: the chapter groups' activities between the missions (missions are won as
-// MapTests.WinMissionAndReturn wins them).
+// Play.WinMission wins them).
 public class StoryMapTests
 {
 	static bool Idle()
@@ -22,10 +22,8 @@ public class StoryMapTests
 	[Fact]
 	public void AfterTheDocksTheStationTeachesThePowersAndOpensThemThenTheYardOpensTheArmoury()
 	{
-		MapScene.Open(Chapter.Chapter1);
-		Play.Frames(120);
-		Play.WinMission("Ch1-Mission1");
-		Play.Frames(180);
+		Play.AfterTheDocks();
+		Play.Frames(60);
 		Assert.True(UITransitionMapNavigation.instance.conversationButton.gameObject.activeSelf);
 		Assert.False(UITransitionMapNavigation.instance.justiceButton.gameObject.activeSelf);
 		Assert.True(SaveControl.instance.GetIsPlayerKnownToUser(PlayerType.Wolf));
@@ -67,10 +65,8 @@ public class StoryMapTests
 	[Fact]
 	public void AWonMissionShowsItsBulletinAndGivesThePartyAChatThatPlays()
 	{
-		MapScene.Open(Chapter.Chapter1);
-		Play.Frames(120);
-		Play.WinMission("Ch1-Mission1");
-		Play.Frames(180);
+		Play.AfterTheDocks();
+		Play.Frames(60);
 		Transform board = MapScene.Named<UIBulletinTemplate>("Bulletin").transform;
 		Assert.Equal("Docks cleared", board.Find("Title").GetComponent<Text>().text);
 		Assert.StartsWith("The machine at the docks has stopped.", board.Find("Body").GetComponent<Text>().text);
@@ -187,10 +183,7 @@ public class StoryMapTests
 	[Fact]
 	public void TheFreezersJusticeMissionIsPlayedFromTheMapAndWonAndTheSideMissionThenCloses()
 	{
-		MapScene.Open(Chapter.Chapter3);
-		Play.Frames(120);
-		MapTests.LaunchMission("Court");
-		MasterControl mc = Play.BeginMission();
+		MasterControl mc = Play.StartMission(Chapter.Chapter3, "Court");
 		Assert.Equal("Ch3-Justice", mc.currLevelControl.name);
 		Play.WinMission(mc);
 		Play.Until(Idle);

@@ -126,11 +126,7 @@ public class StoryMissionTestsA
 	[Fact]
 	public void TheMarketOpensFromTheMapAfterTheDocksAndIsWonByEscapingZero()
 	{
-		MapScene.Open(Chapter.Chapter1);
-		Play.Frames(120);
-		MapTests.LaunchMission("Docks");
-		Play.WinMission("Ch1-Mission1");
-		Play.Frames(120);
+		Play.AfterTheDocks();
 		MapTests.LaunchMission("Market");
 		Assert.Equal(new[] { PlayerType.Rose, PlayerType.Wolf }, SaveControl.instance.currentLevelRoster);
 		MasterControl mc = Play.BeginMission();
@@ -151,11 +147,8 @@ public class StoryMissionTestsA
 	{
 		MapScene.Open(Chapter.Chapter2);
 		Play.Frames(120);
-		Play.Click(MapScene.Named<MapLocation>("Canals").buttonMainMission);
-		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
-		Play.Click(UITransitionMapMissionSummary.instance.beginButton);
+		MapTests.LaunchMission("Canals");
 		UITransitionMapSelectParty party = UITransitionMapSelectParty.instance;
-		Play.Until(() => party.isActivated);
 		Play.Click(party.selectableCharacterIcons[0]);
 		Play.Click(party.selectableCharacterIcons[1]);
 		Play.Click(party.beginButton);

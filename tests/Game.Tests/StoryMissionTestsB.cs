@@ -12,16 +12,6 @@ public class StoryMissionTestsB
 	const string Levels = "Prefabs/LevelData/";
 	static readonly PlayerType[] Party = { PlayerType.Rose, PlayerType.Wolf, PlayerType.Doc, PlayerType.Seven };
 
-	// Opens the chapter's map, picks its mission and begins it (the level names its party), and runs until the first
-	// turn of the mission has begun.
-	internal static MasterControl Launch(Chapter chapter, string location)
-	{
-		MapScene.Open(chapter);
-		Play.Frames(120);
-		MapTests.LaunchMission(location);
-		return Play.BeginMission();
-	}
-
 	// What a hero goes for: her foes, and the props the objectives ask her to wreck.
 	static bool Target(PlayerStateControl hero, CharacterStateControl c)
 	{
@@ -136,7 +126,7 @@ public class StoryMissionTestsB
 	[Fact]
 	public void ColdStorageOpensFromTheFreezerAndKurtzsTrainIsWonCarByCarThenChapterFourOpens()
 	{
-		MasterControl mc = Launch(Chapter.Chapter3, "Freezer");
+		MasterControl mc = Play.StartMission(Chapter.Chapter3, "Freezer");
 		Assert.Equal("Ch3-Mission1", mc.currLevelControl.name);
 		Assert.Equal(Party, mc.currLevelControl.players.Select(p => p.playerType));
 		// Kurtz falls (two of his test subjects break out), the train's controls are wrecked in time, Doc calls the
@@ -158,7 +148,7 @@ public class StoryMissionTestsB
 	[Fact]
 	public void TheEngineCoreOpensFromTheJusticeEngineItsCoreIsLaidOpenAndDestroyedAndTheCreditsFollow()
 	{
-		MasterControl mc = Launch(Chapter.Chapter4, "Engine");
+		MasterControl mc = Play.StartMission(Chapter.Chapter4, "Engine");
 		// The four couplings, then the core laid open by them, won with no help; the chapter's other bosses come in round 2.
 		HashSet<CharacterType> seen = FightToVictory(mc);
 		Assert.True(mc.currLevelControl.GetPrimaryObjective() is MissionObjectivePowerCorePrimary core && core.CheckIsCompleted());

@@ -81,10 +81,7 @@ public class TutorialTests
 	[Fact]
 	public void TheFirstMissionFromTheMapTeachesItsLessonStepByStepAndIsWonAtItsEnd()
 	{
-		MapScene.Open(Chapter.Chapter1);
-		Play.Frames(120);
-		MapTests.LaunchMission("Docks");
-		MasterControl mc = Play.BeginMission();
+		MasterControl mc = Play.StartMission(Chapter.Chapter1, "Docks");
 		Assert.Equal(ScriptLocalization.ObjectiveName.LearnTheBasics, mc.currLevelControl.GetPrimaryObjective().GetUIMissionName());
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		LevelControlManageTutorialEnemies roaches = mc.currLevelControl.GetComponent<LevelControlManageTutorialEnemies>();
@@ -122,10 +119,7 @@ public class TutorialTests
 		// "P....E", four sword tiles between Rose and a training dummy: her path finder would take all four.
 		MasterControl mc = Play.StartMission("Prefabs/LevelData/Tutorial-LiveHelp");
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
-		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-		MissionTests.DrawPath(rose, 1f, 0f, 1);
-		Play.Press("Submit");
-		Play.Until(() => rose.numActionsRemainThisTurn == 1 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		Play.Walk(rose, 1f, 0f, 1);
 		Play.Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn, 1);
 		Play.Until(() => Prompt().EndsWith(ScriptLocalization.Tutorial.LiveHelp_1));
 		Assert.StartsWith("<color=#FF0000>" + ScriptLocalization.Tutorial.Title_Movement, Prompt());
