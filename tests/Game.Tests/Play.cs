@@ -172,7 +172,7 @@ public static class Play
 	{
 		ShopScene.NewMap(PlayerType.Rose);
 		SaveControl.instance.AddTokensForPlayer(PlayerType.Rose, tokens);
-		Play.Click(UITransitionMapNavigation.instance.talentButton, 30);
+		Click(UITransitionMapNavigation.instance.talentButton, 30);
 		return UITransitionPerks.instance;
 	}
 
