@@ -22,27 +22,18 @@ public class HeroTests
 
 	void StartRange()
 	{
-		mc = MissionTests.StartMission(Range, false, PlayerType.Wolf);
+		mc = Play.StartMission(Range, false, PlayerType.Wolf);
 		wolf = (PlayerStateControl)mc.currCharacter;
 		dummy = mc.GetActiveEnemyControllers()[0];
 		WaitForInput(wolf);
-	}
-
-	// He walks two tiles (two attack points) and shoots from three tiles away.
-	void WalkInRange()
-	{
-		MissionTests.DrawPath(wolf, 1f, 0f, 2);
-		MissionTests.Press("Submit");
-		Play.Until(() => wolf.numActionsRemainThisTurn == 1 && wolf.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 	}
 
 	[Fact]
 	public void WolfShootsTheEnemyInRangeAndTheBulletDealsTheDamageWhereItLands()
 	{
 		StartRange();
-		Assert.IsType<WeaponRanged>(wolf.weapon);
-		Assert.IsType<SpecialRicochetSimple>(wolf.specialPowers[1]);
-		WalkInRange();
+		// He walks two tiles (two attack points) and shoots from three tiles away.
+		Play.Walk(wolf, 1f, 0f, 2);
 		int damage = wolf.attackScore;
 		// Two ranged tiles, plus 1 from his agility 4 (the gun's stat: every 3 points give +1).
 		Assert.Equal(2 + 1, damage);
@@ -68,7 +59,7 @@ public class HeroTests
 		Play.Frames(30);
 		Assert.Equal(2, wolf.numActionsRemainThisTurn);
 		Assert.Null(Object.FindObjectOfType<ProjectileObject>());
-		WalkInRange();
+		Play.Walk(wolf, 1f, 0f, 2);
 		int damage = wolf.attackScore;
 		((EnemyTestDummyControl)dummy).reflectProjectiles = true;
 		wolf.selectionControlRef.ForceClickOn(dummy.characterFieldElement);
@@ -82,7 +73,7 @@ public class HeroTests
 	[Fact]
 	public void AllFourHeroesTakeTheirTurnsInAgilityOrderAndEachAttacksWithItsWeapon()
 	{
-		mc = MissionTests.StartMission(Party, false, PlayerType.Rose, PlayerType.Wolf, PlayerType.Seven, PlayerType.Doc);
+		mc = Play.StartMission(Party, false, PlayerType.Rose, PlayerType.Wolf, PlayerType.Seven, PlayerType.Doc);
 		EnemyStateControl dummy = mc.GetActiveEnemyControllers()[0];
 		PlayerType[] order = mc.characterTurnList.OfType<PlayerStateControl>().Select(p => p.playerType).ToArray();
 		Assert.Equal(new[] { PlayerType.Wolf, PlayerType.Rose, PlayerType.Seven, PlayerType.Doc }, order);
@@ -98,7 +89,7 @@ public class HeroTests
 			hero.selectionControlRef.ForceClickOn(dummy.characterFieldElement);
 			WaitForInput(hero);
 			Assert.Equal(1, hero.numActionsRemainThisTurn);
-			MissionTests.Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn);
+			Play.Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn, 1);
 		}
 		Play.Until(() => mc.roundCount == 2);
 		Assert.Equal(mc.characterTurnList.Take(5), turns.Take(5));

@@ -39,27 +39,24 @@ public class StoryActivityTests
 
 	static void BackToMap(string level)
 	{
-		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
+		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
 		Assert.True(SaveControl.instance.GetLevelComplete(level));
 	}
 
 	[Fact]
 	public void TheGardenLessonChargesTheJusticePowerThatClearsTheZombotsWolfBeamsInAndTheFireIsPutOut()
 	{
-		MapScene.Open(Chapter.Chapter1);
-		Play.Frames(120);
-		MapTests.LaunchMission("Docks");
-		MapTests.WinMissionAndReturn("Ch1-Mission1");
-		Play.Frames(120);
-		MasterControl mc = StoryMissionTestsB.Enter("Garden");
+		Play.AfterTheDocks();
+		MapTests.LaunchMission("Garden");
+		MasterControl mc = Play.BeginMission();
 		Assert.Equal(new[] { PlayerType.Rose }, mc.GetActivePlayerControllers().Select(p => p.playerType));
 		// The first two zombots fall: four more come and the lesson charges the justice power of the hero whose turn
 		// it is; she unleashes it on them.
 		Func<bool> charged = () => mc.currCharacter is PlayerStateControl h && h.specialPowers[4] != null && h.specialPowers[4].IsReady();
 		StoryMissionTestsA.Fight(mc, until: charged);
 		Assert.Equal("MoreZombots", mc.currLevelControl.GetPrimaryObjective().missionID);
-		MissionTests.Click(mc.uiTransitionGame.uiSpecialPowers[4].imageButton);
-		MissionTests.Click(UITransitionPower.instance.uiActivateButton);
+		Play.Click(mc.uiTransitionGame.uiSpecialPowers[4].imageButton, 1);
+		Play.Click(UITransitionPower.instance.uiActivateButton, 1);
 		Play.Until(() => Won(mc));
 		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl wolf && wolf.playerType == PlayerType.Wolf);
 		Assert.Equal(6, mc.charactersKilled.Count(c => c.characterType == CharacterType.Zombot));
@@ -71,7 +68,7 @@ public class StoryActivityTests
 	[Fact]
 	public void AtTheWeirTheWardsFallSendsSixAwayStopsTheGuardsComingAndLeavesTheRestToClear()
 	{
-		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter2, "Weir");
+		MasterControl mc = Play.StartMission(Chapter.Chapter2, "Weir");
 		StoryMissionTestsA.Fight(mc);
 		Assert.True(Won(mc));
 		Assert.Equal("ClearTheWeir", mc.currLevelControl.GetPrimaryObjective().missionID);
@@ -84,7 +81,7 @@ public class StoryActivityTests
 	[Fact]
 	public void AtTheSluiceTheBeatersFallThenTheRoachesTheyCalledThenTheRest()
 	{
-		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter2, "Sluice");
+		MasterControl mc = Play.StartMission(Chapter.Chapter2, "Sluice");
 		Assert.Equal(CharacterType.Beater, ((MissionObjectiveKillEnemies)mc.currLevelControl.GetPrimaryObjective()).requiredEnemyType);
 		StoryMissionTestsA.Fight(mc, until: () => mc.currLevelControl.GetPrimaryObjective().missionID == "ClearTheSluice");
 		// The roaches on the board when the beaters fell were the goal; no more came.
@@ -98,12 +95,12 @@ public class StoryActivityTests
 	[Fact]
 	public void AtThePierTheEvidenceFoundStopsTheZombotsAndTheirShardsAndTheOnesLeftAreCleared()
 	{
-		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter3, "Pier");
+		MasterControl mc = Play.StartMission(Chapter.Chapter3, "Pier");
 		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		// The data shard lies on the tile ahead of her.
 		MissionTests.DrawPath(rose, 0f, 1f, 1);
-		MissionTests.Press("Submit");
+		Play.Press("Submit");
 		Play.Until(() => mc.currLevelControl.GetPrimaryObjective().missionID == "ClearThePier");
 		Assert.Equal(0, PickupControl.instance.EvidenceWeight);
 		Assert.Equal(1, ((MissionObjectiveKillEnemies)mc.currLevelControl.GetPrimaryObjective()).targetKillCount);
@@ -115,7 +112,7 @@ public class StoryActivityTests
 	[Fact]
 	public void OnTheTrainRoofKurtzMutatesAnOrderlyFleesWhenBeatenLeavingAFleshformAndOnceTheRoofIsHeldTheHatchOpens()
 	{
-		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter3, "Roof");
+		MasterControl mc = Play.StartMission(Chapter.Chapter3, "Roof");
 		EnemyKurtzStateControl kurtz = mc.characterTurnList.OfType<EnemyKurtzStateControl>().Single();
 		Hold(mc, () => mc.roundCount == 2);
 		Assert.True(mc.currLevelControl.GetComponentInChildren<LevelActivityForcedMutation>().alreadyDone);
@@ -134,7 +131,7 @@ public class StoryActivityTests
 	[Fact]
 	public void AtTheDepotMaladyWornDownFleesTheHeroesFallAndTheMissionEndsInADarkVictory()
 	{
-		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter3, "Depot");
+		MasterControl mc = Play.StartMission(Chapter.Chapter3, "Depot");
 		EnemyMaladyStateControl malady = mc.characterTurnList.OfType<EnemyMaladyStateControl>().Single();
 		WearDown(mc, malady);
 		Assert.Equal(5, malady.currHealth);
@@ -149,7 +146,7 @@ public class StoryActivityTests
 	[Fact]
 	public void InTheLobbyTheCrystalBringsSevenAndOnceTwoBotsFallTheDoorsLeaveTheRestToClear()
 	{
-		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter4, "Lobby");
+		MasterControl mc = Play.StartMission(Chapter.Chapter4, "Lobby");
 		Hold(mc, () => mc.roundCount == 3);
 		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl seven && seven.playerType == PlayerType.Seven);
 		StoryMissionTestsA.Fight(mc);
@@ -163,7 +160,7 @@ public class StoryActivityTests
 	[Fact]
 	public void InTheFallSevenMeetsKurtzWhoFleesAndSixWhoTeleportsAwayThenDefeatsHerShadow()
 	{
-		MasterControl mc = StoryMissionTestsB.Launch(Chapter.Chapter4, "Shaft");
+		MasterControl mc = Play.StartMission(Chapter.Chapter4, "Shaft");
 		PlayerStateControl seven = mc.GetActivePlayerControllers().Single();
 		// Six is worn down as he arrives.
 		HashSet<CharacterType> seen = new HashSet<CharacterType>();
@@ -183,12 +180,9 @@ public class StoryActivityTests
 	[Fact]
 	public void ZeroWornDownInTheMarketBeamsOutHisGangStopsComingAndTheOnesLeftMustBeBeaten()
 	{
-		MapScene.Open(Chapter.Chapter1);
-		Play.Frames(120);
-		MapTests.LaunchMission("Docks");
-		MapTests.WinMissionAndReturn("Ch1-Mission1");
-		Play.Frames(120);
-		MasterControl mc = StoryMissionTestsB.Enter("Market");
+		Play.AfterTheDocks();
+		MapTests.LaunchMission("Market");
+		MasterControl mc = Play.BeginMission();
 		StoryMissionTestsA.Fight(mc, until: () => mc.characterTurnList.Any(c => c is ZeroChapter1Control z && z.isSpawned));
 		ZeroChapter1Control zero = mc.characterTurnList.OfType<ZeroChapter1Control>().Single();
 		WearDown(mc, zero);
