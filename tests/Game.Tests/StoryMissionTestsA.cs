@@ -146,12 +146,16 @@ public class StoryMissionTestsA
 		Assert.Equal(new[] { PlayerType.Rose, PlayerType.Wolf }, SaveControl.instance.currentLevelRoster);
 		MasterControl mc = Begin();
 		Assert.Equal("Ch1-Mission2", mc.currLevelControl.name);
+		HashSet<CharacterType> seen = new HashSet<CharacterType>();
+		mc.turnStartedEvents += c => seen.UnionWith(mc.characterTurnList.Select(t => t.characterType));
 		Fight(mc);
 		Assert.True(mc.uiTransitionGameCompleteTokens.isActivated);
 		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl && c.state == CharacterStateControl.State.Exited);
 		Assert.Equal("escape", mc.currLevelControl.GetPrimaryObjective().missionID);
 		Assert.Contains(mc.characterTurnList, c => c is ZeroChapter1Control);
 		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl doc && doc.playerType == PlayerType.Doc);
+		// The gang's boss, its brute and the advanced zombot came with the reinforcements.
+		Assert.Subset(seen, new HashSet<CharacterType> { CharacterType.JackalThug_Boss, CharacterType.JackalBrutal, CharacterType.ZombotAdv });
 		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
 		Play.Until(() => SceneManager.GetActiveScene().name == "CutScene-Ch2-0-WorldMap");
 		Assert.True(SaveControl.instance.GetLevelComplete("Ch1-Mission2"));

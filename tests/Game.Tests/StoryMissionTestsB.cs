@@ -155,16 +155,17 @@ public class StoryMissionTestsB
 		Assert.Equal("Ch3-Mission1", mc.currLevelControl.name);
 		Assert.Equal(Party, mc.currLevelControl.players.Select(p => p.playerType));
 		// Kurtz falls (two of his test subjects break out), the train's controls are wrecked in time, Doc calls the
-		// reinforcements on the couplings (Spike's gang and Malady) and the car is held; with Spike fled or the car
-		// held, the rest are cleared. Kurtz falls to a fresh party; the reinforcements all at once are still too many
-		// for it, so the test helps.
+		// reinforcements on the couplings (Spike's gang, its elite and a dirty bomb bot, and Malady) and the car is
+		// held; with Spike fled or the car held, the rest are cleared. A fresh party played this way falls to Kurtz's
+		// car already, and the reinforcements all at once are still too many for it, so the test helps.
 		HashSet<CharacterType> seen = FightToVictory(mc, true);
 		Assert.True(mc.currLevelControl.GetComponent<MissionObjectiveKillEnemiesType>().CheckIsCompleted());
 		Assert.True(Objective(mc, "DestroyTrainControls").CheckIsCompleted());
 		Assert.Contains(mc.currLevelControl.GetPrimaryObjective(), new[] { Objective(mc, "HoldTheCar"), Objective(mc, "ClearTheCar") });
 		Assert.Subset(seen, new HashSet<CharacterType> { CharacterType.Kurtz, CharacterType.KurtzOrderly, CharacterType.Elevated,
 			CharacterType.JackalThug_Boss_Despawns, CharacterType.ZealotBlade, CharacterType.ZealotFist, CharacterType.ZealotAngel, CharacterType.ZealotScythe,
-			CharacterType.Malady, CharacterType.TrainControls, CharacterType.FlamingBarrel, CharacterType.Generator });
+			CharacterType.Malady, CharacterType.JackalElite, CharacterType.BomBot_Dirty, CharacterType.TrainControls, CharacterType.FlamingBarrel,
+			CharacterType.Generator });
 		MissionTests.PressUntil(() => SceneManager.GetActiveScene().name == "Map", 80);
 		Assert.True(SaveControl.instance.GetLevelComplete("Ch3-Mission1"));
 		Assert.Equal(Chapter.Chapter4, SessionSettings.instance.currentChapter);
