@@ -17,8 +17,7 @@ public abstract class PowerMission
 	{
 		Play.NewProgram();
 		SaveControl save = SaveControl.instance;
-		save.SetupDefaultCharacterStatsIfNecessary();
-		for (int i = 0; i < loadout.Length; i++) save.SetPlayerSpecialPower(hero, i, loadout[i]);
+		Equip(hero, loadout);
 		for (int i = 0; i < justiceCoins; i++) save.JusticeCoinPickedUp(hero);
 		save.currentLevelControlResource = level;
 		save.currentLevelRoster = new List<PlayerType> { hero };
@@ -31,6 +30,13 @@ public abstract class PowerMission
 		Input.mousePosition = new Vector3(10, 10, 0);
 		Play.Until(() => mc.currCharacter is PlayerStateControl && Rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		rose = Rose;
+	}
+
+	// The hero's loadout saved as the justice station saves it.
+	internal static void Equip(PlayerType hero, string[] loadout)
+	{
+		SaveControl.instance.SetupDefaultCharacterStatsIfNecessary();
+		for (int i = 0; i < loadout.Length; i++) SaveControl.instance.SetPlayerSpecialPower(hero, i, loadout[i]);
 	}
 
 	protected static PlayerStateControl Rose { get { return (PlayerStateControl)MasterControl.instance.currCharacter; } }

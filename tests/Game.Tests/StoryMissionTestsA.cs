@@ -13,7 +13,7 @@ public class StoryMissionTestsA
 		return mc.uiTransitionGameCompleteTokens.isActivated || mc.uiTransitionGameFailed.isActivated;
 	}
 
-	static bool HeroWaits(MasterControl mc)
+	internal static bool HeroWaits(MasterControl mc)
 	{
 		return mc.currCharacter is PlayerStateControl hero && hero.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput;
 	}
@@ -79,7 +79,7 @@ public class StoryMissionTestsA
 
 	// Runs frames until done; a game tip or live help's prompt that comes up on the way is closed as the player does,
 	// with Submit.
-	static void Await(Func<bool> done)
+	internal static void Await(Func<bool> done)
 	{
 		Func<bool> tip = () => (TutorialGameTip.instance != null && TutorialGameTip.instance.isActivated) || TutorialTests.Prompt() != "";
 		for (int i = 0; i < 200 && !done(); i++)
