@@ -29,7 +29,7 @@ public class MapPowerTests : PowerMission
 		PlayerStateControl hero = (PlayerStateControl)mc.currCharacter;
 		UITurnList list = mc.uiTransitionGame.uiTurnList;
 		Play.Until(() => hero.selectionControlRef.activeState == SelectionControl.ActiveState.ClickingAndDraging);
-		Click(list.buttonEndTurn.interactable ? list.buttonEndTurn : list.buttonWait);
+		Play.Click(list.buttonEndTurn.interactable ? list.buttonEndTurn : list.buttonWait, 2);
 		StoryMissionTestsA.Await(() => mc.currCharacter != hero && StoryMissionTestsA.HeroWaits(mc));
 	}
 
@@ -41,14 +41,11 @@ public class MapPowerTests : PowerMission
 	[Fact]
 	public void InTheMarketAPowerOfEachGroupWorksTheBomberHitsZeroTakesAStunGrenadeAndTheBarrierHidingTheBomberBreaks()
 	{
-		MapScene.Open(Chapter.Chapter1);
-		Play.Frames(120);
-		MapTests.LaunchMission("Docks");
-		MapTests.WinMissionAndReturn("Ch1-Mission1");
-		Play.Frames(120);
+		Play.AfterTheDocks();
 		Equip(PlayerType.Rose, RosePowers);
 		Equip(PlayerType.Wolf, WolfPowers);
-		mc = StoryMissionTestsB.Enter("Market");
+		MapTests.LaunchMission("Market");
+		mc = Play.BeginMission();
 		Play.Until(() => StoryMissionTestsA.HeroWaits(mc));
 		PlayerStateControl wolf = (PlayerStateControl)mc.currCharacter;
 		PlayerStateControl heroine = mc.GetActivePlayerControllers().Single(p => p.playerType == PlayerType.Rose);
@@ -97,8 +94,8 @@ public class MapPowerTests : PowerMission
 		Assert.True(Melee(0, 1) && Melee(1, 1) && Melee(1, 0));
 		Use(3);
 		Play.Until(() => UITransitionSpecialCancel.instance.isActivated, 200);
-		PuzzleScene.Stick(1, 0);
-		MissionTests.Press("Submit");
+		Play.Stick(1, 0);
+		Play.Press("Submit");
 		UntilDone();
 		Assert.All(Enumerable.Range(1, 5), c => Assert.True(Melee(c, 0)));
 
