@@ -160,7 +160,7 @@ public class StoryActivityTests
 	[Fact]
 	public void InTheFallSevenMeetsKurtzWhoFleesAndSixWhoTeleportsAwayThenDefeatsHerShadow()
 	{
-		MasterControl mc = Play.StartMission(Chapter.Chapter4, "Shaft");
+		MasterControl mc = StoryMissionTestsB.StartAsTheStoryLeavesIt(Chapter.Chapter4, "Shaft");
 		PlayerStateControl seven = mc.GetActivePlayerControllers().Single();
 		// Six is worn down as he arrives.
 		HashSet<CharacterType> seen = new HashSet<CharacterType>();
@@ -169,11 +169,14 @@ public class StoryActivityTests
 			seen.UnionWith(mc.characterTurnList.Select(t => t.characterType));
 			if (c is InitiateConfessorControl six && six.currHealth > six.minimumHealth) six.ModifyHealth(-six.currHealth);
 		};
-		StoryMissionTestsB.Fight(mc, true);
-		// Her fall set her death conversation; Kurtz fled, leaving a fleshform; Six teleported away; the shadow fell.
+		StoryMissionTestsB.Fight(mc);
+		// Her fall set her death conversation; Kurtz fled, leaving a fleshform, and Six teleported away (he comes in
+		// round 2, Kurtz may still stand); then the shadow fell.
 		Assert.Equal("Comic/Ch1/4.24.F", seven.deathDialoguePaths[0]);
 		Assert.Contains(CharacterType.Elevated, seen);
-		Assert.Equal(new[] { CharacterType.Kurtz_Boss, CharacterType.Six_Boss, CharacterType.Seven_Hostile }, mc.charactersKilled.Select(c => c.characterType).Where(t => t != CharacterType.Elevated));
+		List<CharacterType> fell = mc.charactersKilled.Select(c => c.characterType).Where(t => t != CharacterType.Elevated).ToList();
+		Assert.Equal(new[] { CharacterType.Kurtz_Boss, CharacterType.Six_Boss }, fell.Take(2).OrderBy(t => t != CharacterType.Kurtz_Boss));
+		Assert.Equal(new[] { CharacterType.Seven_Hostile }, fell.Skip(2));
 		BackToMap("Ch4-FreeFall");
 	}
 

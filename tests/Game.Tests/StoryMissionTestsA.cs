@@ -93,7 +93,7 @@ public class StoryMissionTestsA
 
 	// The hero's tile and the tiles of the best path the game lets her draw (up to eight, up, down, left or right):
 	// one that ends on the exit, or in reach of a goal, the longer the better; else the one that ends nearest.
-	static List<FieldElement> Walk(PlayerStateControl hero, List<CharacterStateControl> goals, Vector3? exit)
+	internal static List<FieldElement> Walk(PlayerStateControl hero, List<CharacterStateControl> goals, Vector3? exit)
 	{
 		ValidateNewSelection valid = hero.GetSelectionValidationDelegate();
 		List<Vector3> places = exit.HasValue ? new List<Vector3> { exit.Value } : goals.Select(c => c.characterFieldElement.transform.position).ToList();
@@ -113,7 +113,7 @@ public class StoryMissionTestsA
 			foreach (int[] d in new[] { new[] { 1, 0 }, new[] { -1, 0 }, new[] { 0, 1 }, new[] { 0, -1 } })
 			{
 				FieldElement next = GameField.instance.GetElement(end.FieldElementCol + d[0], end.FieldElementRow + d[1]);
-				if (next == null || path.Contains(next) || (next.GetCollectible() == null && !(exit.HasValue && next.GetObject() is ExitPoint)) || !valid(path, next)) continue;
+				if (next == null || path.Contains(next) || (next.GetCollectible() == null && !(exit.HasValue && next.GetObject() is ExitPoint)) || Nitrium(next) || !valid(path, next)) continue;
 				path.Add(next);
 				Search();
 				path.RemoveAt(path.Count - 1);
@@ -121,6 +121,12 @@ public class StoryMissionTestsA
 		}
 		Search();
 		return best;
+	}
+
+	// A nitrium tile poisons the hero who walks over it: she keeps off them.
+	static bool Nitrium(FieldElement tile)
+	{
+		return tile.GetCollectible() != null && tile.GetCollectible().type == CollectibleType.Nitrium;
 	}
 
 	[Fact]

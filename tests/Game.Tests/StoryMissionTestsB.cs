@@ -16,13 +16,13 @@ public class StoryMissionTestsB
 	static bool Target(PlayerStateControl hero, CharacterStateControl c)
 	{
 		return c.IsAlive() && ((c is EnemyStateControl && hero.IsHostile(c)) || (c is TrainControlsStateControl t && t.GetVulnerable())
-			|| c is GeneratorStateControl || c is PowerCoreWeakSpotStateControl || (c is PowerCoreStateControl && c.IsHostile(hero)));
+			|| c is PowerCoreWeakSpotStateControl || (c is PowerCoreStateControl && c.IsHostile(hero)));
 	}
 
-	// Turns until the mission is won: a hero strikes the weakest target in her reach, else steps toward the nearest
-	// one, then ends her turn; the others take theirs. With help (only where a fresh party cannot win yet) a hero starts
-	// her turn at full health and her target is worn down to its last point before she strikes.
-	internal static void Fight(MasterControl mc, bool help)
+	// Turns until the mission is won: in reach of a target with a charged strike (or her last action, or no chain of
+	// matching tiles that ends in reach) a hero strikes the weakest; else she walks the best chain toward the targets
+	// (StoryMissionTestsA's), or one tile along the floor; then she ends her turn; the others take theirs.
+	internal static void Fight(MasterControl mc)
 	{
 		Func<bool> won = () => mc.uiTransitionGameCompleteTokens.isActivated;
 		for (int i = 0; i < 400 && !won(); i++)
@@ -48,15 +48,23 @@ public class StoryMissionTestsB
 				return won() || mc.currCharacter != hero || hero.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput;
 			}, 6000);
 			Input.SetButton("Submit", false);
-			if (help && mc.currCharacter == hero) hero.SetHealth(hero.currMaxHealth);
 			for (int a = 0; a < 4 && !won() && mc.currCharacter == hero && hero.numActionsRemainThisTurn > 0; a++)
 			{
-				CharacterStateControl target = mc.characterTurnList.Where(c => Target(hero, c) && hero.characterVision.ObjectInRange(c.characterFieldElement)).OrderBy(c => c.currHealth).FirstOrDefault();
+				List<CharacterStateControl> targets = mc.characterTurnList.Where(c => Target(hero, c)).ToList();
+				CharacterStateControl target = targets.Where(c => hero.characterVision.ObjectInRange(c.characterFieldElement)).OrderBy(c => !Named(mc, c)).ThenBy(c => c.currHealth).FirstOrDefault();
+				if (targets.Any(c => Named(mc, c))) targets = targets.Where(c => Named(mc, c)).ToList();
+				List<FieldElement> path = StoryMissionTestsA.Walk(hero, targets, null);
+				bool chain = path.Count > 2 && hero.characterVision.AllTargetsInRange(path[path.Count - 1], true).Any(targets.Contains);
 				int actions = hero.numActionsRemainThisTurn;
-				if (target != null)
+				if (target != null && (actions == 1 || hero.attackScore >= 4 || !chain))
 				{
-					if (help) target.SetHealth(1);
 					hero.selectionControlRef.ForceClickOn(target.characterFieldElement);
+				}
+				else if (path.Count > 1)
+				{
+					for (int t = 1; t < path.Count; t++)
+						MissionTests.DrawPath(hero, path[t].FieldElementCol - path[t - 1].FieldElementCol, path[t].FieldElementRow - path[t - 1].FieldElementRow, t);
+					Play.Press("Submit");
 				}
 				else if (!Step(hero, mc)) break;
 				// A step the board refuses leaves her waiting with the same actions: she ends her turn instead.
@@ -68,6 +76,14 @@ public class StoryMissionTestsB
 			if (!won() && mc.currCharacter == hero) EnemyTests.PassTurn(mc);
 		}
 		Assert.True(won());
+	}
+
+	// Whether the primary objective names the unit's kind.
+	static bool Named(MasterControl mc, CharacterStateControl c)
+	{
+		MissionObjective primary = mc.currLevelControl.GetPrimaryObjective();
+		return (primary is MissionObjectiveKillEnemiesType t && t.requiredEnemyTypes.Contains(c.characterType))
+			|| (primary is MissionObjectiveKillEnemiesTimed d && d.requiredEnemyType == c.characterType);
 	}
 
 	// One tile along the shortest way over free floor to the nearest target, with the pad's stick or, failing that
@@ -110,12 +126,53 @@ public class StoryMissionTestsB
 	}
 
 	// Fights the mission to its victory; returns every kind of character that came onto the board.
-	static HashSet<CharacterType> FightToVictory(MasterControl mc, bool help = false)
+	static HashSet<CharacterType> FightToVictory(MasterControl mc)
 	{
 		HashSet<CharacterType> seen = new HashSet<CharacterType>();
 		mc.turnStartedEvents += c => seen.UnionWith(mc.characterTurnList.Select(t => t.characterType));
-		Fight(mc, help);
+		Fight(mc);
 		return seen;
+	}
+
+	// Each hero's talents a player reaching the chapter has bought: her stat boost, health and channel (11 tokens of
+	// the 12 the story missions before Cold Storage pay each hero: one for each of the nine wins, one for each of their
+	// three secondary objectives).
+	static readonly Perk.PerkType[] Talents = { Perk.PerkType.BoostStrength, Perk.PerkType.BoostAgility, Perk.PerkType.BoostVitality,
+		Perk.PerkType.BoostWill, Perk.PerkType.HP, Perk.PerkType.ChannelStrength, Perk.PerkType.ChannelAgility, Perk.PerkType.ChannelVitality,
+		Perk.PerkType.ChannelWill };
+
+	// The chapter's map with the save of a player who reached it on Easy: the chapters before it done (the talents
+	// screen then shows every hero), the earlier wins' tokens spent there on each hero's talents; then the location's
+	// mission begins.
+	internal static MasterControl StartAsTheStoryLeavesIt(Chapter chapter, string location)
+	{
+		Play.NewProgram();
+		SaveControl save = SaveControl.instance;
+		save.SetDifficulty(SaveControl.Difficulty.Easy);
+		for (Chapter done = Chapter.Chapter1; done < chapter; done++)
+		{
+			save.SetChapterCompletedStory(done);
+			save.SetChapterAvailable(done + 1);
+		}
+		save.AddTokensAll(12);
+		SessionSettings.instance.currentChapter = chapter;
+		UITransitionLevelLoad.instance.Activate("Map");
+		MapScene.Start();
+		Play.Frames(120);
+		Play.Click(UITransitionMapNavigation.instance.talentButton, 30);
+		UITransitionPerks screen = UITransitionPerks.instance;
+		foreach (PerkControl tree in new[] { screen.rosePerks, screen.wolfPerks, screen.docPerks, screen.sevenPerks })
+		{
+			while (!tree.gameObject.activeInHierarchy) Play.Click(UITransitionCharacterSwitcher.instance.nextButton, 30);
+			foreach (Perk talent in tree.GetPerks().Where(p => Talents.Contains(p.perkType)))
+			{
+				Play.Click(talent.buttonSimpleAnim, 5);
+				Play.Click(screen.purchaseButton, 30);
+			}
+		}
+		Play.Click(UITransitionCharacterSwitcher.instance.backButton, 30);
+		MapTests.LaunchMission(location);
+		return Play.BeginMission();
 	}
 
 	static MissionObjective Objective(MasterControl mc, string name)
@@ -126,14 +183,14 @@ public class StoryMissionTestsB
 	[Fact]
 	public void ColdStorageOpensFromTheFreezerAndKurtzsTrainIsWonCarByCarThenChapterFourOpens()
 	{
-		MasterControl mc = Play.StartMission(Chapter.Chapter3, "Freezer");
+		MasterControl mc = StartAsTheStoryLeavesIt(Chapter.Chapter3, "Freezer");
 		Assert.Equal("Ch3-Mission1", mc.currLevelControl.name);
 		Assert.Equal(Party, mc.currLevelControl.players.Select(p => p.playerType));
 		// Kurtz falls (two of his test subjects break out), the train's controls are wrecked in time, Doc calls the
 		// reinforcements on the couplings (Spike's gang, its elite and a dirty bomb bot, and Malady) and the car is
-		// held; with Spike fled or the car held, the rest are cleared. A fresh party played this way falls to Kurtz's
-		// car already, and the reinforcements all at once are still too many for it, so the test helps.
-		HashSet<CharacterType> seen = FightToVictory(mc, true);
+		// held; with Spike fled or the car held, the rest are cleared (by a party with the talents a player has by
+		// now: a fresh one falls to Kurtz's car already).
+		HashSet<CharacterType> seen = FightToVictory(mc);
 		Assert.True(mc.currLevelControl.GetComponent<MissionObjectiveKillEnemiesType>().CheckIsCompleted());
 		Assert.True(Objective(mc, "DestroyTrainControls").CheckIsCompleted());
 		Assert.Contains(mc.currLevelControl.GetPrimaryObjective(), new[] { Objective(mc, "HoldTheCar"), Objective(mc, "ClearTheCar") });
@@ -150,7 +207,7 @@ public class StoryMissionTestsB
 	public void TheEngineCoreOpensFromTheJusticeEngineItsCoreIsLaidOpenAndDestroyedAndTheCreditsFollow()
 	{
 		MasterControl mc = Play.StartMission(Chapter.Chapter4, "Engine");
-		// The four couplings, then the core laid open by them, won with no help; the chapter's other bosses come in round 2.
+		// The four couplings, then the core laid open by them, won by a fresh party; the chapter's other bosses come in round 2.
 		HashSet<CharacterType> seen = FightToVictory(mc);
 		Assert.True(mc.currLevelControl.GetPrimaryObjective() is MissionObjectivePowerCorePrimary core && core.CheckIsCompleted());
 		Assert.Subset(seen, new HashSet<CharacterType> { CharacterType.Justice_Servitor, CharacterType.Engine_Avatar, CharacterType.Turret, CharacterType.Seven_Hostile,
