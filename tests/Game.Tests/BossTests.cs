@@ -56,12 +56,9 @@ public class BossTests
 	{
 		// "P.E", Zero facing her; the level sets Rose to 40 HP. She waits: his pound (first turn) hits everyone within
 		// two tiles for 20 and stuns them, then he walks up beside her.
-		MasterControl mc = Play.StartMission(Levels + "Boss-Zero");
+		MasterControl mc = EnemyTests.EnemyTurn(Levels + "Boss-Zero");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		ZeroBossControl zero = (ZeroBossControl)mc.GetActiveEnemyControllers()[0];
-		EnemyTests.PassTurn(mc);
-		Assert.Same(zero, mc.currCharacter);
-		EnemyTests.NextTurn(mc);
 		Assert.Equal(20, rose.currHealth);
 		Assert.True(rose.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Stun));
 		Assert.Equal(1, Play.Col(zero));
@@ -80,18 +77,14 @@ public class BossTests
 	public void AGhostSniperStepsUpAndTakesAimThenShootsTheHeroOnItsNextTurn()
 	{
 		// "P....S", the sniper facing her: it walks one tile (into its range of 5) and aims, which ends its turn.
-		MasterControl mc = Play.StartMission(Levels + "Enemy-Sniper");
+		MasterControl mc = EnemyTests.EnemyTurn(Levels + "Enemy-Sniper");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		EnemyGhostSniperStateControl sniper = (EnemyGhostSniperStateControl)mc.GetActiveEnemyControllers()[0];
-		EnemyTests.PassTurn(mc);
-		EnemyTests.NextTurn(mc);
 		Assert.Equal(4, Play.Col(sniper));
 		Assert.Equal(EnemyGhostSniperStateControl.SniperState.AIMED, sniper.sniperState);
 		Assert.Equal(rose.currMaxHealth, rose.currHealth);
 		// Round two: aimed, it fires at her for its weapon's 5.
-		EnemyTests.PassTurn(mc);
-		EnemyTests.PassTurn(mc);
-		EnemyTests.NextTurn(mc);
+		EnemyTests.EnemyTurnNextRound(mc);
 		Assert.Equal(rose.currMaxHealth - 5, rose.currHealth);
 		Assert.Equal(4, Play.Col(sniper));
 	}

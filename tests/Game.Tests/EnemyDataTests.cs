@@ -68,12 +68,8 @@ public class EnemyDataTests
 	public void OnItsSecondTurnAnElevatedHumanTurnsTheCommonestTilesToNitrium()
 	{
 		// "P.E": it walks up and strikes; on its next turn its first power blackens the tiles (a board of one row).
-		MasterControl mc = Play.StartMission(Levels + "Enemy-Elevated");
-		EnemyTests.PassTurn(mc);
-		EnemyTests.NextTurn(mc);
-		EnemyTests.PassTurn(mc);
-		EnemyTests.PassTurn(mc);
-		EnemyTests.NextTurn(mc);
+		MasterControl mc = EnemyTests.EnemyTurn(Levels + "Enemy-Elevated");
+		EnemyTests.EnemyTurnNextRound(mc);
 		Collectible[] tiles = GameField.instance.fieldElements.Cast<FieldElement>().Select(fe => fe.GetCollectible()).Where(c => c != null).ToArray();
 		Assert.NotEmpty(tiles);
 		Assert.All(tiles, c => Assert.Equal(CollectibleType.Nitrium, c.type));

@@ -14,12 +14,9 @@ public class EnemyRangedTests
 	public void ARangedZombotShootsTheHeroInFrontOfItThenWalksUp()
 	{
 		// "P..E", the zombot facing west: the hero waits, the zombot fires its bullet along its line, then moves.
-		MasterControl mc = Play.StartMission(Levels + "Enemy-Ranged");
+		MasterControl mc = EnemyTests.EnemyTurn(Levels + "Enemy-Ranged");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		ZombotRangedStateControl zombot = (ZombotRangedStateControl)mc.GetActiveEnemyControllers()[0];
-		EnemyTests.PassTurn(mc);
-		Assert.Same(zombot, mc.currCharacter);
-		EnemyTests.NextTurn(mc);
 		Assert.Equal(rose.currMaxHealth - 3, rose.currHealth);
 		Assert.True(Play.Col(zombot) < 3);
 		Assert.False(((WeaponRanged)zombot.weapon).GetProjectile().isActive);
@@ -37,18 +34,14 @@ public class EnemyRangedTests
 		Assert.Equal(rose.currMaxHealth - 3, rose.currHealth);
 
 		// "P..E" facing east: the shot goes nowhere, it walks west and ends its turn facing her; next round it hits.
-		mc = Play.StartMission(Levels + "Enemy-RangedAway");
+		mc = EnemyTests.EnemyTurn(Levels + "Enemy-RangedAway");
 		rose = mc.GetActivePlayerControllers()[0];
 		EnemyStateControl zombot = mc.GetActiveEnemyControllers()[0];
-		EnemyTests.PassTurn(mc);
-		EnemyTests.NextTurn(mc);
 		Assert.Equal(rose.currMaxHealth, rose.currHealth);
 		Assert.True(Play.Col(zombot) < 3);
 		Assert.True(Vector3.Dot(zombot.characterModelRef.transform.forward, Vector3.left) > 0.9f);
 		// She ends her turn; in round two she waits again and it fires.
-		EnemyTests.PassTurn(mc);
-		EnemyTests.PassTurn(mc);
-		EnemyTests.NextTurn(mc);
+		EnemyTests.EnemyTurnNextRound(mc);
 		Assert.Equal(rose.currMaxHealth - 3, rose.currHealth);
 	}
 
@@ -56,14 +49,10 @@ public class EnemyRangedTests
 	public void ATurretShootsTheHeroInItsConeOfFire()
 	{
 		// "P..T", the turret pointing west at her, three tiles away.
-		MasterControl mc = Play.StartMission(Levels + "Enemy-Turret");
+		MasterControl mc = EnemyTests.EnemyTurn(Levels + "Enemy-Turret");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
-		TurretStateControl turret = (TurretStateControl)mc.GetActiveEnemyControllers()[0];
-		EnemyTests.PassTurn(mc);
-		Assert.Same(turret, mc.currCharacter);
-		EnemyTests.NextTurn(mc);
 		Assert.Equal(rose.currMaxHealth - 4, rose.currHealth);
-		Assert.Equal(3, Play.Col(turret));
+		Assert.Equal(3, Play.Col(mc.GetActiveEnemyControllers().Cast<TurretStateControl>().Single()));
 	}
 
 	[Fact]

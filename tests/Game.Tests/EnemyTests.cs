@@ -27,16 +27,33 @@ public class EnemyTests
 		mc.turnStartedEvents -= count;
 	}
 
+	// Starts the level ("P..E": the hero, then the enemy) and plays round one's first turns: she waits, and the enemy,
+	// whose turn comes next, takes it.
+	internal static MasterControl EnemyTurn(string level)
+	{
+		MasterControl mc = Play.StartMission(level);
+		EnemyStateControl enemy = mc.GetActiveEnemyControllers()[0];
+		PassTurn(mc);
+		Assert.Same(enemy, mc.currCharacter);
+		NextTurn(mc);
+		return mc;
+	}
+
+	// The hero ends her turn; in the next round she waits and the enemy takes its turn.
+	internal static void EnemyTurnNextRound(MasterControl mc)
+	{
+		PassTurn(mc);
+		PassTurn(mc);
+		NextTurn(mc);
+	}
+
 	[Fact]
 	public void AZombotWalksUpToTheHeroAndStrikes()
 	{
 		// "P.E": the hero acts first and waits; the zombot takes its turn.
-		MasterControl mc = Play.StartMission(Levels + "Enemy-Melee");
+		MasterControl mc = EnemyTurn(Levels + "Enemy-Melee");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		EnemyStateControl zombot = mc.GetActiveEnemyControllers()[0];
-		PassTurn(mc);
-		Assert.Same(zombot, mc.currCharacter);
-		NextTurn(mc);
 		// It stops on the tile beside her (her own tile is cut from its path) and hits her.
 		Assert.Equal(1, Play.Col(zombot));
 		Assert.Same(zombot.characterModelRef, GameField.instance.GetElement(1, 0).GetObject());

@@ -17,6 +17,14 @@ public class ObjectiveExitTests
 		Play.Press("Submit");
 	}
 
+	// The player presses through the victory screens to the map; the save has the level and its objective done.
+	static void BackToMap(string level, string objective)
+	{
+		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
+		Assert.True(SaveControl.instance.GetLevelComplete(level));
+		Assert.True(SaveControl.instance.GetMissionComplete(level, objective));
+	}
+
 	[Fact]
 	public void TheHeroWalkingOntoTheOpenExitLeavesTheLevelAndWinsTheMission()
 	{
@@ -27,9 +35,7 @@ public class ObjectiveExitTests
 		Play.Until(() => mc.uiTransitionGameCompleteTokens.isActivated);
 		Assert.Equal(CharacterStateControl.State.Exited, rose.state);
 		Assert.Equal(LevelControl.LevelStatus.LevelCompleted, mc.currLevelControl.CheckLevelStatus());
-		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
-		Assert.True(SaveControl.instance.GetLevelComplete("Objective-Exit"));
-		Assert.True(SaveControl.instance.GetMissionComplete("Objective-Exit", "exit"));
+		BackToMap("Objective-Exit", "exit");
 	}
 
 	[Fact]
@@ -67,9 +73,7 @@ public class ObjectiveExitTests
 		Assert.Equal("Collect 2 coins", mc.uiTransitionGameBeginsTokens.objectives[0].objectiveText.text);
 		WalkEast(mc.GetActivePlayerControllers()[0], 2);
 		Play.Until(() => mc.uiTransitionGameCompleteTokens.isActivated);
-		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
-		Assert.True(SaveControl.instance.GetLevelComplete("Objective-Collect"));
-		Assert.True(SaveControl.instance.GetMissionComplete("Objective-Collect", "coins"));
+		BackToMap("Objective-Collect", "coins");
 	}
 
 	[Fact]

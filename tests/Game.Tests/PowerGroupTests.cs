@@ -38,6 +38,12 @@ public class PowerGroupTests : PowerMission
 		return mc.GetActiveEnemyControllers().Single(e => e.characterFieldElement.FieldElementCol == col && e.characterFieldElement.FieldElementRow == row);
 	}
 
+	// The dummies' health: near, far, below.
+	int[] Health()
+	{
+		return new[] { Near.currHealth, Far.currHealth, Below.currHealth };
+	}
+
 	static bool Stunned(CharacterStateControl unit)
 	{
 		return unit.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Stun);
@@ -65,14 +71,10 @@ public class PowerGroupTests : PowerMission
 	public void DocsStunningBlowTasersTheTappedCyberUnitAndSparesTheOthers()
 	{
 		Start(Level, PlayerType.Doc, Doc);
-		Use(0);
-		Tap(Near);
-		UntilDone();
+		UseOn((0, Near));
 		// Agility 2 x 1.5 against a cyber unit.
-		Assert.Equal(7, Near.currHealth);
+		Assert.Equal(new[] { 7, 10, 10 }, Health());
 		Assert.True(Stunned(Near));
-		Assert.Equal(10, Far.currHealth);
-		Assert.Equal(10, Below.currHealth);
 		Assert.Equal(0f, Power(0).percentReadyToActivate);
 	}
 
@@ -82,9 +84,7 @@ public class PowerGroupTests : PowerMission
 		Start(Level, PlayerType.Seven, Seven);
 		EnemyStateControl near = Near;
 		FieldElement from = near.characterFieldElement;
-		Use(0);
-		Tap(near);
-		UntilDone();
+		UseOn((0, near));
 		Assert.True(Vector3.Distance(from.GetLocator().position, near.characterFieldElement.GetLocator().position) > 3f);
 		Assert.Same(near, near.characterFieldElement.GetCharacterStateControl());
 		Assert.Null(from.GetCharacterStateControl());
@@ -102,9 +102,7 @@ public class PowerGroupTests : PowerMission
 		Play.Press("Submit");
 		UntilDone();
 		// Strength 2 against a cyber unit.
-		Assert.Equal(8, Near.currHealth);
-		Assert.Equal(8, Far.currHealth);
-		Assert.Equal(10, Below.currHealth);
+		Assert.Equal(new[] { 8, 8, 10 }, Health());
 		Assert.Equal(0f, Power(3).percentReadyToActivate);
 	}
 
@@ -115,10 +113,8 @@ public class PowerGroupTests : PowerMission
 		Use(3);
 		UntilDone();
 		// Agility 3 x 0.2 against a cyber unit, rounded.
-		Assert.Equal(9, Near.currHealth);
-		Assert.Equal(9, Below.currHealth);
+		Assert.Equal(new[] { 9, 10, 9 }, Health());
 		Assert.True(Stunned(Near) && Stunned(Below));
-		Assert.Equal(10, Far.currHealth);
 		Assert.False(Stunned(Far));
 	}
 

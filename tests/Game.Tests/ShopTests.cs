@@ -45,14 +45,21 @@ public class ShopTests
 		return SaveControl.instance.GetWeapons(player).Any(w => w.weaponName == weapon);
 	}
 
+	// Clicks the weapon's buy button: the hero owns it and the purchase screen is up only if bought, and the credits
+	// left are those given.
+	static void Buy(PlayerType player, string weapon, int moneyLeft, bool bought)
+	{
+		Play.Click(Row(weapon).purchaseButton, 30);
+		Assert.Equal(moneyLeft, SaveControl.instance.GetMoney());
+		Assert.Equal(bought, Owns(player, weapon));
+		Assert.Equal(bought, UIWeaponPurchased.instance.isActivated);
+	}
+
 	[Fact]
 	public void BuyingAWeaponAtTheArmouryTakesTheCreditsGivesTheWeaponAndEquipsItOnYes()
 	{
 		OpenArmoury(500);
-		Play.Click(Row("RoseHarmonyBlade").purchaseButton, 30);
-		Assert.Equal(200, SaveControl.instance.GetMoney());
-		Assert.True(Owns(PlayerType.Rose, "RoseHarmonyBlade"));
-		Assert.True(UIWeaponPurchased.instance.isActivated);
+		Buy(PlayerType.Rose, "RoseHarmonyBlade", 200, true);
 
 		Play.Click(UIWeaponPurchased.instance.yesButton, 30);
 		Assert.Equal("RoseHarmonyBlade", SaveControl.instance.GetEquippedWeapon(PlayerType.Rose));
@@ -63,18 +70,13 @@ public class ShopTests
 	public void TheArmouryRefusesAPurchaseTheCreditsOrTheStatsDoNotCover()
 	{
 		OpenArmoury(299);
-		Play.Click(Row("RoseHarmonyBlade").purchaseButton, 30);
-		Assert.Equal(299, SaveControl.instance.GetMoney());
-		Assert.False(Owns(PlayerType.Rose, "RoseHarmonyBlade"));
-		Assert.False(UIWeaponPurchased.instance.isActivated);
+		Buy(PlayerType.Rose, "RoseHarmonyBlade", 299, false);
 
 		// Wolf's rifle needs agility 6 (he has 4): credits enough, the button still refuses.
 		SaveControl.instance.SetMoney(1000);
 		Play.Click(UITransitionCharacterSwitcher.instance.nextButton, 5);
 		Assert.Equal(PlayerType.Wolf, UITransitionCharacterSwitcher.instance.currentPlayerType);
-		Play.Click(Row("WolfVapourRifle").purchaseButton, 30);
-		Assert.Equal(1000, SaveControl.instance.GetMoney());
-		Assert.False(Owns(PlayerType.Wolf, "WolfVapourRifle"));
+		Buy(PlayerType.Wolf, "WolfVapourRifle", 1000, false);
 	}
 
 	[Fact]

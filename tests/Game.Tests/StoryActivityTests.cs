@@ -43,6 +43,14 @@ public class StoryActivityTests
 		Assert.True(SaveControl.instance.GetLevelComplete(level));
 	}
 
+	// The heroes fight the mission out and win it; then back to the map.
+	static void FightToTheMap(MasterControl mc, string level)
+	{
+		StoryMissionTestsA.Fight(mc);
+		Assert.True(Won(mc));
+		BackToMap(level);
+	}
+
 	[Fact]
 	public void TheGardenLessonChargesTheJusticePowerThatClearsTheZombotsWolfBeamsInAndTheFireIsPutOut()
 	{
@@ -87,9 +95,7 @@ public class StoryActivityTests
 		// The roaches on the board when the beaters fell were the goal; no more came.
 		Assert.Equal(1, mc.charactersKilled.Count(c => c.characterType == CharacterType.Gobbler));
 		Assert.All(mc.currLevelControl.GetComponent<LevelControlManageEnemies>().levelEnemyTypes, e => Assert.Equal(0, e.totalToSpawn));
-		StoryMissionTestsA.Fight(mc);
-		Assert.True(Won(mc));
-		BackToMap("Ch2-Beaters");
+		FightToTheMap(mc, "Ch2-Beaters");
 	}
 
 	[Fact]
@@ -104,9 +110,7 @@ public class StoryActivityTests
 		Play.Until(() => mc.currLevelControl.GetPrimaryObjective().missionID == "ClearThePier");
 		Assert.Equal(0, PickupControl.instance.EvidenceWeight);
 		Assert.Equal(1, ((MissionObjectiveKillEnemies)mc.currLevelControl.GetPrimaryObjective()).targetKillCount);
-		StoryMissionTestsA.Fight(mc);
-		Assert.True(Won(mc));
-		BackToMap("Ch3-Side");
+		FightToTheMap(mc, "Ch3-Side");
 	}
 
 	[Fact]

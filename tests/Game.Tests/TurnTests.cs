@@ -70,17 +70,13 @@ public class TurnTests
 	{
 		// "P.......G", the gunner facing west: in round one it steps to the end of its longest path (one tile, as the tiles
 		// alternate); in round two she is out of its range, so it turns round on its tile, and her turn comes.
-		MasterControl mc = Play.StartMission("Prefabs/LevelData/Enemy-GhostGunner");
+		MasterControl mc = EnemyTests.EnemyTurn("Prefabs/LevelData/Enemy-GhostGunner");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		EnemyStateControl gunner = mc.GetActiveEnemyControllers()[0];
-		EnemyTests.PassTurn(mc);
-		EnemyTests.NextTurn(mc);
 		FieldElement tile = gunner.characterFieldElement;
 		Assert.Equal(7, tile.FieldElementCol);
 		Assert.True(Vector3.Dot(gunner.characterModelRef.transform.forward, Vector3.left) > 0.9f);
-		EnemyTests.PassTurn(mc);
-		EnemyTests.PassTurn(mc);
-		EnemyTests.NextTurn(mc);
+		EnemyTests.EnemyTurnNextRound(mc);
 		Assert.Same(rose, mc.currCharacter);
 		Assert.Same(tile, gunner.characterFieldElement);
 		// It turns until it faces within about 37 degrees of the way back (GhostGunner.TurnInPlace).
