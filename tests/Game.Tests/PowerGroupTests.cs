@@ -93,6 +93,27 @@ public class PowerGroupTests : PowerMission
 	}
 
 	[Fact]
+	public void SevensLeechDrawsHealthFromAnOrganicEnemyIntoHerAlongItsBeam()
+	{
+		// The path finders' level: a jackal lieutenant among them (human; cyber units cannot be leeched).
+		Start("Prefabs/LevelData/Enemy-PathFinders", PlayerType.Seven, new[] { "SpecialLeech" });
+		rose.ModifyHealth(-10);
+		int hurt = rose.currHealth;
+		PlayerSeven model = (PlayerSeven)rose.characterModelRef;
+		EnemyStateControl jackal = mc.GetActiveEnemyControllers().First(e => e.characterRace != CharacterRace.CYBER);
+		int health = jackal.currHealth;
+		rose.specialPowerControl.ChargeAllPowers();
+		Use(0);
+		Tap(jackal);
+		Play.Until(() => model.leechLineRenderer.enabled, 200);
+		UntilDone();
+		int leech = health - jackal.currHealth;
+		Assert.True(leech > 0);
+		Assert.Equal(hurt + leech, rose.currHealth);
+		Assert.False(model.leechLineRenderer.enabled);
+	}
+
+	[Fact]
 	public void WolfsPiercingShotAlongHerRowHitsEveryEnemyOnItAndNoneBeside()
 	{
 		Start(Level, PlayerType.Wolf, Wolf);
