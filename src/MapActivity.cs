@@ -118,10 +118,11 @@ public abstract class MapActivity : MonoBehaviour
 	/// </summary>
 	public void AddBulletinsToUIBulletinTemplate()
 	{
-		for (int a = 0; a < bulletinsAddedOnComplete.Length; a++) 
+		UIBulletinTemplate template = FindObjectOfType<UIBulletinTemplate>();
+		for (int a = 0; a < bulletinsAddedOnComplete.Length; a++)
 		{
 			TextAsset bulletin = Resources.Load<TextAsset>(bulletinsAddedOnComplete[a]);
-			FindObjectOfType<UIBulletinTemplate>().Populate(JsonConvert.DeserializeObject<Bulletin>(bulletin.text));
+			template.Populate(JsonConvert.DeserializeObject<Bulletin>(bulletin.text));
 		}
 	}
 

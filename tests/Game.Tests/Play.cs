@@ -176,12 +176,25 @@ public static class Play
 		return UITransitionPerks.instance;
 	}
 
-	// Buys Rose's talent of that type on the talents screen: its place in her tree, then the purchase button.
+	// The kinds of character on the board at each turn's start from now on: every kind that came.
+	internal static HashSet<CharacterType> KindsMet(MasterControl mc)
+	{
+		HashSet<CharacterType> seen = new HashSet<CharacterType>();
+		mc.turnStartedEvents += c => seen.UnionWith(mc.characterTurnList.Select(t => t.characterType));
+		return seen;
+	}
+
+	// Buys Rose's talent of that type on the talents screen.
 	public static void BuyTalent(Perk.PerkType type)
 	{
-		UITransitionPerks screen = UITransitionPerks.instance;
-		Click(screen.rosePerks.GetPerks().Single(p => p.perkType == type).buttonSimpleAnim, 5);
-		Click(screen.purchaseButton, 30);
+		BuyTalent(UITransitionPerks.instance.rosePerks.GetPerks().Single(p => p.perkType == type));
+	}
+
+	// Buys a talent on the talents screen: its place in its hero's tree, then the purchase button.
+	public static void BuyTalent(Perk talent)
+	{
+		Click(talent.buttonSimpleAnim, 5);
+		Click(UITransitionPerks.instance.purchaseButton, 30);
 	}
 
 	// Clicks the power's slot on the powers screen, then the button under it (buy, or equip once bought).

@@ -167,10 +167,9 @@ public class StoryActivityTests
 		MasterControl mc = StoryMissionTestsB.StartAsTheStoryLeavesIt(Chapter.Chapter4, "Shaft");
 		PlayerStateControl seven = mc.GetActivePlayerControllers().Single();
 		// Six is worn down as he arrives.
-		HashSet<CharacterType> seen = new HashSet<CharacterType>();
+		HashSet<CharacterType> seen = Play.KindsMet(mc);
 		mc.turnStartedEvents += c =>
 		{
-			seen.UnionWith(mc.characterTurnList.Select(t => t.characterType));
 			if (c is InitiateConfessorControl six && six.currHealth > six.minimumHealth) six.ModifyHealth(-six.currHealth);
 		};
 		StoryMissionTestsB.Fight(mc);

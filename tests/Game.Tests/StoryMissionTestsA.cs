@@ -137,8 +137,7 @@ public class StoryMissionTestsA
 		Assert.Equal(new[] { PlayerType.Rose, PlayerType.Wolf }, SaveControl.instance.currentLevelRoster);
 		MasterControl mc = Play.BeginMission();
 		Assert.Equal("Ch1-Mission2", mc.currLevelControl.name);
-		HashSet<CharacterType> seen = new HashSet<CharacterType>();
-		mc.turnStartedEvents += c => seen.UnionWith(mc.characterTurnList.Select(t => t.characterType));
+		HashSet<CharacterType> seen = Play.KindsMet(mc);
 		Fight(mc);
 		Assert.True(mc.uiTransitionGameCompleteTokens.isActivated);
 		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl && c.state == CharacterStateControl.State.Exited);

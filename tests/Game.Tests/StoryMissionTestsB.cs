@@ -128,8 +128,7 @@ public class StoryMissionTestsB
 	// Fights the mission to its victory; returns every kind of character that came onto the board.
 	static HashSet<CharacterType> FightToVictory(MasterControl mc)
 	{
-		HashSet<CharacterType> seen = new HashSet<CharacterType>();
-		mc.turnStartedEvents += c => seen.UnionWith(mc.characterTurnList.Select(t => t.characterType));
+		HashSet<CharacterType> seen = Play.KindsMet(mc);
 		Fight(mc);
 		return seen;
 	}
@@ -166,8 +165,7 @@ public class StoryMissionTestsB
 			while (!tree.gameObject.activeInHierarchy) Play.Click(UITransitionCharacterSwitcher.instance.nextButton, 30);
 			foreach (Perk talent in tree.GetPerks().Where(p => Talents.Contains(p.perkType)))
 			{
-				Play.Click(talent.buttonSimpleAnim, 5);
-				Play.Click(screen.purchaseButton, 30);
+				Play.BuyTalent(talent);
 			}
 		}
 		Play.Click(UITransitionCharacterSwitcher.instance.backButton, 30);
