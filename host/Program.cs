@@ -4,9 +4,12 @@
 //   press <button>     a button of the input manager pressed for one frame (Submit, Cancel, End Turn, GamePad Y...)
 //   axis <name> <v>    an axis held at v until set again (Horizontal, Vertical...)
 //   key <key>          a key pressed for one frame (a KeyCode name: C, Escape, Space...)
-//   click <object>     a pointer click on the active object of that name, path (A/B) or Component.field (#N: the N-th
-//                      of them); on an object of the board (no pointer handler), the mouse pointed at it and its
-//                      button pressed and released
+//   click <object>     a mouse click on the active object of that name, path (A/B) or Component.field (#N: the N-th
+//                      of them): the pointer moved there, button 0 pressed for a frame and released; a screen's object
+//                      takes it only where it shows a graphic (see Click); on an object of the board (no pointer
+//                      handler), the game's own ray picks it
+//   drag <object> ...  a mouse path: button 0 pressed on the first object, the pointer a frame on each next one,
+//                      released on the last
 //   type <text>        the text typed on the keyboard (into the selected input field)
 //   wait <frames>      frames run
 //   screen             prints the text of each active Text, as the screen shows it
@@ -91,8 +94,17 @@ public static class Program
 				break;
 			case "click":
 				GameObject target = Find(rest);
-				if (target == null) Console.WriteLine("no active object " + rest);
-				else Click(target);
+				if (target == null || !Click(target)) Console.WriteLine("no active object " + rest);
+				break;
+			case "drag":
+				List<GameObject> path = new List<GameObject>();
+				foreach (string name in rest.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+				{
+					GameObject go = Find(name);
+					if (go == null) Console.WriteLine("no active object " + name);
+					else path.Add(go);
+				}
+				if (path.Count == rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Length) Drag(path);
 				break;
 			case "type":
 				foreach (char ch in rest)
@@ -175,27 +187,76 @@ public static class Program
 		return n >= 1 && n <= found.Count ? found[n - 1] : null;
 	}
 
-	// A click as the mouse gives it: through the event system to the object's pointer handlers (down, up, click, each to
-	// the nearest object upwards that takes it); an object of the board is picked by the pointer's ray instead.
-	public static void Click(GameObject target)
+	// A click as the mouse gives it: the pointer moved onto the object and button 0 held for the down frame. A screen's
+	// object (one with a pointer handler on it or above) takes it, as the engine's GraphicRaycaster has it, only where an
+	// enabled graphic that takes raycasts lies on it or under it with no canvas group above it blocking raycasts; the
+	// event system then sends down, up and click, each to the nearest object upwards that takes it. An object of the
+	// board is picked by the game's own pointer ray. False when nothing took the click.
+	public static bool Click(GameObject target)
 	{
-		if (target.GetComponentInParent<IPointerClickHandler>() == null && target.GetComponentInParent<IPointerDownHandler>() == null
-			&& target.GetComponentInParent<IPointerUpHandler>() == null && Camera.main != null)
+		if (!IsScreenObject(target))
 		{
-			Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
-			Frame();
-			Input.SetMouseButton(0, true);
-			Frame();
-			Input.SetMouseButton(0, false);
-			Frame();
-			return;
+			Drag(new List<GameObject> { target });
+			return true;
 		}
-		PointerEventData data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickCount = 1 };
+		if (!TakesRaycasts(target)) return false;
+		Input.mousePosition = Pointer(target);
+		EventSystem.pointerOver = target;
+		PointerEventData data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickCount = 1, position = Input.mousePosition };
+		Input.SetMouseButton(0, true);
 		Send(target, data, ExecuteEvents.pointerDownHandler);
 		Frame();
+		Input.SetMouseButton(0, false);
 		Send(target, data, ExecuteEvents.pointerUpHandler);
 		Send(target, data, ExecuteEvents.pointerClickHandler);
 		Frame();
+		return true;
+	}
+
+	// The mouse pressed on the first object, moved a frame onto each next, released on the last.
+	public static void Drag(List<GameObject> path)
+	{
+		Input.mousePosition = Pointer(path[0]);
+		Frame();
+		Input.SetMouseButton(0, true);
+		Frame();
+		for (int i = 1; i < path.Count; i++)
+		{
+			Input.mousePosition = Pointer(path[i]);
+			Frame();
+		}
+		Input.SetMouseButton(0, false);
+		Frame();
+	}
+
+	static bool IsScreenObject(GameObject target)
+	{
+		return Camera.main == null || target.GetComponentInParent<IPointerClickHandler>() != null || target.GetComponentInParent<IPointerDownHandler>() != null
+			|| target.GetComponentInParent<IPointerUpHandler>() != null;
+	}
+
+	// Where the object is on the screen: a screen object's own position, a board object's through the camera.
+	static Vector3 Pointer(GameObject target)
+	{
+		return IsScreenObject(target) ? target.transform.position : Camera.main.WorldToScreenPoint(target.transform.position);
+	}
+
+	static bool TakesRaycasts(GameObject target)
+	{
+		foreach (Graphic g in target.GetComponentsInChildren<Graphic>())
+		{
+			if (!g.enabled || !g.raycastTarget) continue;
+			bool blocked = false;
+			for (Transform t = g.transform; t != null && !blocked; t = t.parent)
+			{
+				CanvasGroup group = t.GetComponent<CanvasGroup>();
+				if (group == null || !group.enabled) continue;
+				blocked = !group.blocksRaycasts;
+				if (group.ignoreParentGroups) break;
+			}
+			if (!blocked) return true;
+		}
+		return false;
 	}
 
 	static void Send<T>(GameObject target, PointerEventData data, ExecuteEvents.EventFunction<T> f) where T : IEventSystemHandler

@@ -9,7 +9,8 @@
 // The first state of layer 0 is the entry state. "length" is in seconds (default 1); a state that does not "loop" goes back to
 // the entry state when its length has played. "speed" (units a second, along the model's forward) and "turn" (degrees a second
 // about the up axis, positive to the right) are the root motion while the state plays. A transition goes from a state to
-// another as soon as the bool parameter holds the value.
+// another as soon as the bool parameter holds the value. "events" names the methods that the state's animation events call,
+// sent to the scripts on the Animator's GameObject when the state is entered.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -45,7 +46,7 @@ namespace UnityEngine
 		internal const float StateLength = 1f;
 
 		// A controller's state and transition, as its data file gives them.
-		internal class State { public string name; public int hash, layer; public float length = StateLength, speed, turn; public bool loop; }
+		internal class State { public string name; public int hash, layer; public float length = StateLength, speed, turn; public bool loop; public string[] events = new string[0]; }
 
 		internal class Transition { public int from, to; public string parameter; public bool value; }
 
@@ -117,6 +118,12 @@ namespace UnityEngine
 						if (e.TryGetProperty("loop", out v)) st.loop = v.GetBoolean();
 						if (e.TryGetProperty("speed", out v)) st.speed = v.GetSingle();
 						if (e.TryGetProperty("turn", out v)) st.turn = v.GetSingle();
+						if (e.TryGetProperty("events", out v))
+						{
+							List<string> names = new List<string>();
+							foreach (JsonElement n in v.EnumerateArray()) names.Add(n.GetString());
+							st.events = names.ToArray();
+						}
 						states.Add(st);
 					}
 				if (doc.RootElement.TryGetProperty("transitions", out list))
@@ -254,11 +261,22 @@ namespace UnityEngine
 			return st != null ? st.layer : 0;
 		}
 
-		static void Enter(Layer l, int hash, float offset)
+		void Enter(Layer l, int hash, float offset)
 		{
 			l.hash = hash;
 			l.start = Time.time;
 			l.offset = offset;
+			State st = StateOf(hash);
+			if (st == null) return;
+			// the state's animation events: each named method of the scripts beside the Animator that has one
+			foreach (string e in st.events)
+				foreach (MonoBehaviour m in GetComponents<MonoBehaviour>())
+				{
+					MethodInfo mi = m != null ? m.GetType().GetMethod(e, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) : null;
+					if (mi == null) continue;
+					try { mi.Invoke(m, BindingFlags.DoNotWrapExceptions, null, null, null); }
+					catch (Exception x) { Engine.Report(x); }
+				}
 		}
 
 		public bool HasState(int layerIndex, int stateID)

@@ -88,7 +88,7 @@ namespace UnityEngine
 			SceneManager.ResetAll();
 			Time.ResetAll();
 			Random.InitState(0);
-			Screen.SetResolution(1920, 1080, true);
+			Screen.ResetAll();
 			Application.targetFrameRate = -1;
 			Input.ResetInputAxes();
 			exceptions.Clear();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -77,10 +76,12 @@ public static class Play
 		Frames(1);
 	}
 
-	// A pointer click on the button, which must take it (an inactive object is under no pointer); then the frames run.
+	// The player's mouse click on the button, through the host, which must take it (only what the screen shows can be
+	// clicked); then the frames run.
 	public static void Click(Component button, int frames = 0)
 	{
-		Assert.True(ExecuteEvents.Execute(button.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler), button.name + " is not clickable");
+		Assert.True(Program.Click(button.gameObject), button.name + " is not clickable");
+		Assert.Empty(Engine.exceptions);
 		Frames(frames);
 	}
 

@@ -8,13 +8,24 @@ namespace UnityEngine.EventSystems
 		public virtual bool IsActive() { return isActiveAndEnabled; }
 	}
 
-	// No pointer device: nothing is ever under the pointer; selection is kept as set.
+	// No pointer device: the host tells which screen object it pointed the mouse at (pointerOver); the pointer is over it
+	// while it stays active and the mouse stays there. Selection is kept as set.
 	public class EventSystem : UIBehaviour
 	{
+		static GameObject over;
+		static Vector3 overAt;
+
 		public static EventSystem current { get; set; }
 		public GameObject currentSelectedGameObject { get; private set; }
 		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-		public bool IsPointerOverGameObject() { return false; }
+
+		public static GameObject pointerOver
+		{
+			get { return over != null && over.activeInHierarchy && Input.mousePosition == overAt ? over : null; }
+			set { over = value; overAt = Input.mousePosition; }
+		}
+
+		public bool IsPointerOverGameObject() { return pointerOver != null; }
 		void OnEnable() { current = this; }
 		void OnDisable() { if (current == this) current = null; }
 	}
@@ -67,7 +78,9 @@ namespace UnityEngine.EventSystems
 			{
 				Behaviour b = c as Behaviour;
 				if (!(c is T) || (b != null && !b.isActiveAndEnabled)) continue;
-				functor((T)(object)c, eventData);
+				// a handler's exception is logged and the event goes on, as in the engine
+				try { functor((T)(object)c, eventData); }
+				catch (System.Exception e) { Engine.Report(e); }
 				sent = true;
 			}
 			return sent;
