@@ -1,7 +1,7 @@
 // The start: does the engine's part (scenes are not written). Boots the stand-in, starts each scene that the code asks
 // for from its data file (Scenes), runs frames, and gives the game the player's input, read from standard input, one
 // command a line, before the frames it applies to:
-//   press <button>     a button of the input manager pressed for one frame (Submit, Cancel, End Turn, GamePad Y...)
+//   press <button>     a button of the input manager pressed for one frame (Submit, Cancel, GamePad X, GamePad Y...)
 //   axis <name> <v>    an axis held at v until set again (Horizontal, Vertical...)
 //   key <key>          a key pressed for one frame (a KeyCode name: C, Escape, Space...)
 //   click <object>     a mouse click on the active object of that name, path (A/B) or Component.field (#N: the N-th

@@ -60,6 +60,8 @@ public class CutsceneTests
 		Play.Until(() => Object.FindObjectOfType<WorldMapControl>() != null);
 		Animator animator = Object.FindObjectOfType<WorldMapControl>().animator;
 		Play.PressUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("WorldMapCutsceneIdle"));
+		WorldMapControl worldMap = Object.FindObjectOfType<WorldMapControl>();
+		Play.Until(() => worldMap.hoursText.text == "7 hrs" && worldMap.timeText.text.StartsWith("21:"));
 		Play.Press("Submit");
 		Play.Until(() => SceneManager.GetActiveScene().name == "CutScene-Ch2-1-DocIntro");
 	}

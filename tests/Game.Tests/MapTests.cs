@@ -95,6 +95,8 @@ public class MapTests
 		Play.Until(() => UITransitionMapMissionSummary.instance.isActivated);
 		Play.Click(UITransitionMapMissionSummary.instance.backButton, 60);
 		Assert.False(UITransitionMapMissionSummary.instance.isActivated);
+		// the closed briefing's Begin is hidden: a click there reaches nothing
+		Assert.False(Program.Click(UITransitionMapMissionSummary.instance.beginButton.gameObject));
 		Assert.True(mission.interactable);
 		Assert.False(UITransitionLevelLoad.instance.isLoadingLevel);
 		Assert.Equal("", SaveControl.instance.currentLevelControlResource);
@@ -120,6 +122,8 @@ public class MapTests
 	{
 		MapScene.Open(Chapter.Chapter2);
 		Play.Frames(120);
+		// a key press first (the pad's mode); the mouse's clicks then take over
+		Play.Press("Submit");
 		LaunchMission("Canals");
 		UITransitionMapSelectParty party = UITransitionMapSelectParty.instance;
 		Assert.Equal(new[] { PlayerType.Rose, PlayerType.Wolf, PlayerType.Doc }, Array.ConvertAll(party.selectableCharacterIcons, i => i.playerType)[0..3]);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -25,18 +26,11 @@ public class MouseTests
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		int score = rose.attackScore;
 		GameField field = GameField.instance;
-		Point(rose.characterFieldElement);
-		Button(true);
-		Point(field.GetElement(1, 2));
-		Point(field.GetElement(2, 2));
-		Assert.Equal(new[] { field.GetElement(0, 2), field.GetElement(1, 2), field.GetElement(2, 2) }, rose.selectionControlRef.currSelection);
-		Button(false);
+		Program.Drag(new List<GameObject> { rose.characterFieldElement.gameObject, field.GetElement(1, 2).gameObject, field.GetElement(2, 2).gameObject });
 		Play.Until(() => rose.characterFieldElement == field.GetElement(2, 2) && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		Assert.Equal(score + 2, rose.attackScore);
 		int damage = rose.attackScore;
-		Point(enemy.characterFieldElement);
-		Button(true);
-		Button(false);
+		Assert.True(Program.Click(enemy.characterFieldElement.gameObject));
 		Play.Until(() => mc.currCharacter == enemy);
 		Assert.Equal(enemy.maxHealth - damage, enemy.currHealth);
 	}

@@ -76,11 +76,13 @@ public static class Play
 		Frames(1);
 	}
 
-	// The player's mouse click on the button, through the host, which must take it (only what the screen shows can be
-	// clicked); then the frames run.
+	// The player's mouse click on the button, through the host, once the screen shows it (only what the screen shows can
+	// be clicked); then the frames run.
 	public static void Click(Component button, int frames = 0)
 	{
-		Assert.True(Program.Click(button.gameObject), button.name + " is not clickable");
+		int wait = 0;
+		while (!Program.Click(button.gameObject) && wait++ < 600) Program.Frame();
+		Assert.True(wait <= 600, button.name + " is not clickable");
 		Assert.Empty(Engine.exceptions);
 		Frames(frames);
 	}

@@ -217,6 +217,9 @@ public class TitleTests
 		Assert.True(settings.isActivated && settings.audioToggle.isOn);
 		Play.Click(settings.audioToggle, 60);
 		settings.musicSlider.value = 0.25f;
+		settings.resolutionDropdown.value = 0;
+		Play.Click(settings.setResolutionButton, 60);
+		Play.Click(UITitleConfirmResolutionTimedRevert.instance.confirmButton, 60);
 
 		Play.Click(settings.difficultyButton, 60);
 		Play.Click(difficulty.buttonEasy, 60);
@@ -233,6 +236,7 @@ public class TitleTests
 
 		StartProgram(keepSave: true);
 		Assert.False(SaveControl.GetAudioEnabled());
+		Assert.Equal("1280x720", Screen.width + "x" + Screen.height);
 		Assert.Equal(0.25f, SaveControl.GetMusicVolume(), 3);
 		// Every title load goes back to English.
 		Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
