@@ -723,11 +723,12 @@ public class MasterControl : MonoBehaviour
 	{
 		if (!currLevelControl.dontSaveCompleted)
 		{
-			SaveControl.instance.SetLevelComplete(currLevelControl.name, saveNow);
+			// Unread chats are cleared the first time the level is won only.
+			SaveControl.instance.SetLevelComplete(currLevelControl.name, saveNow, true, !SaveControl.instance.GetLevelComplete(currLevelControl.name));
 		}
 	}
 
-	// The players who fought keep their stats (health, perks, weapon) in the save.
+	// The players who fought keep their stats (health, perks, weapon) in the save and count the win.
 	public void SetPlayersFought(bool fought)
 	{
 		if (!fought || currLevelControl.players == null)
@@ -737,6 +738,7 @@ public class MasterControl : MonoBehaviour
 		foreach (PlayerStateControl player in currLevelControl.players)
 		{
 			SaveControl.instance.SavePlayerStats(player, false);
+			SaveControl.instance.AddVictory(player.playerType);
 		}
 	}
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Tabs of the info hub (general, weapons, talents) under the character switcher. A tab click opens its screen and
-/// closes the one shown; Y on a pad moves to the next tab; the switcher's back button closes the whole hub.
+/// closes the one shown; Y on a pad moves to the next tab; the switcher's back button (or Cancel) closes the whole hub.
 /// </summary>
 public class UIInfoNavBar : UITransition
 {
@@ -162,14 +162,24 @@ public class UIInfoNavBar : UITransition
 		SwitchToButton((Button)(((int)currentButton + 1) % 3), true);
 	}
 
+	void KeyCancel()
+	{
+		if (UITransitionCharacterSwitcher.instance.backButtonTransition.isActive)
+		{
+			UITransitionCharacterSwitcher.instance.BackClicked();
+		}
+	}
+
 	public override void TakeGamepadFocus()
 	{
 		LoseGamepadFocus();
 		GamepadInputManagerMap.instance.yEvent += KeyY;
+		GamepadInputManagerMap.instance.cancelEvent += KeyCancel;
 	}
 
 	public override void LoseGamepadFocus()
 	{
 		GamepadInputManagerMap.instance.yEvent -= KeyY;
+		GamepadInputManagerMap.instance.cancelEvent -= KeyCancel;
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -97,10 +98,22 @@ public class MissionTests
 		Assert.True(SaveControl.instance.GetLevelComplete("Training-KillAll"));
 		// The kill (100) and the bonus objective, all heroes surviving (50), done for the first time.
 		Assert.Equal(money + 150, SaveControl.instance.GetMoney());
-		// Won again after a restart, it pays nothing.
-		Play.WinMission(Play.StartMission(keepSave: true));
+		// Won again after a restart, it pays nothing and keeps the party's unread chat.
+		MasterControl again = Play.StartMission(keepSave: true);
+		UIPartyConversation.ConversationCharacterType wolf = UIPartyConversation.ConversationCharacterType.Wolf;
+		SaveControl.instance.SaveMapConversations(new Dictionary<UIPartyConversation.ConversationCharacterType, List<string>> { { wolf, new List<string> { "Comic/Map/Chat-Ch1-Wolf" } } });
+		SaveControl.instance.UnlockShopLocation(ShopType.Info, false);
+		Play.WinMission(again);
 		Assert.Equal(money + 150, SaveControl.instance.GetMoney());
 		Assert.True(SaveControl.instance.GetMissionComplete("Training-KillAll", "Complete with all heroes surviving"));
+		Assert.Equal(new[] { "Comic/Map/Chat-Ch1-Wolf" }, SaveControl.instance.GetMapConversations()[wolf]);
+		// The info hub counts Rose's two victories; Cancel closes it.
+		Play.PressUntil(() => UITransitionMapNavigation.instance.isActivated && !DialogueController2.instance.dialoguePlaying);
+		Play.Click(UITransitionMapNavigation.instance.infoButton, 30);
+		Assert.Equal("2", UIGeneralInfo.instance.victoriesLabel.text);
+		Play.Press("Cancel");
+		Assert.False(UITransitionCharacterSwitcher.instance.isActivated);
+		Play.Until(() => UITransitionMapNavigation.instance.isActivated);
 	}
 
 	[Fact]
