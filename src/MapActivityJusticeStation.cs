@@ -38,6 +38,7 @@ public class MapActivityJusticeStation : MapActivityLocation
 	void JusticeStationClosed()
 	{
 		MapMasterControl.instance.chapterSequence.SetLocationButtonsEnabled(true);
+		UITransitionMapIconPickerGamepad.instance.TakeGamepadFocus();
 	}
 	#endregion
 }

@@ -60,6 +60,20 @@ public class StoryMapTests
 		Play.Frames(120);
 		Assert.True(MapScene.Named<MapLocation>("Station").buttonJusticeStation.gameObject.activeSelf);
 		Assert.True(MapScene.Named<MapLocation>("Yard").buttonArmoury.gameObject.activeSelf);
+
+		// By pad: left gives it to the map's icons, down reaches the yard (the lowest), Submit opens its armoury and
+		// Cancel closes it; the pad then moves on the map again.
+		Transform cursor = UITransitionMapIconPickerGamepad.instance.currentIconIndicator;
+		Vector3 yard = MapScene.Named<MapLocation>("Yard").buttonCharacterIcon.transform.position;
+		Play.Stick(-1f, 0f);
+		for (int i = 0; i < 3; i++) Play.Stick(0f, -1f, 10);
+		Assert.Equal(yard, cursor.position);
+		Play.Press("Submit", 30);
+		Assert.True(UIWeaponShop.instance.isActivated);
+		Play.Press("Cancel", 30);
+		Assert.False(UIWeaponShop.instance.isActivated);
+		Play.Stick(0f, 1f, 10);
+		Assert.NotEqual(yard, cursor.position);
 	}
 
 	[Fact]
