@@ -73,6 +73,7 @@ public class UITransitionPCMacSettings : UITransition
 
         SelectLanguageButton.clickEvents += HandleSelectLanguage;
         BackButton.clickEvents += HandleBack;
+        DeleteAllDataButton.clickEvents += HandleDeleteAllData;
         setResolutionButton.clickEvents += SetSelectedResolution;
 
         uiCanvasScalers = FindObjectsOfType<UICanvasScaler>();
@@ -221,6 +222,11 @@ public class UITransitionPCMacSettings : UITransition
     void HandleSelectLanguage()
     {
         UITransitionTitleLanguageSelectDialog.instance.Activate();
+    }
+
+    void HandleDeleteAllData()
+    {
+        UITransitionTitleDeleteAllDataConfirmation.instance.Activate();
     }
 
 

@@ -13,7 +13,6 @@ public class TitleTests
 	UITitleEnterTextBox nameBox;
 	UIDifficulty difficulty;
 	UITransitionPCMacSettings settings;
-	UITransitionTitleSettings mobileSettings;
 	UITransitionTitleConfirmationDialog confirm;
 	UITransitionTitleDeleteAllDataConfirmation deleteConfirm;
 	UITransitionTitleMessageDialog message;
@@ -30,7 +29,6 @@ public class TitleTests
 		nameBox = Object.FindObjectOfType<UITitleEnterTextBox>();
 		difficulty = Object.FindObjectOfType<UIDifficulty>();
 		settings = Object.FindObjectOfType<UITransitionPCMacSettings>();
-		mobileSettings = Object.FindObjectOfType<UITransitionTitleSettings>();
 		confirm = Object.FindObjectOfType<UITransitionTitleConfirmationDialog>();
 		deleteConfirm = Object.FindObjectOfType<UITransitionTitleDeleteAllDataConfirmation>();
 		message = Object.FindObjectOfType<UITransitionTitleMessageDialog>();
@@ -250,11 +248,12 @@ public class TitleTests
 
 		StartProgram(keepSave: true);
 		PressStartAndPlay("Ann");
-		Play.Click(title.settingsButton, 60);
-		Play.Click(mobileSettings.DeleteAllDataButton, 60);
+		Play.Click(title.pcSettingsButton, 60);
+		Play.Click(settings.DeleteAllDataButton, 60);
+		Assert.True(deleteConfirm.isActivated);
 		Play.Click(deleteConfirm.CancelButton, 60);
 		Assert.True(SaveControl.instance.GetPlayerHasSelectedDifficulty());
-		Play.Click(mobileSettings.DeleteAllDataButton, 60);
+		Play.Click(settings.DeleteAllDataButton, 60);
 		Play.Click(deleteConfirm.ConfirmButton, 60);
 		Assert.True(message.isActivated);
 		Assert.Equal("All save data has been deleted.", message.MessageText.text);
