@@ -1,10 +1,11 @@
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Turns the engine's Input (stick, d-pad, arrow keys, Submit/Cancel and the pad's face and bumper
 /// buttons) into events for menus, and tracks whether the player is on a pad/keys or the mouse.
-/// Lives across scenes; made on first use when no scene holds one.
+/// Lives across scenes, the handlers of a scene's objects do not; made on first use when no scene holds one.
 /// </summary>
 public class GamepadInputManagerMap : MonoBehaviour
 {
@@ -63,7 +64,42 @@ public class GamepadInputManagerMap : MonoBehaviour
 		}
 		pInstance = this;
 		DontDestroyOnLoad(gameObject);
+		SceneManager.sceneLoaded += SceneLoaded;
 		lastMousePosition = Input.mousePosition;
+	}
+
+	// The handlers of the objects that went with the last scene are dropped.
+	void SceneLoaded(Scene scene, LoadSceneMode mode)
+	{
+		upEvent = Live(upEvent);
+		downEvent = Live(downEvent);
+		leftEvent = Live(leftEvent);
+		rightEvent = Live(rightEvent);
+		upLeftEvent = Live(upLeftEvent);
+		upRightEvent = Live(upRightEvent);
+		downLeftEvent = Live(downLeftEvent);
+		downRightEvent = Live(downRightEvent);
+		submitEvent = Live(submitEvent);
+		cancelEvent = Live(cancelEvent);
+		yEvent = Live(yEvent);
+		bumperLeftEvent = Live(bumperLeftEvent);
+		bumperRightEvent = Live(bumperRightEvent);
+		noInputEvent = Live(noInputEvent);
+	}
+
+	static T Live<T>(T handlers) where T : Delegate
+	{
+		if (handlers != null)
+		{
+			foreach (Delegate handler in handlers.GetInvocationList())
+			{
+				if (handler.Target is UnityEngine.Object && (UnityEngine.Object)handler.Target == null)
+				{
+					handlers = (T)Delegate.Remove(handlers, handler);
+				}
+			}
+		}
+		return handlers;
 	}
 
 	void Update()

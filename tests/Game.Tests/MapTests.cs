@@ -150,8 +150,13 @@ public class MapTests
 		Assert.True(SessionSettings.instance.isReplayLevel);
 		Play.Click(UITransitionMapMissionSummary.instance.beginButton);
 		Play.Until(() => Engine.requestedScene == "Puzzle");
-		Engine.requestedScene = null;
 		Assert.Equal("Prefabs/LevelData/Ch1-Mission1", SaveControl.instance.currentLevelControlResource);
+		// The map's handlers end with the map: in the mission a push left (the board's edge) or right is Rose's alone.
+		PlayerStateControl rose = (PlayerStateControl)Play.BeginMission().currCharacter;
+		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		Play.Stick(-1f, 0f);
+		Play.Stick(1f, 0f);
+		Assert.Equal(1, rose.selectionControlRef.GetSelectionLength());
 	}
 
 	[Fact]
