@@ -32,7 +32,7 @@ public class MapActivityArmoury : MapActivityLocation
 	public override void LaunchActivity()
 	{
 		base.LaunchActivity ();
-		// ArmouryClosed runs when the shop closes, turns the location buttons back on and gives the pad back to the map.
+		// ArmouryClosed runs when the shop closes and turns the location buttons back on.
 		UIWeaponShop.instance.Activate (ArmouryClosed);
 	}
 
@@ -40,6 +40,10 @@ public class MapActivityArmoury : MapActivityLocation
 	void ArmouryClosed()
 	{
 		MapMasterControl.instance.chapterSequence.SetLocationButtonsEnabled (true);
-		UITransitionMapIconPickerGamepad.instance.TakeGamepadFocus();
+		// The icon picker gets the pad back if it held it.
+		if (UITransitionMapIconPickerGamepad.instance.isActivated)
+		{
+			UITransitionMapIconPickerGamepad.instance.TakeGamepadFocus();
+		}
 	}
 }

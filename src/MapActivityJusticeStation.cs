@@ -38,7 +38,11 @@ public class MapActivityJusticeStation : MapActivityLocation
 	void JusticeStationClosed()
 	{
 		MapMasterControl.instance.chapterSequence.SetLocationButtonsEnabled(true);
-		UITransitionMapIconPickerGamepad.instance.TakeGamepadFocus();
+		// The icon picker gets the pad back if it held it.
+		if (UITransitionMapIconPickerGamepad.instance.isActivated)
+		{
+			UITransitionMapIconPickerGamepad.instance.TakeGamepadFocus();
+		}
 	}
 	#endregion
 }

@@ -61,8 +61,12 @@ public class StoryMapTests
 		Assert.True(MapScene.Named<MapLocation>("Station").buttonJusticeStation.gameObject.activeSelf);
 		Assert.True(MapScene.Named<MapLocation>("Yard").buttonArmoury.gameObject.activeSelf);
 
-		// By pad: left gives it to the map's icons, down reaches the yard (the lowest), Submit opens its armoury and
-		// Cancel closes it; the pad then moves on the map again.
+		// The armoury opened by a click and closed leaves the pad to the nav bar (a push right is nobody's). By pad: left
+		// gives it to the map's icons, down reaches the yard (the lowest), Submit opens its armoury and Cancel closes it;
+		// the pad then moves on the map again.
+		Play.Click(MapScene.Named<MapLocation>("Yard").buttonArmoury, 30);
+		Play.Click(UITransitionCharacterSwitcher.instance.backButton, 30);
+		Play.Stick(1f, 0f);
 		Transform cursor = UITransitionMapIconPickerGamepad.instance.currentIconIndicator;
 		Vector3 yard = MapScene.Named<MapLocation>("Yard").buttonCharacterIcon.transform.position;
 		Play.Stick(-1f, 0f);
