@@ -162,9 +162,10 @@ public class UIInfoNavBar : UITransition
 		SwitchToButton((Button)(((int)currentButton + 1) % 3), true);
 	}
 
+	// Cancel in the gem inventory is the inventory's own (it leaves the sockets).
 	void KeyCancel()
 	{
-		if (UITransitionCharacterSwitcher.instance.backButtonTransition.isActive)
+		if (!UIItemInventory.instance.isActivated && UITransitionCharacterSwitcher.instance.backButtonTransition.isActive)
 		{
 			UITransitionCharacterSwitcher.instance.BackClicked();
 		}
