@@ -40,5 +40,10 @@ public class MapActivityArmoury : MapActivityLocation
 	void ArmouryClosed()
 	{
 		MapMasterControl.instance.chapterSequence.SetLocationButtonsEnabled (true);
+		// The icon picker gets the pad back if it held it.
+		if (UITransitionMapIconPickerGamepad.instance.isActivated)
+		{
+			UITransitionMapIconPickerGamepad.instance.TakeGamepadFocus();
+		}
 	}
 }
