@@ -19,7 +19,7 @@ public class ConversationTests
 		"4.05.A", "4.05.B", "4.05.D", "4.05.E", "4.05.F", "4.24.A", "4.24.B", "4.24.C", "4.24.D", "4.24.E", "4.24.F" };
 
 	// What the panels show: "<panel> <speaker>: <line>" for each bubble whose texts are on screen.
-	static IEnumerable<string> OnScreen()
+	internal static IEnumerable<string> OnScreen()
 	{
 		foreach (DialoguePanel panel in DialogueController2.instance.panels.Values)
 			foreach (SpeechBubbleLookup b in panel.speechBubbleRefs)

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -50,14 +51,15 @@ public class CutsceneTests
 		Assert.Equal("", SessionSettings.instance.sceneToLoadAfterMovie);
 	}
 
-	// The world map's cutscene (the Chapter 2 story starts there): its animator reaches the idle state the scene waits
-	// for, and a press then goes on to Doc's introduction.
+	// The world map's cutscene (the Chapter 2 story starts there): its conversation plays, its animator reaches the idle
+	// state the scene waits for, and a press then goes on to Doc's introduction.
 	[Fact]
 	public void TheWorldMapCutsceneReachesItsIdleStateThenGoesOnToDocsIntroduction()
 	{
 		Play.NewProgram();
 		SceneManager.LoadScene("CutScene-Ch2-0-WorldMap");
 		Play.Until(() => Object.FindObjectOfType<WorldMapControl>() != null);
+		Play.Until(() => ConversationTests.OnScreen().Any(s => s.EndsWith("Wolf: The settlement is behind us. Zero's jackals will not follow us this far.")));
 		Animator animator = Object.FindObjectOfType<WorldMapControl>().animator;
 		Play.PressUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("WorldMapCutsceneIdle"));
 		WorldMapControl worldMap = Object.FindObjectOfType<WorldMapControl>();
