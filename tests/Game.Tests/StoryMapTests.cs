@@ -147,6 +147,10 @@ public class StoryMapTests
 		Play.Until(() => SaveControl.instance.GetRefineryUnlocked() && Idle());
 		Assert.True(UITransitionMapNavigation.instance.refineryButton.gameObject.activeSelf);
 		Assert.True(SaveControl.instance.GetWeaponSocketsEnabled());
+		// With the refinery its melting opens: the refinery offers it.
+		Play.Frames(60);
+		Play.Click(UITransitionMapNavigation.instance.refineryButton, 30);
+		Assert.True(UIGemCrafting2.instance.gemMeltdownButton.gameObject.activeSelf);
 	}
 
 	[Fact]
