@@ -146,6 +146,9 @@ public class StoryMissionTestsA
 		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl doc && doc.playerType == PlayerType.Doc);
 		// The gang's boss, its brute and the advanced zombot came with the reinforcements.
 		Assert.Subset(seen, new HashSet<CharacterType> { CharacterType.JackalThug_Boss, CharacterType.JackalBrutal, CharacterType.ZombotAdv });
+		// The win pays the Market's credits (and its secondary's, if both heroes lived): a first weapon's worth.
+		MissionObjective survive = Array.Find(mc.currLevelControl.missionObjectives, o => o.missionID == "survive");
+		Assert.Equal(400 + (survive.CheckIsCompleted() ? 25 : 0), SaveControl.instance.GetMoney());
 		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
 		Play.Until(() => SceneManager.GetActiveScene().name == "CutScene-Ch2-0-WorldMap");
 		Assert.True(SaveControl.instance.GetLevelComplete("Ch1-Mission2"));
