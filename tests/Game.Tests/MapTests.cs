@@ -111,10 +111,11 @@ public class MapTests
 		Assert.True(SaveControl.instance.GetIsPlayerKnownToUser(PlayerType.Seven));
 		Play.Frames(120);
 		LaunchMission("Engine");
-		Play.WinMission("Ch4-Mission1", () => Engine.requestedScene == "Start");
+		Play.WinMission("Ch4-Mission1", () => Engine.requestedScene == "CutScene-Ch4-4");
 		Assert.True(SaveControl.instance.GetChapterCompletedStory(Chapter.Chapter4));
 		Assert.False(SaveControl.instance.GetChapterUnlocked(Chapter.Chapter5));
 		Assert.Equal("CutScene-Credits", SessionSettings.instance.sceneToLoadAfterMovie);
+		Assert.Contains("CutScene-Credits", Play.Until(() => Engine.requestedScene == "Start"));
 	}
 
 	[Fact]

@@ -36,7 +36,7 @@ public class StartTests
 		List<string> scenes = new List<string>();
 		foreach (Match m in Regex.Matches(screen.ToString(), "^scene (\\S+):", RegexOptions.Multiline)) scenes.Add(m.Groups[1].Value);
 		Assert.Equal(new[] { "Splash", "LoadingScene", "Prologue", "LoadingScene", "Start", "LoadingScene", "CutScene-Ch1-1-RoseIntro",
-			"LoadingScene", "Map", "LoadingScene", "Puzzle", "LoadingScene", "Map" }, scenes);
+			"LoadingScene", "Map", "LoadingScene", "Puzzle", "LoadingScene", "CutScene-Ch1-2-WolfIntro", "LoadingScene", "Map" }, scenes);
 		Assert.True(SaveControl.instance.GetLevelComplete("Ch1-Mission1"));
 		Assert.Contains("Evac Settlement", screen.ToString());
 	}

@@ -181,6 +181,7 @@ public class StoryActivityTests
 		Assert.Equal(new[] { CharacterType.Kurtz_Boss, CharacterType.Six_Boss }, fell.Take(2).OrderBy(t => t != CharacterType.Kurtz_Boss));
 		Assert.Equal(new[] { CharacterType.Seven_Hostile }, fell.Skip(2));
 		BackToMap("Ch4-FreeFall");
+		Assert.True(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch4-2"));
 	}
 
 	[Fact]

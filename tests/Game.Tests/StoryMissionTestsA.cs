@@ -180,6 +180,8 @@ public class StoryMissionTestsA
 		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
 		Play.Until(() => SceneManager.GetActiveScene().name == "CutScene-Ch3-1-FreezerBurn");
 		Assert.True(SaveControl.instance.GetLevelComplete("Ch2-Mission1"));
+		// The Canals' cutscene played between the win and the map.
+		Assert.True(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch2-2-Canals"));
 	}
 
 	// A primary met by the hero's first action hands over to the next one (its completion activities run once the

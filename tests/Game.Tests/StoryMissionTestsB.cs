@@ -198,6 +198,10 @@ public class StoryMissionTestsB
 			CharacterType.Generator });
 		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map", 80);
 		Assert.True(SaveControl.instance.GetLevelComplete("Ch3-Mission1"));
+		Assert.True(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch3-2-CoreExplosion01"));
+		// The chapter's end: the departure, then chapter 4's opening.
+		Play.Until(() => SceneManager.GetActiveScene().name == "CutScene-Ch4-1-Revolution03");
+		Assert.True(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch3-3-Departure"));
 		Assert.Equal(Chapter.Chapter4, SessionSettings.instance.currentChapter);
 	}
 
@@ -216,11 +220,12 @@ public class StoryMissionTestsB
 		PlayerStateControl seven = mc.currLevelControl.players.Single(p => p.playerType == PlayerType.Seven);
 		Assert.Equal(seven.IsAlive() ? new[] { PlayerType.Wolf, PlayerType.Seven } : new[] { PlayerType.Wolf },
 			mc.currLevelControl.players.Where(p => p.state == CharacterStateControl.State.Exited).Select(p => p.playerType).OrderBy(p => p));
-		// The victory screens, the party's exit, the platform's fall, then the chapter's end: the title, the credits next.
+		// The victory screens, the party's exit, the platform's fall and its cutscene, then the chapter's end: its last
+		// cutscene, the credits, the title.
 		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map" || Engine.requestedScene == "Start", 80);
 		Play.Until(() => SceneManager.GetActiveScene().name == "Start");
 		Assert.True(SaveControl.instance.GetChapterCompletedStory(Chapter.Chapter4));
-		Assert.Equal("CutScene-Credits", SessionSettings.instance.sceneToLoadAfterMovie);
+		Assert.All(new[] { "CutScene-Ch4-3", "CutScene-Ch4-4", "CutScene-Credits" }, c => Assert.True(SaveControl.instance.GetHasPlayedCutscene(c)));
 	}
 
 	// Plays the heroes' turns (ending each) to the end of the round; returns each hero's health before the round's end

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using I2.Loc;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -111,6 +112,9 @@ public class TutorialTests
 		});
 		Assert.True(TutorialControl.instance.GetTutorialCompleted());
 		Assert.True(mc.currLevelControl.GetPrimaryObjective().CheckIsCompleted());
+		// Wolf's introduction, then the map.
+		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
+		Assert.True(SaveControl.instance.GetHasPlayedCutscene("CutScene-Ch1-2-WolfIntro"));
 	}
 
 	[Fact]
