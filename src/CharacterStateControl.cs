@@ -758,6 +758,10 @@ public class CharacterStateControl : MonoBehaviour
 		{
 			characterVision.Deactivate();
 		}
+		if (characterVision)
+		{
+			ShowTargetIndicators(false);
+		}
 		if (characterFieldElement)
 		{
 			characterFieldElement.CharacterTurnEnd();
@@ -883,6 +887,23 @@ public class CharacterStateControl : MonoBehaviour
 			characterVision.Activate();
 		}
 		characterVision.ResetPositionToCharacter();
+		ShowTargetIndicators(characterVision.isActive);
+	}
+
+	// While her range shows, the hostiles in it show a target indicator (the pad's attack picks among them).
+	void ShowTargetIndicators(bool show)
+	{
+		foreach (CharacterStateControl hostile in MasterControl.instance.GetActiveHostileCharacters(this))
+		{
+			if (show && characterVision.ObjectInRange(hostile.characterFieldElement))
+			{
+				hostile.characterFieldElement.ShowTargetIndicator();
+			}
+			else
+			{
+				hostile.characterFieldElement.HideTargetIndicator();
+			}
+		}
 	}
 
 	#endregion

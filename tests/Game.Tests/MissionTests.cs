@@ -64,9 +64,11 @@ public class MissionTests
 		Play.Until(() => rose.characterFieldElement == target && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		Assert.Equal(score + 2, rose.attackScore);
 		Assert.Equal(1, rose.numActionsRemainThisTurn);
-		// The click on the enemy's tile (a pointer ray would need physics; the pad's picker clicks the same way).
+		// Submit with no path opens the pad's attack picker on the enemy in her range; Submit again strikes it.
 		int damage = rose.attackScore;
-		rose.selectionControlRef.ForceClickOn(enemy.characterFieldElement);
+		Play.Press("Submit", 30);
+		Assert.True(UIGamePadCharacterPicker.instance.isActivated);
+		Play.Press("Submit");
 		Play.Until(() => mc.currCharacter == enemy);
 		Assert.Equal(enemy.maxHealth - damage, enemy.currHealth);
 		Assert.Equal(score, rose.attackScore);
