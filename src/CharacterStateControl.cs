@@ -660,7 +660,8 @@ public class CharacterStateControl : MonoBehaviour
 		{
 			yield return StartCoroutine(StartPhaseCoroutine());
 		}
-		while (!turnEnded && !delayedTurnTillLater && IsAlive())
+		// A unit that can neither move nor attack (stunned, asleep) misses its turn.
+		while (!turnEnded && !delayedTurnTillLater && IsAlive() && (persistentStateControl.CanMove() || persistentStateControl.CanAttack()))
 		{
 			movementPath = null;
 			yield return StartCoroutine(EvaluateTurnPhaseCoroutine());

@@ -56,16 +56,24 @@ public class BossTests
 	{
 		// "P.E", Zero facing her; the level sets Rose to 40 HP. She waits: his pound (first turn) hits everyone within
 		// two tiles for 20 and stuns them, then he walks up beside her.
-		MasterControl mc = EnemyTests.EnemyTurn(Levels + "Boss-Zero");
+		MasterControl mc = Play.StartMission(Levels + "Boss-Zero");
 		PlayerStateControl rose = mc.GetActivePlayerControllers()[0];
 		ZeroBossControl zero = (ZeroBossControl)mc.GetActiveEnemyControllers()[0];
+		FieldElement tile = rose.characterFieldElement;
+		int offered = 0;
+		EnemyTests.PassTurn(mc);
+		rose.waitingForInputEvents += c => offered++;
+		Play.Until(() => rose.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Stun));
 		Assert.Equal(20, rose.currHealth);
-		Assert.True(rose.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Stun));
-		Assert.Equal(1, Play.Col(zero));
-		// Stunned, she can only end her turn. In round two (the fight worn him down to his last point) her blow fells
-		// him and the mission is won.
+		// Stunned ("misses a turn"), she misses the rest of her turn: offered no input, she stays put and the stun passes
+		// with it. In round two (the fight worn him down to his last point) her blow fells him and the mission is won.
+		EnemyTests.NextTurn(mc);
 		EnemyTests.PassTurn(mc);
 		Assert.Equal(2, mc.roundCount);
+		Assert.Equal(1, Play.Col(zero));
+		Assert.Equal(0, offered);
+		Assert.Same(tile, rose.characterFieldElement);
+		Assert.False(rose.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Stun));
 		Play.Until(() => rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		zero.SetHealth(1);
 		rose.selectionControlRef.ForceClickOn(zero.characterFieldElement);

@@ -12,8 +12,12 @@ public class EnemyTests
 	{
 		PlayerStateControl hero = (PlayerStateControl)mc.currCharacter;
 		UITurnList list = mc.uiTransitionGame.uiTurnList;
-		Play.Until(() => hero.selectionControlRef.activeState == SelectionControl.ActiveState.ClickingAndDraging);
-		NextTurn(mc, () => Play.Click(list.buttonEndTurn.interactable ? list.buttonEndTurn : list.buttonWait));
+		// A hero who can neither move nor attack (stunned) is offered nothing: her turn passes by itself.
+		NextTurn(mc, () =>
+		{
+			Play.Until(() => hero.selectionControlRef.activeState == SelectionControl.ActiveState.ClickingAndDraging || hero.currTurnPhase == CharacterStateControl.TurnPhase.End);
+			if (hero.currTurnPhase != CharacterStateControl.TurnPhase.End) Play.Click(list.buttonEndTurn.interactable ? list.buttonEndTurn : list.buttonWait);
+		});
 	}
 
 	// Runs frames until the next character's turn begins or the mission is decided.
