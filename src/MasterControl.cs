@@ -280,6 +280,7 @@ public class MasterControl : MonoBehaviour
 			character.previouslyDelayedTurnTillLater = true;
 			character.resumeDelayedTurn = true;
 			uiTransitionGame.CharacterTurnComplete();
+			yield return StartCoroutine(SpawnNewCharacters());
 			yield break;
 		}
 		if (turnCompletedEvents != null)

@@ -58,6 +58,13 @@ public class StoryActivityTests
 		MapTests.LaunchMission("Garden");
 		MasterControl mc = Play.BeginMission();
 		Assert.Equal(new[] { PlayerType.Rose }, mc.GetActivePlayerControllers().Select(p => p.playerType));
+		// Wolf beams in as round 2 begins, to act after Rose; she waits, and his turn shows his panel.
+		StoryMissionTestsA.Fight(mc, until: () => mc.roundCount == 2);
+		PlayerStateControl wolf = mc.GetActivePlayerControllers().Single(p => p.playerType == PlayerType.Wolf);
+		Play.Click(mc.uiTransitionGame.uiTurnList.buttonWait, 1);
+		Play.Until(() => mc.currCharacter == wolf && StoryMissionTestsA.HeroWaits(mc));
+		Assert.True(mc.uiTransitionGame.uiActiveCharacter.isActive);
+		Assert.Equal(wolf.currHealth.ToString(), mc.uiTransitionGame.uiActiveCharacter.healthCurrent.text);
 		// The first two zombots fall: four more come and the lesson charges the justice power of the hero whose turn
 		// it is; she unleashes it on them.
 		Func<bool> charged = () => mc.currCharacter is PlayerStateControl h && h.specialPowers[4] != null && h.specialPowers[4].IsReady();
@@ -66,7 +73,7 @@ public class StoryActivityTests
 		Play.Click(mc.uiTransitionGame.uiSpecialPowers[4].imageButton, 1);
 		Play.Click(UITransitionPower.instance.uiActivateButton, 1);
 		Play.Until(() => Won(mc));
-		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl wolf && wolf.playerType == PlayerType.Wolf);
+		Assert.Contains(wolf, mc.characterTurnList);
 		Assert.Equal(6, mc.charactersKilled.Count(c => c.characterType == CharacterType.Zombot));
 		// After the victory the flames go out: the smoke's fog clears.
 		BackToMap("Ch1-Garden");
