@@ -133,6 +133,7 @@ public class MasterControl : MonoBehaviour
 		}
 		yield return StartCoroutine(currLevelControl.ActivateAndWaitForPreMissionActivities());
 		yield return StartCoroutine(SpawnNewCharacters());
+		SyncTurnListPortraits();
 		uiTransitionGame.Activate();
 		while (!levelEnded)
 		{
@@ -429,10 +430,18 @@ public class MasterControl : MonoBehaviour
 		{
 			characterTurnList.Add(character);
 		}
-		if (uiTransitionGame)
+		// Those placed before the first round are shown as it begins.
+		if (uiTransitionGame && roundCount > 0)
 		{
-			uiTransitionGame.CharacterAddedToTurnList(character);
+			SyncTurnListPortraits();
 		}
+	}
+
+	// The HUD's portraits: the turn list less those who have taken their turn this round.
+	void SyncTurnListPortraits()
+	{
+		uiTransitionGame.uiTurnList.uiTurnListPortraits.InitializeList();
+		uiTransitionGame.uiTurnList.uiTurnListPortraits.TurnTaken();
 	}
 
 	// countAsKill false: the character only leaves the battle (teleported away), nobody is told of a death.
@@ -462,9 +471,10 @@ public class MasterControl : MonoBehaviour
 		}
 	}
 
-	// An exited character stays in the list but is off the board.
+	// An exited character stays in the list (objectives count it) but is off the board and the HUD's turn list.
 	internal void CharacterExited(CharacterStateControl character)
 	{
+		character.excludeFromTurnList = true;
 		if (uiTransitionGame)
 		{
 			uiTransitionGame.CharacterKilled(character);
@@ -564,7 +574,7 @@ public class MasterControl : MonoBehaviour
 		player.HandleWaitTurn();
 		characterTurnList.Remove(player);
 		characterTurnList.Add(player);
-		uiTransitionGame.uiTurnList.uiTurnListPortraits.InitializeAndSync();
+		SyncTurnListPortraits();
 		yield return null;
 	}
 

@@ -39,6 +39,21 @@ public class ObjectiveExitTests
 	}
 
 	[Fact]
+	public void AHeroWhoLeftByTheExitIsGoneFromTheTurnListsPortraitsWhileTheOtherFightsOn()
+	{
+		// "P.X" twice: the first hero walks out; the other ends his turn and the next round's turn list shows him alone.
+		MasterControl mc = Play.StartMission(Levels + "Objective-ExitParty", false, PlayerType.Rose, PlayerType.Wolf);
+		PlayerStateControl first = (PlayerStateControl)mc.currCharacter;
+		WalkEast(first, 2);
+		Play.Until(() => mc.currCharacter != first);
+		CharacterStateControl other = mc.currCharacter;
+		EnemyTests.PassTurn(mc);
+		Assert.Equal(2, mc.roundCount);
+		Assert.Equal(CharacterStateControl.State.Exited, first.state);
+		Assert.Equal(new[] { other }, Play.Portraits(mc));
+	}
+
+	[Fact]
 	public void ALockedExitRefusesThePathUntilItOpensAfterTheRoundsToSurvive()
 	{
 		// "P.XE", the exit locked until the end of round 2 (one round survived after the first); a dummy enemy beyond it.

@@ -211,4 +211,11 @@ public static class Play
 	{
 		return c.characterFieldElement.FieldElementCol;
 	}
+
+	// The characters whose portraits the HUD's turn list shows, in its order (its other places show the blank one).
+	public static List<CharacterStateControl> Portraits(MasterControl mc)
+	{
+		UITurnListPortraits list = mc.uiTransitionGame.uiTurnList.uiTurnListPortraits;
+		return list.portraitsRound.Where(p => p.image.sprite != list.genericPortrait).Select(p => p.characterStateControl).ToList();
+	}
 }

@@ -58,6 +58,9 @@ public class StoryActivityTests
 		MapTests.LaunchMission("Garden");
 		MasterControl mc = Play.BeginMission();
 		Assert.Equal(new[] { PlayerType.Rose }, mc.GetActivePlayerControllers().Select(p => p.playerType));
+		// As each turn begins, the turn list shows those still to act this round in turn order (through arrivals and kills).
+		int misordered = 0;
+		mc.turnStartedEvents += c => misordered += mc.characterTurnList.Skip(mc.characterTurnIndex).Where(t => t.IsAlive()).SequenceEqual(Play.Portraits(mc)) ? 0 : 1;
 		// Wolf beams in as round 2 begins, to act after Rose; she waits, and his turn shows his panel.
 		StoryMissionTestsA.Fight(mc, until: () => mc.roundCount == 2);
 		PlayerStateControl wolf = mc.GetActivePlayerControllers().Single(p => p.playerType == PlayerType.Wolf);
@@ -75,6 +78,7 @@ public class StoryActivityTests
 		Play.Until(() => Won(mc));
 		Assert.Contains(wolf, mc.characterTurnList);
 		Assert.Equal(6, mc.charactersKilled.Count(c => c.characterType == CharacterType.Zombot));
+		Assert.Equal(0, misordered);
 		// After the victory the flames go out: the smoke's fog clears.
 		BackToMap("Ch1-Garden");
 		Assert.Equal(60f, RenderSettings.fogEndDistance);
