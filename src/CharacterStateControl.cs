@@ -660,7 +660,8 @@ public class CharacterStateControl : MonoBehaviour
 		{
 			yield return StartCoroutine(StartPhaseCoroutine());
 		}
-		while (!turnEnded && !delayedTurnTillLater && IsAlive())
+		// A unit that can neither move nor attack (stunned, asleep) misses its turn.
+		while (!turnEnded && !delayedTurnTillLater && IsAlive() && (persistentStateControl.CanMove() || persistentStateControl.CanAttack()))
 		{
 			movementPath = null;
 			yield return StartCoroutine(EvaluateTurnPhaseCoroutine());
@@ -757,6 +758,10 @@ public class CharacterStateControl : MonoBehaviour
 		if (characterVision && characterVision.isActive)
 		{
 			characterVision.Deactivate();
+		}
+		if (characterVision)
+		{
+			ShowTargetIndicators(false);
 		}
 		if (characterFieldElement)
 		{
@@ -883,6 +888,23 @@ public class CharacterStateControl : MonoBehaviour
 			characterVision.Activate();
 		}
 		characterVision.ResetPositionToCharacter();
+		ShowTargetIndicators(characterVision.isActive);
+	}
+
+	// While her range shows, the hostiles in it show a target indicator (the pad's attack picks among them).
+	void ShowTargetIndicators(bool show)
+	{
+		foreach (CharacterStateControl hostile in MasterControl.instance.GetActiveHostileCharacters(this))
+		{
+			if (show && characterVision.ObjectInRange(hostile.characterFieldElement))
+			{
+				hostile.characterFieldElement.ShowTargetIndicator();
+			}
+			else
+			{
+				hostile.characterFieldElement.HideTargetIndicator();
+			}
+		}
 	}
 
 	#endregion
