@@ -75,6 +75,7 @@ public class HeroTests
 	{
 		mc = Play.StartMission(Party, false, PlayerType.Rose, PlayerType.Wolf, PlayerType.Seven, PlayerType.Doc);
 		EnemyStateControl dummy = mc.GetActiveEnemyControllers()[0];
+		UICharacterInfoText info = dummy.characterModelRef.uiCharacterInfoText;
 		PlayerType[] order = mc.characterTurnList.OfType<PlayerStateControl>().Select(p => p.playerType).ToArray();
 		Assert.Equal(new[] { PlayerType.Wolf, PlayerType.Rose, PlayerType.Seven, PlayerType.Doc }, order);
 		Assert.Same(dummy, mc.characterTurnList.Last());
@@ -86,9 +87,12 @@ public class HeroTests
 			PlayerStateControl hero = (PlayerStateControl)mc.characterTurnList[i];
 			WaitForInput(hero);
 			Assert.Equal(new[] { 1, 0, 3, 2 }[i], System.Array.FindIndex(hero.specialPowers, p => p != null));
+			int health = dummy.currHealth;
 			hero.selectionControlRef.ForceClickOn(dummy.characterFieldElement);
 			WaitForInput(hero);
 			Assert.Equal(1, hero.numActionsRemainThisTurn);
+			// Each blow shows its own number over the dummy.
+			Play.Until(() => info.text.text == "-" + (health - dummy.currHealth) + " HP!", 120);
 			Play.Click(mc.uiTransitionGame.uiTurnList.buttonEndTurn, 1);
 		}
 		Play.Until(() => mc.roundCount == 2);

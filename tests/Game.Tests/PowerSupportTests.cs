@@ -79,6 +79,26 @@ public class PowerSupportTests : PowerMission
 		Assert.False(Power(Strike).IsActive());
 	}
 
+	// Where criticals are allowed, Rose strikes the zombot; in her next turn Critical Focus (readied at once, as Surge
+	// readies powers) makes her next blow a critical, which the zombot shows as such with its own number.
+	[Fact]
+	public void AfterABlowCriticalFocusMakesRosesNextBlowACriticalThatShowsOverTheZombot()
+	{
+		Start("Prefabs/LevelData/Story-Gang", PlayerType.Rose, new[] { "SpecialCriticalFocus" });
+		rose.specialPowerControl.ChargeAllPowers();
+		EnemyStateControl zombot = mc.GetActiveEnemyControllers()[0];
+		Play.Walk(rose, 1f, 0f, 2);
+		Tap(zombot);
+		Play.Until(() => mc.currCharacter == rose && mc.roundCount == 2 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		Use(0);
+		UntilDone();
+		int blow = 0;
+		zombot.receiveDamageEvents += (c, source, damage) => blow = damage;
+		Tap(zombot);
+		Play.Until(() => blow > 0, 300);
+		Play.Until(() => zombot.characterModelRef.uiCharacterInfoText.text.text == "Critical! -" + blow + " HP!", 120);
+	}
+
 	[Fact]
 	public void MeleeDodgeLetsRoseTakeTheZombotsBlowUnhurtAndIsSpentByIt()
 	{
