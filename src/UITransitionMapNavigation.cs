@@ -364,7 +364,7 @@ public class UITransitionMapNavigation : UITransition
 
             if(navHelper)
             {
-                GameObject next = navHelper.up;
+                GameObject next = navHelper.GetButton(Position.TOP_CENTRE);
                 if(next)
                 {
                     UIButtonSimple simpleButton = next.GetComponent<UIButtonSimple>();
@@ -385,7 +385,7 @@ public class UITransitionMapNavigation : UITransition
 
             if (navHelper)
             {
-                GameObject next = navHelper.down;
+                GameObject next = navHelper.GetButton(Position.BOTTOM_CENTRE);
                 if (next)
                 {
                     UIButtonSimple simpleButton = next.GetComponent<UIButtonSimple>();

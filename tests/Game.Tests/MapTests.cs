@@ -169,4 +169,26 @@ public class MapTests
 		Assert.False(MapInfoOverlay.instance.isShowing);
 		Assert.True(UITransitionMapNavigation.instance.isActivated);
 	}
+
+	// With every shop open, the pad's focus comes to the nav bar's Info as the legend closes; Down walks the buttons in
+	// screen order, Up goes back, and Submit opens the one in focus.
+	[Fact]
+	public void ThePadWalksTheNavBarDownAndUpAndOpensTheButtonInFocus()
+	{
+		ShopScene.NewMap(PlayerType.Rose);
+		UITransitionMapNavigation nav = UITransitionMapNavigation.instance;
+		Play.Press(RCInput.GamePad_Map_Y, 31);
+		Play.Press(RCInput.GamePad_Map_Y, 31);
+		Component[] order = { nav.infoButton, nav.justiceButton, nav.armouryButton, nav.talentButton, nav.refineryButton, nav.conversationButton,
+			nav.replayButton };
+		for (int i = 0; i < order.Length; i++)
+		{
+			if (i > 0) Play.Stick(0f, -1f, 10);
+			Assert.Equal(order[i].transform.position, nav.currentButtonIndicator.transform.position);
+		}
+		Play.Stick(0f, 1f, 10);
+		Assert.Equal(nav.conversationButton.transform.position, nav.currentButtonIndicator.transform.position);
+		Play.Press("Submit", 30);
+		Assert.True(UIPartyConversation.instance.isActivated);
+	}
 }

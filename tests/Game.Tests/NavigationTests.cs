@@ -73,4 +73,35 @@ public class NavigationTests
 		Play.Press("Submit");
 		Play.Until(() => Engine.requestedScene == "CutScene-Credits", 600);
 	}
+
+	// Settings by pad: the focus starts on the resolution and Down walks every control in screen order; Submit locks on
+	// a dropdown (Down picks the next quality) or a slider (Left turns the volume down) and Submit lets go.
+	[Fact]
+	public void InTheSettingsThePadReachesEveryControlAndSetsTheQualityAndAVolume()
+	{
+		Title();
+		Play.Press("Submit");
+		Play.Until(() => title.pcMacButtonGroup.interactable, 120);
+		Play.Stick(0f, -1f);
+		Play.Stick(0f, -1f);
+		Play.Press("Submit", 30);
+		UITransitionPCMacSettings settings = UITransitionPCMacSettings.instance;
+		Assert.True(settings.isActivated);
+		Component[] order = { settings.resolutionDropdown, settings.fullscreenToggle, settings.qualityDropdown, settings.antialiasingDropdown,
+			settings.blurFXToggle, settings.audioToggle, settings.audioSlider, settings.musicToggle, settings.musicSlider, settings.gameTipsToggle };
+		int quality = QualitySettings.GetQualityLevel();
+		for (int i = 0; i < order.Length; i++)
+		{
+			if (i > 0) Play.Stick(0f, -1f);
+			Assert.Equal(order[i].transform.position, settings.currentUIIndicator.transform.position);
+			if (order[i] != settings.qualityDropdown && order[i] != settings.audioSlider) continue;
+			Play.Press("Submit");
+			Play.Stick(order[i] == settings.audioSlider ? -1f : 0f, order[i] == settings.audioSlider ? 0f : -1f);
+			Play.Press("Submit");
+		}
+		Assert.Equal(quality + 1, QualitySettings.GetQualityLevel());
+		Play.Press("Cancel", 30);
+		Assert.False(settings.isActivated);
+		Assert.Equal(0.9f, SaveControl.GetAudioVolume(), 3);
+	}
 }
