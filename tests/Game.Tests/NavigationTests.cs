@@ -74,6 +74,21 @@ public class NavigationTests
 		Play.Until(() => Engine.requestedScene == "CutScene-Credits", 600);
 	}
 
+	// New Game by pad on a new save asks for the difficulty: both labels show, the chosen one set apart.
+	[Fact]
+	public void NewGameOpensTheDifficultyWithBothLabelsShown()
+	{
+		Title();
+		Play.Press("Submit");
+		Play.Until(() => title.pcMacButtonGroup.interactable, 120);
+		Play.Press("Submit", 30);
+		UIDifficulty difficulty = UIDifficulty.instance;
+		Assert.True(difficulty.isActivated);
+		Assert.Equal(new[] { "Easy", "Normal" }, new[] { difficulty.buttonEasyText.text, difficulty.buttonNormalText.text });
+		Assert.True(difficulty.buttonEasyText.color.a > 0f && difficulty.buttonNormalText.color.a > 0f);
+		Assert.NotEqual(difficulty.buttonEasyText.color, difficulty.buttonNormalText.color);
+	}
+
 	// Settings by pad: the focus starts on the resolution and Down walks every control in screen order; Submit locks on
 	// a dropdown (Down picks the next quality) or a slider (Left turns the volume down) and Submit lets go.
 	[Fact]
