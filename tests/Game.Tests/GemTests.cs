@@ -39,7 +39,8 @@ public class GemTests
 		Assert.False(Row("RedDamageGem").refineButton.interactable);
 	}
 
-	// The info hub as the map's info button opens it, then its weapons tab; Rose holds a two-socket blade and a red gem.
+	// The info hub as the pad opens it from the map's nav bar (its focus comes to Info as the legend closes), then its
+	// weapons tab; Rose holds a two-socket blade and a red gem.
 	static UIWeaponInfo OpenWeaponsTab()
 	{
 		ShopScene.NewMap(PlayerType.Rose);
@@ -47,7 +48,9 @@ public class GemTests
 		SaveControl.instance.AddWeapon(new WeaponInfo(Resources.Load<Weapon>("Prefabs/WeaponObjects/RoseHarmonyBlade")), PlayerType.Rose);
 		SaveControl.instance.SetEquippedWeapon(PlayerType.Rose, "RoseHarmonyBlade");
 		SaveControl.instance.AddCraftedItem("RedDamageGem");
-		Play.Click(UITransitionMapNavigation.instance.infoButton, 30);
+		Play.Press(RCInput.GamePad_Map_Y, 31);
+		Play.Press(RCInput.GamePad_Map_Y, 31);
+		Play.Press("Submit", 30);
 		Play.Click(UIInfoNavBar.instance.weaponsButton, 30);
 		return UIWeaponInfo.instance;
 	}
@@ -72,6 +75,7 @@ public class GemTests
 		Assert.True(UIItemInventory.instance.isActivated);
 		Play.Click(Item("RedDamageGem"), 60);
 		Assert.Equal(new[] { "RedDamageGem" }, SocketedGems());
+		Assert.Equal("+1 damage to every attack", info.weaponGemEffects[0].text);
 		Assert.Equal(0, Held("RedDamageGem"));
 		Assert.False(UIItemInventory.instance.isActivated);
 
