@@ -105,6 +105,12 @@ public class PowerTests : PowerMission
 		Assert.Equal(10, near.currHealth);
 		Assert.Equal(0f, Power(Dart).percentReadyToActivate);
 		Assert.Equal(actions - 1, rose.numActionsRemainThisTurn);
+		// The pointer held on it opens its status, which tells of the stun.
+		MouseTests.Point(far.characterFieldElement);
+		MouseTests.Button(true);
+		Play.Frames(60);
+		Assert.True(UIEnemyStatus.instance.isActivated);
+		Assert.Equal("Stunned: cannot move, attack or use powers.", UIEnemyStatus.instance.effectFlavourTextLabel.text);
 	}
 
 	[Fact]
