@@ -149,6 +149,10 @@ public class PowerTests : PowerMission
 		Assert.True(Panel.isActivated);
 		Assert.Null(rose.activateRequestedSpecialPower);
 		Assert.Equal(14, rose.currHealth);
+		// A charged power's panel shows no cost.
+		Play.Click(Panel.closeButtonQuad, 2);
+		Open(Dart);
+		Assert.False(Panel.uiButtonTextCost.gameObject.activeInHierarchy);
 	}
 
 	[Fact]
