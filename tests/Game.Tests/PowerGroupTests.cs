@@ -190,4 +190,23 @@ public class PowerGroupTests : PowerMission
 		Assert.False(far.IsHostile(rose));
 		Assert.True(far.IsHostile(near));
 	}
+
+	// Lucky Shot reaches as far as Wolf's gun: the dummy a row below, three tiles in. The wheels' result shows his blow,
+	// its multiplier and the damage the shot deals.
+	[Fact]
+	public void WolfsLuckyShotHitsAtHisGunsRangeForTheDamageItsResultShows()
+	{
+		Start(Level, PlayerType.Wolf, new[] { "SpecialPointBlankShotTargeted", "SpecialLuckyShot" });
+		EnemyStateControl below = Below;
+		int blow = rose.CalculateFinalAttackValue(below), shot = 0;
+		below.receiveDamageEvents += (c, source, damage) => shot = damage;
+		Use(1);
+		Tap(below);
+		// The wheels spin until the player presses.
+		Play.Frames(120);
+		Play.Press("Submit");
+		UntilDone();
+		Assert.True(shot > blow);
+		Assert.Matches("^Lucky Shot: " + blow + " x [0-9.]+ = " + shot + " damage$", UISlotWheelControl.instance.baseDamageText.text);
+	}
 }
