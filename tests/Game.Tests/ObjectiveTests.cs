@@ -32,6 +32,14 @@ public class ObjectiveTests
 		Assert.False(save.GetMissionComplete("Objective-Survive", "long-move"));
 	}
 
+	// A named enemy's objective reads with one article.
+	[Fact]
+	public void TheWeirsBriefingNamesTheCanalWard()
+	{
+		MasterControl mc = Play.StartMission(Levels + "Ch2-Ward");
+		Assert.Equal("Defeat the Canal Ward", Briefing(mc)[0]);
+	}
+
 	[Fact]
 	public void TheProtectedHeroFallingFailsTheMissionOnItsPrimaryObjective()
 	{

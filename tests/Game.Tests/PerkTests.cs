@@ -42,6 +42,7 @@ public class PerkTests
 		Play.BuyTalent(Perk.PerkType.BoostStrength);
 		Play.Click(screen.resetButton, 30);
 		Assert.True(UIResetPerks.instance.notEnoughJusticeGroup.activeSelf);
+		Assert.Equal("Rose has only 0 justice coins.", UIResetPerks.instance.needMoreTalentsText.text);
 		Assert.False(UIResetPerks.instance.buttonYes.gameObject.activeInHierarchy);
 		Play.Click(UIResetPerks.instance.buttonOK, 30);
 		Assert.Equal(1, SaveControl.instance.LoadPlayerStats(PlayerType.Rose).strengthBoostLevel);
