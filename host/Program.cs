@@ -97,14 +97,15 @@ public static class Program
 				if (target == null || !Click(target)) Console.WriteLine("no active object " + rest);
 				break;
 			case "drag":
+				string[] names = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 				List<GameObject> path = new List<GameObject>();
-				foreach (string name in rest.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+				foreach (string name in names)
 				{
 					GameObject go = Find(name);
 					if (go == null) Console.WriteLine("no active object " + name);
 					else path.Add(go);
 				}
-				if (path.Count == rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Length) Drag(path);
+				if (path.Count == names.Length) Drag(path);
 				break;
 			case "type":
 				foreach (char ch in rest)

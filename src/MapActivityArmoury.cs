@@ -40,10 +40,6 @@ public class MapActivityArmoury : MapActivityLocation
 	void ArmouryClosed()
 	{
 		MapMasterControl.instance.chapterSequence.SetLocationButtonsEnabled (true);
-		// The icon picker gets the pad back if it held it.
-		if (UITransitionMapIconPickerGamepad.instance.isActivated)
-		{
-			UITransitionMapIconPickerGamepad.instance.TakeGamepadFocus();
-		}
+		ReturnGamepadFocus();
 	}
 }

@@ -38,11 +38,7 @@ public class MapActivityJusticeStation : MapActivityLocation
 	void JusticeStationClosed()
 	{
 		MapMasterControl.instance.chapterSequence.SetLocationButtonsEnabled(true);
-		// The icon picker gets the pad back if it held it.
-		if (UITransitionMapIconPickerGamepad.instance.isActivated)
-		{
-			UITransitionMapIconPickerGamepad.instance.TakeGamepadFocus();
-		}
+		ReturnGamepadFocus();
 	}
 	#endregion
 }

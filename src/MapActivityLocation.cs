@@ -73,6 +73,15 @@ public abstract class MapActivityLocation : MapActivity
 		
 	}
 
+	// When the activity's screen closes, the icon picker gets the pad back if it held it.
+	protected void ReturnGamepadFocus()
+	{
+		if (UITransitionMapIconPickerGamepad.instance.isActivated)
+		{
+			UITransitionMapIconPickerGamepad.instance.TakeGamepadFocus();
+		}
+	}
+
 	public override void EvaluateStatus ()
 	{
 		// A locked location does nothing, and its children are not evaluated either.

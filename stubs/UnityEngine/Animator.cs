@@ -271,12 +271,7 @@ namespace UnityEngine
 			// the state's animation events: each named method of the scripts beside the Animator that has one
 			foreach (string e in st.events)
 				foreach (MonoBehaviour m in GetComponents<MonoBehaviour>())
-				{
-					MethodInfo mi = m != null ? m.GetType().GetMethod(e, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) : null;
-					if (mi == null) continue;
-					try { mi.Invoke(m, BindingFlags.DoNotWrapExceptions, null, null, null); }
-					catch (Exception x) { Engine.Report(x); }
-				}
+					if (m != null) Call(m, e);
 		}
 
 		public bool HasState(int layerIndex, int stateID)
@@ -335,7 +330,7 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { P(name, AnimatorControllerParameterType.Bool).b = value; }
 		public bool GetBool(string name) { Param p = Find(name); return p != null && p.b; }
 
-		static readonly Dictionary<Type, MethodInfo> moveHandlers = new Dictionary<Type, MethodInfo>();
+		static readonly Dictionary<(Type, string), MethodInfo> handlers = new Dictionary<(Type, string), MethodInfo>();
 
 		// Frame hook (the engine's animation step, after Update and before LateUpdate): an active, enabled
 		// Animator moves its states on, takes this frame's root motion of the state layer 0 plays and hands
@@ -351,24 +346,25 @@ namespace UnityEngine
 				r.deltaPosition = st != null ? a.transform.forward * (st.speed * dt) : Vector3.zero;
 				r.deltaRotation = st != null ? Quaternion.Euler(0f, st.turn * dt, 0f) : Quaternion.identity;
 				foreach (MonoBehaviour m in a.GetComponents<MonoBehaviour>())
-				{
-					if (m == null || !m.isActiveAndEnabled) continue;
-					MethodInfo mi = MoveHandler(m.GetType());
-					if (mi == null) continue;
-					try { mi.Invoke(m, BindingFlags.DoNotWrapExceptions, null, null, null); }
-					catch (Exception e) { Engine.Report(e); }
-				}
+					if (m != null && m.isActiveAndEnabled) Call(m, "OnAnimatorMove");
 			}
 		}
 
-		static MethodInfo MoveHandler(Type t)
+		// Calls the script's method of that name with no parameters (any access, on its own class chain), if it has one; its
+		// exception is logged.
+		static void Call(MonoBehaviour m, string name)
 		{
+			Type t = m.GetType();
 			MethodInfo mi;
-			if (moveHandlers.TryGetValue(t, out mi)) return mi;
-			for (Type k = t; k != null && mi == null && k != typeof(MonoBehaviour); k = k.BaseType)
-				mi = k.GetMethod("OnAnimatorMove", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-			moveHandlers[t] = mi;
-			return mi;
+			if (!handlers.TryGetValue((t, name), out mi))
+			{
+				for (Type k = t; k != null && mi == null && k != typeof(MonoBehaviour); k = k.BaseType)
+					mi = k.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				handlers[(t, name)] = mi;
+			}
+			if (mi == null) return;
+			try { mi.Invoke(m, BindingFlags.DoNotWrapExceptions, null, null, null); }
+			catch (Exception e) { Engine.Report(e); }
 		}
 	}
 }

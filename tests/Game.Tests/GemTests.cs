@@ -39,8 +39,7 @@ public class GemTests
 		Assert.False(Row("RedDamageGem").refineButton.interactable);
 	}
 
-	// The info hub as the pad opens it from the map's nav bar (its focus comes to Info as the legend closes), then its
-	// weapons tab; Rose holds a two-socket blade and a red gem.
+	// The info hub as the map's info button opens it, then its weapons tab; Rose holds a two-socket blade and a red gem.
 	static UIWeaponInfo OpenWeaponsTab()
 	{
 		ShopScene.NewMap(PlayerType.Rose);
@@ -48,9 +47,7 @@ public class GemTests
 		SaveControl.instance.AddWeapon(new WeaponInfo(Resources.Load<Weapon>("Prefabs/WeaponObjects/RoseHarmonyBlade")), PlayerType.Rose);
 		SaveControl.instance.SetEquippedWeapon(PlayerType.Rose, "RoseHarmonyBlade");
 		SaveControl.instance.AddCraftedItem("RedDamageGem");
-		Play.Press(RCInput.GamePad_Map_Y, 31);
-		Play.Press(RCInput.GamePad_Map_Y, 31);
-		Play.Press("Submit", 30);
+		Play.Click(UITransitionMapNavigation.instance.infoButton, 30);
 		Play.Click(UIInfoNavBar.instance.weaponsButton, 30);
 		return UIWeaponInfo.instance;
 	}
