@@ -152,10 +152,10 @@ public class UITransitionPCMacSettings : UITransition
 
         TakeGamepadFocus();
 
+        currentButtonNavHelper = resolutionDropdown.gameObject.GetComponentInChildren<ButtonNavigationHelper>();
         if (GamepadInputManagerMap.instance.gamepadInputEnabled)
         {
             currentUIIndicator.MoveTo(resolutionDropdown.gameObject);
-            currentButtonNavHelper = resolutionDropdown.gameObject.GetComponentInChildren<ButtonNavigationHelper>();
         }
     }
 

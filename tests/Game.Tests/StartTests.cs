@@ -20,6 +20,18 @@ public class StartTests
 		Assert.Equal(new[] { "Splash", "LoadingScene", "Start" }, Play.Until(() => UnityEngine.Object.FindObjectOfType<TitleScreen>() != null));
 	}
 
+	// The retail demo's logo ends at a click on its skip button: the retail message shows at once.
+	[Fact]
+	public void TheRetailDemoLogoIsSkippedByAClick()
+	{
+		Play.NewProgram();
+		SceneManager.LoadScene("Splash_RetailDemo");
+		Play.Until(() => UnityEngine.Object.FindObjectOfType<SplashScreen_RetailDemo>() != null);
+		SplashScreen_RetailDemo splash = UnityEngine.Object.FindObjectOfType<SplashScreen_RetailDemo>();
+		Play.Click(splash.skipButton, 1);
+		Assert.Equal(Color.white, splash.messageImage.color);
+	}
+
 	// The README's example input, given to the program on its standard input, plays from the splash through a new
 	// profile and the first mission, won, back to the map.
 	[Fact]

@@ -149,6 +149,18 @@ public class TitleTests
 		Assert.Equal("Episode 3", Listed("Ann").chapterText.text);
 	}
 
+	// A save at chapter 2: the next title names its episode.
+	[Fact]
+	public void TheTitleNamesTheEpisodeOfTheSavesChapter()
+	{
+		StartProgram();
+		SaveControl.SetStartSceneChapter(Chapter.Chapter2);
+		SaveControl.SaveAll();
+
+		StartProgram(keepSave: true);
+		Assert.Equal(new[] { "Episode 2" }, System.Array.ConvertAll(title.titleGroup.GetComponentsInChildren<Text>(), t => t.text));
+	}
+
 	[Fact]
 	public void NewGameGoesWhereTheStoryProgressLeads()
 	{
@@ -240,6 +252,39 @@ public class TitleTests
 		Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
 		PressStartAndPlay("Ann");
 		Assert.Equal(SaveControl.Difficulty.Easy, SaveControl.instance.GetDifficulty());
+	}
+
+	// By pad: the resolution list picks the next size, Right reaches Set, Submit sets it and Submit keeps it past the
+	// revert's countdown.
+	[Fact]
+	public void AResolutionPickedAndSetByPadIsConfirmedAndKept()
+	{
+		StartProgram();
+		PressStartAndPlay("Ann");
+		Play.Stick(0f, -1f);
+		Play.Stick(0f, -1f);
+		Play.Press("Submit", 30);
+		Play.Press("Submit");
+		Play.Stick(0f, -1f);
+		Play.Press("Submit");
+		Play.Stick(1f, 0f);
+		Play.Press("Submit", 30);
+		Assert.True(UITitleConfirmResolutionTimedRevert.instance.isActivated);
+		Play.Press("Submit", 700);
+
+		StartProgram(keepSave: true);
+		Assert.Equal("2560x1440", Screen.width + "x" + Screen.height);
+	}
+
+	// Settings opened by mouse, then the pad: Down moves from the resolution to the next control.
+	[Fact]
+	public void SettingsOpenedByMouseAreWalkedByPad()
+	{
+		StartProgram();
+		PressStartAndPlay("Ann");
+		Play.Click(title.pcSettingsButton, 60);
+		Play.Stick(0f, -1f);
+		Assert.Equal(settings.fullscreenToggle.transform.position, settings.currentUIIndicator.transform.position);
 	}
 
 	[Fact]
