@@ -101,6 +101,28 @@ public class StoryMapTests
 		Assert.False(UIPartyConversation.instance.CharacterHasNewConversation(UIPartyConversation.ConversationCharacterType.Rose));
 	}
 
+	// After the Market, on the Chapter 2 map: the pad opens the chats from the nav bar (focus on Rose), Right walks to Wolf
+	// and Submit plays his chat.
+	[Fact]
+	public void ThePadOpensTheChatsWalksToWolfAndPlaysHisChat()
+	{
+		Play.AfterTheDocks();
+		MapTests.LaunchMission("Market");
+		Play.WinMission("Ch1-Mission2", () => Engine.requestedScene == "CutScene-Ch2-0-WorldMap");
+		Play.PressUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Map", 60);
+		Play.Until(Idle);
+		Play.Press(RCInput.GamePad_Map_Y, 31);
+		Play.Press(RCInput.GamePad_Map_Y, 31);
+		for (int i = 0; i < 5; i++) Play.Stick(0f, -1f, 10);
+		Play.Press("Submit", 30);
+		Assert.True(UIPartyConversation.instance.isActivated);
+		Play.Until(() => !DialogueController2.instance.dialoguePlaying);
+		Play.Stick(1f, 0f, 10);
+		Play.Press("Submit");
+		Text bubble = DialogueController2.instance.panels["LeftBattle"].GetSpeechBubbleFromLookup("Default").dialogueText;
+		Play.Until(() => bubble.text == "The market held. Next time, let me take the first shot.");
+	}
+
 	[Fact]
 	public void AtTheCanalsDocsTalentsAreGivenAndTheLockTeachesTheTalentsThenOpensThemAndTheReplay()
 	{
