@@ -84,10 +84,14 @@ public class ShopTests
 	{
 		OpenArmoury(300);
 		Play.Click(Row("RoseHarmonyBlade").purchaseButton, 30);
+		// Both dialogs name the weapon as its row does.
+		Assert.Equal("Harmony Blade", Row("RoseHarmonyBlade").weaponName.text);
+		Assert.Equal("Harmony Blade", UIWeaponPurchased.instance.weaponNameLabel.text);
 		Play.Click(UIWeaponPurchased.instance.yesButton, 30);
 		Assert.False(Row("RoseAntiqueDotanuki").GetSellButtonEnabled());
 
 		Play.Click(Row("RoseHarmonyBlade").sellButton, 30);
+		Assert.Equal("Harmony Blade", UIWeaponSell.instance.weaponNameLabel.text);
 		Play.Click(UIWeaponSell.instance.yesButton, 30);
 		Assert.Equal(300, SaveControl.instance.GetMoney());
 		Assert.False(Owns(PlayerType.Rose, "RoseHarmonyBlade"));
