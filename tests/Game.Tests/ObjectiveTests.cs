@@ -32,6 +32,24 @@ public class ObjectiveTests
 		Assert.False(save.GetMissionComplete("Objective-Survive", "long-move"));
 	}
 
+	// The sniper aims at her tile as round 1 ends; she steps off it in round 2 and the shot misses: the options list that
+	// objective as Complete, in green.
+	[Fact]
+	public void TheOptionsShowTheEvadedSniperCompleteInGreen()
+	{
+		MasterControl mc = Play.StartMission(Levels + "Story-Sniper");
+		PlayerStateControl rose = (PlayerStateControl)mc.currCharacter;
+		while (mc.roundCount < 3)
+		{
+			Play.Until(() => StoryMissionTestsA.HeroWaits(mc));
+			if (mc.roundCount == 2) Play.Walk(rose, 1f, 0f, 1);
+			EnemyTests.PassTurn(mc);
+		}
+		Play.Until(() => StoryMissionTestsA.HeroWaits(mc));
+		Play.Click(mc.uiTransitionGame.optionsButton, 1);
+		Assert.Equal("<color=#00FF00>Complete</color>", mc.uiTransitionOptions.objectiveProgress[1].text);
+	}
+
 	// A named enemy's objective reads with one article.
 	[Fact]
 	public void TheWeirsBriefingNamesTheCanalWard()
