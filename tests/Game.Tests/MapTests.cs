@@ -132,6 +132,7 @@ public class MapTests
 		Play.Click(party.selectableCharacterIcons[2]);
 		Play.Click(party.beginButton, 30);
 		Assert.True(party.isActivated);
+		Assert.Equal("SELECT <color=#FFCC33>1</color> TEAM MEMBER", party.titleText.text);
 		Assert.False(UITransitionLevelLoad.instance.isLoadingLevel);
 		Play.Click(party.selectableCharacterIcons[1]);
 		Play.Click(party.beginButton);
