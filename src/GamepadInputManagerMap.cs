@@ -120,8 +120,9 @@ public class GamepadInputManagerMap : MonoBehaviour
 		bool yButton = Input.GetButtonDown(RCInput.GamePad_Map_Y);
 		bool bumperL = Input.GetButtonDown(RCInput.GamePad_Map_BumperL);
 		bool bumperR = Input.GetButtonDown(RCInput.GamePad_Map_BumperR);
+		bool xButton = Input.GetButtonDown(RCInput.GamePad_Puzzle_EndTurn);
 
-		if (dirX != 0 || dirY != 0 || submit || cancel || yButton || bumperL || bumperR)
+		if (dirX != 0 || dirY != 0 || submit || cancel || yButton || bumperL || bumperR || xButton)
 		{
 			gamepadInputEnabled = true;
 		}

@@ -104,7 +104,7 @@ public class MasterControl : MonoBehaviour
 		yield return null;
 		foreach (CharacterStateControl character in new List<CharacterStateControl>(characterTurnList))
 		{
-			// Mines and wards set up their effectors themselves in Init.
+			// Wards set up their effectors themselves in Init; mines once the grid has appeared (below).
 			if (!(character is HoverMineStateControl) && !(character is PsychicWardStateControl))
 			{
 				character.InitAfterGrid();
@@ -130,6 +130,14 @@ public class MasterControl : MonoBehaviour
 		while (!briefingDone)
 		{
 			yield return null;
+		}
+		// The grid has appeared behind the briefing: each mine sets its effectors on the tiles around it that hold a collectible.
+		foreach (CharacterStateControl character in characterTurnList)
+		{
+			if (character is HoverMineStateControl)
+			{
+				character.InitAfterGrid();
+			}
 		}
 		yield return StartCoroutine(currLevelControl.ActivateAndWaitForPreMissionActivities());
 		yield return StartCoroutine(SpawnNewCharacters());
@@ -739,17 +747,24 @@ public class MasterControl : MonoBehaviour
 		}
 	}
 
-	// The players who fought keep their stats (health, perks, weapon) in the save and count the win.
+	// The players who fought keep their stats (health, perks, weapon) in the save and count the win: those of the
+	// turn list (the party and any placed since) and the fallen.
 	public void SetPlayersFought(bool fought)
 	{
-		if (!fought || currLevelControl.players == null)
+		if (!fought)
 		{
 			return;
 		}
-		foreach (PlayerStateControl player in currLevelControl.players)
+		List<CharacterStateControl> characters = new List<CharacterStateControl>(characterTurnList);
+		characters.AddRange(charactersKilled);
+		foreach (CharacterStateControl character in characters)
 		{
-			SaveControl.instance.SavePlayerStats(player, false);
-			SaveControl.instance.AddVictory(player.playerType);
+			PlayerStateControl player = character as PlayerStateControl;
+			if (player)
+			{
+				SaveControl.instance.SavePlayerStats(player, false);
+				SaveControl.instance.AddVictory(player.playerType);
+			}
 		}
 	}
 

@@ -35,6 +35,20 @@ public class MouseTests
 		Assert.Equal(enemy.maxHealth - damage, enemy.currHealth);
 	}
 
+	// The pad's X ends the turn after the mouse drew the hero's path (a mission opened from the map, as the player does).
+	[Fact]
+	public void ThePadsXEndsTheTurnAfterAMouseDrawnPath()
+	{
+		MasterControl mc = Play.StartMission(Chapter.Chapter2, "Weir");
+		Play.Until(() => StoryMissionTestsA.HeroWaits(mc));
+		PlayerStateControl hero = (PlayerStateControl)mc.currCharacter;
+		List<FieldElement> path = StoryMissionTestsA.Walk(hero, new List<CharacterStateControl>(mc.GetActiveEnemyControllers()), null);
+		Program.Drag(path.ConvertAll(f => f.gameObject));
+		Play.Until(() => hero.numActionsRemainThisTurn == 1 && StoryMissionTestsA.HeroWaits(mc));
+		Play.Press(RCInput.GamePad_Puzzle_EndTurn, 60);
+		Assert.NotEqual(hero, mc.currCharacter);
+	}
+
 	[Fact]
 	public void HoldingThePointerOnTheEnemyOpensItsStatusWhichPausesTheBattleUntilClosed()
 	{

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -94,6 +95,30 @@ public class PropTests
 		EnemyTests.PassTurn(mc);
 		EnemyTests.NextTurn(mc);
 		Assert.True(zombie.persistentStateControl.HasEffect(Effect.Fire));
+	}
+
+	// The Canals' hover mine lays its effectors once the grid has appeared behind the briefing: each hero walks the path
+	// that ends nearest it (or passes) until one stands beside it: Doc, stepping beside it, sets it off.
+	[Fact]
+	public void AHeroSteppingBesideTheCanalsHoverMineSetsItOff()
+	{
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Ch2-Mission1", false, PlayerType.Doc, PlayerType.Rose);
+		HoverMineStateControl mine = mc.characterTurnList.OfType<HoverMineStateControl>().Single();
+		List<FieldElement> beside = GameField.instance.GetCustomGridAsList(mine.characterFieldElement, 1);
+		while (mine.IsAlive() && !mc.GetActivePlayerControllers().Any(p => beside.Contains(p.characterFieldElement)))
+		{
+			StoryMissionTestsA.Await(() => StoryMissionTestsA.HeroWaits(mc));
+			PlayerStateControl hero = (PlayerStateControl)mc.currCharacter;
+			int left = hero.numActionsRemainThisTurn;
+			List<FieldElement> path = StoryMissionTestsA.Walk(hero, new List<CharacterStateControl>(), mine.characterFieldElement.transform.position);
+			if (path.Count < 2) { EnemyTests.PassTurn(mc); continue; }
+			for (int i = 1; i < path.Count; i++)
+				MissionTests.DrawPath(hero, path[i].FieldElementCol - path[i - 1].FieldElementCol, path[i].FieldElementRow - path[i - 1].FieldElementRow, i);
+			Play.Press("Submit");
+			StoryMissionTestsA.Await(() => mc.currCharacter != hero || (hero.numActionsRemainThisTurn < left && StoryMissionTestsA.HeroWaits(mc)));
+		}
+		Assert.False(mine.IsAlive());
+		Assert.Equal(PlayerType.Doc, ((PlayerStateControl)mc.currCharacter).playerType);
 	}
 
 	// The hero passes his turns (waiting first, as the HUD offers) until his turn of the next round has begun, and the

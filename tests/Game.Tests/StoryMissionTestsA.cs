@@ -143,7 +143,7 @@ public class StoryMissionTestsA
 		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl && c.state == CharacterStateControl.State.Exited);
 		Assert.Equal("escape", mc.currLevelControl.GetPrimaryObjective().missionID);
 		Assert.Contains(mc.characterTurnList, c => c is ZeroChapter1Control);
-		Assert.Contains(mc.characterTurnList, c => c is PlayerStateControl doc && doc.playerType == PlayerType.Doc);
+		int health = mc.characterTurnList.OfType<PlayerStateControl>().Single(p => p.playerType == PlayerType.Doc).currHealth;
 		// The gang's boss, its brute and the advanced zombot came with the reinforcements.
 		Assert.Subset(seen, new HashSet<CharacterType> { CharacterType.JackalThug_Boss, CharacterType.JackalBrutal, CharacterType.ZombotAdv });
 		// The win pays the Market's credits (and its secondary's, if both heroes lived): a first weapon's worth.
@@ -152,6 +152,9 @@ public class StoryMissionTestsA
 		Play.PressUntil(() => SceneManager.GetActiveScene().name == "Map");
 		Play.Until(() => SceneManager.GetActiveScene().name == "CutScene-Ch2-0-WorldMap");
 		Assert.True(SaveControl.instance.GetLevelComplete("Ch1-Mission2"));
+		// Doc, who beamed in partway, counts the win as the party does and keeps his stats (his health as he won).
+		Assert.Equal(1, SaveControl.instance.GetVictories(PlayerType.Doc));
+		Assert.Equal(health, SaveControl.instance.LoadPlayerStats(PlayerType.Doc).currentHealth);
 	}
 
 	[Fact]
