@@ -3,8 +3,7 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// After the dialogue, stops wave 0, forces wave 1 and sets the new kill objective to the enemy
-/// count.
+/// After the dialogue, stops wave 0, forces wave 1 and swaps in the new kill objective.
 /// </summary>
 public class LevelActivityDocMeetsSevenReinforcements : LevelActivity
 {
@@ -30,21 +29,8 @@ public class LevelActivityDocMeetsSevenReinforcements : LevelActivity
 		levelControlManageEnemies.StopSpawningWave(0);
 		levelControlManageEnemies.ForceToWave(1, true, true);
 
-		// Two seconds pass so the forced wave can spawn before enemies are counted.
 		yield return new WaitForSeconds(2f);
 
-		int numEnemy = 0;
-		for (int i = 0; i < MasterControl.instance.characterTurnList.Count; i++)
-		{
-			// Counts every non-player entry in the turn list, including any that are killed or not
-			// yet spawned.
-			if (MasterControl.instance.characterTurnList[i].characterType != CharacterType.Player_Char)
-			{
-				numEnemy++;
-			}
-		}
-
-		newPrimary.targetKillCount = numEnemy;
 		MasterControl.instance.currLevelControl.SwapPrimaryObjective(newPrimary);
         UITransitionNewPrimary.instance.Activate(newPrimary.GetUIMissionName());
         while (UITransitionNewPrimary.instance.isActivated)

@@ -144,6 +144,36 @@ public class StoryActivityTests
 	}
 
 	[Fact]
+	public void OnTheTrainTheCarIsHeldThroughABarrelAndAnOrderlyFallingAndSpikeBeatenEndsIt()
+	{
+		MasterControl mc = Play.StartMission(Chapter.Chapter3, "Freezer");
+		MissionObjective hold = mc.currLevelControl.transform.Find("HoldTheCar").GetComponent<MissionObjective>();
+		// The heroes' blows fell them in a hero's turn, once what her last blow set off has run; then until done.
+		void Fell(Func<bool> done, params CharacterStateControl[] fallen)
+		{
+			StoryMissionTestsA.Await(() => StoryMissionTestsA.HeroWaits(mc) && mc.endPlayerActionActivities.Count == 0);
+			foreach (CharacterStateControl c in fallen) c.KillCharacter();
+			Play.Until(done, 6000);
+		}
+		// Kurtz falls and the train's controls are wrecked: Doc calls the reinforcements, Spike comes with them.
+		Fell(() => mc.characterTurnList.OfType<TrainControlsStateControl>().All(t => t.GetVulnerable()), mc.characterTurnList.OfType<EnemyKurtzStateControl>().Single());
+		Fell(() => mc.currLevelControl.GetPrimaryObjective() == hold, mc.characterTurnList.OfType<TrainControlsStateControl>().ToArray());
+		Hold(mc, () => mc.characterTurnList.Any(c => c is JackalThugBossStateControl));
+		int round = mc.roundCount;
+		Hold(mc, () => mc.roundCount == round + 1);
+		// A barrel and an orderly fall: the car is still to be held.
+		Fell(() => true, mc.characterTurnList.First(c => c.characterType == CharacterType.FlamingBarrel), mc.characterTurnList.First(c => c.characterType == CharacterType.KurtzOrderly));
+		Hold(mc, () => mc.roundCount == round + 2);
+		Assert.Same(hold, mc.currLevelControl.GetPrimaryObjective());
+		// Spike is beaten and beams out: the car is held, the rest are to be cleared.
+		JackalThugBossStateControl spike = mc.characterTurnList.OfType<JackalThugBossStateControl>().Single();
+		WearDown(mc, spike);
+		Hold(mc, () => mc.currLevelControl.GetPrimaryObjective().missionID == "ClearTheCar");
+		Assert.Contains(spike, mc.charactersKilled);
+		Assert.True(hold.CheckIsCompleted());
+	}
+
+	[Fact]
 	public void AtTheDepotMaladyWornDownFleesTheHeroesFallAndTheMissionEndsInADarkVictory()
 	{
 		MasterControl mc = Play.StartMission(Chapter.Chapter3, "Depot");

@@ -83,7 +83,8 @@ public class StoryMissionTestsB
 	{
 		MissionObjective primary = mc.currLevelControl.GetPrimaryObjective();
 		return (primary is MissionObjectiveKillEnemiesType t && t.requiredEnemyTypes.Contains(c.characterType))
-			|| (primary is MissionObjectiveKillEnemiesTimed d && d.requiredEnemyType == c.characterType);
+			|| (primary is MissionObjectiveKillEnemiesTimed d && d.requiredEnemyType == c.characterType)
+			|| (primary is MissionObjectiveKillEnemies k && k.requiredEnemyType == c.characterType);
 	}
 
 	// One tile along the shortest way over free floor to the nearest target, with the pad's stick or, failing that
@@ -186,7 +187,7 @@ public class StoryMissionTestsB
 		Assert.Equal(Party, mc.currLevelControl.players.Select(p => p.playerType));
 		// Kurtz falls (two of his test subjects break out), the train's controls are wrecked in time, Doc calls the
 		// reinforcements on the couplings (Spike's gang, its elite and a dirty bomb bot, and Malady) and the car is
-		// held; with Spike fled or the car held, the rest are cleared (by a party with the talents a player has by
+		// held until Spike is beaten and flees; the rest are cleared (by a party with the talents a player has by
 		// now: a fresh one falls to Kurtz's car already).
 		HashSet<CharacterType> seen = FightToVictory(mc);
 		Assert.True(mc.currLevelControl.GetComponent<MissionObjectiveKillEnemiesType>().CheckIsCompleted());
