@@ -39,6 +39,8 @@ public static class Program
 		}
 		// The game's scripts, whose classes the scene files name.
 		Assembly.Load("Game");
+		// A mission started directly goes back to the save's chapter, as the title's Continue would have set it.
+		if (first == "Puzzle") SessionSettings.instance.currentChapter = SaveControl.instance.GetFurthestChapterUnlocked();
 		SceneManager.LoadScene(first);
 		bool any = false;
 		string line;

@@ -40,4 +40,20 @@ public class StartTests
 		Assert.True(SaveControl.instance.GetLevelComplete("Ch1-Mission1"));
 		Assert.Contains("Evac Settlement", screen.ToString());
 	}
+
+	// The host's direct start ("Puzzle") plays the mission the save names; won, it goes on to the map of the save's
+	// chapter (chapter 1's end unlocked the second).
+	[Fact]
+	public void AMissionStartedDirectlyAndWonGoesOnToItsChaptersMap()
+	{
+		Play.NewProgram();
+		SaveControl.instance.currentLevelControlResource = MissionTests.Level;
+		SaveControl.instance.SetChapterUnlocked(Chapter.Chapter2);
+		SaveControl.SaveAll();
+		Play.NewProgram(keepSave: true);
+		Console.SetIn(new StringReader("quit"));
+		Assert.Equal(0, Program.Main(new[] { "Puzzle" }));
+		Play.WinMission(Play.BeginMission());
+		Assert.Equal(Chapter.Chapter2, SessionSettings.instance.currentChapter);
+	}
 }
