@@ -238,10 +238,15 @@ public static class Program
 			|| target.GetComponentInParent<IPointerUpHandler>() != null;
 	}
 
-	// Where the object is on the screen: a screen object's own position, a board object's through the camera.
+	// Where the object is on the screen: a screen object's own position; a board object's through the camera, at the top
+	// of its collider (the face the camera sees first, as a player points at it), else at its position.
 	static Vector3 Pointer(GameObject target)
 	{
-		return IsScreenObject(target) ? target.transform.position : Camera.main.WorldToScreenPoint(target.transform.position);
+		if (IsScreenObject(target)) return target.transform.position;
+		Collider collider = target.GetComponent<Collider>();
+		Vector3 point = target.transform.position;
+		if (collider != null) point = new Vector3(collider.bounds.center.x, collider.bounds.max.y, collider.bounds.center.z);
+		return Camera.main.WorldToScreenPoint(point);
 	}
 
 	static bool TakesRaycasts(GameObject target)

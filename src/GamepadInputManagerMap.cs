@@ -121,8 +121,9 @@ public class GamepadInputManagerMap : MonoBehaviour
 		bool bumperL = Input.GetButtonDown(RCInput.GamePad_Map_BumperL);
 		bool bumperR = Input.GetButtonDown(RCInput.GamePad_Map_BumperR);
 		bool xButton = Input.GetButtonDown(RCInput.GamePad_Puzzle_EndTurn);
+		bool homeButton = Input.GetButtonDown(RCInput.GamePad_Puzzle_CharacterInfo);
 
-		if (dirX != 0 || dirY != 0 || submit || cancel || yButton || bumperL || bumperR || xButton)
+		if (dirX != 0 || dirY != 0 || submit || cancel || yButton || bumperL || bumperR || xButton || homeButton)
 		{
 			gamepadInputEnabled = true;
 		}

@@ -35,9 +35,10 @@ public class MouseTests
 		Assert.Equal(enemy.maxHealth - damage, enemy.currHealth);
 	}
 
-	// The pad's X ends the turn after the mouse drew the hero's path (a mission opened from the map, as the player does).
+	// The pad's Home opens the picker of whose info to inspect, and X ends the turn, after the mouse drew the hero's path
+	// (a mission opened from the map, as the player does).
 	[Fact]
-	public void ThePadsXEndsTheTurnAfterAMouseDrawnPath()
+	public void ThePadsHomeAndXAnswerAfterAMouseDrawnPath()
 	{
 		MasterControl mc = Play.StartMission(Chapter.Chapter2, "Weir");
 		Play.Until(() => StoryMissionTestsA.HeroWaits(mc));
@@ -45,8 +46,31 @@ public class MouseTests
 		List<FieldElement> path = StoryMissionTestsA.Walk(hero, new List<CharacterStateControl>(mc.GetActiveEnemyControllers()), null);
 		Program.Drag(path.ConvertAll(f => f.gameObject));
 		Play.Until(() => hero.numActionsRemainThisTurn == 1 && StoryMissionTestsA.HeroWaits(mc));
+		Play.Press(RCInput.GamePad_Puzzle_CharacterInfo, 30);
+		Assert.True(UIGamePadCharacterPicker.instance.isActivated);
+		Play.Press("Cancel", 10);
 		Play.Press(RCInput.GamePad_Puzzle_EndTurn, 60);
 		Assert.NotEqual(hero, mc.currCharacter);
+	}
+
+	// On the train's board (the camera low behind it) the mouse path ends on the far row's tile it points at, not on the
+	// tile in front, whose box the ray to the far tile's centre enters first.
+	[Fact]
+	public void TheMousePathEndsOnTheFarRowOfTheTrainsBoard()
+	{
+		MasterControl mc = Play.StartMission("Prefabs/LevelData/Ch3-Mission1", false, PlayerType.Rose, PlayerType.Wolf, PlayerType.Doc);
+		Play.Until(() => StoryMissionTestsA.HeroWaits(mc));
+		PlayerStateControl hero = (PlayerStateControl)mc.currCharacter;
+		GameField field = GameField.instance;
+		List<GameObject> path = new List<GameObject> { hero.characterFieldElement.gameObject };
+		foreach (int x in new[] { 2, 3 })
+		{
+			path.Add(field.GetElement(x, 6).gameObject);
+		}
+		path.Add(field.GetElement(3, 7).gameObject);
+		Program.Drag(path);
+		Play.Until(() => StoryMissionTestsA.HeroWaits(mc));
+		Assert.Equal(field.GetElement(3, 7), hero.characterFieldElement);
 	}
 
 	[Fact]
