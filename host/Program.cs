@@ -244,9 +244,9 @@ public static class Program
 	{
 		if (IsScreenObject(target)) return target.transform.position;
 		Collider collider = target.GetComponent<Collider>();
-		Vector3 point = target.transform.position;
-		if (collider != null) point = new Vector3(collider.bounds.center.x, collider.bounds.max.y, collider.bounds.center.z);
-		return Camera.main.WorldToScreenPoint(point);
+		if (collider == null) return Camera.main.WorldToScreenPoint(target.transform.position);
+		Bounds bounds = collider.bounds;
+		return Camera.main.WorldToScreenPoint(new Vector3(bounds.center.x, bounds.max.y, bounds.center.z));
 	}
 
 	static bool TakesRaycasts(GameObject target)

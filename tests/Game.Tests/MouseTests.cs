@@ -62,13 +62,8 @@ public class MouseTests
 		Play.Until(() => StoryMissionTestsA.HeroWaits(mc));
 		PlayerStateControl hero = (PlayerStateControl)mc.currCharacter;
 		GameField field = GameField.instance;
-		List<GameObject> path = new List<GameObject> { hero.characterFieldElement.gameObject };
-		foreach (int x in new[] { 2, 3 })
-		{
-			path.Add(field.GetElement(x, 6).gameObject);
-		}
-		path.Add(field.GetElement(3, 7).gameObject);
-		Program.Drag(path);
+		List<FieldElement> path = new List<FieldElement> { hero.characterFieldElement, field.GetElement(2, 6), field.GetElement(3, 6), field.GetElement(3, 7) };
+		Program.Drag(path.ConvertAll(f => f.gameObject));
 		Play.Until(() => StoryMissionTestsA.HeroWaits(mc));
 		Assert.Equal(field.GetElement(3, 7), hero.characterFieldElement);
 	}
