@@ -504,9 +504,9 @@ public class ARPlacement : MonoBehaviour
 
         for (int i = 0; i < indexData.Length; i++)
         {
-            // Source vertices are shifted by the centre here and the centre is subtracted after
+            // Source vertices are shifted by minus the centre here and the centre is added back after
             // scaling, so scale 1 and zero offset reproduce the source vertex plus positionOffset.
-            modifiedVertexData[indexData[i]] = sourceVertexData[indexData[i]] + center;
+            modifiedVertexData[indexData[i]] = sourceVertexData[indexData[i]] - center;
         }
 
         Quaternion rotation = Quaternion.identity;
@@ -522,7 +522,7 @@ public class ARPlacement : MonoBehaviour
 
         for (int i = 0; i < indexData.Length; i++)
         {
-            modifiedVertexData[indexData[i]] = modifiedVertexData[indexData[i]] - center + positionOffset;
+            modifiedVertexData[indexData[i]] = modifiedVertexData[indexData[i]] + center + positionOffset;
         }
 
         staticGrid.vertices = modifiedVertexData;
