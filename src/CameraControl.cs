@@ -293,6 +293,8 @@ public class CameraControl : MonoBehaviour
             return;
         }
         StopAllCoroutines();
+        isZoomed = false;
+        zoomNode.localPosition = zoomPositionOff;
         StartCoroutine(FrameCharactersRoutine(characterAttacker, character2));
     }
 
@@ -351,15 +353,15 @@ public class CameraControl : MonoBehaviour
         {
             possiblePositions.Add(pos);
         }
-		// This rotates the whole point about the world origin, not about the bounds centre, so the
-		// 45 degree variants orbit the origin.
-		pos = Quaternion.Euler(0, 45, 0) * (b.center + v.normalized * radius);
+		// This rotates the offset about the bounds centre, so the 45 degree variants orbit the
+		// characters.
+		pos = b.center + Quaternion.Euler(0, 45, 0) * (v.normalized * radius);
         pos += offsetV;
         if(TestCameraPositionForFramed(pos))
         {
             possiblePositions.Add(pos);
         }
-		pos = Quaternion.Euler(0, -45, 0) * (b.center + v.normalized * radius);
+		pos = b.center + Quaternion.Euler(0, -45, 0) * (v.normalized * radius);
         pos += offsetV;
         if(TestCameraPositionForFramed(pos))
         {
@@ -373,13 +375,13 @@ public class CameraControl : MonoBehaviour
         {
             possiblePositions.Add(pos);
         }
-		pos = Quaternion.Euler(0, 45, 0) * (b.center + v.normalized * radius);
+		pos = b.center + Quaternion.Euler(0, 45, 0) * (v.normalized * radius);
         pos += offsetV;
         if(TestCameraPositionForFramed(pos))
         {
             possiblePositions.Add(pos);
         }
-		pos = Quaternion.Euler(0, -45, 0) * (b.center + v.normalized * radius);
+		pos = b.center + Quaternion.Euler(0, -45, 0) * (v.normalized * radius);
         pos += offsetV;
         if(TestCameraPositionForFramed(pos))
         {
