@@ -963,10 +963,10 @@ public class Character : FieldElementObject
 	{
 		if (animator) {
 			bool inInitialState = false;
-			while (inInitialState) {
+			while (!inInitialState) {
 	            AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo (0);
 		        if (!animator.IsInTransition (0) && info.IsName (requiredInitialState)) {
-		            inInitialState = false;
+		            inInitialState = true;
 		        }
 	            yield return null;
 	        }
