@@ -187,9 +187,9 @@ public class CharacterVision : MonoBehaviour
         {
             isActive = true;
             transform.position = characterStateControl.characterFieldElement.GetLocator().position + positionOffset;
-            ShowVisibleArea(characterStateControl.characterFieldElement, viewDistance + selectionViewBonus);
             m_Renderer.enabled = true;
             staticMeshRender.enabled = true;
+            ShowVisibleArea(characterStateControl.characterFieldElement, viewDistance + selectionViewBonus);
             if (doYield)
             {
                 yield return StartCoroutine(ActivateTransition());
@@ -329,12 +329,45 @@ public class CharacterVision : MonoBehaviour
             // All mesh lists and the face offset are reset above, so the buffers only ever
             // describe the latest view.
             BuildOccludedTiles(viewPosition);
+            BuildTileFaces(viewPosition, false);
+            BuildTileFaces(viewPosition, true);
+            BuildBorderAroundMesh(viewPosition, false);
+            BuildBorderAroundMesh(viewPosition, true);
             RebuildMesh();
         }
         else
         {
             m_Renderer.enabled = false;
             staticMeshRender.enabled = false;
+        }
+    }
+
+    private void BuildTileFaces(FieldElement viewPosition, bool usePartialList)
+    {
+        List<FieldElement> targetList = usePartialList ? partiallyVisibleTiles : visibleTiles;
+        float lerpValue = usePartialList ? Mathf.Lerp(1, 0, partialVisibilityValue) : 0;
+        int viewCol = viewPosition.FieldElementCol;
+        int viewRow = viewPosition.FieldElementRow;
+        for (int i = 0; i < targetList.Count; i++)
+        {
+            Vector3 localPivot = new Vector3(targetList[i].FieldElementCol - viewCol, 0, targetList[i].FieldElementRow - viewRow);
+            for (int a = 0; a < meshReference.vertices.Length; a++)
+            {
+                meshVectors.Add(meshReference.vertices[a] + localPivot);
+            }
+            for (int a = 0; a < meshReference.triangles.Length; a++)
+            {
+                meshFaces.Add(meshReference.triangles[a] + meshFaceOffset);
+            }
+            meshFaceOffset += meshReference.vertices.Length;
+            for (int a = 0; a < meshReference.uv.Length; a++)
+            {
+                meshUVs.Add(meshReference.uv[a]);
+            }
+            for (int a = 0; a < meshReference.vertices.Length; a++)
+            {
+                meshColors.Add(ColorVertAsInterior(a, targetList[i], targetList) ? GetInteriorColor(lerpValue) : GetEdgeColor(lerpValue));
+            }
         }
     }
 
