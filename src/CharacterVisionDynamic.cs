@@ -685,7 +685,7 @@ public class CharacterVisionDynamic : MonoBehaviour {
 						// within 44 degrees of the vector from centre to tile. Just under 45
 						// degrees lets a barrier diagonally adjacent to the tile line up with
 						// diagonal sight lines.
-						if (Vector3.Angle(directionFromCenterElement, testVector) < 44) {
+						if (elementList[i] != centerElement && Vector3.Angle(directionFromCenterElement, testVector) < 44) {
 							markForDeletion = true;
 							break;
 						}
