@@ -280,6 +280,7 @@ public class CutsceneElement : MonoBehaviour
         ElementData newData = new ElementData(this, index);
         newData.index = index;
         elementData.Add(newData);
+        elementData.Sort(SortDataByIndex);
 
         return newData;
     }
@@ -383,9 +384,15 @@ public class CutsceneElement : MonoBehaviour
 
         if(targetData != null)
         {
-            StartCoroutine(ActivateRoutine(targetIndex, targetData, configSettings));
+            if(activateRoutine != null)
+            {
+                StopCoroutine(activateRoutine);
+            }
+            activateRoutine = StartCoroutine(ActivateRoutine(targetIndex, targetData, configSettings));
         }
     }
+
+    private Coroutine activateRoutine;
 
     IEnumerator ActivateRoutine(int targetIndex, ElementData targetData, CutsceneGroup.ConfigSettings configSettings)
     {
@@ -435,7 +442,7 @@ public class CutsceneElement : MonoBehaviour
 
         // The caption appears only after the move finishes, so text does not show while the panel
         // is moving.
-        if (targetData.activateTextBox && textRoot)
+        if (targetData.activateTextBox && textRoot && targetIndex == cutsceneController.elementIndex)
         {
             textRoot.gameObject.SetActive(true);
         }
