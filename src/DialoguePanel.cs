@@ -468,6 +468,11 @@ public class DialoguePanel : MonoBehaviour
                 backgrounds[i].SetActive(false);
             }
 
+            for (int i = 0; i < specialCaseBackgrounds.Count; i++)
+            {
+                specialCaseBackgrounds[i].gameObject.SetActive(false);
+            }
+
             bool foundSpecialCase = false;
 
             for (int i = 0; i < specialCaseBackgrounds.Count; i++)
