@@ -60,10 +60,10 @@ public class EnemyElevatedHumanStateControl : EnemyStateControl
     {
         didSpecialPower = false;
         evaluatedMovement = false;
-        // The teleport countdown is not decremented here, so it only fires when its initial value
-        // is already 0 or less.
+        // Each power countdown is decremented once per turn.
         turnsBeforeBlindAttack--;
         turnsBeforeNitriumTileAttack--;
+        turnsBeforeTeleport--;
         return base.StartPhaseCoroutine();
     }
 
