@@ -60,10 +60,7 @@ public class EnemyGhostFlamerStateControl : EnemyStateControl
 				CharacterStateControl stateControl = character.characterStateControl;
 				if (stateControl.characterType != CharacterType.Logic_Gate)
 				{
-					if (this.IsHostile(stateControl) || stateControl is DestructibleBarrierStateControl || stateControl is DestructibleBeaterStateControl)
-					{
-						return true;
-					}
+					return this.IsHostile(stateControl) || stateControl is DestructibleBarrierStateControl || stateControl is DestructibleBeaterStateControl;
 				}
 			}
 		}
