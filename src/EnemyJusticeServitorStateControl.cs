@@ -228,8 +228,11 @@ public class EnemyJusticeServitorStateControl : EnemyStateControl
 			}
 
             //everything above has control flow ending in turnEnded
-            turnEnded = true;
-			didSpecialPower = true;
+            if (playerInRange || canOverwatch)
+            {
+                turnEnded = true;
+                didSpecialPower = true;
+            }
 		}
 
 		//try ranged attack
