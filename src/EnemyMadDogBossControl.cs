@@ -101,12 +101,11 @@ public class EnemyMadDogBossControl : EnemyStateControl
                 if (evaluatedMovement == false)
                 {
                     // The skull cannon fires only on the movement pass, before the path is built.
-                    if (turnsBeforeLaserEye <= 0
+                    if (canLaserEye
+                     && turnsBeforeLaserEye <= 0
                      && characterVision.AnyHostileInRange(characterFieldElement, laserRange))
                     {
-                        // The action is spent here and again inside SkullCannon when attacking is
-                        // allowed, so one use can cost two actions.
-                        numActionsRemainThisTurn--;
+                        // The action is spent inside SkullCannon when attacking is allowed.
                         UIPowerInfoSwipe.instance.ActivateOnCharacter(characterModelRef, ScriptLocalization.Power_Name.SkullGun.ToUpper());
                         yield return new WaitForSeconds(1f);
                         turnsBeforeLaserEye = subsequentTurnsBeforeLaserEye;
@@ -225,8 +224,7 @@ public class EnemyMadDogBossControl : EnemyStateControl
            && currHealthNormalized < damageThresholdBeforeVomit
            && characterVision.AnyHostileInRange(characterFieldElement, vomitRange))
         {
-            // Like the skull cannon, vomit spends one action here and another inside Vomit.
-            numActionsRemainThisTurn--;
+            // Like the skull cannon, vomit spends its action inside Vomit.
             turnsBeforeVomit = subsequentTurnsBeforeVomit;
             UIPowerInfoSwipe.instance.ActivateOnCharacter(characterModelRef, ScriptLocalization.Power_Name.NitriumVomit.ToUpper());
             yield return new WaitForSeconds(1f);
