@@ -363,8 +363,13 @@ public class EnemyMaladyStateControl:EnemyStateControl {
 			// remove all decoys
 			if( decoys != null ) {
 				if( decoys.Count > 0 ) {
-					for( int i = 0; i < decoys.Count; i++ ) {
-						yield return StartCoroutine(decoys[i].Despawn());
+					List<EnemyMaladyDecoyStateControl> decoysToRemove = new List<EnemyMaladyDecoyStateControl>(decoys);
+					for( int i = 0; i < decoysToRemove.Count; i++ ) {
+						// A decoy hit by the same blow has already despawned itself.
+						if( !decoysToRemove[i].IsAlive() ) {
+							continue;
+						}
+						yield return StartCoroutine(decoysToRemove[i].Despawn());
 						yield return new WaitForSeconds(0.2f);
 					}
 					decoys.Clear();
