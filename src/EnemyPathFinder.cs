@@ -392,8 +392,9 @@ public class EnemyPathFinder : MonoBehaviour
 
         ResetPaths();
 
-        // Each direction is searched twice, once toward hostiles and once away. That gives 16
-        // paths, and the paths index runs over all 16.
+        // Each direction is searched twice toward hostiles, once as if on fire and once not, as
+        // the ortho-diagonal and zombot movers do. That gives 16 paths, and the paths index runs
+        // over all 16.
         for (int i = 0; i < movementDelegates.Length; i++)
         {
             paths.Add(GenerateBestPathFromDirection(movementDelegates[i], true));
@@ -1509,14 +1510,18 @@ public class EnemyPathFinder : MonoBehaviour
     {
         if (respectNoAIFinish)
         {
-            // This walks backwards so RemoveAt doesn't shift indices it hasn't checked yet. Every
-            // noAIWalkFinish tile is removed, not only the last one, and that can include the
+            // This walks backwards so RemoveAt doesn't shift indices it hasn't checked yet. Only
+            // the trailing run of noAIWalkFinish tiles is removed, and that can include the
             // start tile.
             for (int i = currentPath.Count - 1; i > -1; i--)
             {
                 if (currentPath[i].noAIWalkFinish)
                 {
                     currentPath.RemoveAt(i);
+                }
+                else
+                {
+                    break;
                 }
             }
         }
