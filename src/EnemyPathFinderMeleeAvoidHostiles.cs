@@ -4,7 +4,7 @@ using System;
 
 /// <summary>
 /// Melee mover that switches to fleeing or healing paths when health drops below a threshold or no
-/// other characters are around.
+/// hostile characters are left.
 /// </summary>
 public class EnemyPathFinderMeleeAvoidHostiles : EnemyPathFinder
 {
@@ -17,7 +17,7 @@ public class EnemyPathFinderMeleeAvoidHostiles : EnemyPathFinder
     [Range(0f, 1f)]
     public float startsAvoidingBelowThisHealth = 1.0f;
     /// <summary>
-    /// With false, an enemy alone among countable characters keeps doing plain melee moves.
+    /// With false, an enemy with no countable hostile characters left keeps doing plain melee moves.
     /// </summary>
     public bool avoidWhenNoOtherHostilesPresent = false;
     /// <summary>
@@ -44,12 +44,12 @@ public class EnemyPathFinderMeleeAvoidHostiles : EnemyPathFinder
 
         // if avoid behavior isn't activated, fall back to melee movement
         int numHostiles = 0;
-        // Counts characters that are not hostile to this enemy, skipping lieutenants and
+        // Counts characters that are hostile to this enemy, skipping lieutenants and
         // obstacles.
         for (int i = 0; i < MasterControl.instance.characterTurnList.Count; ++i)
         {
             // don't count obstacles, or jackal lieutenants
-            if (!enemyStateControl.IsHostile(MasterControl.instance.characterTurnList[i]) &&
+            if (enemyStateControl.IsHostile(MasterControl.instance.characterTurnList[i]) &&
                 !(MasterControl.instance.characterTurnList[i] is JackalLieutenantStateControl) && 
               MasterControl.instance.characterTurnList[i].characterRace != CharacterRace.OBSTACLE)
             {
