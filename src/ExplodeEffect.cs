@@ -81,6 +81,7 @@ public class ExplodeEffect : PersistentTargetedEffect {
                     // Grid with radius 1 around the target. Entries may be null, and the target
                     // itself is skipped below.
                     List<FieldElement> adjacentFieldElements = GameField.instance.GetCustomGridAsList(character.characterFieldElement, 1);
+                    List<Coroutine> splashRoutines = new List<Coroutine>();
                     for (int i = 0; i < adjacentFieldElements.Count; i++) {
                         if (adjacentFieldElements[i] != null) {
                             FieldElementObject obj = adjacentFieldElements[i].GetObject();
@@ -88,12 +89,15 @@ public class ExplodeEffect : PersistentTargetedEffect {
                                 if (obj != character.characterModelRef) {
                                     Character enemyCharacter = (Character)obj;
                                     // Splash hits are started without waiting, so all neighbours
-                                    // take damage at once, and the cleanup below may run before
-                                    // they finish.
-                                    StartCoroutine(enemyCharacter.characterStateControl.ReceiveDamage(this, character.characterModelRef.transform.position, splashDmg, "", true, true, true, true, null, true));
+                                    // take damage at once; they are awaited together before the
+                                    // cleanup below.
+                                    splashRoutines.Add(StartCoroutine(enemyCharacter.characterStateControl.ReceiveDamage(this, character.characterModelRef.transform.position, splashDmg, "", true, true, true, true, null, true)));
                                 }
                             }
                         }
+                    }
+                    for (int i = 0; i < splashRoutines.Count; i++) {
+                        yield return splashRoutines[i];
                     }
                 }
 
