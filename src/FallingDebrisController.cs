@@ -25,6 +25,8 @@ public class FallingDebrisController : MonoBehaviour
 
     private bool isActive = false;
 
+    private Dictionary<Rigidbody, Coroutine> removeRoutines = new Dictionary<Rigidbody, Coroutine>();
+
 	/// <summary>
 	/// Poses are captured before the bodies are hidden; the list is shuffled and dropping starts
 	/// straight away.
@@ -101,7 +103,12 @@ public class FallingDebrisController : MonoBehaviour
             itemObjects[itemIndex].rigidBody.WakeUp();
 
             var rigidBody = itemObjects[itemIndex].rigidBody;
-            StartCoroutine(RemoveItemAfterSeconds(rigidBody));
+            Coroutine running;
+            if (removeRoutines.TryGetValue(rigidBody, out running) && running != null)
+            {
+                StopCoroutine(running);
+            }
+            removeRoutines[rigidBody] = StartCoroutine(RemoveItemAfterSeconds(rigidBody));
 
 
             itemIndex++;
