@@ -40,6 +40,7 @@ public class FlashFXControlMobile : FlashFXControl
 		
 		quadRenderer.enabled = false;
 		fxCamera.enabled = false;
+		fxCamera.clearFlags = CameraClearFlags.Depth;
 
         fxCamera.renderingPath = RenderingPath.Forward;
 
@@ -86,8 +87,9 @@ public class FlashFXControlMobile : FlashFXControl
 		//setup camera to use correct layer mask
 		mainCamera.cullingMask = cameraLayerMask;
 		// Recorded before overwriting so Flash can restore it; a second call while an effect is
-		// active records Depth instead.
-		origMainCameraClearFlags = mainCamera.clearFlags;
+		// active keeps the value already recorded.
+		if (fxCamera.clearFlags == CameraClearFlags.Depth)
+			origMainCameraClearFlags = mainCamera.clearFlags;
 		// The main camera only clears depth, and the effect camera takes over the original clear
 		// mode, so it draws first.
 		mainCamera.clearFlags = CameraClearFlags.Depth;
@@ -193,7 +195,8 @@ public class FlashFXControlMobile : FlashFXControl
 		
 		//setup camera to use correct layer mask
 		mainCamera.cullingMask = cameraLayerMask;
-		origMainCameraClearFlags = mainCamera.clearFlags;
+		if (fxCamera.clearFlags == CameraClearFlags.Depth)
+			origMainCameraClearFlags = mainCamera.clearFlags;
 		mainCamera.clearFlags = CameraClearFlags.Depth;
 		
 		fxCamera.clearFlags = origMainCameraClearFlags;
