@@ -818,9 +818,9 @@ public class GameField : MonoBehaviour
     public Vector3 TopLeftPosition()
     {
         Vector3 topLeft = Vector3.zero;
-        // Rows are subtracted on x and columns on z, with integer division, e.g. 5 rows gives -2.
-        topLeft.x -= (this.GameFieldRows / 2);
-        topLeft.z -= (this.GameFieldCols / 2);
+        // Columns are subtracted on x and rows on z, with integer division, e.g. 5 rows gives -2.
+        topLeft.x -= (this.GameFieldCols / 2);
+        topLeft.z -= (this.GameFieldRows / 2);
 
         return topLeft;
     }
