@@ -573,6 +573,10 @@ public class GameFieldArrow : MonoBehaviour {
 		if (arrowDir == currentSelectedDirectionGamepad)
 			return;
 
+		GameObject targetArrow = GetArrowByDirection (arrowDir);
+		if (targetArrow == null || !targetArrow.activeInHierarchy)
+			return;
+
 		GameObject currentArrow = GetArrowByDirection (currentSelectedDirectionGamepad);
 		if (currentArrow != null) {
 
@@ -583,8 +587,7 @@ public class GameFieldArrow : MonoBehaviour {
 		}
 		
 		GameObject newArrowSelected = GetArrowByDirection (arrowDir);
-		// A hidden arrow cannot be picked, and the old arrow has then still had its unselect
-		// played while staying picked.
+		// A hidden arrow cannot be picked.
 		if (newArrowSelected != null && newArrowSelected.activeInHierarchy) {
 			currentSelectedDirectionGamepad = arrowDir;
 
