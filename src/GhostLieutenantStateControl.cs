@@ -12,8 +12,8 @@ public class GhostLieutenantStateControl : EnemyStateControl
     public TriggerStandard specialFX;
 
     /// <summary>
-    /// The special is blocked until the counter reaches zero; the counter starts at zero and is
-    /// decremented at each start phase but never reset in this class.
+    /// The special is blocked until the counter reaches zero; the counter starts at zero, is
+    /// decremented at each start phase and is reset when the special is used.
     /// </summary>
     const int turnsBeforeSpecial = 3;
     int turnsBeforeSpecialCounter;
@@ -99,6 +99,7 @@ public class GhostLieutenantStateControl : EnemyStateControl
                     // melee attack could not happen because attacking is blocked.
                     if (CheckAndActivateSpecial() && !closestMeleeTarget)
                     {
+                        turnsBeforeSpecialCounter = turnsBeforeSpecial;
                         yield return StartCoroutine(SpecialPowerRoutine());
                         // The special consumes the whole turn.
                         numActionsRemainThisTurn = 0;
