@@ -60,8 +60,8 @@ public class InitiateConfessorControl : EnemyStateControl
                 // ATTACK PHASE
                 if (!evaluatedMovement && persistentStateControl.CanAttack())
                 {
-                    // Every adjacent hostile triggers an attack plus teleport, each costing two
-                    // actions; the loop does not stop after the first.
+                    // The first adjacent hostile found triggers an attack plus teleport, costing two
+                    // actions; the loop stops after it.
                     List<FieldElement> elementsAroundMe = GameField.instance.GetCustomGridAsList(characterFieldElement, 1);
                     for (int i = 0; i < elementsAroundMe.Count; i++)
                     {
@@ -74,6 +74,7 @@ public class InitiateConfessorControl : EnemyStateControl
                             numActionsRemainThisTurn -= 2;
                             turnEnded = true;
                             finishedEvaluateTurn = true;
+                            break;
                         }
                     }
                 }
