@@ -144,7 +144,10 @@ public class JackalThugBossStateControl : EnemyStateControl
 				finishedEvaluateTurn = true;
 				continue;
 			}
-			yield return StartCoroutine(DoSpecialPowers());
+			if (!didSpecialPower)
+			{
+				yield return StartCoroutine(DoSpecialPowers());
+			}
 			// A power used this pass takes the place of the normal attack or move.
 			if (!didSpecialPower && !finishedEvaluateTurn)
 			{
