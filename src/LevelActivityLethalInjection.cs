@@ -27,9 +27,13 @@ public class LevelActivityLethalInjection : LevelActivity
 
 			string convoFile = "";
 
-			// Only Doc and Seven have a conversation selected here; for any other player the file
+			// Selects the conversation for the cursed player; if none is set the file
 			// stays empty and nothing plays.
-			if ( player == PlayerType.Doc )
+			if ( player == PlayerType.Rose )
+				convoFile = convoRose;
+			else if ( player == PlayerType.Wolf )
+				convoFile = convoWolf;
+			else if ( player == PlayerType.Doc )
 				convoFile = convoDoc;
 			else if ( player == PlayerType.Seven )
 				convoFile = convoSeven;
