@@ -26,7 +26,7 @@ public class LevelActivityLogicGateDestroyed : LevelActivity
         {
             // Plays every conversation owed so far, one per destroyed gate, so several gates
             // destroyed before the activity runs are all covered.
-            while (convoIndex < numLogicGatesDestroyed)
+            while (convoIndex < numLogicGatesDestroyed && convoIndex < convosOnDestruction.Length)
             {
                 activateForConvo = false;
 
