@@ -37,11 +37,11 @@ public class LevelActivityShipTeleport : LevelActivity
 
     public override bool CheckMidLevelActivation ()
     {
-        // Once the exit has been unlocked, every later check locks it again and never triggers
-        // more runs.
+        // Once the exit has been unlocked, the next check locks it again so later rounds can run.
         if (exitUnlocked)
         {
             exitPoint.Lock();
+            exitUnlocked = false;
         }
         else if (currentRound < activateOnRounds.Length && MasterControl.instance.roundCount == activateOnRounds[currentRound])
         {
