@@ -737,7 +737,7 @@ public class LevelControl : MonoBehaviour
 
 		if (useARPlayers)
 		{
-			playerPath = PlayerResourcePathAR(playerType);
+			playerPath = PlayerResourcePathAR(playerType) ?? PlayerResourcePath(playerType);
 		}
 		else
 		{
@@ -745,8 +745,8 @@ public class LevelControl : MonoBehaviour
 		}
 		
 
-		// Resources.Load returns null for unmapped types (the AR paths only cover four heroes),
-		// and Instantiate then fails on that null.
+		// Resources.Load returns null for unmapped types (heroes without an AR path use the
+		// standard path), and Instantiate then fails on that null.
 		newPlayerGameObject = Resources.Load(playerPath) as GameObject;
 		newPlayerGameObject = GameObject.Instantiate(newPlayerGameObject) as GameObject;
 
