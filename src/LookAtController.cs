@@ -106,6 +106,7 @@ public class LookAtController : MonoBehaviour
         }
         // Clears the target weight when the search stops.
         weightTarget = 0.0f;
+        lookForTargetsRoutine = null;
     }
 
     /// <summary>
