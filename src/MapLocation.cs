@@ -109,6 +109,7 @@ public class MapLocation : MonoBehaviour
 
             if (activityIconDisplayed != MapActivityLocation.ActivityIconType.None)
             {
+                lastTimeLoadedActivityName = "";
                 yield return StartCoroutine(ScaleDownAndDisableIcons(0f, instantHide));
                 yield return new WaitForSeconds(0.1f);
             }   
