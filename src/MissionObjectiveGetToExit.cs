@@ -132,8 +132,11 @@ public class MissionObjectiveGetToExit : MissionObjective {
 	
 	public override void CharacterRevived(CharacterStateControl characterStateControl) {
 		if(characterStateControl is PlayerStateControl) {
-			// A revive clears the flag even if other players are still dead.
+			// A revive clears the flag only if no other player is still dead.
 			hasPlayerBeenKilled = false;
+			foreach(PlayerStateControl ps in allPlayers) {
+				if(ps != characterStateControl && MasterControl.instance.charactersKilled.Contains(ps)) { hasPlayerBeenKilled = true; }
+			}
 		}
 	}
 
