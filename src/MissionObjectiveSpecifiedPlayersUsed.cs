@@ -32,6 +32,7 @@ public class MissionObjectiveSpecifiedPlayersUsed : MissionObjective
             // this check.
             if (!checkPlayersOnceAtFirstTurn || (checkPlayersOnceAtFirstTurn && !checkedRequiredPlayers))
             {
+                workingNeededPlayers = new List<PlayerType> (playersNeeded);
                 List<PlayerStateControl> activePlayerControllers = MasterControl.instance.GetActivePlayerControllers ();
 
                 for (int i = 0; !allRequiredPlayersSelected && i < activePlayerControllers.Count; i++)
