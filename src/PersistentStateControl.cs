@@ -1560,7 +1560,11 @@ public class PersistentStateControl : MonoBehaviour {
 
 
 
-                persistentEffects[persistentEffectTypes[i]].TargetAttackStrengthAdjustments(characterStateControl, out attackAddition);
+                float effectAddition;
+
+                persistentEffects[persistentEffectTypes[i]].TargetAttackStrengthAdjustments(characterStateControl, out effectAddition);
+
+                attackAddition += effectAddition;
 
 
 
