@@ -295,9 +295,9 @@ public abstract class Pickup : MonoBehaviour
 
         isActive = false;
         SetRenderState(false);
-        if (playSpawnFXOnAutoDestruct)
+        if (playSpawnFXOnAutoDestruct && spawnFXTrigger)
         {
-            // Assumes spawnFXTrigger is set whenever playSpawnFXOnAutoDestruct is true.
+            // Plays only when a spawn FX trigger is assigned.
             spawnFXTrigger.transform.position = transform.position;
             spawnFXTrigger.Activate();
             while (spawnFXTrigger.isActivated)
