@@ -67,9 +67,9 @@ public class PlayerPath : MonoBehaviour
     {
         variablePathWidth = pathWidth;
 
-        // The path is copied only when switching from inactive to active; while active, later
-        // calls redraw this stored copy.
-        if (activate && !isActive)
+        // The path is copied on every activating call; while fading off, the stored copy is
+        // redrawn.
+        if (activate)
         {
             currentPath = new Vector3[thePath.Length];
             thePath.CopyTo(currentPath, 0);
