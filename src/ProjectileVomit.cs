@@ -52,7 +52,7 @@ public class ProjectileVomit : Projectile
         if (targetCharacter)
         {
             // Poison is applied with its default duration.
-            PersistentEffectSetupData[] effectData = new PersistentEffectSetupData[] { new PersistentEffectSetupData(PersistentStateControl.PersistentEffectType.Poison) };
+            PersistentEffectSetupData[] effectData = poisonTarget ? new PersistentEffectSetupData[] { new PersistentEffectSetupData(PersistentStateControl.PersistentEffectType.Poison) } : new PersistentEffectSetupData[0];
 
             StartCoroutine(targetCharacter.ReceiveDamage(this, source.characterModelRef.transform.position, damage, damageUIPrefix, true, true, true, true, effectData));
         }
