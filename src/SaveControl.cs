@@ -738,10 +738,10 @@ public class SaveControl : MonoBehaviour {
 		string[] stringList = RCPlayerPrefs.GetString( masterStringKey, "" ).Split( listSplitChar, System.StringSplitOptions.RemoveEmptyEntries );
 		foreach (string item in stringList)
 		{
-			// SetString, SetInt and SetBool strip '!' from keys, so a key holds no '!'. A value
-			// holding '!' would break the pair apart here, and a value holding '~' breaks the list
-			// split above it.
-			string[] element = item.Split( elementSplitChar );
+			// SetString, SetInt and SetBool strip '!' from keys, so a key holds no '!'. Splitting
+			// into at most two parts keeps any '!' in a value intact, but a value holding '~'
+			// breaks the list split above it.
+			string[] element = item.Split( elementSplitChar, 2 );
 			// Add throws on a duplicate key, and element[1] throws on an entry with no '!'. A
 			// malformed string bucket therefore stops loading partway.
 			stringValues.Add( element[0], element[1] );
@@ -4250,15 +4250,30 @@ public class SaveControl : MonoBehaviour {
 				// missing or non-numeric version parses to 0 and is accepted.
 				if ( saveVersion <= 2 )
 				{
+					string previousBools = RCPlayerPrefs.GetString( masterBoolKey, "" );
+					string previousInts = RCPlayerPrefs.GetString( masterIntKey, "" );
+					string previousStrings = RCPlayerPrefs.GetString( masterStringKey, "" );
+
 					//finally, we can apply to current save:
 					RCPlayerPrefs.SetString( masterBoolKey, targetBools );
 					RCPlayerPrefs.SetString( masterIntKey, targetInts );
 					RCPlayerPrefs.SetString( masterStringKey, targetStrings );
 
-					// The buckets are replaced before reparsing. A malformed payload can throw in
-					// CreateDictionaries after being written, and the import is then reported as
-					// failed.
-					CreateDictionaries();
+					// The buckets are replaced before reparsing. If a malformed payload throws in
+					// CreateDictionaries, the previous buckets are put back and reloaded, and the
+					// import is then reported as failed.
+					try
+					{
+						CreateDictionaries();
+					}
+					catch
+					{
+						RCPlayerPrefs.SetString( masterBoolKey, previousBools );
+						RCPlayerPrefs.SetString( masterIntKey, previousInts );
+						RCPlayerPrefs.SetString( masterStringKey, previousStrings );
+						CreateDictionaries();
+						throw;
+					}
 
 					dateTime = targetDateTime;
 					return true;
