@@ -138,20 +138,20 @@ public class SimpleLerpHelper : MonoBehaviour
             // The return phase lasts a quarter of the move's time. For example, a 2 second move
             // returns over 0.5 seconds.
             float returnInterval = interval * percentageTimeReturn;
+            Vector3 returnFrom = useLocalPos ? transform.localPosition : transform.position;
             while (timer <= returnInterval)
             {
                 timer += Time.deltaTime;
-                // Progress is divided by the full interval, not by returnInterval, so t reaches
-                // only about 0.25 before the loop ends.
-                t = EaseHelper.GetTweenValue(0f, 1f, timer / interval, EaseHelper.EaseType.linear);
+                // Progress is divided by returnInterval, so t reaches 1 by the end of the return.
+                t = EaseHelper.GetTweenValue(0f, 1f, Mathf.Clamp01(timer / returnInterval), EaseHelper.EaseType.linear);
                 if (useLocalPos)
                 {
-                    // The return starts from startingPosition, not from where the move ended.
-                    transform.localPosition = Vector3.Lerp(startingPosition, originalPosition, t);
+                    // The return starts from where the move ended.
+                    transform.localPosition = Vector3.Lerp(returnFrom, originalPosition, t);
                 }
                 else
                 {
-                    transform.position = Vector3.Lerp(startingPosition, originalPosition, t);
+                    transform.position = Vector3.Lerp(returnFrom, originalPosition, t);
                 }
                 yield return null;
             }
