@@ -89,11 +89,13 @@ public class SpecialBeserkCharge : SpecialPower
 	{
 		// Sets the flag that skips arrow selection; waitingForArrowClick false makes the main
 		// routine treat the direction as already chosen.
+		bool previousUseAutomaticDirection = this.useAutomaticDirection;
 		this.useAutomaticDirection = true;
 		this.autoDirection = a_autoDirection;
 		this.waitingForArrowClick = false;
 
 		yield return StartCoroutine (CharacterPowerActivated ());
+		this.useAutomaticDirection = previousUseAutomaticDirection;
 	}
 
 	/// <summary>
