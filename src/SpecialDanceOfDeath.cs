@@ -326,6 +326,7 @@ public class SpecialDanceOfDeath : SpecialPower
 							targetCharacter.characterModelRef.SpecialCaseUpdatePosition();
 							yield return null;
 						}
+						break;
 					}
 					else
 					{
@@ -342,8 +343,11 @@ public class SpecialDanceOfDeath : SpecialPower
 						{
 							lerp = Mathf.Clamp01(lerp + (Time.deltaTime * movementSpeed));
 							targetCharacter.characterModelRef.transform.position = Vector3.Lerp(startPosition, endPosition, lerp);
-							// This uses the trail effect without a null check.
-							knockedBackTrailFX.transform.position = targetCharacter.characterModelRef.transform.position;
+							// The trail effect follows the unit when one is assigned.
+							if (knockedBackTrailFX)
+							{
+								knockedBackTrailFX.transform.position = targetCharacter.characterModelRef.transform.position;
+							}
 							targetCharacter.characterModelRef.SpecialCaseUpdatePosition();
 							yield return null;
 						}
@@ -381,7 +385,10 @@ public class SpecialDanceOfDeath : SpecialPower
 						{
 							lerp = Mathf.Clamp01(lerp + (Time.deltaTime * movementSpeed));
 							targetCharacter.characterModelRef.transform.position = Vector3.Lerp(endPosition, startPosition, lerp);
-							knockedBackTrailFX.transform.position = targetCharacter.characterModelRef.transform.position;
+							if (knockedBackTrailFX)
+							{
+								knockedBackTrailFX.transform.position = targetCharacter.characterModelRef.transform.position;
+							}
 							yield return null;
 						}
 						break;
