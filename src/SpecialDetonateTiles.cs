@@ -191,13 +191,14 @@ public class SpecialDetonateTiles : SpecialPower
 		
 		DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("DetonateTilesChargeUp", 1f);
 		
-		// Glows only tiles whose FX was available, but glowTriggers is indexed per tile later.
+		// Glows only tiles whose FX was available; glowTriggers keeps one entry per tile, null where
+		// none was.
 		// Each tile is staggered by TIME_BETWEEN_CHANGES.
 		for (int i=0; i < fieldElements.Count; i++) {
 			TriggerStandard tileFX = EnvironmentControl.instance.GetTileDetonationFX();
 			
+			glowTriggers.Add(tileFX);
 			if(tileFX) {
-				glowTriggers.Add(tileFX);
 				tileFX.transform.position = fieldElements[i].GetLocator().position;
 				tileFX.Activate();
 				glowFX.Add(tileFX);
@@ -223,7 +224,7 @@ public class SpecialDetonateTiles : SpecialPower
 				tileFX.Activate();
 			}
 			
-			glowTriggers[i].Deactivate();
+			if (glowTriggers[i]) glowTriggers[i].Deactivate();
 			
 			for (int j = 0; j < allCharacters.Count; j++) {
 				// find any that are in range
