@@ -73,9 +73,12 @@ public class SpecialDetoxGrid : SpecialPower
 					Collectible collectible = fieldElement.GetCollectible();
 					if (collectible && collectible.type == CollectibleType.Nitrium) {
 						System.Array types = System.Enum.GetValues(typeof(CollectibleType));
-						// The exclusive upper bound of Length - 1 means the last enum value is
-						// never picked, and Nitrium itself can still be chosen.
-						CollectibleType newType = (CollectibleType)types.GetValue(Random.Range(0, types.Length - 1));
+						// The exclusive upper bound of Length - 1 leaves out Ace, the last value, as
+						// the other re-rolls do; Nitrium itself is rolled again.
+						CollectibleType newType;
+						do {
+							newType = (CollectibleType)types.GetValue(Random.Range(0, types.Length - 1));
+						} while (newType == CollectibleType.Nitrium);
 						collectible.Spawn(newType, 0f);
 						EnvironmentControl.instance.ShowTileChangeFX(fieldElement);
 						DarkTonic.MasterAudio.MasterAudio.PlaySound("Tactical Scramble Tile");
