@@ -120,9 +120,9 @@ public class SpecialDetoxPulse : SpecialPower
 		
 		// build our list
 		foreach(CharacterStateControl c in MasterControl.instance.characterTurnList) {
-			// Allies come first, so a friendly mutant is cured and never damaged. The caster is
-			// excluded and ends up in the mutant or bot checks only if it matches them.
-			if(c != characterStateController && !characterStateController.IsHostile(c)) {
+			// Allies come first, so a friendly mutant is cured and never damaged. The caster
+			// counts as an ally and is cured as well.
+			if(c == characterStateController || !characterStateController.IsHostile(c)) {
 				targets.Add(c);
 			} else if(c.characterRace == CharacterRace.OUTSIDER) {
 				mutants.Add(c);
