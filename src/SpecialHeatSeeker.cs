@@ -172,8 +172,11 @@ public class SpecialHeatSeeker : SpecialPower
 			// Used only to aim the weapon and attack animation; a list with no character at all
 			// would leave this null.
 			CharacterStateControl firstCharacterInFieldElements = GetFirstCharacterInFieldElements(sortedHotElements);
-			characterStateController.weapon.weaponRender.WeaponActivate(firstCharacterInFieldElements);
-			characterStateController.characterModelRef.AttackInit(firstCharacterInFieldElements.characterModelRef);
+			if (firstCharacterInFieldElements != null)
+			{
+				characterStateController.weapon.weaponRender.WeaponActivate(firstCharacterInFieldElements);
+				characterStateController.characterModelRef.AttackInit(firstCharacterInFieldElements.characterModelRef);
+			}
 			yield return new WaitForSeconds(characterStateController.weapon.weaponImpactDelay);
 			projectileHeatSeeker.transform.position = characterStateController.characterModelRef.weaponAttachmentPoint.transform.position;
 			projectileHeatSeeker.Fired();
