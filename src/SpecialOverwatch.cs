@@ -11,6 +11,7 @@ public class SpecialOverwatch : SpecialPower{
 	
 	private List<CharacterStateControl> hasShotThisCharacter;	// Which characters have already been shot this overwatch.
 	private int shotsRemaining;	// The number of shots remaining that the player has for this overwatch.
+	private int shotsQueued;	// Shots handed out but not yet fired this overwatch.
 	
 	//to lock the player from shooting more than one enemy per turn regardless of shot attempts
 	private float minTimeBetweenShotsTimer;
@@ -59,6 +60,7 @@ public class SpecialOverwatch : SpecialPower{
 		//Pay for power and set the power state to active
 		PayCost();
 		shotsRemaining = GetNumberOfShots();
+		shotsQueued = 0;
 		isActive = true;
 		// Ending the turn is part of activation; the shots happen during other turns until
 		// CharacterTurnBegins turns the power off.
@@ -90,7 +92,7 @@ public class SpecialOverwatch : SpecialPower{
 
 	public override MasterControl.OverWatchAction CheckForOverwatchAction(CharacterStateControl targetCharacter)	{
 		// Overwatch only works if the character is alive, has shots remaining, isn't a destructible barrier and hasn't shot them already this turn.
-		if (isActive && characterStateController.characterVision && characterStateController.IsAlive() && characterStateController.IsHostile(targetCharacter) && shotsRemaining > 0 && !(targetCharacter is DestructibleBarrierStateControl) && !hasShotThisCharacter.Contains(targetCharacter)){
+		if (isActive && characterStateController.characterVision && characterStateController.IsAlive() && characterStateController.IsHostile(targetCharacter) && shotsRemaining > shotsQueued && !(targetCharacter is DestructibleBarrierStateControl) && !hasShotThisCharacter.Contains(targetCharacter)){
 			// If the character is in the  overwatch vision...
 			if (characterStateController.characterVision.ObjectInRange(targetCharacter.characterFieldElement)){
 				// Marked before the immunity check, so an immune target is reported once and never
@@ -104,6 +106,7 @@ public class SpecialOverwatch : SpecialPower{
 					if (customOverwatch != null) {
 						return new MasterControl.OverWatchAction(Custom);
 					} else {
+						shotsQueued++;
 						return new MasterControl.OverWatchAction(ShootPlayer);
 					}
 				}
@@ -148,6 +151,7 @@ public class SpecialOverwatch : SpecialPower{
 		proj.Activate(characterStateController.weapon.weaponRender.transform.position, characterStateController, whichCharacter,  characterStateController.CalculateFinalAttackValue(whichCharacter),"",0,6);
 
 		shotsRemaining--;
+		shotsQueued--;
 		// The vision lock is dropped as soon as the last shot is fired, before the projectile
 		// lands.
 		if (shotsRemaining <= 0){
