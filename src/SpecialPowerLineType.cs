@@ -38,11 +38,17 @@ public class SpecialPowerLineType : SpecialPower
 		" The shock wave damages all units in its path.";	}
 		
     /// <summary>
-    /// Cost is paid before the player picks a direction, and there is no cancel path, so the
-    /// coroutine only finishes once an arrow is clicked.
+    /// Cost is paid before the player picks a direction. If no straight direction is open the
+    /// coroutine ends at once without paying; otherwise it only finishes once an arrow is clicked.
     /// </summary>
     public override IEnumerator CharacterPowerActivated()
 	{
+		if(!IsDirectionValid(GameFieldArrow.ArrowDirection.Up) && !IsDirectionValid(GameFieldArrow.ArrowDirection.Down) &&
+		   !IsDirectionValid(GameFieldArrow.ArrowDirection.Left) && !IsDirectionValid(GameFieldArrow.ArrowDirection.Right))
+		{
+			yield break;
+		}
+		
 		PayCost();
 		isActive = true;
 		
