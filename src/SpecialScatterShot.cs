@@ -377,17 +377,12 @@ public class SpecialScatterShot : SpecialPowerSelectUnit
             coneFX.Deactivate();
         }
 
+        GamepadInputManagerMap.instance.cancelEvent -= gpCancelInput;
+        GamepadInputManagerMap.instance.submitEvent -= gpSubmitInput;
+
         // Cancel wins even with a target selected, so no cost is paid and no damage happens.
         if (targetCharacter != null && !cancelButtonClicked)
         {
-            // The gamepad handlers are only removed on this path; after a cancel they stay
-            // subscribed.
-            if (GamepadInputManagerMap.instance.gamepadInputEnabled)
-            {
-                GamepadInputManagerMap.instance.cancelEvent -= gpCancelInput;
-                GamepadInputManagerMap.instance.submitEvent -= gpSubmitInput;
-            }
-
             PayCost();
 
             if (!string.IsNullOrEmpty(this.sfxDoEffect))
