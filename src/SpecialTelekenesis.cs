@@ -157,9 +157,8 @@ public class SpecialTelekenesis : SpecialPower
                 lerp = Mathf.Clamp01(lerp);
                 float animLerp = EaseHelper.GetTweenValue(0, 1, lerp, EaseHelper.EaseType.easeInCirc);
                 Vector3 position = Utilities.SampleParabola(targetPosition, originalPosition, arcHeight, animLerp);
-                // Uses telekenesisFX even when it was left unset, unlike the outbound flight
-                // above, which is guarded.
-                telekenesisFX.transform.position = position;
+                // Moves telekenesisFX only when it is set, like the outbound flight above.
+                if (telekenesisFX != null) telekenesisFX.transform.position = position;
                 targetPickup.transform.position = position;
                 yield return null;
             }
@@ -167,7 +166,7 @@ public class SpecialTelekenesis : SpecialPower
             // Called once the pickup has arrived, so it is collected at the caster's position.
             targetPickup.PickedUp(characterStateController);
 
-            telekenesisFX.Deactivate();
+            if (telekenesisFX != null) telekenesisFX.Deactivate();
 
             yield return new WaitForSeconds(1.0f);
         }
