@@ -65,11 +65,15 @@ public class SpecialTeleport : SpecialPower
             UIGamePadCharacterPicker.instance.ActivateForPowerSelectLocation(characterStateController);
 
             waitingForInput = true;
-            // With a gamepad, this waits until the first click that lands on an occupied tile,
-            // whatever the object is.
+            // With a gamepad, this waits until a pick is accepted; a rejected pick has closed the
+            // picker, so it is opened again for another choice.
             while (waitingForInput)
             {
                 yield return new WaitForEndOfFrame();
+                if (waitingForInput && !UIGamePadCharacterPicker.instance.isActivated)
+                {
+                    UIGamePadCharacterPicker.instance.ActivateForPowerSelectLocation(characterStateController);
+                }
             }
         }
         else
@@ -194,9 +198,9 @@ public class SpecialTeleport : SpecialPower
                 targetElement.ShowTargetIndicator();
             }
 
-            // Set for any occupied tile, even one that was rejected, so the gamepad wait ends on
-            // any such click.
-            waitingForInput = false;
+            // Set only when the tile was accepted as the new target, so the gamepad wait ends
+            // only on a valid selection.
+            if (element == targetElement) waitingForInput = false;
         }
     }
 }
