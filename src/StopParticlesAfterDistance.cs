@@ -45,9 +45,9 @@ public class StopParticlesAfterDistance : MonoBehaviour
             int activeParticles = 0;
             Vector3 sourcePosition = m_Transform.position;
             
-            m_particleSystem.GetParticles(particles);
+            int count = m_particleSystem.GetParticles(particles);
 
-            for (int index = 0; index < particles.Length; index++)
+            for (int index = 0; index < count; index++)
             {
                 float distToPoint = 0;
                 if (m_particleSystem.main.simulationSpace == ParticleSystemSimulationSpace.World)
@@ -76,9 +76,9 @@ public class StopParticlesAfterDistance : MonoBehaviour
                 }
             }
 
-            // Only the first activeParticles entries are written back. Kept particles are not
-            // packed, so a killed particle earlier in the array can push live ones out.
-            m_particleSystem.SetParticles(particles, activeParticles);
+            // All entries read this frame are written back; killed particles are dropped
+            // through their negative lifetime.
+            m_particleSystem.SetParticles(particles, count);
 
             yield return null;
         }
