@@ -100,21 +100,20 @@ public class TargetAnimator : Target
         yield return null;
         while (!animationComplete)
         {
-            // Default mode: done when layer 0 has left animationName and is not blending. Only
-            // layer 0 is checked, whatever animationLayer is.
+            // Default mode: done when animationLayer has left animationName and is not blending.
             if (!waitForStateForDeactivate)
             {
-                AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(0);
-                if (!animator.IsInTransition(0) && !info.IsName(animationName))
+                AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(animationLayer);
+                if (!animator.IsInTransition(animationLayer) && !info.IsName(animationName))
                 {
                     animationComplete = true;
                 }
             }
             else
             {
-                // Done only once layer 0 settles in deactivateStateName.
-                AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(0);
-                if (!animator.IsInTransition(0) && info.IsName(deactivateStateName))
+                // Done only once animationLayer settles in deactivateStateName.
+                AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(animationLayer);
+                if (!animator.IsInTransition(animationLayer) && info.IsName(deactivateStateName))
                 {
                     animationComplete = true;
                 }
