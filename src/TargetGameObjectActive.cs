@@ -14,6 +14,7 @@ public class TargetGameObjectActive : Target
     [Header("Don't target self - coroutines will break.")]
     public GameObject[] gameObjects;
     public Behaviour behaviour;
+    Coroutine activateRoutine;
 
     public enum Behaviour
     {
@@ -41,7 +42,7 @@ public class TargetGameObjectActive : Target
     /// </summary>
     public override void Activate()
     {
-        StartCoroutine(ActivateRoutine());
+        activateRoutine = StartCoroutine(ActivateRoutine());
     }
 
     IEnumerator ActivateRoutine()
@@ -64,6 +65,11 @@ public class TargetGameObjectActive : Target
 
     public override void Deactivate()
     {
+        if (activateRoutine != null)
+        {
+            StopCoroutine(activateRoutine);
+            activateRoutine = null;
+        }
         if (behaviour == Behaviour.OffOnAwakeVisibleOnActive)
         {
             SetAllToState(false);
