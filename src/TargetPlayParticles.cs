@@ -7,6 +7,7 @@ using System.Collections;
 public class TargetPlayParticles : Target
 {
     ParticleSystem m_particleSystem;
+    Coroutine m_countWait;
 
     public float randomTimeEnd = 1f;
     public bool setRandomStartTime;
@@ -45,6 +46,11 @@ public class TargetPlayParticles : Target
 
         pRenderer.enabled = activateParticleRenderer;
         isComplete = false;
+        if (m_countWait != null)
+        {
+            StopCoroutine(m_countWait);
+            m_countWait = null;
+        }
 
         if (m_particleSystem.main.simulationSpace == ParticleSystemSimulationSpace.World)
         {
@@ -96,7 +102,7 @@ public class TargetPlayParticles : Target
         }
         if (m_particleSystem.main.loop)
         {
-            StartCoroutine(WaitForParticleCountIsZero());
+            m_countWait = StartCoroutine(WaitForParticleCountIsZero());
         }
     }
 
