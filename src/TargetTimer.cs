@@ -205,6 +205,7 @@ public class TargetTimer : Target
             // Waiting a frame before reactivating keeps a zero-length timer from restarting within
             // the same frame.
             yield return null;
+            isActivated = false;
             Activate();
         }
     }
