@@ -66,6 +66,9 @@ public class TriggerPersistentEffectFX : TriggerStandard
     /// </summary>
     IEnumerator DestroyWhenComplete(float delayBeforeDestroy)
     {
+        // Skips a frame so the targets begin deactivating before completion is checked.
+        yield return null;
+
         while (allTargetsComplete == false)
         {
             yield return null;
