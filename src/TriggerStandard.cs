@@ -132,6 +132,9 @@ public class TriggerStandard : MonoBehaviour {
 
     IEnumerator DeactivateDelayRoutine(float deactivateDelay) 
 	{
+        // Cleared at once, so anyone polling allTargetsComplete right after Deactivate waits for
+        // the deactivation.
+        allTargetsComplete = false;
 		yield return new WaitForSeconds(deactivateDelay);
 		foreach (Target target in targets)
 		{
@@ -163,7 +166,7 @@ public class TriggerStandard : MonoBehaviour {
             allTargetsComplete = true;
             for (int i = 0; i < targets.Length; ++i)
             {
-                if (!targets[i].isComplete)
+                if (targets[i] && !targets[i].isComplete)
                 {
                     allTargetsComplete = false;
                     break;
@@ -180,7 +183,7 @@ public class TriggerStandard : MonoBehaviour {
         // If any target needs an explicit Deactivate, isActivated stays true after completion.
         for (int i = 0; i < targets.Length; i++)
         {
-            if(targets[i].requiresExplicitDeactivate){
+            if(targets[i] && targets[i].requiresExplicitDeactivate){
                 shouldDeactivate = false;
                 break;
             }
