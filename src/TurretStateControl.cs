@@ -221,7 +221,9 @@ public class TurretStateControl : EnemyStateControl {
         yield return StartCoroutine(persistentStateControl.TargetAttackInit(this, attackThisCharacter.characterStateControl));
 
 
-        yield return new WaitForSeconds(weapon.weaponImpactDelay);
+        if (weapon) {
+            yield return new WaitForSeconds(weapon.weaponImpactDelay);
+        }
 
 
         yield return StartCoroutine(characterModelRef.AttackExecuted(attackThisCharacter));
