@@ -57,6 +57,7 @@ public class UIButtonRectAnim : UIButtonSimple, IPointerEnterHandler, IPointerEx
 		}set{
 			if (!value){
 				StopAllCoroutines ();
+				routine = null;
 				target.sizeDelta = rectScaleNormal;
 				pointerInGraphicTested = false;
 				
@@ -178,7 +179,8 @@ public class UIButtonRectAnim : UIButtonSimple, IPointerEnterHandler, IPointerEx
             // values are picked up by the loop already running.
             if (routine == null)
             {
-                StartCoroutine(LerpValues());
+                routine = LerpValues();
+                StartCoroutine(routine);
             }
         }
 	}
@@ -188,13 +190,17 @@ public class UIButtonRectAnim : UIButtonSimple, IPointerEnterHandler, IPointerEx
     /// </summary>
     void IPointerClickHandler.OnPointerClick(PointerEventData eventData)
     {
-        if (clickEvents != null)
+        if (interactable && clickEvents != null)
         {
             clickEvents();
         }
     }
 	
 	IEnumerator routine;
+
+	void OnDisable(){
+		routine = null;
+	}
 	
 	/// <summary>
 	/// Manually lerps the color and position of the assigned gameObject
@@ -260,7 +266,8 @@ public class UIButtonRectAnim : UIButtonSimple, IPointerEnterHandler, IPointerEx
 
                 if (routine == null)
                 {
-                    StartCoroutine(LerpValues());
+                    routine = LerpValues();
+                    StartCoroutine(routine);
                 }
             }
         }
@@ -282,7 +289,8 @@ public class UIButtonRectAnim : UIButtonSimple, IPointerEnterHandler, IPointerEx
 
                 if (routine == null)
                 {
-                    StartCoroutine(LerpValues());
+                    routine = LerpValues();
+                    StartCoroutine(routine);
                 }
             }
         }
