@@ -95,9 +95,9 @@ public class UIGamePadCharacterPicker : UITransition
             }
             else if (this.pickerMode == PickerMode.POWER_SELECT_FIELDELEMENT)
             {
-                // Submit only counts once a tile is current and someone listens. Otherwise input
-                // falls through and the picker stays open.
-                if (this.elementTouchedEvent != null && this.currentFieldElementForSelectLocation != null)
+                // Submit only counts once an empty tile is current and someone listens. Otherwise
+                // input falls through and the picker stays open.
+                if (this.elementTouchedEvent != null && this.currentFieldElementForSelectLocation != null && this.currentFieldElementForSelectLocation.GetCharacter() == null)
                 {
                     // The floor highlight is cleared before the event fires, because Deactivate
                     // does not clear it.
@@ -268,13 +268,16 @@ public class UIGamePadCharacterPicker : UITransition
         });
 
         // If the list is empty the picker is never activated. The cursor starts on the acting
-        // character, but currentTargetIndex stays 0, so the first right press moves to index 1.
+        // character, and currentTargetIndex is set to that character's place in the sorted list.
         if (this.targets.Count > 0)
         {
             Activate();
             Debug.Log("found " + this.targets.Count + " targets.");
             UISpecialInfo.instance.ActivateThenHide("Select a target to view info", 2f);
 
+            int currIndex = this.targets.FindIndex(c => c.characterFieldElement == MasterControl.instance.currCharacter.characterFieldElement);
+            if (currIndex >= 0)
+                this.currentTargetIndex = currIndex;
             TargetFieldElement(MasterControl.instance.currCharacter.characterFieldElement);
         }
     }
@@ -351,12 +354,19 @@ public class UIGamePadCharacterPicker : UITransition
             this.fieldElementsForSelectLocation.Add(fieldElements[i]);
         }
 
+        if (this.fieldElementsForSelectLocation.Count == 0)
+        {
+            Deactivate();
+            Debug.Log("no locations");
+            return;
+        }
+
         SetPositionFromWorldPosition(currCharacter.characterFieldElement.GetLocator().transform.position);
 
         currentFieldElementForSelectLocation = currCharacter.characterFieldElement;
 
         this.currentTargetIndex = 0;
-        // An empty list throws here, since index 0 is read without a check.
+        // The list is not empty here, since an empty list closes the picker above.
         TargetFieldElement(this.fieldElementsForSelectLocation[this.currentTargetIndex]);
     }
 
