@@ -28,6 +28,9 @@ public class UIGemCraftingQuantity : MonoBehaviour
     public void UpdateQuantity()
     {
         StopAllCoroutines();
+        shardQuantity.text = currentQuantity.ToString();
+        shardQuantity.color = baseTextColor;
+        shardQuantity.transform.localScale = baseTextScale;
 
         int newQuantity = SaveControl.instance.GetGemShards(gemColor);
         // currentQuantity starts at 0, so the first update animates up from zero.
