@@ -109,10 +109,12 @@ public class UIItemSocket : MonoBehaviour
 	public void ShowAsEmptyOrNull(bool slotExits)
 	{
 		itemRef = null;
+		StopAllCoroutines();
 		if ((bool)noSlotSprite && (bool)noItemSprite)
 		{
 			if ((bool)image)
 			{
+				image.transform.localScale = baseScale;
 				if (!slotExits)
 				{
 					Lock(a_locked: true);
