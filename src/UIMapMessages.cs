@@ -12,6 +12,7 @@ public class UIMapMessages : UITransition
     public UIButtonSimple okButton;
 
     Action callback;
+    int showCount;
 
 	#region Singleton
 
@@ -48,6 +49,7 @@ public class UIMapMessages : UITransition
     public void ShowMessage(string title, string text, Action callback = null)
     {
         this.callback = callback;
+        showCount++;
 
         titleLabel.text = title;
         textLabel.text = text;
@@ -58,10 +60,16 @@ public class UIMapMessages : UITransition
     public void Dismiss()
     {
         // The callback runs before Deactivate, so it sees the window still active.
-        if (callback != null)
+        int shownBefore = showCount;
+        Action current = callback;
+        callback = null;
+        if (current != null)
         {
-            callback();
+            current();
         }
-        Deactivate();
+        if (showCount == shownBefore)
+        {
+            Deactivate();
+        }
     }
 }
