@@ -81,6 +81,12 @@ public class UIResetPerksDone : UITransition {
 		if (isActivated)
 		{
 			Deactivate();
+			System.Action onReset = callback;
+			callback = null;
+			if (onReset != null)
+			{
+				onReset();
+			}
 		}
 	}
 
