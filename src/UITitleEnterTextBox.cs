@@ -44,8 +44,9 @@ public class UITitleEnterTextBox : UITransition
 	internal override void Activate()
 	{
 		messageTitle.text = "";
-		// This overload leaves cancelHandlerRef from any earlier prompt in place and does not take
+		// This overload clears the handlers of any earlier prompt and does not take
 		// gamepad focus.
+		cancelHandlerRef = null;
 		OkHandlerRef = null;	
 		lastEnteredText = "";
 		inputField.text = "";
