@@ -74,7 +74,7 @@ public class UITransitionARPlacementHelp : UITransition
 			}
 
 			// Started even when the box placer was not found, in which case arPlacementControl is
-			// null.
+			// null and the coroutine enables the button at once.
 			StartCoroutine(UpdateTrackingStatus(arPlacementControl));
 
 			Activate();
@@ -86,7 +86,7 @@ public class UITransitionARPlacementHelp : UITransition
 	{
 
 
-		while (!arPlacementControl.isTrackingReady)
+		while (arPlacementControl != null && !arPlacementControl.isTrackingReady)
 		{
 
 			// Real-time wait keeps polling every 0.1 s even when Time.timeScale is zero.
