@@ -58,10 +58,10 @@ public class UITransitionAnimator : UITransitionElement
 			}
 			else
 			{
-				AnimatorStateInfo stateInfo = animator.GetCurrentAnimatorStateInfo(0);
+				AnimatorStateInfo stateInfo = animator.GetCurrentAnimatorStateInfo(animationLayer);
 
-				// Finishes only once layer 0 has left the named state and is not blending.
-				if (!animator.IsInTransition(0) && !stateInfo.IsName(currentAnimation))
+				// Finishes only once the configured layer has left the named state and is not blending.
+				if (!animator.IsInTransition(animationLayer) && !stateInfo.IsName(currentAnimation))
 				{
 					inTransition = false;
 				}
