@@ -59,8 +59,8 @@ public class UITransitionDetonateTilesSelect : UITransition {
 	}
 
 	/// <summary>
-	/// Every alpha is reset to 1 first, but interactable is only ever set false here, so a button
-	/// disabled by an earlier zero count stays disabled on later calls.
+	/// Every alpha is reset to 1 and every button made interactable first, so a button
+	/// disabled by an earlier zero count is enabled again on later calls with a nonzero count.
 	/// </summary>
 	internal void Activate (int meleeCount, int rangedCount, int healthCount, int willCount, int nitriumCount) {
 		response = DetonateTileResponse.PENDING;
@@ -70,6 +70,12 @@ public class UITransitionDetonateTilesSelect : UITransition {
         meleeCanvasGroup.alpha = 1f;
         willCanvasGroup.alpha = 1f;
         nitriumCanvasGroup.alpha = 1f;
+
+        buttonHealth.interactable = true;
+        buttonRanged.interactable = true;
+        buttonMelee.interactable = true;
+        buttonWill.interactable = true;
+        buttonNitrium.interactable = true;
 
         // A zero count greys the option to 0.65 alpha and blocks clicks; any nonzero count,
         // including a negative one, leaves it enabled.
