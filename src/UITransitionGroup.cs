@@ -109,11 +109,14 @@ public class UITransitionGroup : UITransitionElement
             }
         }
 
-		// No On state is set after this loop, so state stays TransitionOn once the children
-		// finish.
+		// The On state is set after this loop, once the children finish.
 		while( ElementsInTransition() && state == State.TransitionOn )   //Now we wait until all elements have completed transitioning...
 		{
 			yield return null;
+		}
+		if( state == State.TransitionOn )
+		{
+			state = State.On;
 		}
     }
 
@@ -150,7 +153,10 @@ public class UITransitionGroup : UITransitionElement
 			yield return null;
 		}
 		if( state == State.TransitionOff )
+		{
 			SetGraphicsEnabled( false ); //Turn off all graphics for this set of transition behemoths.
+			state = State.Off;
+		}
 	}
 
     /// <summary>
