@@ -131,7 +131,7 @@ public class UITransitionLevelLoad : MonoBehaviour
         // onLevelLoadDelay is used up, so a later load on this same object has no delay.
         while (onLevelLoadDelay > 0)
         {
-            onLevelLoadDelay -= Time.deltaTime;
+            onLevelLoadDelay -= Time.unscaledDeltaTime;
             yield return null;
         }
 
