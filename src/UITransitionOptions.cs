@@ -205,9 +205,9 @@ public class UITransitionOptions : UITransition
                 }
                 else
                 {
-                    // A row shrinks only when both its title and its progress are too big. If only
-                    // one of them is too big, both go back to their default scale.
-                    if(objectiveProgressScalers[i].IsTooBig() && objectiveTitlesScalers[i].IsTooBig())
+                    // A row shrinks when either its title or its progress is too big. If neither
+                    // is too big, both go back to their default scale.
+                    if(objectiveProgressScalers[i].IsTooBig() || objectiveTitlesScalers[i].IsTooBig())
                     {
                         objectiveProgressScalers[i].UpdateScale();
                         objectiveTitlesScalers[i].UpdateScale();
