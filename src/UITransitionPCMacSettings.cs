@@ -217,6 +217,8 @@ public class UITransitionPCMacSettings : UITransition
     void HandleBack()
     {
         Deactivate();
+
+        TitleScreen.instance.TakeGamepadFocus();
     }
 
     void HandleSelectLanguage()
