@@ -64,10 +64,11 @@ public class UITransitionTitleMessageDialog : UITransition
         Deactivate();
         if ( OkHandlerRef != null )
         {
-            OkHandlerRef();
-            // The callback is cleared after running so it fires once; this is set after the
-            // callback, so a callback set during the call is cleared too.
+            Action handler = OkHandlerRef;
+            // The callback is cleared before running so it fires once; a callback set during the
+            // call is kept.
             OkHandlerRef = null;
+            handler();
         }
     }
 }
