@@ -67,6 +67,10 @@ public class UIWeapon : MonoBehaviour, IPointerClickHandler
 			currWeapon = goWeapon.GetComponent<Weapon> ();
 		}
 
+		if (currWeapon == null) {
+			return;
+		}
+
 		// The slot is only shown after a prefab has loaded, so a failed load leaves it as it was.
 		weapon.gameObject.SetActive (true);
 		background.gameObject.SetActive (true);
