@@ -596,6 +596,8 @@ public class UIWeaponInfo : UITransition
                 }
                 else if (uiItem.itemRef.gameObject.name != currentSocket.GetItem().gameObject.name)
                 {
+                    UIItemInventory.instance.IncrementCraftedItem(currentSocket.GetItem().gameObject.name);
+                    UIItemInventory.instance.GetUIItemFor(currentSocket.GetItem().gameObject.name);
                     currentSocket.SetItem(uiItem.itemRef, false, 0.25f);
                     uiItem.Decrement();
                     UIItemInventory.instance.RemoveCraftedItem(uiItem.itemRef.gameObject.name);
