@@ -127,6 +127,9 @@ public class UnityARBoxPlacer : MonoBehaviour {
                     ARHitTestResultType.ARHitTestResultTypeExistingPlaneUsingExtent
 				};
 				bool prevPlaced = currentlyPlacedOnSurface;
+				if (!prevPlaced) {
+					currentlyPlacedOnSurfacePos = new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
+				}
 				currentlyPlacedOnSurface = false;
 				foreach (ARHitTestResultType resultType in resultTypes) {
 					if (HitTestWithResultType (point, resultType)) {
