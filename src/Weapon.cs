@@ -273,7 +273,11 @@ public abstract class Weapon : MonoBehaviour {
 
       if (!powerDisplayOn) {
 
-         weaponRender.PowerDisplayOn();
+         if (weaponRender) {
+
+            weaponRender.PowerDisplayOn();
+
+         }
 
 
 
@@ -289,7 +293,11 @@ public abstract class Weapon : MonoBehaviour {
 
       if (powerDisplayOn) {
 
-         weaponRender.PowerDisplayOff();
+         if (weaponRender) {
+
+            weaponRender.PowerDisplayOff();
+
+         }
 
 
 
