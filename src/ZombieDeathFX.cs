@@ -88,6 +88,11 @@ public class ZombieDeathFX : MonoBehaviour
 		}
 
 		zombieMesh.enabled = false;
+
+		if (callback != null)
+		{
+			callback();
+		}
 	}
 
 	private IEnumerator ActivateSkeleton()
