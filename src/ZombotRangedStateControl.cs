@@ -183,7 +183,7 @@ public class ZombotRangedStateControl : EnemyStateControl
 
         // Holds State.Attack for the weapon's impact delay; the movement branch skips pathing
         // while in that state.
-        yield return new WaitForSeconds(weapon.weaponImpactDelay);
+        yield return new WaitForSeconds(weapon ? weapon.weaponImpactDelay : 0f);
 
         state = prevState;
     }
