@@ -66,6 +66,20 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void AConfessorBetweenTwoHeroesStrikesOnlyTheFirstItFinds()
+	{
+		// "PEP": both heroes wait; the confessor beside them both strikes the first it finds and teleports away; the other is left unhurt.
+		MasterControl mc = Play.StartMission(Levels + "Enemy-Confessor", false, PlayerType.Rose, PlayerType.Wolf);
+		PlayerStateControl[] heroes = mc.GetActivePlayerControllers().ToArray();
+		EnemyStateControl confessor = mc.GetActiveEnemyControllers()[0];
+		PassTurn(mc);
+		PassTurn(mc);
+		Assert.Same(confessor, mc.currCharacter);
+		NextTurn(mc);
+		Assert.Equal(1, heroes.Count(h => h.currHealth < h.currMaxHealth));
+	}
+
+	[Fact]
 	public void PathFindersNeverEnterANoAIWalkTileAndAnAvoidingEnemyRunsAway()
 	{
 		// "P..E" with tile 2 marked NO_AI_WALK: the only way to the hero is closed, so the zombot stays.
