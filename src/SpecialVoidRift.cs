@@ -103,10 +103,13 @@ public class SpecialVoidRift : SpecialPower
 			UIGamePadCharacterPicker.instance.elementTouchedEvent += FieldElementClicked;
 			UIGamePadCharacterPicker.instance.ActivateForPowerSelectLocation(this.characterStateController);
 			waitingForInput = true;
-			// This loop stays active until FieldElementClicked accepts a tile that has an object
-			// on it.
+			// This loop stays active until FieldElementClicked accepts a tile; a rejected pick has
+			// closed the picker, so it is opened again for another choice.
 			while (waitingForInput) {
 				yield return new WaitForEndOfFrame();
+				if (waitingForInput && !UIGamePadCharacterPicker.instance.isActivated) {
+					UIGamePadCharacterPicker.instance.ActivateForPowerSelectLocation(this.characterStateController);
+				}
 			}
 		} else {
 			selectionControl.SetActive (SelectionControl.ActiveState.Clicking);
@@ -188,8 +191,8 @@ public class SpecialVoidRift : SpecialPower
 			return;
 		}
 		
-		// Only tiles holding the caster, a collectible or an unlocked exit move the target. Any
-		// other object still ends the gamepad wait without changing the target.
+		// Only tiles holding the caster, a collectible or an unlocked exit move the target, and
+		// only such a tile ends the gamepad wait.
 		FieldElementObject feo = element.GetObject ();
 		
 		if (feo) {
@@ -209,7 +212,9 @@ public class SpecialVoidRift : SpecialPower
 				}
 			}
 			
-			waitingForInput = false;
+			if (element == targetElement) {
+				waitingForInput = false;
+			}
 		}
 	}
 }
