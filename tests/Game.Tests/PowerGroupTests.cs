@@ -139,6 +139,18 @@ public class PowerGroupTests : PowerMission
 		Assert.False(Stunned(Far));
 	}
 
+	// Doc alone is poisoned, which readies Detox Pulse: it cures him too.
+	[Fact]
+	public void DocsDetoxPulseCuresThePoisonOnDocHimself()
+	{
+		Start(Level, PlayerType.Doc, new[] { "SpecialDetoxPulse" });
+		Assert.True(rose.persistentStateControl.AddEffectToCharacter(PersistentStateControl.PersistentEffectType.Poison));
+		Use(0);
+		UntilDone();
+		Assert.False(Has(rose, PersistentStateControl.PersistentEffectType.Poison));
+		Assert.Equal(0f, Power(0).percentReadyToActivate);
+	}
+
 	static bool Has(CharacterStateControl unit, PersistentStateControl.PersistentEffectType effect)
 	{
 		return unit.persistentStateControl.HasEffect(effect);
