@@ -55,8 +55,9 @@ public class TurretFlamerStateControl : TurretStateControl {
         if (weapon) {
             weapon.CharacterAttackInit(attackThisCharacter.characterStateControl, attackAmount);
         }
-        // weapon is dereferenced here even though it was null-checked above.
-        yield return new WaitForSeconds(weapon.weaponImpactDelay);
+        if (weapon) {
+            yield return new WaitForSeconds(weapon.weaponImpactDelay);
+        }
 
         // Targets are gathered after the impact delay, so anything leaving the cone during the
         // wait is not hit.
