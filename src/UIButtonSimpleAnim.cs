@@ -68,6 +68,7 @@ public class UIButtonSimpleAnim : UIButtonSimple, IPointerEnterHandler, IPointer
             if (!value)
             {
                 StopAllCoroutines();
+                routine = null;
                 target.localScale = normalScale;
                 pointerInGraphic = false;
 
@@ -132,6 +133,7 @@ public class UIButtonSimpleAnim : UIButtonSimple, IPointerEnterHandler, IPointer
     // This is so that object booted up from pool use the appropriate color
     void OnEnable()
     {
+        routine = null;
         if (tintTarget != null)
         {
             tintTarget.color = normalColor;
@@ -164,7 +166,7 @@ public class UIButtonSimpleAnim : UIButtonSimple, IPointerEnterHandler, IPointer
 
             if (routine == null)
             {
-                StartCoroutine(LerpValues());
+                StartCoroutine(routine = LerpValues());
             }
 
             // Call our custom pointer enter event
@@ -199,7 +201,7 @@ public class UIButtonSimpleAnim : UIButtonSimple, IPointerEnterHandler, IPointer
 
             if (routine == null)
             {
-                StartCoroutine(LerpValues());
+                StartCoroutine(routine = LerpValues());
             }
 
             // Call our custom pointer exit event
@@ -233,7 +235,7 @@ public class UIButtonSimpleAnim : UIButtonSimple, IPointerEnterHandler, IPointer
 
             if (routine == null)
             {
-                StartCoroutine(LerpValues());
+                StartCoroutine(routine = LerpValues());
             }
 
             // Call our custom pointer enter event
@@ -264,7 +266,7 @@ public class UIButtonSimpleAnim : UIButtonSimple, IPointerEnterHandler, IPointer
 
             if (routine == null)
             {
-                StartCoroutine(LerpValues());
+                StartCoroutine(routine = LerpValues());
             }
 
             // Call our custom pointer exit event
@@ -331,7 +333,7 @@ public class UIButtonSimpleAnim : UIButtonSimple, IPointerEnterHandler, IPointer
 
             if (routine == null)
             {
-                StartCoroutine(LerpValues());
+                StartCoroutine(routine = LerpValues());
             }
         }
     }
