@@ -40,6 +40,11 @@ public class UIButtonOutlineColor : UIButtonSimple, IPointerEnterHandler, IEvent
     private bool pointerInGraphicTested;
     private IEnumerator routine;
 
+    private void OnDisable()
+    {
+        this.routine = null;
+    }
+
     public bool useDisabledColor = true;
 
     /// <summary>
@@ -62,6 +67,7 @@ public class UIButtonOutlineColor : UIButtonSimple, IPointerEnterHandler, IEvent
                     this.Awake();
                 }
                 this.StopAllCoroutines();
+                this.routine = null;
                 this.outlineComponent.effectColor = this.outlineColorNormal;
                 this.pointerInGraphicTested = false;
                 if (this.tintTarget)
@@ -144,7 +150,7 @@ public class UIButtonOutlineColor : UIButtonSimple, IPointerEnterHandler, IEvent
             // A running loop picks up the new targets and reset progress, so only one is started.
             if (this.routine == null)
             {
-                base.StartCoroutine(this.LerpValues());
+                base.StartCoroutine(this.routine = this.LerpValues());
             }
         }
     }
@@ -165,7 +171,7 @@ public class UIButtonOutlineColor : UIButtonSimple, IPointerEnterHandler, IEvent
             }
             if (this.routine == null)
             {
-                base.StartCoroutine(this.LerpValues());
+                base.StartCoroutine(this.routine = this.LerpValues());
             }
         }
     }
@@ -210,7 +216,7 @@ public class UIButtonOutlineColor : UIButtonSimple, IPointerEnterHandler, IEvent
             }
             if (this.routine == null)
             {
-                base.StartCoroutine(this.LerpValues());
+                base.StartCoroutine(this.routine = this.LerpValues());
             }
         }
     }
