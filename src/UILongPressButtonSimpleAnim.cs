@@ -50,6 +50,11 @@ public class UILongPressButtonSimpleAnim : UIButtonSimple, IPointerEnterHandler,
 	private bool pointerInGraphic;
 	private IEnumerator routine;
 
+	void OnDisable()
+	{
+		routine = null;
+	}
+
 	private bool isInitialized;
     private bool pInteractable = true;
     public bool interactable
@@ -68,9 +73,8 @@ public class UILongPressButtonSimpleAnim : UIButtonSimple, IPointerEnterHandler,
 			}
 			if (value == false)
 			{
-                // Stopping the coroutines without clearing routine works here only because routine
-                // is never assigned, so the null checks always pass.
                 StopAllCoroutines();
+                routine = null;
                 target.localScale = normalScale;
 				pointerInGraphic = false;
                 if (useDisabledColor && tintTarget)
@@ -153,11 +157,9 @@ public class UILongPressButtonSimpleAnim : UIButtonSimple, IPointerEnterHandler,
 				transitionColor0 = tintTarget.color;
 				transitionColor1 = rollColor;
 			}
-			// routine is never set, so this always starts a new coroutine; overlapping runs share
-			// linearLerpValue and finish together.
 			if (routine == null)
 			{
-				StartCoroutine(LerpValues());
+				StartCoroutine(routine = LerpValues());
 			}
 		}
 	}
@@ -190,7 +192,7 @@ public class UILongPressButtonSimpleAnim : UIButtonSimple, IPointerEnterHandler,
 			}
 			if (routine == null)
 			{
-				StartCoroutine(LerpValues());
+				StartCoroutine(routine = LerpValues());
 			}
 		}
 	}
@@ -256,7 +258,7 @@ public class UILongPressButtonSimpleAnim : UIButtonSimple, IPointerEnterHandler,
 
             if (routine == null)
             {
-                StartCoroutine(LerpValues());
+                StartCoroutine(routine = LerpValues());
             }
         }
 	}
