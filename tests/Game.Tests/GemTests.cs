@@ -39,6 +39,22 @@ public class GemTests
 		Assert.False(Row("RedDamageGem").refineButton.interactable);
 	}
 
+	// The refinery counts each colour's shards up to what the player holds; left and opened again while it counts, it
+	// still ends on that number at its plain size.
+	[Fact]
+	public void TheRefineryLeftAndOpenedAgainWhileItCountsShowsTheShardsHeld()
+	{
+		ShopScene.NewMap(PlayerType.Rose);
+		SaveControl.instance.AddGemShards(Gem.GemColour.Red, 7);
+		Play.Click(UITransitionMapNavigation.instance.refineryButton, 10);
+		Play.Click(UITransitionCharacterSwitcher.instance.backButton, 10);
+		Play.Click(UITransitionMapNavigation.instance.refineryButton, 120);
+		Assert.True(UIGemCrafting2.instance.isActivated);
+		UIGemCraftingQuantity red = UIGemCrafting2.instance.uiGemCraftingQuantities.Single(q => q.gemColor == Gem.GemColour.Red);
+		Assert.Equal("7", red.shardQuantity.text);
+		Assert.Equal(UIGemCrafting2.instance.uiGemCraftingQuantities.First(q => q.gemColor != Gem.GemColour.Red).shardQuantity.transform.localScale, red.shardQuantity.transform.localScale);
+	}
+
 	// The info hub as the map's info button opens it, then its weapons tab; Rose holds a two-socket blade and a red gem.
 	static UIWeaponInfo OpenWeaponsTab()
 	{
