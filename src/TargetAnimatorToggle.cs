@@ -114,8 +114,8 @@ public class TargetAnimatorToggle : Target
             }
             else
             {
-                AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(0);
-                if (!animator.IsInTransition(0) && !info.IsName(currentAnimation))
+                AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(animationLayer);
+                if (!animator.IsInTransition(animationLayer) && !info.IsName(currentAnimation))
                 {
                     animationComplete = true;
                 }
