@@ -309,12 +309,10 @@ public class EnemyMadDogControl : EnemyStateControl
 
         if (canLaserEye && !didSpecialPower && turnsBeforeLaserEye <= 0 && numAdjacentEnemies == 0)
         {
-            // The action is only spent when a hostile is within laser range; otherwise the counter
-            // stays at or below zero and the power is retried next phase.
+            // The power is only used when a hostile is within laser range; otherwise the counter
+            // stays at or below zero and the power is retried next phase. Its attack spends the action.
             if (characterVision.AnyHostileInRange(characterFieldElement, laserRange))
             {
-                numActionsRemainThisTurn--;
-
                 UIPowerInfoSwipe.instance.ActivateOnCharacter(characterModelRef,
                     ScriptLocalization.Power_Name.SkullGun.ToUpper(), false);
                 yield return new WaitForSeconds(1f);
@@ -332,7 +330,6 @@ public class EnemyMadDogControl : EnemyStateControl
         {
             if (characterVision.AnyHostileInRange(characterFieldElement, vomitRange))
             {
-                numActionsRemainThisTurn--;
                 turnsBeforeVomit = subsequentTurnsBeforeVomit;
 
                 UIPowerInfoSwipe.instance.ActivateOnCharacter(characterModelRef,
