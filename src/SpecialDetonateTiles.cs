@@ -123,7 +123,7 @@ public class SpecialDetonateTiles : SpecialPower
 		UITransitionDetonateTilesSelect.instance.Activate(meleeTiles.Count, rangedTiles.Count, healthTiles.Count, willTiles.Count, nitriumTiles.Count);
 		
 		// wait for response and cancel/select tiles
-		while ((int)UITransitionDetonateTilesSelect.instance.response == 0) {
+		while (UITransitionDetonateTilesSelect.instance.response == UITransitionDetonateTilesSelect.DetonateTileResponse.PENDING) {
 			yield return new WaitForEndOfFrame();
 		}
 		
