@@ -203,7 +203,7 @@ public class UITransitionMapMissionSummary : UITransition
             {
                 // Group i is shown only when there are at least i + 1 visible objectives. For
                 // example, 3 objectives with 5 groups show groups 0 to 2.
-                if (objectiveList.Count >= ((int)i + 1))
+                if (objectiveList.Count >= i + 1)
                 {
                     objectiveGroups[i].SetActive(true);
                 }
