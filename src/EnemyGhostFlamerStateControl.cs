@@ -153,10 +153,8 @@ public class EnemyGhostFlamerStateControl : EnemyStateControl
 
 	public override IEnumerator ReceiveDamage(MonoBehaviour damageSource, Vector3 positionOfEnemy, int damage, string uiPrefex = "", bool rotateTowardsDamageDealer = true, bool useArmour = true, bool showUIInfo = true, bool showDamageAnimations = true, PersistentEffectSetupData[] optionalEffects = null, bool ignoreDifficultyAdjustment = false)
 	{
-		string uiPrefex2;
-		uiPrefex = (uiPrefex2 = "");
 		// Damage popups carry no prefix and the flamer never turns toward the damage dealer.
-		yield return base.StartCoroutine(base.ReceiveDamage(damageSource, positionOfEnemy, damage, uiPrefex2, false, useArmour, showUIInfo, showDamageAnimations, optionalEffects, ignoreDifficultyAdjustment));
+		yield return base.StartCoroutine(base.ReceiveDamage(damageSource, positionOfEnemy, damage, "", false, useArmour, showUIInfo, showDamageAnimations, optionalEffects, ignoreDifficultyAdjustment));
 		yield break;
 	}
 }
