@@ -130,10 +130,10 @@ public class SpecialCannonFist : SpecialPowerSelectUnit
 		{
 			if (splashZone[i])
 			{
-				FieldElementObject foo = splashZone[i].GetObject();
-				if (foo is Character) 
+				FieldElementObject occupant = splashZone[i].GetObject();
+				if (occupant is Character) 
 				{
-					Character character = foo as Character;
+					Character character = occupant as Character;
 					// The target appears to be inside its own radius-1 grid, in which case it is
 					// also hit by the splash on top of the main damage.
 					StartCoroutine(character.characterStateControl.ReceiveDamage(this, 
