@@ -404,10 +404,10 @@ public class SpecialDanceOfDeath : SpecialPower
 				if (targetCharacter.IsAlive() && targetCharacter.characterFieldElement != finalFieldElementOfTarget)
 				{
 					targetCharacter.characterFieldElement.RemoveObject();
-					Collectible foobar = finalFieldElementOfTarget.GetCollectible();
-					if (foobar)
+					Collectible collectible = finalFieldElementOfTarget.GetCollectible();
+					if (collectible)
 					{
-						foobar.PickedUp();
+						collectible.PickedUp();
 						finalFieldElementOfTarget.RemoveObject();
 					}
 					
