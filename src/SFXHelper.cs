@@ -26,9 +26,9 @@ public class SFXHelper : MonoBehaviour
 			{
 				continue;
 			}
-			foreach (SFX item2 in item.sfx)
+			foreach (SFX sfx in item.sfx)
 			{
-				item2.Play(item2.is3D ? base.transform : null);
+				sfx.Play(sfx.is3D ? base.transform : null);
 			}
 		}
 	}
@@ -44,9 +44,9 @@ public class SFXHelper : MonoBehaviour
 			{
 				continue;
 			}
-			foreach (SFX item2 in item.sfx)
+			foreach (SFX sfx in item.sfx)
 			{
-				item2.Stop();
+				sfx.Stop();
 			}
 		}
 	}
