@@ -120,18 +120,18 @@ public class UIActiveCharacter : UITransitionTween
 		{
 			// Slots at or past the allowed count are hidden; allowed slots below the remaining
 			// count are lit. Example: 3 allowed, 1 remaining gives on, off, off, then hidden.
-			int num = this.activePlayer.numActionsRemainThisTurn;
-			int num2 = this.activePlayer.numActionsAllowedPerTurn;
+			int actionsRemaining = this.activePlayer.numActionsRemainThisTurn;
+			int actionsAllowed = this.activePlayer.numActionsAllowedPerTurn;
 			for (int i = 0; i < this.actionsImages.Length; i++)
 			{
-				if (i >= num2)
+				if (i >= actionsAllowed)
 				{
 					this.actionsImages[i].enabled = false;
 				}
 				else
 				{
 					this.actionsImages[i].enabled = true;
-					if (i < num)
+					if (i < actionsRemaining)
 					{
 						this.actionsImages[i].color = this.actionImageColorOn;
 					}
