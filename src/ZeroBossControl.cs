@@ -60,13 +60,13 @@ public class ZeroBossControl : EnemyStateControl
         knockbackBlast.hostileOnly = false;
         knockbackBlast.Init( this );
 
-        GameObject obj2 = Instantiate(Resources.Load( beserkChargePath )) as GameObject;
-        Vector3 scale2 = obj2.transform.localScale;
-        obj2.transform.parent = this.transform;
-        obj2.transform.localPosition = Vector3.zero;
-        obj2.transform.localRotation = Quaternion.identity;
-        obj2.transform.localScale = scale2;
-        beserkCharge = obj2.GetComponent<SpecialBeserkCharge>();
+        GameObject chargeObject = Instantiate(Resources.Load( beserkChargePath )) as GameObject;
+        Vector3 chargeScale = chargeObject.transform.localScale;
+        chargeObject.transform.parent = this.transform;
+        chargeObject.transform.localPosition = Vector3.zero;
+        chargeObject.transform.localRotation = Quaternion.identity;
+        chargeObject.transform.localScale = chargeScale;
+        beserkCharge = chargeObject.GetComponent<SpecialBeserkCharge>();
         beserkCharge.useAutomaticDirection = true;
         beserkCharge.Init( this );
 
