@@ -123,19 +123,19 @@ public class EnemyFloatyFreakControl : EnemyStateControl
 		yield return thirdOfASecondPause;
 		int damageValue = this.CalculateFinalAttackValue(target);
 		int vitStat = target.GetStat(CharacterStat.Vitality);
-		int num = 40;
+		int resistRollMax = 40;
 		// Resist roll: a target with Vitality v avoids the drain with chance v/40, always once v
 		// reaches 40.
-		bool flag = UnityEngine.Random.Range(0, num) < vitStat;
+		bool resisted = UnityEngine.Random.Range(0, resistRollMax) < vitStat;
 		// Servitors, resisted rolls and zero damage still get the normal attack but no drain
 		// announcement or heal.
-		if (damageValue > 0 && !targetServitor && !flag)
+		if (damageValue > 0 && !targetServitor && !resisted)
 		{
 			UIPowerInfoSwipe.instance.ActivateOnCharacter(this.characterModelRef, I2.Loc.ScriptLocalization.Power_Name.LifeDrain.ToUpper(), false);
 			yield return thirdOfASecondPause;
 		}
 		yield return base.StartCoroutine(this.AttackActionCoroutine(target.characterFieldElement, target.characterModelRef));
-		if (!flag && damageValue > 0 && !targetServitor)
+		if (!resisted && damageValue > 0 && !targetServitor)
 		{
 			yield return thirdOfASecondPause;
 			FloatyFreak floatyFreak = this.characterModelRef as FloatyFreak;
