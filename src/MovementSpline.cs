@@ -62,24 +62,24 @@ public class MovementSpline
 			// The first and last input positions stay exact; only interior corners are moved.
 			if (i > 0 && i < pathPositionVectors.Count - 1)
 			{
-				Vector3 normalized = (pathPositionVectors[i - 1] - pathPositionVectors[i]).normalized;
-				Vector3 normalized2 = (pathPositionVectors[i] - pathPositionVectors[i + 1]).normalized;
-				Vector3 normalized3 = (normalized - normalized2).normalized;
+				Vector3 incoming = (pathPositionVectors[i - 1] - pathPositionVectors[i]).normalized;
+				Vector3 outgoing = (pathPositionVectors[i] - pathPositionVectors[i + 1]).normalized;
+				Vector3 cornerInward = (incoming - outgoing).normalized;
 				// The dot product is 1 on a straight line and -1 on a full reversal. It is then
-				// remapped so num runs from 1 (straight) to 0 (reversal).
-				float num = Vector3.Dot(normalized2, normalized);
-				num = (num + 1f) / 2f;
-				Vector3 vector = pathPositionVectors[i];
+				// remapped so straightness runs from 1 (straight) to 0 (reversal).
+				float straightness = Vector3.Dot(outgoing, incoming);
+				straightness = (straightness + 1f) / 2f;
+				Vector3 cornerPoint = pathPositionVectors[i];
 				// Pulls the point toward the inside of the corner by up to 0.3. A 90° turn gives
-				// num 0.5 and an offset of 0.15; a straight line gives 0.
-				vector += normalized3 * ((1f - num) * 0.3f);
-				points.Add(vector);
-				Vector3 normalized4 = (normalized2 - normalized).normalized;
-				Vector3 vector2 = pathPositionVectors[i];
+				// straightness 0.5 and an offset of 0.15; a straight line gives 0.
+				cornerPoint += cornerInward * ((1f - straightness) * 0.3f);
+				points.Add(cornerPoint);
+				Vector3 cornerOutward = (outgoing - incoming).normalized;
+				Vector3 weightPoint = pathPositionVectors[i];
 				// Pushes the weight point the opposite way by up to 1.0, so a 90° turn offsets it
 				// by 0.5.
-				vector2 += normalized4 * ((1f - num) * 1f);
-				weightPoints.Add(vector2);
+				weightPoint += cornerOutward * ((1f - straightness) * 1f);
+				weightPoints.Add(weightPoint);
 			}
 			else
 			{
@@ -94,18 +94,18 @@ public class MovementSpline
 		// Each segment's length is approximated by 10 chords, sampled at t = 0.1 to 1.0.
 		for (int j = 0; j < points.Count - 1; j++)
 		{
-			float num2 = 0.1f;
-			float num3 = num2;
-			Vector3 b = points[j];
-			float num4 = 0f;
-			for (int k = 0; (float)k < 10f; k++)
+			float step = 0.1f;
+			float t = step;
+			Vector3 previousSample = points[j];
+			float segmentLength = 0f;
+			for (int k = 0; k < 10; k++)
 			{
-				Vector3 b2 = SampleIndex(j, num3, points);
-				num3 += num2;
-				num4 += (b - b2).magnitude;
-				b = b2;
+				Vector3 sample = SampleIndex(j, t, points);
+				t += step;
+				segmentLength += (previousSample - sample).magnitude;
+				previousSample = sample;
 			}
-			lengths.Add(num4);
+			lengths.Add(segmentLength);
 		}
 		// This trailing zero marks the end. A zero-length segment caused by duplicate consecutive
 		// points also reads as the end.
@@ -123,30 +123,30 @@ public class MovementSpline
 	{
 		for (int i = 0; i < whichPath.Count - 1; i++)
 		{
-			Vector3 normalized = (whichPath[i + 1] - whichPath[i]).normalized;
-			int num = -1;
+			Vector3 runDirection = (whichPath[i + 1] - whichPath[i]).normalized;
+			int runEnd = -1;
 			// Every segment is compared with segment i, not with its neighbour, so a slow curve
 			// ends the run once the total drift passes the threshold.
-			for (int j = i + 1; j < whichPath.Count - 1 && !(Vector3.Dot((whichPath[j + 1] - whichPath[j]).normalized, normalized) <= 0.9f); j++)
+			for (int j = i + 1; j < whichPath.Count - 1 && !(Vector3.Dot((whichPath[j + 1] - whichPath[j]).normalized, runDirection) <= 0.9f); j++)
 			{
-				num = j + 1;
+				runEnd = j + 1;
 			}
-			// A run needs at least two aligned segments. Otherwise num stays -1.
-			if (num <= i)
+			// A run needs at least two aligned segments. Otherwise runEnd stays -1.
+			if (runEnd <= i)
 			{
 				continue;
 			}
-			Vector3 vector = whichPath[num] - whichPath[i];
-			float magnitude = vector.magnitude;
-			int num2 = num - i;
-			float num3 = magnitude / (float)num2;
-			vector.Normalize();
-			for (int k = 1; k < num2; k++)
+			Vector3 run = whichPath[runEnd] - whichPath[i];
+			float magnitude = run.magnitude;
+			int segmentCount = runEnd - i;
+			float spacing = magnitude / segmentCount;
+			run.Normalize();
+			for (int k = 1; k < segmentCount; k++)
 			{
-				whichPath[i + k] = whichPath[i] + vector * (num3 * (float)k);
+				whichPath[i + k] = whichPath[i] + run * (spacing * k);
 			}
 			// Resumes scanning at the end of the run, after the loop's increment.
-			i = num - 1;
+			i = runEnd - 1;
 		}
 	}
 
