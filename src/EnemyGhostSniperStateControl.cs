@@ -56,7 +56,7 @@ public class EnemyGhostSniperStateControl : EnemyStateControl
 	protected override IEnumerator StartPhaseCoroutine()
 	{
 		forceIntoSniperMode = false;
-		if ((bool)characterModelRef)
+		if (characterModelRef)
 		{
 			(characterModelRef as GhostSniper).StopFacePlayer();
 		}

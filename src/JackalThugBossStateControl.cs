@@ -39,7 +39,7 @@ public class JackalThugBossStateControl : EnemyStateControl
 	public override void Init(FieldElement spawnFieldElement)
 	{
 		base.Init(spawnFieldElement);
-		if ((bool)activityWhenKilled)
+		if (activityWhenKilled)
 		{
 			activityWhenKilled.Init(this);
 		}
@@ -48,7 +48,7 @@ public class JackalThugBossStateControl : EnemyStateControl
 		hasUsedHealPower = false;
 		turnsBeforeVitalStrike = initialTurnsBeforeVitalStrike;
 		turnsBeforeDanceOfDeath = initialTurnsBeforeDanceOfDeath;
-		if ((bool)poisonBladeFX)
+		if (poisonBladeFX)
 		{
 			Vector3 localScale = poisonBladeFX.transform.localScale;
 			// Parent to the weapon point but keep the prefab scale, since reparenting would
@@ -62,7 +62,7 @@ public class JackalThugBossStateControl : EnemyStateControl
 	private void SpawnComplete()
 	{
 		characterModelRef.HealthBarActivate();
-		if ((bool)weapon)
+		if (weapon)
 		{
 			weapon.CharacterSpawnComplete();
 		}
@@ -79,7 +79,7 @@ public class JackalThugBossStateControl : EnemyStateControl
 		{
 			state = State.Spawn;
 			((Component)characterModelRef).gameObject.SetActive(true);
-			if ((bool)teleportInFX)
+			if (teleportInFX)
 			{
 				teleportInFX.transform.position = ((Component)characterModelRef).transform.position;
 				teleportInFX.Activate();
@@ -201,7 +201,7 @@ public class JackalThugBossStateControl : EnemyStateControl
 		characterFieldElement.RemoveObject();
 		characterModelRef.animator.CrossFade("Special", 0.1f);
 		yield return new WaitForSeconds(1f);
-		if ((bool)teleportOutFX)
+		if (teleportOutFX)
 		{
 			teleportOutFX.transform.position = ((Component)characterModelRef).transform.position;
 			teleportOutFX.Activate();
@@ -221,7 +221,7 @@ public class JackalThugBossStateControl : EnemyStateControl
 		UIPowerInfoSwipe.instance.ActivateOnCharacter(characterModelRef, ScriptLocalization.Power_Name.Heal.ToUpper(), false);
 		yield return new WaitForSeconds(1f);
 		TriggerStandard healthFX = EnvironmentControl.instance.GetHealthFlashFX();
-		if ((bool)healthFX)
+		if (healthFX)
 		{
 			healthFX.transform.position = ((Component)characterModelRef).transform.position;
 			healthFX.Activate();
@@ -237,7 +237,7 @@ public class JackalThugBossStateControl : EnemyStateControl
 		characterModelRef.SetRotationFromLookDirection(lookDirection);
 		characterModelRef.animator.Play("Throw");
 		yield return new WaitForSeconds(0.05f);
-		if ((bool)fireBombProjectile)
+		if (fireBombProjectile)
 		{
 			fireBombProjectile.Activate(characterModelRef.weaponAttachmentPoint.position, this, attackTarget, 10);
 		}
@@ -282,7 +282,7 @@ public class JackalThugBossStateControl : EnemyStateControl
 		{
 			for (int i = 0; i < squaresInRange.Count; i++)
 			{
-				if ((bool)squaresInRange[i].GetCharacter())
+				if (squaresInRange[i].GetCharacter())
 				{
 					CharacterStateControl characterController = squaresInRange[i].GetCharacter().characterStateControl;
 					if (characterController != null && characterController != this)
@@ -303,7 +303,7 @@ public class JackalThugBossStateControl : EnemyStateControl
 	private IEnumerator FireStrike(CharacterStateControl target)
 	{
 		WeaponRenderBasicSword basicSwordRender = ((weapon.weaponRender is WeaponRenderBasicSword) ? (weapon.weaponRender as WeaponRenderBasicSword) : null);
-		if ((bool)basicSwordRender)
+		if (basicSwordRender)
 		{
 			basicSwordRender.FireBladeFX(true);
 		}
@@ -317,13 +317,13 @@ public class JackalThugBossStateControl : EnemyStateControl
 		};
 		// Applies Fire, not poison, for poisonStrikePoisonForTurns turns despite the field names.
 		yield return StartCoroutine(target.ReceiveDamage(weapon, ((Component)this).transform.position, poisonStrikeDamage, "", true, true, true, true, persistentEffects));
-		if ((bool)fireBladeImpactFX)
+		if (fireBladeImpactFX)
 		{
 			fireBladeImpactFX.transform.position = target.characterModelRef.preferredAttackTransform.position;
 			fireBladeImpactFX.Activate();
 		}
 		yield return new WaitForSeconds(1f);
-		if ((bool)basicSwordRender)
+		if (basicSwordRender)
 		{
 			basicSwordRender.FireBladeFX(false);
 		}

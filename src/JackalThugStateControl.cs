@@ -15,7 +15,7 @@ public class JackalThugStateControl : EnemyStateControl
 	public void Decontaminate()
 	{
 		TriggerStandard healthFX = EnvironmentControl.instance.GetHealthFlashFX();
-		if ((bool)healthFX)
+		if (healthFX)
 		{
 			healthFX.transform.position = ((Component)characterFieldElement.GetLocator()).transform.position;
 			healthFX.Activate();

@@ -22,7 +22,7 @@ public class LocalizedStringSubstitute : MonoBehaviour
 	{
 		Text component = GetComponent<Text>();
 		// Without a Text on this object, nothing is replaced.
-		if ((bool)component)
+		if (component)
 		{
 			// Replacements apply in array order, and each one sees the result of the earlier ones.
 			for (int i = 0; i < replacements.Length; i++)

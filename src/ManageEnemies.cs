@@ -221,7 +221,7 @@ public abstract class ManageEnemies : MonoBehaviour
 
 		gameObject = (Object.Instantiate(Resources.Load(resPath)) as GameObject);
 		// Unity's bool conversion is false both for null and for destroyed objects.
-		if ((bool)gameObject)
+		if (gameObject)
 		{
 			if (MasterControl.instance.sceneRootObject != null)
 			{

@@ -53,7 +53,7 @@ public abstract class Pickup : MonoBehaviour
 
     void OnDisable()
     {
-        if ((bool)MasterControl.instance)
+        if (MasterControl.instance)
         {
             MasterControl.instance.turnStartedEvents -= CharacterTurnStarts;
         }

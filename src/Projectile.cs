@@ -142,8 +142,8 @@ public abstract class Projectile: MonoBehaviour {
 
         // A ricochet restarts from the struck character toward the first queued target. isActive
         // stays true until the queue is empty.
-        if ((bool)nextTargetControlRef) {
-            if ((bool)targetCharacter) {
+        if (nextTargetControlRef) {
+            if (targetCharacter) {
                 if (string.IsNullOrEmpty(customDamagePrefix) == false) {
                     // Only add the custom prefix if it is not already present, so repeated
                     // ricochets don't stack it.
@@ -164,7 +164,7 @@ public abstract class Projectile: MonoBehaviour {
     }
 
     protected bool CheckForReflection(CharacterStateControl target) {
-        if((bool)target) {
+        if(target) {
             // Every check spends one reflection, even when the target does not reflect.
             this.numberOfReflections--;
 
@@ -208,7 +208,7 @@ public abstract class Projectile: MonoBehaviour {
     }
 
     protected Transform GetAttackPositionFromFieldElement(FieldElement target) {
-        if ((bool)target.GetCharacter()) {
+        if (target.GetCharacter()) {
             return target.GetCharacter().preferredAttackTransform;
         }
         return target.GetLocator();

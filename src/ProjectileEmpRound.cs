@@ -17,7 +17,7 @@ public class ProjectileEmpRound : ProjectileLaser {
         List<FieldElement> targetRingList = GameField.instance.GetCustomGridAsList(target, 1, null);
 
         for (int i = 0; i < targetRingList.Count; ++i) {
-            if ((bool)targetRingList[i]) {
+            if (targetRingList[i]) {
                 FieldElementObject objectRef = targetRingList[i].GetObject();
                 if (objectRef) {
                     if (objectRef is Character) {

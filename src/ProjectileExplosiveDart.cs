@@ -18,13 +18,13 @@ public class ProjectileExplosiveDart : Projectile {
     /// </summary>
     protected override IEnumerator MoveToTarget(Vector3 startPosition, CharacterStateControl source, FieldElement target, int damage, string damageUIPrefix) {
         Vector3 targetPosition = target.GetLocator().position;
-        if ((bool)target.GetCharacter()) {
+        if (target.GetCharacter()) {
             targetPosition = target.GetCharacter().preferredAttackTransform.position;
         }
         transform.rotation = Quaternion.LookRotation(startPosition - targetPosition);
         transform.Rotate(this.lookDirectionOffset);
         transform.position = startPosition;
-        if ((bool)this.activateFX) {
+        if (this.activateFX) {
             this.activateFX.Activate();
         }
         // Exact equality works because MoveTowards returns the target itself once it is within one
@@ -38,7 +38,7 @@ public class ProjectileExplosiveDart : Projectile {
 
     protected override IEnumerator AtTargetRoutine(Vector3 startPosition, CharacterStateControl source, FieldElement target, int damage, string damageUIPrefix) {
         CharacterStateControl directTarget = target.GetCharacterStateControl();
-        if((bool)directTarget) {
+        if(directTarget) {
             StartCoroutine(directTarget.ReceiveDamage(this, source.characterModelRef.transform.position, damage, damageUIPrefix));
         }
         
@@ -57,7 +57,7 @@ public class ProjectileExplosiveDart : Projectile {
                             // The race-based special damage is used only when a character was hit
                             // directly; otherwise splash is scaled from the base damage, e.g. 0.5
                             // × 30 = 15.
-                            if (this.specialExplosiveDartRef != null && (bool)directTarget) {
+                            if (this.specialExplosiveDartRef != null && directTarget) {
                                 modifiedSplashDamage = Mathf.RoundToInt(splashDamageScale * this.specialExplosiveDartRef.GetDamage(resultRef.characterRace));
                             } else {
                                 modifiedSplashDamage = Mathf.RoundToInt(splashDamageScale * damage);

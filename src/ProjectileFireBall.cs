@@ -37,7 +37,7 @@ public class ProjectileFireBall : Projectile {
         // A single Fire effect is shared by the direct hit and every splashed neighbour.
         PersistentEffectSetupData[] fireEffect = new PersistentEffectSetupData[] { new PersistentEffectSetupData(PersistentStateControl.PersistentEffectType.Fire) };
         CharacterStateControl directTarget = target.GetCharacterStateControl();
-        if ((bool)directTarget) {
+        if (directTarget) {
             StartCoroutine(directTarget.ReceiveDamage(this, source.characterModelRef.transform.position, damage, damageUIPrefix, true, true, true, true, fireEffect));
         }
 

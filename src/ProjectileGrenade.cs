@@ -54,7 +54,7 @@ public class ProjectileGrenade : Projectile {
 
     protected override IEnumerator AtTargetRoutine(Vector3 startPosition, CharacterStateControl source, FieldElement target, int damage, string damageUIPrefix) {
         CharacterStateControl directTarget = target.GetCharacterStateControl();
-        if ((bool)directTarget) {
+        if (directTarget) {
             StartCoroutine(directTarget.ReceiveDamage(this, source.characterModelRef.transform.position, damage, damageUIPrefix, true, true, true, true, effects.ToArray()));
         }
 

@@ -56,7 +56,7 @@ public class ProjectileHeatSeeker: Projectile {
 
     protected override IEnumerator AtTargetRoutine(Vector3 startPosition, CharacterStateControl source, FieldElement target, int damage, string damageUIPrefix) {
         CharacterStateControl directTarget = target.GetCharacterStateControl();
-        if ((bool)directTarget) {
+        if (directTarget) {
             StartCoroutine(directTarget.ReceiveDamage(this, source.characterModelRef.transform.position, damage, damageUIPrefix));
         }
 

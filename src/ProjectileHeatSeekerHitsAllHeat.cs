@@ -21,7 +21,7 @@ public class ProjectileHeatSeekerHitsAllHeat : ProjectileObject {
 
     protected override IEnumerator MoveToTarget(Vector3 startPosition, CharacterStateControl source, FieldElement target, int damage, string damageUIPrefix) {
         Vector3 targetPosition = target.GetLocator().position;
-        if ((bool)target.GetCharacter()) {
+        if (target.GetCharacter()) {
             targetPosition = target.GetCharacter().preferredAttackTransform.position;
         }
         transform.rotation = Quaternion.LookRotation(startPosition - targetPosition);
@@ -38,12 +38,12 @@ public class ProjectileHeatSeekerHitsAllHeat : ProjectileObject {
 
     protected override IEnumerator AtTargetRoutine(Vector3 startPosition, CharacterStateControl source, FieldElement target, int damage, string damageUIPrefix) {
         CharacterStateControl directTarget = target.GetCharacterStateControl();
-        if ((bool)directTarget) {
+        if (directTarget) {
             StartCoroutine(directTarget.ReceiveDamage(this, source.characterModelRef.transform.position, damage, damageUIPrefix, true, true, true, true, effects.ToArray()));
             this.targetsHitThisAttack++;
 
             TriggerStandard explodeFX = EnvironmentControl.instance.GetExplodePlayerOrganic();
-            if ((bool)explodeFX) {
+            if (explodeFX) {
                 explodeFX.transform.position = this.transform.position;
                 explodeFX.Activate();
             }

@@ -27,7 +27,7 @@ public class ProjectileLaser : Projectile {
         this.impactFX.Activate();
 
         CharacterStateControl directTarget = target.GetCharacterStateControl();
-        if ((bool)directTarget) {
+        if (directTarget) {
             // Without a source, the hit direction comes from the projectile's own position.
             Vector3 sourcePosition = transform.position;
             if(source != null) {

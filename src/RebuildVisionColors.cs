@@ -14,7 +14,7 @@ public class RebuildVisionColors : MonoBehaviour
 		for (int i = 0; i < MasterControl.instance.characterTurnList.Count; i++)
 		{
 			// Characters without a vision component are skipped.
-			if ((bool)MasterControl.instance.characterTurnList[i].characterVision)
+			if (MasterControl.instance.characterTurnList[i].characterVision)
 			{
 				MasterControl.instance.characterTurnList[i].characterVision.DebugRebuildColors();
 			}

@@ -215,7 +215,7 @@ public class SessionSettings : MonoBehaviour
 	{
 		get
 		{
-			if ((bool)pInstance)
+			if (pInstance)
 			{
 				return pInstance;
 			}

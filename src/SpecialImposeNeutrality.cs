@@ -39,7 +39,7 @@ public class SpecialImposeNeutrality : SpecialPower
 					continue;
 				}
 				Collectible collectible = currFieldElement.GetCollectible();
-				if ((bool)collectible)
+				if (collectible)
 				{
 					Enum.GetValues(typeof(CollectibleType));
 					CollectibleType col = CollectibleType.Health;

@@ -55,7 +55,7 @@ public class SpecialImposeOrder : SpecialPower
 		ShowArrows(up: true, down: true, left: true, right: true);
 		HideUI(true);
 		FieldElementTracker component = characterStateController.GetComponent<FieldElementTracker>();
-		if ((bool)component)
+		if (component)
 		{
 			component.DeactivateImmediately();
 		}
@@ -126,7 +126,7 @@ public class SpecialImposeOrder : SpecialPower
 						continue;
 					}
 					Collectible collectible = currFieldElement.GetCollectible();
-					if ((bool)collectible)
+					if (collectible)
 					{
 						CollectibleType col5 = col1;
 						// Stripe i takes colour i mod 4; with seven stripes the order is col1,

@@ -38,7 +38,7 @@ public class SpecialIronShirt : SpecialPower
 	{
 		PayCost();
 		isActive = true;
-		if ((bool)triggerActivate)
+		if (triggerActivate)
 		{
 			triggerActivate.transform.position = characterStateController.characterModelRef.preferredAttackTransform.position;
 			triggerActivate.Activate();

@@ -46,7 +46,7 @@ public class SpecialPsychicWard : SpecialPower {
 		FieldElementTracker elementTracker = characterStateController.GetComponent<FieldElementTracker>();
 		// The tracker is turned off while choosing and reactivated at the end, on confirm or
 		// cancel.
-		if((bool)elementTracker) {
+		if(elementTracker) {
 			elementTracker.DeactivateImmediately();
 		}
 
@@ -97,13 +97,13 @@ public class SpecialPsychicWard : SpecialPower {
 			// The collectible is picked up before the tile is cleared so its pickup logic still
 			// runs.
 			Collectible c = targetElement.GetCollectible();
-			if((bool)c) {
+			if(c) {
 				c.PickedUp();
 			}
 			targetElement.RemoveObject();
 
 			PsychicWardStateControl spawned = InstantiateWard();
-			if((bool)spawned) {
+			if(spawned) {
 				spawned.Init(targetElement);
 			}
 
@@ -111,7 +111,7 @@ public class SpecialPsychicWard : SpecialPower {
 		}
 
 		ShowUI();
-		if((bool)elementTracker) {
+		if(elementTracker) {
 			elementTracker.Activate(characterStateController);
 		}
 	}
@@ -125,7 +125,7 @@ public class SpecialPsychicWard : SpecialPower {
 		newHoldableObj = Instantiate(Resources.Load(wardResourcePath)) as GameObject;
 
 
-		if((bool)newHoldableObj) {
+		if(newHoldableObj) {
 			return newHoldableObj.GetComponent<PsychicWardStateControl>();
 		} else {
 			return null;
@@ -149,7 +149,7 @@ public class SpecialPsychicWard : SpecialPower {
 		}
 
 		FieldElementObject fieldObj = element.GetObject();
-		if((bool)fieldObj) {
+		if(fieldObj) {
 
 			if(fieldObj==characterStateController.characterModelRef) {
 				targetElement.HideTargetIndicator();

@@ -170,11 +170,11 @@ public class SpecialRepulsion : SpecialPowerSelectUnit {
 						yield return new WaitForSeconds(0.05f);
 
 						FieldElementObject obj = blastFieldElements[i].GetObject();
-						if((bool)obj) {
+						if(obj) {
 							if(obj is Character) {
 							
 								Character c = obj as Character;
-								if((bool)c) {
+								if(c) {
 									// The knocked-back target is the damage source for the
 									// collision hit on the unit it runs into.
 									StartCoroutine(c.characterStateControl.ReceiveDamage(targetCharacter.characterModelRef, targetCharacter.characterModelRef.transform.position, GetCollisionDamage(), "", true, true, true, true, null));
@@ -212,7 +212,7 @@ public class SpecialRepulsion : SpecialPowerSelectUnit {
 						targetCharacter.characterFieldElement.RemoveObject();
 
 						Collectible c = finalFieldElementOfTarget.GetCollectible();
-						if((bool)c) {
+						if(c) {
 							c.PickedUp();
 							finalFieldElementOfTarget.RemoveObject();
 						}

@@ -74,10 +74,10 @@ public class SpecialRevive : SpecialPower {
 
 			// Cost is paid only after a free tile is found; with no tile nothing is spent.
 			FieldElement placeOnThisElement = GameField.instance.FindFieldElementForPlayer();
-			if((bool)placeOnThisElement) {
+			if(placeOnThisElement) {
 
 				PayCost();
-				if((bool)activateFX) {
+				if(activateFX) {
 					activateFX.transform.position = placeOnThisElement.transform.position;
 					activateFX.Activate();
 				}
@@ -94,7 +94,7 @@ public class SpecialRevive : SpecialPower {
 				// destroyed one.
 				PlayerStateControl reviveCharState = LevelControl.InstantiatePlayer(revivePlayerType, MasterControl.instance.currLevelControl.isARDemoLevel);
 
-					if((bool)reviveCharState) {
+					if(reviveCharState) {
 						reviveCharState.Init(placeOnThisElement);
 					}
 

@@ -54,7 +54,7 @@ public class UIItemSocket : MonoBehaviour
 	/// </summary>
 	public void SetItem(CraftedGem item, bool instant, float delay = 0f)
 	{
-		if ((bool)item)
+		if (item)
 		{
 			itemRef = item;
 			StopAllCoroutines();
@@ -110,9 +110,9 @@ public class UIItemSocket : MonoBehaviour
 	{
 		itemRef = null;
 		StopAllCoroutines();
-		if ((bool)noSlotSprite && (bool)noItemSprite)
+		if (noSlotSprite && noItemSprite)
 		{
-			if ((bool)image)
+			if (image)
 			{
 				image.transform.localScale = baseScale;
 				if (!slotExits)

@@ -26,7 +26,7 @@ public class UILockToWorldTransformManual : MonoBehaviour
 	/// </summary>
 	protected virtual void Update()
 	{
-		if (!disabled && ((bool)mainCamera && (bool)uiCamera) && (bool)lockToThis)
+		if (!disabled && (mainCamera && uiCamera) && lockToThis)
 		{
 			Vector3 vector = mainCamera.WorldToViewportPoint(lockToThis.position);
 			// The depth from the world camera is replaced, placing the element zOffset in front of
