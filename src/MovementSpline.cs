@@ -243,21 +243,21 @@ public class MovementSpline
 	/// </summary>
 	private Vector3 CatmulRom(Vector3 T0, Vector3 P0, Vector3 P1, Vector3 T1, float f)
 	{
-		double num = -0.5 * T0.x + 1.5 * P0.x + -1.5 * P1.x + 0.5 * T1.x;
-		double num2 = T0.x + -2.5 * P0.x + 2.0 * P1.x + -0.5 * T1.x;
-		double num3 = -0.5 * T0.x + 0.5 * P1.x;
-		double num4 = (double)P0.x;
-		double num5 = -0.5 * T0.y + 1.5 * P0.y + -1.5 * P1.y + 0.5 * T1.y;
-		double num6 = T0.y + -2.5 * P0.y + 2.0 * P1.y + -0.5 * T1.y;
-		double num7 = -0.5 * T0.y + 0.5 * P1.y;
-		double num8 = (double)P0.y;
-		double num9 = -0.5 * T0.z + 1.5 * P0.z + -1.5 * P1.z + 0.5 * T1.z;
-		double num10 = T0.z + -2.5 * P0.z + 2.0 * P1.z + -0.5 * T1.z;
-		double num11 = -0.5 * T0.z + 0.5 * P1.z;
-		double num12 = (double)P0.z;
-		float x = (float)(((num * (double)f + num2) * (double)f + num3) * (double)f + num4);
-		float y = (float)(((num5 * (double)f + num6) * (double)f + num7) * (double)f + num8);
-		float z = (float)(((num9 * (double)f + num10) * (double)f + num11) * (double)f + num12);
+		double ax = -0.5 * T0.x + 1.5 * P0.x + -1.5 * P1.x + 0.5 * T1.x;
+		double bx = T0.x + -2.5 * P0.x + 2.0 * P1.x + -0.5 * T1.x;
+		double cx = -0.5 * T0.x + 0.5 * P1.x;
+		double dx = P0.x;
+		double ay = -0.5 * T0.y + 1.5 * P0.y + -1.5 * P1.y + 0.5 * T1.y;
+		double by = T0.y + -2.5 * P0.y + 2.0 * P1.y + -0.5 * T1.y;
+		double cy = -0.5 * T0.y + 0.5 * P1.y;
+		double dy = P0.y;
+		double az = -0.5 * T0.z + 1.5 * P0.z + -1.5 * P1.z + 0.5 * T1.z;
+		double bz = T0.z + -2.5 * P0.z + 2.0 * P1.z + -0.5 * T1.z;
+		double cz = -0.5 * T0.z + 0.5 * P1.z;
+		double dz = P0.z;
+		float x = (float)(((ax * f + bx) * f + cx) * f + dx);
+		float y = (float)(((ay * f + by) * f + cy) * f + dy);
+		float z = (float)(((az * f + bz) * f + cz) * f + dz);
 		return new Vector3(x, y, z);
 	}
 }
