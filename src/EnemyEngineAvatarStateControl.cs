@@ -84,12 +84,12 @@ public class EnemyEngineAvatarStateControl : EnemyStateControl
 		bool ortho = UnityEngine.Random.Range(1, 10) <= 5;
 		float lerp = 0f;
 		float speed = 0.1f;
-		float num = ortho ? 0f : 45f;
+		float diagonalOffset = ortho ? 0f : 45f;
 		Vector3 currentEuler = this.characterModelRef.transform.rotation.eulerAngles;
 		Vector3 targetEuler = currentEuler;
 		// 1080 degrees is three full turns; the extra 45 ends the diagonal spin facing the
 		// diagonal lines.
-		targetEuler.y = 1080f + num;
+		targetEuler.y = 1080f + diagonalOffset;
 		bool hasFired = false;
 		DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("EngineAvatarSpin", 1f, null, 0f, null, null);
 		while (lerp < 1f)

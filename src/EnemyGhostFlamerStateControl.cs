@@ -50,13 +50,13 @@ public class EnemyGhostFlamerStateControl : EnemyStateControl
 		int direction;
 		Character.CreateGridDirection(this.characterModelRef.transform.forward, out direction, out arrowDirection);
 		var fieldElementLine = GameField.instance.GetFieldElementLine(arrowDirection, direction, this.characterFieldElement.FieldElementRow, this.characterFieldElement.FieldElementCol);
-		bool flag = true;
+		bool lineEmpty = true;
 		for (int i = 0; i < fieldElementLine.Count; i++)
 		{
 			Character character = fieldElementLine[i].GetCharacter();
 			if (character != null)
 			{
-				flag = false;
+				lineEmpty = false;
 				CharacterStateControl stateControl = character.characterStateControl;
 				if (stateControl.characterType != CharacterType.Logic_Gate)
 				{
@@ -64,7 +64,7 @@ public class EnemyGhostFlamerStateControl : EnemyStateControl
 				}
 			}
 		}
-		return flag;
+		return lineEmpty;
 	}
 
 	protected override IEnumerator EvaluateTurnPhaseCoroutine()

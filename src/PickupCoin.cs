@@ -52,24 +52,24 @@ public class PickupCoin : Pickup
     {
         
         base.PickedUp(characterStateControl);
-        int num = 0;
+        int coinValue = 0;
 
-        // Other pickup types leave num at 0, which is then shown as "+0".
+        // Other pickup types leave coinValue at 0, which is then shown as "+0".
         if(this.pickupType == PickupControl.PickupType.Coin)
         {
-            num = coinValueSmall;
+            coinValue = coinValueSmall;
         }
         else if(this.pickupType == PickupControl.PickupType.Coin_Med)
         {
-            num = coinValueMed;
+            coinValue = coinValueMed;
         }
         else if(this.pickupType == PickupControl.PickupType.Coin_Large)
         {
-            num = coinValueLarge;
+            coinValue = coinValueLarge;
         }
         string message = "+" + ScriptLocalization.UI.GetCoin;
         // The localized text uses '#' as the slot for the amount.
-        message = message.Replace("#", num.ToString());
+        message = message.Replace("#", coinValue.ToString());
 
         characterStateControl.characterModelRef.DisplayUIInfo(message);
     }

@@ -48,12 +48,12 @@ public class ScaleRectTransformForWidth : MonoBehaviour
 	{
 		m_RectTransform.localScale = baseScale;
 		m_RectTransform.GetWorldCorners(fourCorners);
-		float num = fourCorners[2].x - fourCorners[0].x;
-		if (num > width)
+		float currentWidth = fourCorners[2].x - fourCorners[0].x;
+		if (currentWidth > width)
 		{
 			// Only ever shrinks. A natural width of 5 with a limit of 4 gives 0.8 × baseScale.
-			float num2 = width / num;
-			base.transform.localScale = baseScale * num2;
+			float scale = width / currentWidth;
+			base.transform.localScale = baseScale * scale;
 		}
 	}
 }

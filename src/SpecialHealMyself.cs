@@ -97,10 +97,10 @@ public class SpecialHealMyself : SpecialPower
 		int healingAmount = GetHealingAmount();
 		// Overflow past the cap; for example current 18, heal 5, max 20 gives 3, so only 2 is
 		// applied.
-		int num = characterStateController.currHealth + healingAmount - (characterStateController.maxHealth + characterStateController.maxHealthBonus);
-		if (num > 0)
+		int overflow = characterStateController.currHealth + healingAmount - (characterStateController.maxHealth + characterStateController.maxHealthBonus);
+		if (overflow > 0)
 		{
-			healingAmount -= num;
+			healingAmount -= overflow;
 		}
 		characterStateController.ModifyHealth(healingAmount, updateUI: true);
 		characterStateController.ShowHealthUIInfo(healingAmount);

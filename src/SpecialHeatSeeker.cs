@@ -185,12 +185,12 @@ public class SpecialHeatSeeker : SpecialPower
 			{
 				// Damage falls by 2 per target already hit and never drops under 5; base 12 gives
 				// 12, 10, 8, 6, 5, 5.
-				int num = baseDamage - projectileHeatSeeker.targetsHitThisAttack * 2;
-				if (num <= 5)
+				int damage = baseDamage - projectileHeatSeeker.targetsHitThisAttack * 2;
+				if (damage <= 5)
 				{
-					num = 5;
+					damage = 5;
 				}
-				projectileHeatSeeker.Activate(projectileHeatSeeker.transform.position, characterStateController, item, num, "", 0f, 6);
+				projectileHeatSeeker.Activate(projectileHeatSeeker.transform.position, characterStateController, item, damage, "", 0f, 6);
 				// Shots run one at a time, so targetsHitThisAttack is up to date before the next
 				// damage is computed.
 				while (projectileHeatSeeker.isActive)

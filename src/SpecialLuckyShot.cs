@@ -50,7 +50,7 @@ public class SpecialLuckyShot : SpecialPowerSelectUnit
 		// ShowSpecialInfo, so only the selectable ones are left out of it.
 		for (int i = 0; i < characterTurnList.Count; i++)
 		{
-			bool flag = false;
+			bool inRange = false;
 			if (this.IsValidTarget(characterTurnList[i]))
 			{
 				// With useWeaponRange the check is the character's weapon vision, otherwise the
@@ -60,16 +60,16 @@ public class SpecialLuckyShot : SpecialPowerSelectUnit
 					if (this.characterStateController.characterVision.ObjectInRange(characterTurnList[i].characterFieldElement))
 					{
 						this.inRangeCharacters.Add(characterTurnList[i]);
-						flag = true;
+						inRange = true;
 					}
 				}
 				else if (base.FieldElementInRange(characterTurnList[i].characterFieldElement, this.characterStateController.characterFieldElement, this.powerRange))
 				{
 					this.inRangeCharacters.Add(characterTurnList[i]);
-					flag = true;
+					inRange = true;
 				}
 			}
-			if (!flag)
+			if (!inRange)
 			{
 				list.Add(characterTurnList[i].characterModelRef.gameObject);
 			}

@@ -138,7 +138,7 @@ public class SpecialMagicBullet : SpecialPower
 		yield return base.StartCoroutine(UISlotWheelControl.instance.SpinWheelRoutine(this.characterStateController, enemyCharacters[0], UISlotWheelControl.PowerContext.MAGIC_BULLET));
 		this.HideSpecialInfo();
 		yield return new WaitForSeconds(0.5f);
-		int num = 5;
+		int damage = 5;
 		UISlotWheelControl.Result resultType = UISlotWheelControl.instance.resultType;
 		SpecialPower.SpecialType spinResultTileType = UISlotWheelControl.instance.spinResultTileType;
 		int numTiles = 0;
@@ -163,7 +163,7 @@ public class SpecialMagicBullet : SpecialPower
 		{
 			effects.Add(PersistentStateControl.PersistentEffectType.Terror);
 		}
-		num = UISlotWheelControl.instance.totalAttackDamage;
+		damage = UISlotWheelControl.instance.totalAttackDamage;
 		// numTiles is never changed from 0, so this always clears the effects and the projectiles
 		// carry none.
 		if (numTiles == 0)
@@ -175,7 +175,7 @@ public class SpecialMagicBullet : SpecialPower
 		CharacterStateControl sourceOfProjectile = this.characterStateController;
 		CharacterStateControl targetOfProjectile = enemyCharacters[0];
 		Vector3 positionOfProjectile = this.characterStateController.weapon.weaponRender.transform.position;
-		// Every hop uses the same damage num. Each hop starts after the previous projectile goes
+		// Every hop uses the same damage. Each hop starts after the previous projectile goes
 		// inactive, fired from the last target's attack transform.
 		for (int i = 0; i < enemyCharacters.Count; i++)
 		{
@@ -184,7 +184,7 @@ public class SpecialMagicBullet : SpecialPower
 			{
 				projectile.RegisterPersistentEffectForNextHit(effects[j], 0, null);
 			}
-			projectile.Activate(positionOfProjectile, sourceOfProjectile, targetOfProjectile, num, "", 0f, 6);
+			projectile.Activate(positionOfProjectile, sourceOfProjectile, targetOfProjectile, damage, "", 0f, 6);
 			// Waits 0.2 s after Activate before polling isActive, so the check does not run before
 			// the projectile has started.
 			yield return new WaitForSeconds(0.2f);
