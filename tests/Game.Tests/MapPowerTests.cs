@@ -19,7 +19,7 @@ public class MapPowerTests : PowerMission
 	// The player moves the pointer to the hero whose power ring she works.
 	void As(PlayerStateControl hero)
 	{
-		rose = hero;
+		caster = hero;
 		MouseTests.Point(hero.characterFieldElement);
 	}
 
@@ -48,7 +48,7 @@ public class MapPowerTests : PowerMission
 		mc = Play.BeginMission();
 		Play.Until(() => StoryMissionTestsA.HeroWaits(mc));
 		PlayerStateControl wolf = (PlayerStateControl)mc.currCharacter;
-		PlayerStateControl heroine = mc.GetActivePlayerControllers().Single(p => p.playerType == PlayerType.Rose);
+		PlayerStateControl rose = mc.GetActivePlayerControllers().Single(p => p.playerType == PlayerType.Rose);
 		bool bombed = false;
 		foreach (PlayerStateControl hero in mc.GetActivePlayerControllers())
 		{
@@ -61,9 +61,9 @@ public class MapPowerTests : PowerMission
 		// hurts on its turns; the blinding flash (area) hurts and blinds every enemy.
 		As(wolf);
 		Use(3);
-		Tap(heroine);
+		Tap(rose);
 		UntilDone();
-		Assert.True(Has(heroine, Effect.Focus));
+		Assert.True(Has(rose, Effect.Focus));
 		TurretStateControl turret = mc.GetActiveEnemyControllers().OfType<TurretStateControl>().Single();
 		bool poisonTicked = false;
 		turret.receiveDamageEvents += (c, source, damage) => poisonTicked |= source is PersistentTargetedEffect e && e.effectType == Effect.Poison;
@@ -80,12 +80,12 @@ public class MapPowerTests : PowerMission
 
 		// Rose: Strength Boost (self buff) strengthens her, Iron Shirt (defensive) halves the blows she takes, Melee Rush
 		// (tiles) turns the tiles around her to melee, Assault Path (line) the rest of her row.
-		As(heroine);
+		As(rose);
 		Use(0);
 		UntilDone();
 		Use(1);
 		UntilDone();
-		Assert.True(Has(heroine, Effect.Strengthened));
+		Assert.True(Has(rose, Effect.Strengthened));
 		Assert.True(Power(1).IsActive());
 		Assert.Equal(0.5f, Power(1).GetDamageMultiplier(null, 4, out bool _));
 		Assert.False(Melee(0, 1) && Melee(1, 0) && Melee(2, 0));
@@ -132,11 +132,11 @@ public class MapPowerTests : PowerMission
 		Assert.True(Has(near, Effect.TimeBomb));
 
 		// On her next turn, Rose (hurt) heals herself (Heal Myself, an area power of her school).
-		while (mc.currCharacter != heroine) Pass();
-		int hurt = heroine.currHealth;
-		As(heroine);
+		while (mc.currCharacter != rose) Pass();
+		int hurt = rose.currHealth;
+		As(rose);
 		Use(4);
 		UntilDone();
-		Assert.True(heroine.currHealth > hurt);
+		Assert.True(rose.currHealth > hurt);
 	}
 }

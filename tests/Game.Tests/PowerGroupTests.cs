@@ -97,19 +97,19 @@ public class PowerGroupTests : PowerMission
 	{
 		// The path finders' level: a jackal lieutenant among them (human; cyber units cannot be leeched).
 		Start("Prefabs/LevelData/Enemy-PathFinders", PlayerType.Seven, new[] { "SpecialLeech" });
-		rose.ModifyHealth(-10);
-		int hurt = rose.currHealth;
-		PlayerSeven model = (PlayerSeven)rose.characterModelRef;
+		caster.ModifyHealth(-10);
+		int hurt = caster.currHealth;
+		PlayerSeven model = (PlayerSeven)caster.characterModelRef;
 		EnemyStateControl jackal = mc.GetActiveEnemyControllers().First(e => e.characterRace != CharacterRace.CYBER);
 		int health = jackal.currHealth;
-		rose.specialPowerControl.ChargeAllPowers();
+		caster.specialPowerControl.ChargeAllPowers();
 		Use(0);
 		Tap(jackal);
 		Play.Until(() => model.leechLineRenderer.enabled, 200);
 		UntilDone();
 		int leech = health - jackal.currHealth;
 		Assert.True(leech > 0);
-		Assert.Equal(hurt + leech, rose.currHealth);
+		Assert.Equal(hurt + leech, caster.currHealth);
 		Assert.False(model.leechLineRenderer.enabled);
 	}
 
@@ -144,10 +144,10 @@ public class PowerGroupTests : PowerMission
 	public void DocsDetoxPulseCuresThePoisonOnDocHimself()
 	{
 		Start(Level, PlayerType.Doc, new[] { "SpecialDetoxPulse" });
-		Assert.True(rose.persistentStateControl.AddEffectToCharacter(PersistentStateControl.PersistentEffectType.Poison));
+		Assert.True(caster.persistentStateControl.AddEffectToCharacter(PersistentStateControl.PersistentEffectType.Poison));
 		Use(0);
 		UntilDone();
-		Assert.False(Has(rose, PersistentStateControl.PersistentEffectType.Poison));
+		Assert.False(Has(caster, PersistentStateControl.PersistentEffectType.Poison));
 		Assert.Equal(0f, Power(0).percentReadyToActivate);
 	}
 
@@ -199,7 +199,7 @@ public class PowerGroupTests : PowerMission
 		UseOn((0, near), (1, near), (2, near), (3, near), (4, far));
 		Assert.All(new[] { PersistentStateControl.PersistentEffectType.Sleep, PersistentStateControl.PersistentEffectType.Terror,
 			PersistentStateControl.PersistentEffectType.Cursed, PersistentStateControl.PersistentEffectType.Explode }, e => Assert.True(Has(near, e), e.ToString()));
-		Assert.False(far.IsHostile(rose));
+		Assert.False(far.IsHostile(caster));
 		Assert.True(far.IsHostile(near));
 	}
 
@@ -210,7 +210,7 @@ public class PowerGroupTests : PowerMission
 	{
 		Start(Level, PlayerType.Wolf, new[] { "SpecialPointBlankShotTargeted", "SpecialLuckyShot" });
 		EnemyStateControl below = Below;
-		int blow = rose.CalculateFinalAttackValue(below), shot = 0;
+		int blow = caster.CalculateFinalAttackValue(below), shot = 0;
 		below.receiveDamageEvents += (c, source, damage) => shot = damage;
 		Use(1);
 		Tap(below);

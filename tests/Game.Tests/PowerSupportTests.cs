@@ -55,9 +55,9 @@ public class PowerSupportTests : PowerMission
 	{
 		Start("Prefabs/LevelData/Training-Powers", PlayerType.Rose, Loadout);
 		Use(Heal);
-		Tap(rose);
+		Tap(caster);
 		UntilDone();
-		Assert.Equal(rose.currMaxHealth, rose.currHealth);
+		Assert.Equal(caster.currMaxHealth, caster.currHealth);
 		Assert.Equal(0f, Power(Heal).percentReadyToActivate);
 	}
 
@@ -66,10 +66,10 @@ public class PowerSupportTests : PowerMission
 	{
 		Start("Prefabs/LevelData/Training-Powers", PlayerType.Rose, Loadout);
 		EnemyStateControl near = Enemy(true);
-		int blow = rose.CalculateFinalAttackValue(near);
+		int blow = caster.CalculateFinalAttackValue(near);
 		Use(Strike);
 		UntilDone();
-		int strike = rose.CalculateFinalAttackValue(near);
+		int strike = caster.CalculateFinalAttackValue(near);
 		Assert.Equal(Mathf.RoundToInt(blow * 1.5f), strike);
 		Assert.True(strike > blow);
 
@@ -85,11 +85,11 @@ public class PowerSupportTests : PowerMission
 	public void AfterABlowCriticalFocusMakesRosesNextBlowACriticalThatShowsOverTheZombot()
 	{
 		Start("Prefabs/LevelData/Story-Gang", PlayerType.Rose, new[] { "SpecialCriticalFocus" });
-		rose.specialPowerControl.ChargeAllPowers();
+		caster.specialPowerControl.ChargeAllPowers();
 		EnemyStateControl zombot = mc.GetActiveEnemyControllers()[0];
-		Play.Walk(rose, 1f, 0f, 2);
+		Play.Walk(caster, 1f, 0f, 2);
 		Tap(zombot);
-		Play.Until(() => mc.currCharacter == rose && mc.roundCount == 2 && rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		Play.Until(() => mc.currCharacter == caster && mc.roundCount == 2 && caster.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
 		Use(0);
 		UntilDone();
 		int blow = 0;
@@ -112,7 +112,7 @@ public class PowerSupportTests : PowerMission
 		EnemyTests.NextTurn(mc);
 		// It walked up and struck (its actions are spent), and the blow did nothing.
 		Assert.Equal(0, zombot.numActionsRemainThisTurn);
-		Assert.Equal(rose.currMaxHealth, rose.currHealth);
+		Assert.Equal(caster.currMaxHealth, caster.currHealth);
 		Assert.False(Power(Dodge).IsActive());
 	}
 
@@ -120,7 +120,7 @@ public class PowerSupportTests : PowerMission
 	public void MeleeRushTurnsEveryTileAroundRoseIntoAMeleeTile()
 	{
 		Start("Prefabs/LevelData/Training-Powers", PlayerType.Rose, Loadout);
-		List<Collectible> around = GameField.instance.GetCustomGridAsList(rose.characterFieldElement, 1)
+		List<Collectible> around = GameField.instance.GetCustomGridAsList(caster.characterFieldElement, 1)
 			.Where(t => t != null).Select(t => t.GetCollectible()).Where(c => c != null).ToList();
 		Assert.Contains(around, c => c.type != CollectibleType.Melee);
 		Use(Rush);
@@ -146,7 +146,7 @@ public class PowerSupportTests : PowerMission
 		UntilDone();
 		Assert.All(new[] { PersistentStateControl.PersistentEffectType.Invulnerable, PersistentStateControl.PersistentEffectType.Strengthened,
 			PersistentStateControl.PersistentEffectType.Focus, PersistentStateControl.PersistentEffectType.Regen, PersistentStateControl.PersistentEffectType.Reflect },
-			e => Assert.True(rose.persistentStateControl.HasEffect(e), e.ToString()));
+			e => Assert.True(caster.persistentStateControl.HasEffect(e), e.ToString()));
 
 		FieldElement tile = GameField.instance.GetElement(2, 1);
 		Use(3);
@@ -156,7 +156,7 @@ public class PowerSupportTests : PowerMission
 		MouseTests.Button(false);
 		Play.Click(UITransitionSpecialConfirm.instance.uiButton, 2);
 		UntilDone();
-		Assert.Same(tile, rose.characterFieldElement);
+		Assert.Same(tile, caster.characterFieldElement);
 		Assert.Equal(0f, Power(3).percentReadyToActivate);
 	}
 }

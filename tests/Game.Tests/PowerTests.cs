@@ -8,7 +8,7 @@ using Xunit;
 public abstract class PowerMission
 {
 	internal MasterControl mc;
-	internal PlayerStateControl rose;
+	internal PlayerStateControl caster;
 
 	// The mission as Play.StartMission starts it, with the hero's loadout saved on the map before (as the justice
 	// station saves it) and the justice coins she carries.
@@ -24,8 +24,8 @@ public abstract class PowerMission
 		mc = Play.BeginMission();
 		// The player goes on with the pointer (a touch moves it), so a power's target is picked by tapping it.
 		Input.mousePosition = new Vector3(10, 10, 0);
-		Play.Until(() => mc.currCharacter is PlayerStateControl && Rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
-		rose = Rose;
+		Play.Until(() => mc.currCharacter is PlayerStateControl && CurrentHero.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput);
+		caster = CurrentHero;
 	}
 
 	// The hero's loadout saved as the justice station saves it.
@@ -35,9 +35,9 @@ public abstract class PowerMission
 		for (int i = 0; i < loadout.Length; i++) SaveControl.instance.SetPlayerSpecialPower(hero, i, loadout[i]);
 	}
 
-	protected static PlayerStateControl Rose { get { return (PlayerStateControl)MasterControl.instance.currCharacter; } }
+	protected static PlayerStateControl CurrentHero { get { return (PlayerStateControl)MasterControl.instance.currCharacter; } }
 
-	protected SpecialPower Power(int slot) { return rose.specialPowers[slot]; }
+	protected SpecialPower Power(int slot) { return caster.specialPowers[slot]; }
 	protected UITransitionPower Panel { get { return UITransitionPower.instance; } }
 
 	// Taps the power's button on the ring: its panel opens (and pauses the battle).
@@ -59,20 +59,20 @@ public abstract class PowerMission
 
 	protected void Tap(CharacterStateControl unit)
 	{
-		rose.selectionControlRef.ForceClickOn(unit.characterFieldElement);
+		caster.selectionControlRef.ForceClickOn(unit.characterFieldElement);
 		Play.Frames(1);
 	}
 
-	// Runs frames until the power has played out and Rose's turn waits for input again (or has ended).
+	// Runs frames until the power has played out and the caster's turn waits for input again (or has ended).
 	protected void UntilDone()
 	{
-		Play.Until(() => rose.activateRequestedSpecialPower == null && (rose.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput
-			|| mc.currCharacter != rose), 1000);
+		Play.Until(() => caster.activateRequestedSpecialPower == null && (caster.GetCurrentInputState() == PlayerStateControl.EvaluateTurnInputState.WaitingForInput
+			|| mc.currCharacter != caster), 1000);
 	}
 
 	protected EnemyStateControl Enemy(bool adjacent)
 	{
-		return mc.GetActiveEnemyControllers().First(e => (Mathf.Abs(e.characterFieldElement.FieldElementCol - rose.characterFieldElement.FieldElementCol) <= 1) == adjacent);
+		return mc.GetActiveEnemyControllers().First(e => (Mathf.Abs(e.characterFieldElement.FieldElementCol - caster.characterFieldElement.FieldElementCol) <= 1) == adjacent);
 	}
 }
 
@@ -95,7 +95,7 @@ public class PowerTests : PowerMission
 	{
 		Start();
 		EnemyStateControl far = Enemy(false), near = Enemy(true);
-		int actions = rose.numActionsRemainThisTurn;
+		int actions = caster.numActionsRemainThisTurn;
 		Use(Dart);
 		Tap(far);
 		UntilDone();
@@ -104,7 +104,7 @@ public class PowerTests : PowerMission
 		Assert.True(far.persistentStateControl.HasEffect(PersistentStateControl.PersistentEffectType.Stun));
 		Assert.Equal(10, near.currHealth);
 		Assert.Equal(0f, Power(Dart).percentReadyToActivate);
-		Assert.Equal(actions - 1, rose.numActionsRemainThisTurn);
+		Assert.Equal(actions - 1, caster.numActionsRemainThisTurn);
 		// The pointer held on it opens its status, which tells of the stun.
 		MouseTests.Point(far.characterFieldElement);
 		MouseTests.Button(true);
@@ -118,7 +118,7 @@ public class PowerTests : PowerMission
 	{
 		Start();
 		EnemyStateControl near = Enemy(true);
-		int blow = rose.CalculateFinalAttackValue(near);
+		int blow = caster.CalculateFinalAttackValue(near);
 		Use(Blade);
 		UntilDone();
 		Assert.True(Power(Blade).IsActive());
@@ -137,9 +137,9 @@ public class PowerTests : PowerMission
 	{
 		Start();
 		Use(Heal);
-		Tap(rose);
+		Tap(caster);
 		UntilDone();
-		Assert.Equal(8 + 2 * 3, rose.currHealth);
+		Assert.Equal(8 + 2 * 3, caster.currHealth);
 
 		Open(Heal);
 		Assert.False(Panel.uiActivateButton.interactable);
@@ -147,8 +147,8 @@ public class PowerTests : PowerMission
 		Assert.Equal("0", Panel.uiButtonTextCollected.text);
 		Play.Click(Panel.uiActivateButton, 2);
 		Assert.True(Panel.isActivated);
-		Assert.Null(rose.activateRequestedSpecialPower);
-		Assert.Equal(14, rose.currHealth);
+		Assert.Null(caster.activateRequestedSpecialPower);
+		Assert.Equal(14, caster.currHealth);
 		// A charged power's panel shows no cost.
 		Play.Click(Panel.closeButtonQuad, 2);
 		Open(Dart);
@@ -184,7 +184,7 @@ public class PowerTests : PowerMission
 		Start(justiceCoins: 5);
 		List<EnemyStateControl> enemies = mc.GetActiveEnemyControllers();
 		Use(Justice);
-		Play.Until(() => rose.activateRequestedSpecialPower == null, 1000);
+		Play.Until(() => caster.activateRequestedSpecialPower == null, 1000);
 		Assert.All(enemies, e => Assert.False(e.IsAlive()));
 		Assert.Equal(0, SaveControl.instance.GetJusticeCoins(PlayerType.Rose));
 		Assert.Equal(LevelControl.LevelStatus.LevelCompleted, mc.currLevelControl.CheckLevelStatus());

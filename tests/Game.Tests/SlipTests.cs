@@ -83,7 +83,7 @@ public class SlipTests
 	{
 		PowerTests powers = new PowerTests();
 		powers.Start(newSave: true);
-		PlayerStateControl rose = powers.rose;
+		PlayerStateControl rose = powers.caster;
 		Assert.Equal(new[] { true, false, false, false, false }, rose.specialPowers.Select(p => p != null));
 		EnemyStateControl near = powers.mc.GetActiveEnemyControllers().Single(e => e.characterFieldElement.FieldElementRow == rose.characterFieldElement.FieldElementRow);
 		EnemyStateControl far = powers.mc.GetActiveEnemyControllers().Single(e => e != near);
