@@ -3,9 +3,9 @@ using System.Linq;
 using Xunit;
 using Effect = PersistentStateControl.PersistentEffectType;
 
-// A power of each group in a mission started from the map: the Market (Ch1-Mission2), with the loadouts the justice station saved,
-// where Rose and Wolf use a power of each group (each from the hero's own school), the jackal bomber lobs its bomb, Zero
-// takes a grenade and the barrier that hides the bomber breaks.
+// A power of each group in a mission started from the map: the Market (Ch1-Mission2), with the loadouts the justice
+// station saved, where Rose and Wolf use a power of each group (each from the hero's own school), the jackal bomber lobs
+// its bomb, Zero takes a grenade and the barrier that hides the bomber breaks.
 public class MapPowerTests : PowerMission
 {
 	static readonly string[] RosePowers = { "SpecialStrengthBoost", "SpecialIronShirt", "SpecialMeleeRush", "SpecialAssaultPath", "SpecialHealMyself" };
