@@ -277,9 +277,6 @@ public class AnimatedWallAnimData : MonoBehaviour
     /// </summary>
     public System.Collections.IEnumerator RunSequenceFromAction()
     {
-        readyToContinue = false;
-
-
         int cols = targetWall.gridSizeCol;
         int rows = targetWall.gridSizeRow;
 
