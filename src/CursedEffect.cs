@@ -41,11 +41,9 @@ public class CursedEffect : PersistentTargetedEffect {
 
     public override IEnumerator TargetTurnBegins(CharacterStateControl character) {
         if (character.IsAlive()) {
-            // The effect is destroyed before the lethal damage. The coroutine that follows still
-            // runs unless the destroy stops it first.
+            // The effect is destroyed after the lethal damage: the damage runs on this effect, and a
+            // destroy stops it.
             if (GetMinDuration() == 0) {
-                CleanUpAndDestroy(character);
-
                 // Damage equals the current health, so the hit leaves the target at exactly zero.
                 int dmg = character.currHealth;
                 // The knockback point is one unit in front of the model.
@@ -59,6 +57,7 @@ public class CursedEffect : PersistentTargetedEffect {
                                                                     true,
                                                                     true,
                                                                     null, true));
+                CleanUpAndDestroy(character);
             }
             else {
                 // These literal strings are not localized, unlike GetEffectText.
