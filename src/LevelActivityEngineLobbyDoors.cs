@@ -22,12 +22,12 @@ public class LevelActivityEngineLobbyDoors : LevelActivity
 
 		yield return new WaitForSeconds(2f);
 
-		// Counts every enemy controller in the turn list, alive or not; with none, no dialogue or
-		// objective change happens.
+		// Counts the living enemy controllers in the turn list; with none, no dialogue or objective
+		// change happens.
 		int numEnemies = 0;
 		for (int i = 0; i < MasterControl.instance.characterTurnList.Count; i++)
 		{
-			if (MasterControl.instance.characterTurnList[i] is EnemyStateControl)
+			if (MasterControl.instance.characterTurnList[i] is EnemyStateControl && MasterControl.instance.characterTurnList[i].IsAlive())
 			{
 				numEnemies++;
 			}
