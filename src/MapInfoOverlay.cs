@@ -223,14 +223,14 @@ public class MapInfoOverlay : MonoBehaviour
         float curLerpValue = 0f;
         while (timer < interval)
         {
+            timer += Time.deltaTime;
+            curLerpValue = Mathf.Clamp01(timer / interval);
+
             for (int i = 0; i < currentItems.Length; i++)
             {
                 Color currentCol = Color.Lerp(origColor, finalColor, curLerpValue);
                 currentItems[i].img.color = currentCol;
             }
-
-            timer += Time.deltaTime;
-            curLerpValue = Mathf.Clamp01(timer / interval);
 
             yield return null;
         }

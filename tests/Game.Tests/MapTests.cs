@@ -179,6 +179,9 @@ public class MapTests
 		Play.Press(RCInput.GamePad_Map_Y, 31);
 		Assert.False(MapInfoOverlay.instance.isShowing);
 		Assert.True(UITransitionMapNavigation.instance.isActivated);
+		// Shown again, the legend's areas come back in full.
+		Play.Press(RCInput.GamePad_Map_Y, 31);
+		Assert.Equal(Color.white, MapInfoOverlay.instance.locationImages[0].img.color);
 	}
 
 	// With every shop open, the pad's focus comes to the nav bar's Info as the legend closes; Down walks the buttons in
