@@ -118,8 +118,9 @@ public class MapLocation : MonoBehaviour
 
 	public void Clicked()
 	{
+		// An icon still shown from the last visit may hold no activity until its transition hides it.
+		if (mapActivity == null) return;
 		MapMasterControl.instance.chapterSequence.SetLocationButtonsEnabled(false);
-		// Requires an activity to be registered, since mapActivity is null right after Init.
 		mapActivity.LaunchActivity();
 	}
 

@@ -54,6 +54,26 @@ public class MapTests
 		Play.Until(() => Engine.requestedScene == "Puzzle" || (UITransitionMapSelectParty.instance && UITransitionMapSelectParty.instance.isActivated));
 	}
 
+	// Back on the map after the Docks, their icon shows from the last visit until it shrinks away; picked on the pad
+	// then, it leaves the map as it is.
+	[Fact]
+	public void AFinishedMissionsIconPickedBeforeItShrinksLeavesTheMapAsItIs()
+	{
+		MapScene.Open(Chapter.Chapter1);
+		Play.Frames(120);
+		SaveControl.instance.SetLevelComplete("Ch1-Mission1");
+		Play.NewProgram(true);
+		SessionSettings.instance.currentChapter = Chapter.Chapter1;
+		UITransitionLevelLoad.instance.Activate("Map");
+		MapScene.Start(() => UITransitionMapNavigation.instance.isActivated);
+		MapLocation docks = MapScene.Named<MapLocation>("Docks");
+		Play.Stick(-1f, 0f);
+		Assert.True(docks.buttonMainMission.gameObject.activeSelf && !docks.locationOccupied);
+		Play.Press("Submit");
+		Assert.Empty(Engine.exceptions);
+		Assert.False(UITransitionMapMissionSummary.instance.isActivated);
+	}
+
 	[Fact]
 	public void PickingAMissionShowsItsBriefingAndBeginLaunchesItWithItsParty()
 	{
