@@ -95,11 +95,10 @@ public class PerkControl : MonoBehaviour
 
     public void PerkClicked(Perk perk)
     {
-        // The new perk is activated before the old one is deactivated, so clicking the already
-        // active perk ends with it deactivated but still stored as current.
+        // A click on the perk already active leaves it shown as active.
         perk.ActivatedInUI();
 
-        if (currentActivePerk)
+        if (currentActivePerk && currentActivePerk != perk)
             currentActivePerk.DeactivatedInUI();
         currentActivePerk = perk;
 

@@ -61,5 +61,8 @@ public class PerkTests
 		Play.Click(root.buttonSimpleAnim, 5);
 		Assert.Same(root, screen.rosePerks.currentActivePerk);
 		Assert.True(root.imageBackgroundSelected.enabled);
+		// Clicked again, it stays the active one.
+		Play.Click(root.buttonSimpleAnim, 5);
+		Assert.True(root.imageBackgroundSelected.enabled);
 	}
 }
