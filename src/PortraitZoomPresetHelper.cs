@@ -35,12 +35,8 @@ public class PortraitZoomPresetHelper : MonoBehaviour
             }
         }
 
-        // New entries are captured from this object's RectTransform. An existing entry is written
-        // back unchanged, so this object's current pose is not saved over it.
-        if (index == -1)
-        {
-            result = new DialoguePanel.PortraitPos(positionMacroName, GetComponent<RectTransform>());
-        }
+        // The entry is captured from this object's RectTransform, new or over the existing one.
+        result = new DialoguePanel.PortraitPos(positionMacroName, GetComponent<RectTransform>());
 
         if (index == -1)
         {
