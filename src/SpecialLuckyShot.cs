@@ -330,8 +330,6 @@ public class SpecialLuckyShot : SpecialPowerSelectUnit
 		// Loot drops around the target by default, or around the caster when
 		// spawnLootAtTargetLocation is false.
 		CharacterStateControl characterStateControl = this.spawnLootAtTargetLocation ? this.targetCharacter : this.characterStateController;
-		// Only justice coins, small coins and hearts are spawned here. Medium and large coin
-		// counts are tallied but no pickup is spawned for them.
 		if (numJusticeTospawn > 0)
 		{
 			PickupControl.instance.SpawnPickupsAroundPosition(PickupControl.PickupType.JusticeCoin, characterStateControl.characterFieldElement, numJusticeTospawn, 2, 0f, true, false, null);
@@ -339,6 +337,14 @@ public class SpecialLuckyShot : SpecialPowerSelectUnit
 		if (numSmallCoinsToSpawn > 0)
 		{
 			PickupControl.instance.SpawnPickupsAroundPosition(PickupControl.PickupType.Coin, characterStateControl.characterFieldElement, numSmallCoinsToSpawn, 2, 0f, true, false, null);
+		}
+		if (numMedCoinsToSpawn > 0)
+		{
+			PickupControl.instance.SpawnPickupsAroundPosition(PickupControl.PickupType.Coin_Med, characterStateControl.characterFieldElement, numMedCoinsToSpawn, 2, 0f, true, false, null);
+		}
+		if (numLargeCoinsToSpawn > 0)
+		{
+			PickupControl.instance.SpawnPickupsAroundPosition(PickupControl.PickupType.Coin_Large, characterStateControl.characterFieldElement, numLargeCoinsToSpawn, 2, 0f, true, false, null);
 		}
 		if (numHealthToSpawn > 0)
 		{
