@@ -204,7 +204,7 @@ public class PowerGroupTests : PowerMission
 	}
 
 	// Lucky Shot reaches as far as Wolf's gun: the dummy a row below, three tiles in. The wheels' result shows his blow,
-	// its multiplier and the damage the shot deals.
+	// its multiplier and the damage the shot deals, and the loot it wins lies on the board.
 	[Fact]
 	public void WolfsLuckyShotHitsAtHisGunsRangeForTheDamageItsResultShows()
 	{
@@ -220,5 +220,8 @@ public class PowerGroupTests : PowerMission
 		UntilDone();
 		Assert.True(shot > blow);
 		Assert.Matches("^Lucky Shot: " + blow + " x [0-9.]+ = " + shot + " damage$", UISlotWheelControl.instance.baseDamageText.text);
+		// Two pairs win four medium coins beside the heart and the justice coin.
+		Assert.Equal(UISlotWheelControl.Result.TwoPair, UISlotWheelControl.instance.resultType);
+		Assert.Equal(4, PickupControl.instance.activePickups.Count(p => p.pickupType == PickupControl.PickupType.Coin_Med));
 	}
 }
