@@ -118,20 +118,19 @@ public class SpecialNerveStrike: SpecialPower {
 	}
 	
 	/// <summary>
-	/// The result is rounded to a whole number, so a multiplier of 1.4 gives 1 and 1.6 gives 2;
-	/// fractional bonuses are lost. Races not listed, or no owning character, give 0.
+	/// Races not listed, or no owning character, give 0.
 	/// </summary>
-	protected int GetDamageBonus(CharacterRace race, float multiplier){
+	protected float GetDamageBonus(CharacterRace race, float multiplier){
 		if (characterStateController != null){
 			if (race == CharacterRace.CYBER){
-				return Mathf.RoundToInt(multiplier * cyberDamageMultiplier);
+				return multiplier * cyberDamageMultiplier;
 			}else if (race == CharacterRace.ORGANIC){
-				return Mathf.RoundToInt(multiplier * organicDamageMultiplier);
+				return multiplier * organicDamageMultiplier;
 			}else if (race == CharacterRace.OUTSIDER){
-				return Mathf.RoundToInt(multiplier * mutantDamageMultiplier);
+				return multiplier * mutantDamageMultiplier;
 			}else if (race == CharacterRace.OBSTACLE){
 				// Obstacles keep the incoming multiplier unchanged, which is 1 from the caller.
-				return Mathf.RoundToInt(multiplier);
+				return multiplier;
 			}
 		}
 		return 0;
