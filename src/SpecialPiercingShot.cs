@@ -153,7 +153,7 @@ public class SpecialPiercingShot : SpecialPower
 
                             // if this character is a barrier still have health left after blocked damage
                             if (currStateControl.characterType == CharacterType.Barrier &&
-                                currStateControl.currMaxHealth > GetDamage(CharacterRace.OBSTACLE))
+                                currStateControl.currHealth > GetDamage(CharacterRace.OBSTACLE))
                             {
                                 isBlockedByShield = true;
                             }

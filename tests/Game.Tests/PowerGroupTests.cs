@@ -125,6 +125,21 @@ public class PowerGroupTests : PowerMission
 		// Strength 2 against a cyber unit.
 		Assert.Equal(new[] { 8, 8, 10 }, Health());
 		Assert.Equal(0f, Power(3).percentReadyToActivate);
+
+
+		// "P.BE" with a 6 HP barrier worn down (as blows would) to its last point: the shot breaks it and goes on to the
+		// dummy behind, which takes it and the barrier's burst.
+		Start("Prefabs/LevelData/Prop-BarrierStrong", PlayerType.Wolf, Wolf);
+		DestructibleBarrierStateControl barrier = (DestructibleBarrierStateControl)GameField.instance.GetElement(2, 0).GetCharacterStateControl();
+		EnemyStateControl dummy = mc.GetActiveEnemyControllers().Single();
+		barrier.ModifyHealth(1 - barrier.currHealth);
+		caster.specialPowerControl.ChargeAllPowers();
+		Use(3);
+		Play.Stick(1, 0);
+		Play.Press("Submit");
+		UntilDone();
+		Assert.False(barrier.IsAlive());
+		Assert.Equal(dummy.maxHealth - barrier.splashDamage - 2, dummy.currHealth);
 	}
 
 	[Fact]
