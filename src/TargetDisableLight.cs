@@ -31,15 +31,13 @@ public class TargetDisableLight : Target
 
     public override void Activate()
     {
-        // OffOnAwakeVisibleOnActive sets the light off here and back on in Deactivate, the reverse
-        // of what the name states.
         if (behaviour == Behaviour.OffOnAwakeVisibleOnActive)
         {
-            m_light.enabled = false;
+            m_light.enabled = true;
         }
         else
         {
-            m_light.enabled = true;
+            m_light.enabled = false;
         }
         isComplete = true;
     }
@@ -51,7 +49,7 @@ public class TargetDisableLight : Target
     {
         if (behaviour == Behaviour.OffOnAwakeVisibleOnActive)
         {
-            m_light.enabled = true;
+            m_light.enabled = false;
         }
         else if (behaviour == Behaviour.OnOnAwakeDisableOnActiveAndLock)
         {
@@ -59,7 +57,7 @@ public class TargetDisableLight : Target
         }
         else
         {
-            m_light.enabled = false;
+            m_light.enabled = true;
         }
         isComplete = true;
     }
