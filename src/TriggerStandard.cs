@@ -95,8 +95,10 @@ public class TriggerStandard : MonoBehaviour {
 	IEnumerator ActivateDelayRoutine(float activateDelay)
 	{
         // Set before the delay, so isActivated is already true while the activation is still
-        // waiting.
+        // waiting; allTargetsComplete is cleared alike, so anyone polling it waits for the targets,
+        // and WaitForTargetsComplete polls at least once before firing completeEvents.
         isActivated = true;
+        allTargetsComplete = false;
         yield return new WaitForSeconds(activateDelay);
         foreach (Target target in targets)
 		{
@@ -106,9 +108,6 @@ public class TriggerStandard : MonoBehaviour {
 			}
 		}
 		if (activateEvents != null) activateEvents();
-        // Cleared only after the targets are activated, so WaitForTargetsComplete polls at least
-        // once before firing completeEvents.
-        allTargetsComplete = false;
         StartCoroutine(WaitForTargetsComplete());
     }
 
