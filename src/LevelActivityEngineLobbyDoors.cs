@@ -24,14 +24,7 @@ public class LevelActivityEngineLobbyDoors : LevelActivity
 
 		// Counts the living enemy controllers in the turn list; with none, no dialogue or objective
 		// change happens.
-		int numEnemies = 0;
-		for (int i = 0; i < MasterControl.instance.characterTurnList.Count; i++)
-		{
-			if (MasterControl.instance.characterTurnList[i] is EnemyStateControl && MasterControl.instance.characterTurnList[i].IsAlive())
-			{
-				numEnemies++;
-			}
-		}
+		int numEnemies = MasterControl.instance.GetActiveEnemyControllers().Count;
 
 		bool dialogueComplete = false;
 		Action dialogueEnd = delegate ()
