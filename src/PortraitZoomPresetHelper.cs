@@ -22,21 +22,19 @@ public class PortraitZoomPresetHelper : MonoBehaviour
             return;
         }
 
-        DialoguePanel.PortraitPos result = null;
         int index = -1;
         List<DialoguePanel.PortraitPos> zoomList = parentPanel.portraitPositions;
         for (int i = 0; i < zoomList.Count; i++)
         {
             if (zoomList[i].id == positionMacroName)
             {
-                result = zoomList[i];
                 index = i;
                 break;
             }
         }
 
         // The entry is captured from this object's RectTransform, new or over the existing one.
-        result = new DialoguePanel.PortraitPos(positionMacroName, GetComponent<RectTransform>());
+        DialoguePanel.PortraitPos result = new DialoguePanel.PortraitPos(positionMacroName, GetComponent<RectTransform>());
 
         if (index == -1)
         {
