@@ -126,7 +126,6 @@ public class PowerGroupTests : PowerMission
 		Assert.Equal(new[] { 8, 8, 10 }, Health());
 		Assert.Equal(0f, Power(3).percentReadyToActivate);
 
-
 		// "P.BE" with a 6 HP barrier worn down (as blows would) to its last point: the shot breaks it and goes on to the
 		// dummy behind, which takes it and the barrier's burst.
 		Start("Prefabs/LevelData/Prop-BarrierStrong", PlayerType.Wolf, Wolf);
